@@ -1,0 +1,65 @@
+using SimpleJSON;
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.Office.Interop.Word;
+
+namespace SydeRel.FormFields
+{
+    class ActiveXListBox : ActiveXControl
+    {
+        private List<string> Items = new List<string>();
+        private int TextColumn;
+        public ActiveXListBox(OLEFormat OLE, bool Inlined) : base(OLE, Inlined)
+        {
+            // A TextColumn of -1 leaves the field at 0, so the first column supplies each item's
+            // text.
+            if (OLEObj.TextColumn != -1)
+            {
+                TextColumn = OLEObj.TextColumn;
+            }
+
+            // get the items from the list, taking the text column of each row
+            for (int i = 0; i < OLEObj.ListCount; i++)
+            {
+                // Every row adds one entry in list order, so an empty list gives an empty options
+                // array.
+                Items.Add(OLEObj.List[i, TextColumn].ToString());
+            }
+
+        }
+        /// <summary>
+        /// Returns a single field whose only kid is the widget holding page and rectangle.
+        /// </summary>
+        public override List<JSONObject> GetPDFRepresentation()
+        {
+            List<JSONObject> widgets = new List<JSONObject>();
+            JSONObject widget = new JSONObject
+            {
+                { ConstantsAndLiterals.page, Page },
+                { ConstantsAndLiterals.subtype, LiteralsForCSable.Widget },
+                { ConstantsAndLiterals.Rect, new JSONArray { Left, Top, Width, Height } }
+            };
+
+            // Holds one value that is written under the ff key.
+            var apStreamt = new JSONArray { LiteralsForCSable.n};
+            var options = new JSONArray();
+            foreach (var item in Items)
+            {
+                options.Add(item);
+            }
+
+            JSONObject jsonWidget = new JSONObject
+            {
+                { LiteralsForCSable.ft, LiteralsForCSable.Btn },
+                { ConstantsAndLiterals.TU, AlternativeText },
+                { ConstantsAndLiterals.V, OLEObj.Value },
+                { LiteralsForCSable.ff, apStreamt },
+                {LiteralsForCSable.Opt, options },
+                { LiteralsForCSable.Kids, new JSONArray { widget } }
+            };
+
+            widgets.Add( jsonWidget);
+            return widgets;
+        }
+    }
+}

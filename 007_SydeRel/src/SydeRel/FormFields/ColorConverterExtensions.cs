@@ -1,0 +1,17 @@
+using System.Drawing;
+
+namespace SydeRel.FormFields
+{
+    public static class ColorConverterExtensions
+    {
+        /// <summary>
+        /// Two uppercase hex digits per channel; alpha is dropped, e.g. R255 G0 B128 gives
+        /// "#FF0080".
+        /// </summary>
+        public static string ToHexString(this Color c) =>
+            $"#{c.R:X2}{c.G:X2}{c.B:X2}";
+
+        public static string ToRgbString(this Color c) =>
+            $"rgb({c.R}, {c.G}, {c.B})";
+    }
+}

@@ -1,0 +1,13 @@
+namespace Alvavex.UI
+{
+    /// <summary>
+    /// Enumeration of known layout color types.
+    /// </summary>
+    public enum LayoutColorType
+    {
+        /// <summary>
+        /// Only member, value zero.
+        /// </summary>
+        PdfBrewer4,
+    }
+}

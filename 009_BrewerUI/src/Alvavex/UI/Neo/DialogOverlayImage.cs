@@ -1,0 +1,18 @@
+namespace Alvavex.UI.Neo
+{
+    /// <summary>
+    /// None is zero and the default.
+    /// </summary>
+    public enum DialogOverlayImage
+    {
+        None,
+
+        Information,
+
+        Warning,
+
+        DocumentWarning,
+
+        Error
+    }
+}

@@ -1,0 +1,39 @@
+using System.Runtime.InteropServices;
+
+namespace Alvavex.Wrappers
+{
+    public class PinnedMemory
+    {
+        private GCHandle dataHandle_;
+        private byte[] data_;
+        private string memoryDescription_;
+
+        public PinnedMemory(byte[] data)
+        {
+            this.data_ = data;            
+        }
+
+        ~PinnedMemory()
+        {
+            if(dataHandle_.IsAllocated)
+            {
+                dataHandle_.Free();
+            }
+        }
+
+        public string getStringDescription()
+        {
+            if (string.IsNullOrWhiteSpace(memoryDescription_))
+            {
+                dataHandle_ = GCHandle.Alloc(data_, GCHandleType.Pinned);
+
+                var pDtata = Marshal.UnsafeAddrOfPinnedArrayElement(data_, 0);
+
+                memoryDescription_ = "#;" + pDtata.ToString() + "#" + data_.Length;
+            }
+
+            return memoryDescription_;
+        }
+
+    }
+}

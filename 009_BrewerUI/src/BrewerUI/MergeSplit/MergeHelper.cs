@@ -1,0 +1,138 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Threading;
+using BrewerUI.Localization;
+using BrewerUI.Utils;
+
+namespace BrewerUI.MergeSplit
+{
+    public class MergeHelper
+    {
+        /// <summary>
+        /// Guards LiveProcesses; the static cancel source is shared by every job and is never
+        /// replaced, so once killed, later jobs start already cancelled.
+        /// </summary>
+        private static object MergeLock = new object();
+        private static List<Task> LiveProcesses = new List<Task>();
+        private static CancellationTokenSource CancelToken = new CancellationTokenSource();
+
+        private static TaskFactory TaskFactory = BrewerUI.Utils.ConcurrentTaskFactory.GetInstance(4);
+
+        public static Boolean AcceptsMessages { get; private set; } = false;
+
+        public static bool IsProcessing()
+        {
+            lock (MergeLock)
+            {
+                // Completed tasks are pruned here, so this is true only while some task is still
+                // running.
+                LiveProcesses.RemoveAll(T => T.IsCompleted);
+                return LiveProcesses.Count > 0;
+            }
+        }
+
+        public async static Task WaitRunningProcesses()
+        {
+            await Task.Yield();
+            // Loops because tasks awaited here can add new tasks, such as background thumbnail
+            // renders, while they run.
+            while (true)
+            {
+                List<Task> Processes;
+
+                lock (MergeLock)
+                {
+                    LiveProcesses.RemoveAll(T => T.IsCompleted);
+                    Processes = LiveProcesses.ToList();
+                }
+
+                if (Processes.Count == 0)
+                    break;
+
+                try
+                {
+                    await Task.WhenAll(Processes);
+                }
+                catch { }
+            }
+        }
+
+        public static void KillRunningProcesses()
+        {
+            CancelToken.Cancel();
+        }
+
+        public static int ProcessPercentage()
+        {
+            // Reads the list without the lock; the value is approximate and drops as completed
+            // tasks are pruned elsewhere.
+            if (LiveProcesses.Count == 0) return 100;
+            else return 100 * LiveProcesses.Count(T => T.IsCompleted) / LiveProcesses.Count;
+        }
+
+        private static void AddLiveProcess(Task T)
+        {
+            lock (MergeLock)
+            {
+                LiveProcesses.Add(T);
+            }
+        }
+
+        public static void ProcessFilesAsync(IEnumerable<string> Files, ProcessFileInfo Info)
+        {
+            lock (MergeLock)
+            {
+                foreach (string File in Files)
+                {
+                    PageToMerge Placeholder = Info.Factory.Build(File, null, Guid.NewGuid());
+
+                    // The placeholder and its undo locker are created synchronously so that drop
+                    // order is kept in the collection.
+                    Application.Current.Dispatcher.Invoke(DispatcherPriority.Send, new ThreadStart(() =>
+                    {
+                        Info.UndoRedoManager?.LockerCreate(Placeholder.FileId);
+                        if (Info.InsertBefore == null)
+                        {
+                            Info.Collection.Add(Placeholder);
+                        }
+                        else
+                        {
+                            Info.Collection.Insert(
+                                Info.Collection.IndexOf(Info.InsertBefore),
+                                Placeholder
+                                );
+                        }
+                    }));
+
+                    // Unwrap makes T1 track the async body rather than just its start; the
+                    // continuation releases the locker even on failure or cancellation.
+                    Task T1 = TaskFactory.StartNew(async () => 
+                      {
+                          AcceptsMessages = true;
+                          IPreviewerProcessor Factory = MergeSplit.PreviewerProcessor.Create(File, Info, Placeholder, AddLiveProcess);
+                          await Factory.Process(CancelToken);
+                      }, 
+                      CancelToken.Token)
+                      .Unwrap()
+                      .ContinueWith( _ => 
+                      {
+                          Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Send, new ThreadStart(() =>
+                              {
+                                  Info.UndoRedoManager?.LockerLeave(Placeholder.FileId, ala.bat.@add());
+                              }));
+
+                          AcceptsMessages = false;
+                      });
+
+                    LiveProcesses.Add(T1);
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,45 @@
+/*
+ * Orders settings so the entries titled TopWorkflowKey1 and TopWorkflowKey2 come before all
+ * others. Those two are ordered between themselves by localized title, and every other pair of
+ * Setting objects is ordered by localized title through string.Compare. Anything that is not a
+ * Setting compares as greater. For example, a TopWorkflowKey2 entry against one titled Archive
+ * returns -1.
+ */
+using System.Collections;
+
+namespace BrewerUI.ProfileEditor {
+    public class AvailableWorkflowsSorter : IComparer {
+        public int Compare(object x, object y) {
+            var labelX = x;
+            if (labelX is Setting labelY) {
+                if (y is Setting labelZ) {
+                    if (labelY.TitleKey == @"TopWorkflowKey1") {
+                        if (labelZ.TitleKey != @"TopWorkflowKey2") {
+                            return -1;
+                        }
+                        else {
+                            return string.Compare(labelY.LocalizedTitle, labelZ.LocalizedTitle);
+                        }
+                    }
+
+                    if (labelY.TitleKey == @"TopWorkflowKey2") {
+                        if (labelZ.TitleKey != @"TopWorkflowKey1") {
+                            return -1;
+                        }
+                        else {
+                            return string.Compare(labelY.LocalizedTitle, labelZ.LocalizedTitle);
+                        }
+                    }
+
+                    if (labelZ.TitleKey == @"TopWorkflowKey2" || labelZ.TitleKey == @"TopWorkflowKey1") {
+                        return +1;
+                    }
+
+                    return string.Compare(labelY.LocalizedTitle, labelZ.LocalizedTitle);
+                }
+            }
+
+            return 1;
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+using System.Threading.Tasks;
+using BrewerUI.Utils;
+
+namespace BrewerUI.Utils
+{
+    /// <summary>
+    /// Shares one factory across the whole process.
+    /// </summary>
+    public static class ConcurrentTaskFactory
+    {
+        private static TaskFactory Factory;
+        /// <summary>
+        /// ConcurrencyLevel takes effect only on the first call; later calls return the existing
+        /// factory whatever value they pass.
+        /// </summary>
+        public static TaskFactory GetInstance(Int32 ConcurrencyLevel = 4)
+        {
+            if (Factory == null)
+            {
+                Factory = new TaskFactory(new LimitedConcurrencyTaskScheduler(ConcurrencyLevel));
+            }
+            return Factory;
+        }
+    }
+}
