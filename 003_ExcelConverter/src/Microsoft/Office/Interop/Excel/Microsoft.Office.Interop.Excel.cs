@@ -12,6 +12,29 @@ namespace Microsoft.Office.Interop.Excel
     #region COM Class Interfaces
 
     /// <summary>
+    /// Program reaches the Excel instance through this interface: the settings it makes before
+    /// Open, the Workbooks collection and Quit.
+    /// </summary>
+    [ComImport, TypeIdentifier, Guid("000208D5-0000-0000-C000-000000000046")]
+    public interface _Application
+    {
+        [DispId(0x157)]
+        bool DisplayAlerts { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(0x157)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(0x157)] set; }
+        [DispId(0x22e)]
+        bool Visible { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(0x22e)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(0x22e)] set; }
+        [DispId(0x18c)]
+        XlWindowState WindowState { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(0x18c)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(0x18c)] set; }
+        [DispId(0x17e)]
+        bool ScreenUpdating { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(0x17e)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(0x17e)] set; }
+        [DispId(0x8cc)]
+        Microsoft.Office.Core.MsoAutomationSecurity AutomationSecurity { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(0x8cc)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(0x8cc)] set; }
+        [DispId(0x23c)]
+        Workbooks Workbooks { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(0x23c)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(0x12e)]
+        void Quit();
+    }
+
+    /// <summary>
     /// Program holds the opened workbook through this interface.
     /// </summary>
     [ComImport, TypeIdentifier, Guid("000208DA-0000-0000-C000-000000000046")]
@@ -47,6 +70,22 @@ namespace Microsoft.Office.Interop.Excel
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(0x783), LCIDConversion(15)]
         [return: MarshalAs(UnmanagedType.Interface)]
         Workbook Open([In, MarshalAs(UnmanagedType.BStr)] string Filename, [In, Optional, MarshalAs(UnmanagedType.Struct)] object UpdateLinks, [In, Optional, MarshalAs(UnmanagedType.Struct)] object ReadOnly, [In, Optional, MarshalAs(UnmanagedType.Struct)] object Format, [In, Optional, MarshalAs(UnmanagedType.Struct)] object Password, [In, Optional, MarshalAs(UnmanagedType.Struct)] object WriteResPassword, [In, Optional, MarshalAs(UnmanagedType.Struct)] object IgnoreReadOnlyRecommended, [In, Optional, MarshalAs(UnmanagedType.Struct)] object Origin, [In, Optional, MarshalAs(UnmanagedType.Struct)] object Delimiter, [In, Optional, MarshalAs(UnmanagedType.Struct)] object Editable, [In, Optional, MarshalAs(UnmanagedType.Struct)] object Notify, [In, Optional, MarshalAs(UnmanagedType.Struct)] object Converter, [In, Optional, MarshalAs(UnmanagedType.Struct)] object AddToMru, [In, Optional, MarshalAs(UnmanagedType.Struct)] object Local, [In, Optional, MarshalAs(UnmanagedType.Struct)] object CorruptLoad);
+    }
+
+    /// <summary>
+    /// Program casts the object that activation by CLSID returns to this interface.
+    /// </summary>
+    [ComImport, Guid("000208D5-0000-0000-C000-000000000046"), TypeIdentifier]
+    public interface Application : _Application
+    {
+    }
+
+    /// <summary>
+    /// Workbooks.Open returns this interface, and Program holds it as _Workbook.
+    /// </summary>
+    [ComImport, Guid("000208DA-0000-0000-C000-000000000046"), TypeIdentifier]
+    public interface Workbook : _Workbook
+    {
     }
     #endregion
 
