@@ -119,6 +119,24 @@ namespace Alvavex.Wrappers
             }
         }
 
+        /// <summary>
+        /// The brewer's converter program, which sits in the driver folder beside the API library.
+        /// </summary>
+        public static string ExeName = "AlvavexConverter.exe";
+
+        /// <summary>
+        /// The driver folder that holds the API library, ending with a separator.
+        /// </summary>
+        public static string GetBrewerPath()
+        {
+            return System.IO.Path.Combine(Environment.SystemDirectory, "spool", "drivers", "x64", "3") + System.IO.Path.DirectorySeparatorChar;
+        }
+
+        public static string GetConverterExePath()
+        {
+            return GetBrewerPath() + ExeName;
+        }
+
         #region Library initialization
         [DllImport("kernel32.dll", SetLastError = true, CharSet = CharSet.Auto)]
         static extern IntPtr LoadLibrary(string name);
@@ -175,6 +193,8 @@ namespace Alvavex.Wrappers
             functionAlvavexPdfBrJobGetErrorTextW_ = GetProcAddress(dllHandle_, "AlvavexPdfBrJobGetErrorTextW");
             functionAlvavexPdfBrJobGetError_ = GetProcAddress(dllHandle_, "AlvavexPdfBrJobGetError");
             functionAlvavexPdfBrAPIGetBrewerPrinternameW_ = GetProcAddress(dllHandle_, "AlvavexPdfBrAPIGetBrewerPrinternameW");
+            functionAlvavexPdfBrJobSetPaperSize_ = GetProcAddress(dllHandle_, "AlvavexPdfBrJobSetPaperSize");
+            functionAlvavexPdfBrJobGetPaperSize_ = GetProcAddress(dllHandle_, "AlvavexPdfBrJobGetPaperSize");
         }
         ~AlvavexPdfBrewerApiLibrary() { FreeLibrary(dllHandle_); }
         #endregion
@@ -198,6 +218,8 @@ namespace Alvavex.Wrappers
         private IntPtr functionAlvavexPdfBrJobGetErrorTextW_ = IntPtr.Zero;
         private IntPtr functionAlvavexPdfBrJobGetError_ = IntPtr.Zero;
         private IntPtr functionAlvavexPdfBrAPIGetBrewerPrinternameW_ = IntPtr.Zero;
+        private IntPtr functionAlvavexPdfBrJobSetPaperSize_ = IntPtr.Zero;
+        private IntPtr functionAlvavexPdfBrJobGetPaperSize_ = IntPtr.Zero;
 
         #region Delegates
         /// <summary>
@@ -208,7 +230,16 @@ namespace Alvavex.Wrappers
         private delegate UInt32 createfreeDel(ref IntPtr ptr);
 
         [UnmanagedFunctionPointer(CallingConvention.StdCall)]
+        private delegate UInt32 createDel(ref IntPtr ptr, Int32 type);
+
+        [UnmanagedFunctionPointer(CallingConvention.StdCall)]
         private delegate UInt32 startprintDel(IntPtr ptr);
+
+        [UnmanagedFunctionPointer(CallingConvention.StdCall)]
+        private delegate UInt32 getPaperSizeDel(IntPtr ptr, ref byte size);
+
+        [UnmanagedFunctionPointer(CallingConvention.StdCall)]
+        private delegate UInt32 setPaperSizeDel(IntPtr ptr, byte size);
 
         /// <summary>
         /// The timeout is passed through unchanged; the job class defaults it to 0.
@@ -254,13 +285,13 @@ namespace Alvavex.Wrappers
         /// Returns IntPtr.Zero if the native call leaves the handle unset; the native return code
         /// goes to LastErrorCode.
         /// </summary>
-        public IntPtr create()
+        public IntPtr create(int Type = 0)
         {
             IntPtr handle = IntPtr.Zero;
 
-            createfreeDel del = (createfreeDel)Marshal.GetDelegateForFunctionPointer(
-                functionAlvavexPdfBrJobCreate_, typeof(createfreeDel));
-            lastErrorCode_ = del(ref handle);
+            createDel del = (createDel)Marshal.GetDelegateForFunctionPointer(
+                functionAlvavexPdfBrJobCreate_, typeof(createDel));
+            lastErrorCode_ = del(ref handle, Type);
 
             return handle;
         }
@@ -393,6 +424,22 @@ namespace Alvavex.Wrappers
                 default:
                     break;
             }
+            return lastErrorCode_;
+        }
+
+        public UInt32 setPaperSize(IntPtr job, byte size)
+        {
+            setPaperSizeDel del = (setPaperSizeDel)Marshal.GetDelegateForFunctionPointer(
+                functionAlvavexPdfBrJobSetPaperSize_, typeof(setPaperSizeDel));
+            lastErrorCode_ = del(job, size);
+            return lastErrorCode_;
+        }
+
+        public UInt32 getPaperSize(IntPtr job, ref byte size)
+        {
+            getPaperSizeDel del = (getPaperSizeDel)Marshal.GetDelegateForFunctionPointer(
+                functionAlvavexPdfBrJobGetPaperSize_, typeof(getPaperSizeDel));
+            lastErrorCode_ = del(job, ref size);
             return lastErrorCode_;
         }
 

@@ -15,13 +15,6 @@ using System.Text.RegularExpressions;
 
 namespace FensaTo.Utils
 {
-    public enum CheckMaskRuleScope
-    {
-        Initial = 1,
-        Diff = 2,
-        Custom = 3
-    }
-
     /// <summary>
     /// Feets has no text suffix, so ParseArea never yields it, though GetRect converts to and from
     /// it; Invalid only marks an unknown suffix while parsing.
@@ -293,7 +286,7 @@ namespace FensaTo.Utils
               
                 foreach( Match Mtc in Regex.Matches(Text, @"\[(.*?)]") )
                 {
-                    CheckMaskRule Rule = CheckMaskRule.Parse(Mtc.ToString());
+                    CheckMaskRule Rule = CheckMaskRule.Parse(Mtc.Groups[1].Value);
                     CS.Rules.Add(Rule.Name.ToLower(), Rule);
                 }
                 

@@ -9,5 +9,6 @@ namespace Alvavex.UI
         /// Only member, value zero.
         /// </summary>
         PdfBrewer4,
+        Default,
     }
 }

@@ -350,63 +350,6 @@ namespace Alvavex.UI.Neo
             return hashCode;
         }
 
-        public static void ApplyTheme(Theme Theme)
-        {
-            // Assigning into the application resources updates every DynamicResource that uses
-            // these keys; StaticResource uses keep their old value.
-            System.Windows.Application.Current.Resources["AccentBaseColor"] = Theme.AccentBaseColor;
-            System.Windows.Application.Current.Resources["HighlightColor"] = Theme.HighlightColor;
-            System.Windows.Application.Current.Resources["BackgroundColor"] = Theme.BackgroundColor;
-            System.Windows.Application.Current.Resources["BlackColor"] = Theme.BlackColor;
-            System.Windows.Application.Current.Resources["WhiteColor"] = Theme.WhiteColor;
-            System.Windows.Application.Current.Resources["LightGreyColor"] = Theme.LightGreyColor;
-            // The resource key is ButtonHoverColor, not DarkGreyColor, so XAML must refer to the
-            // former name.
-            System.Windows.Application.Current.Resources["ButtonHoverColor"] = Theme.DarkGreyColor;
-            System.Windows.Application.Current.Resources["MiddleLightGreyColor"] = Theme.MiddleLightGreyColor;
-            System.Windows.Application.Current.Resources["MiddleDarkGreyColor"] = Theme.MiddleDarkGreyColor;
-        }
-
-        public static Theme GetTheme(SettingsTheme SettingsTheme)
-        {
-            Theme Theme = GetSystemTheme();
-            // Unknown or differently cased names are handled by the case-insensitive dictionary; a
-            // name not found keeps the system light or dark theme as the base.
-            if (AvailableThemes.TryGetValue(SettingsTheme.Predefined, out Theme NeoTheme))
-            {
-                Theme = NeoTheme.GetCopy();
-            }
-
-            // Each override is applied on top of the base, so a single colour from settings can
-            // change any predefined palette without changing the rest.
-            CustomThemeColor(ref Theme.AccentBaseColor, SettingsTheme.AccentBaseColor);
-            CustomThemeColor(ref Theme.HighlightColor, SettingsTheme.HighlightColor);
-            CustomThemeColor(ref Theme.BackgroundColor, SettingsTheme.BackgroundColor);
-            CustomThemeColor(ref Theme.BlackColor, SettingsTheme.BlackColor);
-            CustomThemeColor(ref Theme.WhiteColor, SettingsTheme.WhiteColor);
-            CustomThemeColor(ref Theme.LightGreyColor, SettingsTheme.LightGreyColor);
-            CustomThemeColor(ref Theme.MiddleLightGreyColor, SettingsTheme.MiddleLightGreyColor);
-            CustomThemeColor(ref Theme.MiddleDarkGreyColor, SettingsTheme.MiddleDarkGreyColor);
-            CustomThemeColor(ref Theme.DarkGreyColor, SettingsTheme.DarkGreyColor);
-            return Theme;
-        }
-
-        static void CustomThemeColor(ref Color ThemeColor, string Color)
-        {
-            try
-            {
-                // Empty or blank settings leave the base colour unchanged, and strings that
-                // ColorConverter rejects are ignored rather than thrown.
-                if (!string.IsNullOrWhiteSpace(Color))
-                {
-                    ThemeColor = FromHTML(Color);
-                }
-            }
-            catch
-            {
-            }
-        }
-
         public static void IssueThemeChanged()
         {
             // An empty property name tells PropertyChanged listeners that everything may have

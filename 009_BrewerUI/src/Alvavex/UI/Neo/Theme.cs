@@ -233,7 +233,7 @@ namespace Alvavex.UI.Neo
 		/// green is drawn below 176; if red plus green passes 352, blue's limit drops by a further
 		/// 80. For example red 200 and green 170 (sum 370) leave blue below 96.
 		/// </summary>
-		private static Color RandomColor()
+		public static Color RandomColor()
 		{
 			// A new time-seeded Random per call, so two calls in quick succession may return the
 			// same colour.
@@ -355,89 +355,38 @@ namespace Alvavex.UI.Neo
 			return HashCode;
 		}
 
-		/// <summary>
-		/// Precedence runs from low to high: system light/dark, the named preset, per-colour
-		/// overrides, then accent. An explicit Accent argument beats every accent setting.
-		/// </summary>
-		public static Theme BuildTheme(BrewerUI.SettingsConnector Connector, Color? Accent)
+		public static void ApplyTheme(Theme Theme)
 		{
-			Theme CurrentTheme = GetSystemTheme();
-
-			if(CurrentTheme.Equals(HighContrast))
-				return CurrentTheme;
-
-			String ThemeConfig = Connector.getProperty("ThemeConfig");
-			// An unknown or empty name keeps the system-based theme.
-			if(AvailableThemes.TryGetValue(ThemeConfig, out Theme DefinedTheme))
-				CurrentTheme = DefinedTheme.GetCopy();
-
-			// Individual colour settings apply on top of the chosen preset.
-			CustomThemeColor(Connector, ref CurrentTheme.BackgroundColor, "ThemeBackgroundColor");
-			CustomThemeColor(Connector, ref CurrentTheme.BlackColor, "ThemeBlackColor");
-			CustomThemeColor(Connector, ref CurrentTheme.WhiteColor, "ThemeWhiteColor");
-			CustomThemeColor(Connector, ref CurrentTheme.LightGreyColor, "ThemeLightGreyColor");
-			CustomThemeColor(Connector, ref CurrentTheme.MiddleLightGreyColor, "ThemeMiddleLightGreyColor");
-			CustomThemeColor(Connector, ref CurrentTheme.MiddleDarkGreyColor, "ThemeMiddleDarkGreyColor");
-			CustomThemeColor(Connector, ref CurrentTheme.DarkGreyColor, "ThemeDarkGreyColor");
-
-			if (Accent != null)
-			{
-				CurrentTheme.AccentBaseColor = Accent.Value;
-				CurrentTheme.HighlightColor = ColorUtils.GetHighlightColor(CurrentTheme.AccentBaseColor);
-			}
-			else
-			{
-				String RequestedColor = Connector.getProperty("ThemeHighlightColorConfig");
-				if (String.IsNullOrEmpty(RequestedColor))
-				{
-					// The stored accent and highlight apply only when no accent mode is set.
-					CustomThemeColor(Connector, ref CurrentTheme.AccentBaseColor, "ThemeAccentColor");
-					CustomThemeColor(Connector, ref CurrentTheme.HighlightColor, "ThemeHighlightColor");
-				}
-				else
-				{
-					// A random accent is picked again on every build and is never saved.
-					if (RequestedColor == "$Random")
-					{
-						CurrentTheme.AccentBaseColor = RandomColor();
-					}
-					else
-					{
-
-						try
-						{
-							CurrentTheme.AccentBaseColor = Theme.FromHTML(RequestedColor);
-							// A valid literal colour is moved into the custom slot, with the mode
-							// set to "$Custom".
-							Connector.setProperty("ThemeHighlightColorConfig", "$Custom");
-							Connector.setProperty("ThemeHighlightColorConfigCustom", RequestedColor);
-						}
-						catch
-						{
-							// An unparsable value still switches the mode to "$Custom" and leaves
-							// the preset's accent in place.
-							Connector.setProperty("ThemeHighlightColorConfig", "$Custom");
-						}
-					}
-					// The highlight is always derived from the final accent, so no stored
-					// highlight is used on this path.
-					CurrentTheme.HighlightColor = ColorUtils.GetHighlightColor(CurrentTheme.AccentBaseColor);
-				}
-			}
-
-			return CurrentTheme;
+			// Assigning into the application resources updates every DynamicResource that uses
+			// these keys; StaticResource uses keep their old value.
+			System.Windows.Application.Current.Resources["AccentBaseColor"] = Theme.AccentBaseColor;
+			System.Windows.Application.Current.Resources["HighlightColor"] = Theme.HighlightColor;
+			System.Windows.Application.Current.Resources["BackgroundColor"] = Theme.BackgroundColor;
+			System.Windows.Application.Current.Resources["BlackColor"] = Theme.BlackColor;
+			System.Windows.Application.Current.Resources["WhiteColor"] = Theme.WhiteColor;
+			System.Windows.Application.Current.Resources["LightGreyColor"] = Theme.LightGreyColor;
+			// The resource key is ButtonHoverColor, not DarkGreyColor, so XAML must refer to the
+			// former name.
+			System.Windows.Application.Current.Resources["ButtonHoverColor"] = Theme.DarkGreyColor;
+			System.Windows.Application.Current.Resources["MiddleLightGreyColor"] = Theme.MiddleLightGreyColor;
+			System.Windows.Application.Current.Resources["MiddleDarkGreyColor"] = Theme.MiddleDarkGreyColor;
 		}
-		private static void CustomThemeColor(BrewerUI.SettingsConnector Connector, ref Color ThemeColor, String ColorKey)
+
+		/// <summary>
+		/// Keys of the theme choices stored in settings: every preset's AvailableThemes key, plus
+		/// SYSTEM, which follows the system light or dark mode.
+		/// </summary>
+		public static class IdTheme
 		{
-			try
-			{
-				// Setting keys are "ColorScheme" plus the key, e.g. "ColorSchemeThemeBlackColor".
-				// A blank or unparsable value leaves the colour unchanged.
-				String ColorHex = Connector.getProperty("ColorScheme" + ColorKey);
-				if (!String.IsNullOrWhiteSpace(ColorHex))
-					ThemeColor = Theme.FromHTML(ColorHex);
-			}
-			catch { }
+			public const string SYSTEM = "System";
+			public const string LIGHT = "Light";
+			public const string DARK = "Dark";
+			public const string OCEAN = "Ocean";
+			public const string PINK = "Pink";
+			public const string CHOCO = "Choco";
+			public const string TAXI = "Taxi";
+			public const string SPACE = "Space";
+			public const string MINT = "Mint";
 		}
 	}
 }

@@ -19,10 +19,24 @@ namespace Alvavex.Wrappers.BrewerApi
 		/// </summary>
 		internal virtual void setElement(string path, string value)
 		{
-			throw new AccessViolationException();
+			SetField(path, value);
 		}
 
 		internal virtual string getElement(string name)
+		{
+			return GetField(name);
+		}
+
+		/// <summary>
+		/// The other names of the same two accessors: a type overrides one pair or the other, and
+		/// setElement/getElement reach either.
+		/// </summary>
+		internal virtual void SetField(string propertyName, string propertyValue)
+		{
+			throw new AccessViolationException();
+		}
+
+		internal virtual string GetField(string propertyName)
 		{
 			throw new AccessViolationException();
 		}

@@ -570,5 +570,14 @@ namespace Alvavex.Wrappers.BrewerApi
 		Zugferd2PaymentTypeCode,
 		ZUGFeRDXml,
 		ZUGFeRDXmlData,
+		CurrentDirectory,
+		HwndProgress,
+		MultipleSourcesArray,
+		NoDocumentFillinKeysOverride,
+		PasswordArray,
+		PdfUaOutputVersion,
+		SourceDocument,
+		SourceDocumentPath,
+		UsedTrigger,
     }
 }

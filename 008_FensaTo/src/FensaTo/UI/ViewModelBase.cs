@@ -1,0 +1,17 @@
+/*
+ * Base of the view models: raises PropertyChanged for a named property.
+ */
+using System.ComponentModel;
+
+namespace FensaTo.UI
+{
+    public class ViewModelBase : INotifyPropertyChanged
+    {
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected void OnPropertyChanged(string PropertyName)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(PropertyName));
+        }
+    }
+}

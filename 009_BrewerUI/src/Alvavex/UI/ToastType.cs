@@ -1,0 +1,21 @@
+/*
+ * Kinds and display times of the toasts (CustomToast, CustomToastNeo). Declared nowhere in the
+ * first commit.
+ */
+namespace Alvavex.UI
+{
+    public enum ToastType
+    {
+        Success,
+        Information,
+        Warning,
+        Error
+    }
+
+    public enum ToastDuration
+    {
+        Quick,
+        Normal,
+        Long
+    }
+}
