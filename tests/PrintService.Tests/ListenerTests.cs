@@ -74,6 +74,33 @@ namespace PrintService.Tests
 		}
 
 		[Fact]
+		public void PrintRunsUpToTheLicenceWhichStaysInForce()
+		{
+			// where Logger puts its file
+			string name = Guid.NewGuid() + ".log";
+			string folder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + StringTable.GetText133();
+			string log = folder + StringTable.GetText132() + name;
+			Logger.Initialize(name);
+			using (Start(out string prefix))
+			{
+				var request = (HttpWebRequest)WebRequest.Create(prefix + new PrintHandler().GetLabel());
+				request.Method = StringTable.GetText195();
+				using (var body = new StreamWriter(request.GetRequestStream()))
+					body.Write(PrintRequestTests.Json("<p>form</p>", "order"));
+				using (var response = (HttpWebResponse)request.GetResponse())
+					Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+				for (int wait = 0; wait < 100 && !File.ReadAllText(log).Contains("LicenseProvider"); wait++)
+					Thread.Sleep(100);
+			}
+			Logger.ClearFileName();
+			string text = File.ReadAllText(log);
+			File.Delete(log);
+			Directory.Delete(folder);
+			Assert.Contains("FormatException", text);
+			Assert.Contains("LicenseProvider.LicenseCompany", text);
+		}
+
+		[Fact]
 		public void RefusedMethodsAndUnknownRoutesGetErrors()
 		{
 			using (Start(out string prefix))

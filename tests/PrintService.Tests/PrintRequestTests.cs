@@ -11,9 +11,9 @@ namespace PrintService.Tests
 		static string Field(string name, string value) =>
 			"{\"" + StringTable.GetText89() + "\":\"" + name + "\",\"" + StringTable.GetText90() + "\":\"" + value + "\"}";
 
-		static PrintRequest Request(string content, string fileName, string attachments = "")
+		internal static string Json(string content, string fileName, string attachments = "")
 		{
-			string json = "{" +
+			return "{" +
 				"\"" + StringTable.GetText96() + "\":" + Field("Form", "Order") + "," +
 				"\"" + StringTable.GetText97() + "\":[" + Field("Name", "Ann") + "," + Field("City", "Bonn") + "]," +
 				"\"" + StringTable.GetText98() + "\":[]," +
@@ -24,8 +24,10 @@ namespace PrintService.Tests
 				"\"" + StringTable.GetText81() + "\":\"" + Convert.ToBase64String(Encoding.UTF8.GetBytes(content)) + "\"," +
 				"\"" + StringTable.GetText103() + "\":[" + attachments + "]," +
 				"\"" + StringTable.GetText104() + "\":true}";
-			return PrintRequest.FromRecord(JsonValue.Parse(json).AsRecord());
 		}
+
+		static PrintRequest Request(string content, string fileName, string attachments = "") =>
+			PrintRequest.FromRecord(JsonValue.Parse(Json(content, fileName, attachments)).AsRecord());
 
 		[Fact]
 		public void FromRecordReadsTheRequestAndInsertsTheHeader()

@@ -1,4 +1,3 @@
-using AddinRibbon.Status;
 using AddinRibbon.Utils;
 using System;
 using System.Collections.Generic;

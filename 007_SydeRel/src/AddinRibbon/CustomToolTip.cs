@@ -6,6 +6,7 @@
  */
 using System.Drawing;
 using System.Windows.Forms;
+using AddinRibbon.Utils;
 
 namespace AddinRibbon {
     /// <summary>

@@ -7,4 +7,6 @@ global using EnumUtils = BrewerUI.EnumUtils;
 global using LimitedConcurrencyTaskScheduler = BrewerUI.Utils.LimitedConcurrencyTaskScheduler;
 global using Strings = FensaTo.UI.Strings;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("FensaTo.Tests")]
+
 namespace FensaTo.Models { }

@@ -9,7 +9,6 @@ using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
-using AddinRibbon.Properties;
 using AddinRibbon.Utils;
 using AddinRibbon.BrewerSettings;
 using System.ComponentModel;

@@ -1,6 +1,5 @@
 using AddinRibbon.Dialogs;
 using AddinRibbon.Interfaces;
-using AddinRibbon.Pages;
 using AddinRibbon.Saving;
 using AddinRibbon.UA;
 using AddinRibbon.Utils;

@@ -1,4 +1,3 @@
-using AddinRibbon.Pages;
 using AddinRibbon.Utils;
 using System.ComponentModel;
 using System.Windows.Controls;

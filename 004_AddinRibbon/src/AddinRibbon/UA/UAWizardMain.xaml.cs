@@ -7,7 +7,7 @@ namespace AddinRibbon.UA
     using System.Windows;
     using System.Windows.Controls;
     using AddinRibbon.Utils;
-    using AddinRibbon.Utils.ThemeUtils;
+    using static AddinRibbon.Utils.ThemeUtils;
 
     /// <summary>
     /// Interaction logic for UAWizardMain.xaml

@@ -20,7 +20,7 @@ namespace FensaTo.AddressExtraction
         public void AutoResolveRelocatedStatus()
         {
             bool NoSender = Sender.Address == null || string.IsNullOrWhiteSpace(Sender.Address);
-            bool NoRecipient = Recipient?.Address == null || string.IsNullOrWhiteSpace(Recipient.Address);
+            bool NoRecipient = Recipient.Address == null || string.IsNullOrWhiteSpace(Recipient.Address);
             if(NoRecipient && NoSender)
             {
                 Status = AddressStatus.Invalid;
@@ -42,7 +42,7 @@ namespace FensaTo.AddressExtraction
         public void AutoResolveByContentStatus()
         {
             bool NoSender = Sender.Address == null || string.IsNullOrWhiteSpace(Sender.Address);
-            bool NoRecipient = Recipient?.Address == null || string.IsNullOrWhiteSpace(Recipient.Address);
+            bool NoRecipient = Recipient.Address == null || string.IsNullOrWhiteSpace(Recipient.Address);
             if (NoSender && NoRecipient)
             {
                 Status = AddressStatus.Invalid;

@@ -229,12 +229,12 @@ namespace Alvavex.UI
                 //get language
                 var Language = Zxcvbn.Translation.English;
                 // Picks the zxcvbn message language from the UI culture of the current thread,
-                // read here on the UI thread. Any language other than es, de or fr keeps English.
+                // read here on the UI thread. Any language other than de or fr keeps English (the
+                // zxcvbn-core package has no Spanish texts).
                 switch (Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName)
                 {
-                    case "es": Language = Zxcvbn.Translation.Spanish; break;
                     case "de": Language = Zxcvbn.Translation.German; break;
-                    case "fr": Language = Zxcvbn.Translation.French; break;
+                    case "fr": Language = Zxcvbn.Translation.France; break;
                 }
 
                 //launch anonymous method delegate asynchron

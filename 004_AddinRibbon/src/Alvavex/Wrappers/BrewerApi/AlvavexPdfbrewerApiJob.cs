@@ -130,7 +130,8 @@ namespace Alvavex.Wrappers.BrewerApi
             // unlike getProperty.
             if (!lib_.setProperty(handle_,key, value))
             {
-                throw new JobException( getErrorText(), lib_.LastErrorCode);
+                uint code = lib_.LastErrorCode;
+                throw new JobException( getErrorText(), code);
             }
         }
 

@@ -1,4 +1,4 @@
-using Alvavex.Wrappers.VellatixPrinterSettings;
+using static Alvavex.Wrappers.VellatixPrinterSettings;
 using System;
 using System.Globalization;
 using System.Windows.Data;
@@ -16,7 +16,7 @@ namespace FensaTo.UI.GridSettings
             if (value is Envelope)
             {
                 Envelope val = (Envelope)value;
-                return val.GetEnumDescription();
+                return EnumUtils.GetEnumDescription(val);
             }
             return null;
         }

@@ -1,4 +1,4 @@
-using Alvavex.Wrappers.VellatixPrinterSettings;
+using static Alvavex.Wrappers.VellatixPrinterSettings;
 using System;
 using System.Globalization;
 using System.Windows.Data;

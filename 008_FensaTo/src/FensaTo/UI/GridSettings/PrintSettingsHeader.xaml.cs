@@ -1,4 +1,4 @@
-using Alvavex.Wrappers.VellatixPrinterSettings;
+using static Alvavex.Wrappers.VellatixPrinterSettings;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Threading.Tasks;
