@@ -8,6 +8,7 @@
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
+using Microsoft.Office.Core;
 
 namespace Microsoft.Office.Interop.Outlook
 {
@@ -17,11 +18,20 @@ namespace Microsoft.Office.Interop.Outlook
         NameSpace Session { get; }
         NameSpace GetNamespace(string Type);
         object CreateItem(OlItemType ItemType);
+        Explorer ActiveExplorer();
+        LanguageSettings LanguageSettings { get; }
+        COMAddIns COMAddIns { get; }
     }
 
     public class ApplicationClass : Application
     {
         private readonly NameSpace session = new NameSpace();
+        private readonly Explorer explorer = new Explorer();
+
+        /// <summary>The one main window; the host selects items in it through its Selection.</summary>
+        public Explorer ActiveExplorer() { return explorer; }
+        public LanguageSettings LanguageSettings { get; } = new LanguageSettings();
+        public COMAddIns COMAddIns { get; } = new COMAddIns();
 
         public NameSpace Session { get { return session; } }
 

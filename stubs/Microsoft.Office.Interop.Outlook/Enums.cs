@@ -12,6 +12,14 @@ namespace Microsoft.Office.Interop.Outlook
     public enum OlSaveAsType
     {
         olRTF = 1,
+        olHTML = 5,
+    }
+
+    public enum OlWindowState
+    {
+        olMaximized = 0,
+        olMinimized = 1,
+        olNormalWindow = 2,
     }
 
     public enum OlBodyFormat

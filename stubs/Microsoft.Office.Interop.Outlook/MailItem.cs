@@ -3,8 +3,10 @@
  * with its attachments, recipients and property accessor. Send and Display write the message as a
  * MIME .eml file (headers, body, attachments in base64 with their content ids) into the outbox
  * folder (see Application.cs), with an X-Outlook-Action header telling which of the two ran.
+ * SaveAs olHTML writes the item as Outlook does (see SavedHtml in Items.cs).
  */
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -23,6 +25,16 @@ namespace Microsoft.Office.Interop.Outlook
         public Attachments Attachments { get; } = new Attachments();
         public Recipients Recipients { get; } = new Recipients();
         public Inspector GetInspector { get { return inspector; } }
+        public AddressEntry Sender { get; set; }
+        /// <summary>"SMTP" for an internet address, "EX" for an Exchange one.</summary>
+        public string SenderEmailType { get; set; } = "SMTP";
+        public string SenderEmailAddress { get; set; }
+        public string SenderName { get; set; }
+
+        public void SaveAs(string Path, object Type)
+        {
+            SavedHtml.Write(Path, Type, Subject, SenderName, Recipients, BodyFormat == OlBodyFormat.olFormatHTML ? HTMLBody : null, Body);
+        }
 
         public void Send()
         {
@@ -81,9 +93,14 @@ namespace Microsoft.Office.Interop.Outlook
         }
     }
 
-    public class Attachments
+    public class Attachments : IEnumerable
     {
         internal readonly List<Attachment> Items = new List<Attachment>();
+
+        public int Count { get { return Items.Count; } }
+        /// <summary>One-based, as in Outlook.</summary>
+        public Attachment this[object Index] { get { return Items[(int)Index - 1]; } }
+        public IEnumerator GetEnumerator() { return Items.GetEnumerator(); }
 
         /// <summary>
         /// Attaches a file by value: its bytes are read now, so a missing file fails here.
@@ -105,8 +122,14 @@ namespace Microsoft.Office.Interop.Outlook
     public class Attachment
     {
         public string DisplayName { get; set; }
+        public string FileName { get { return DisplayName; } }
         internal byte[] Content;
         public PropertyAccessor PropertyAccessor { get; } = new PropertyAccessor();
+
+        public void SaveAsFile(string Path)
+        {
+            File.WriteAllBytes(Path, Content);
+        }
     }
 
     public class PropertyAccessor
@@ -128,9 +151,12 @@ namespace Microsoft.Office.Interop.Outlook
         }
     }
 
-    public class Recipients
+    public class Recipients : IEnumerable
     {
         internal readonly List<Recipient> Items = new List<Recipient>();
+
+        public int Count { get { return Items.Count; } }
+        public IEnumerator GetEnumerator() { return Items.GetEnumerator(); }
 
         public Recipient Add(string Name)
         {
@@ -143,6 +169,14 @@ namespace Microsoft.Office.Interop.Outlook
     public class Recipient
     {
         public string Name { get; internal set; }
+        private string address;
+
+        /// <summary>The resolved address; a name that holds an e-mail address gives it.</summary>
+        public string Address
+        {
+            get { return address ?? (Resolve() ? Name : null); }
+            set { address = value; }
+        }
         public int Type { get; set; } = (int)OlMailRecipientType.olTo;
         /// <summary>
         /// There is no address book here: a name that holds an e-mail address resolves.

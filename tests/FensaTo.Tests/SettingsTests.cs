@@ -76,10 +76,10 @@ namespace FensaTo.Tests
         {
             IFeatures Germany = new FeaturesGermany();
             Assert.Equal(new[] { VellatixPrinterSettings.Envelope.Automatic, VellatixPrinterSettings.Envelope.C4, VellatixPrinterSettings.Envelope.C6 },
-                Germany.GetSuitableEnvelopes(VellatixPrinterSettings.Grammage.Normal, 3, false));
+                Germany.GetSuitableEnvelopes(VellatixPrinterSettings.Grammage.Normal, 3, false).ToArray());
             Assert.Equal(new[] { VellatixPrinterSettings.Envelope.Automatic, VellatixPrinterSettings.Envelope.C4 },
-                Germany.GetSuitableEnvelopes(VellatixPrinterSettings.Grammage.Normal, 10, true));
-            Assert.Equal(new[] { VellatixPrinterSettings.Envelope.None }, Germany.GetSuitableEnvelopes(VellatixPrinterSettings.Grammage.Normal, 200, false));
+                Germany.GetSuitableEnvelopes(VellatixPrinterSettings.Grammage.Normal, 10, true).ToArray());
+            Assert.Equal(new[] { VellatixPrinterSettings.Envelope.None }, Germany.GetSuitableEnvelopes(VellatixPrinterSettings.Grammage.Normal, 200, false).ToArray());
             Assert.Contains(VellatixPrinterSettings.Envelope.SEALED, new FeaturesSpain().GetSuitableEnvelopes(VellatixPrinterSettings.Grammage.Normal, 2, false));
         }
     }

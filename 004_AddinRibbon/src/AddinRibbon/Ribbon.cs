@@ -37,6 +37,9 @@ namespace AddinRibbon
 
 		public bool BackStageOnView { get; private set; }
 
+		/// <summary>Line breaks in a JSON text, removed before the JSON goes into one job property.</summary>
+		public const string JSON_NEWLINE_REGEX = @"\r\n?|\n";
+
 		private IRibbonUI RibbonUI;
 
 		private bool CreatePDFChecked = false;
@@ -1148,12 +1151,12 @@ namespace AddinRibbon
 		{
 			if (AddIn is IEInvoiceAddIn)
 			{
-				string CustomUI = "";
+				string CustomUI = "<menu xmlns=\"http://schemas.microsoft.com/office/2009/07/customui\">";
 				foreach (EInvoiceAlias Alias in BrewerSettings.InvoiceAliases)
 				{
 					// Ids and names come from user settings and are escaped before being put into
 					// ribbon XML attributes.
-					CustomUI += "<button id=\"" + SecurityElement.Escape(Alias.Id) + "\" label=\""  + SecurityElement.Escape(Alias.Name) + "\"/>";
+					CustomUI += "<button id=\"" + SecurityElement.Escape(Alias.Id) + "\" label=\""  + SecurityElement.Escape(Alias.Name) + "\" onAction=\"OnEInvoiceAction\"/>";
 				}
 				CustomUI += "</menu>";
 

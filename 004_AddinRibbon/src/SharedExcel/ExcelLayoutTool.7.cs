@@ -1,4 +1,5 @@
 using AddinRibbon.Utils;
+using AlvavexCommon;
 using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.ExtendedProperties;
 using DocumentFormat.OpenXml.Office2019.Excel.ThreadedComments;

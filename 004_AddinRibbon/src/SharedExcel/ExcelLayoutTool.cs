@@ -240,7 +240,7 @@ namespace SharedExcel
 
                         // The results are stored crosswise: the special cell's width goes into the
                         // Y variable and its height into the X variable.
-                        // StoreSpecialCellForProperty receives them under those names.
+                        // StoreSpecialCellForProperty receives them as the width and the height.
                         layoutSpecialCellYPoints = ReckonCellWidth(currentWorksheetPart.Worksheet, layoutSpecialCellCol, widthMeasuringUnit);
                         layoutSpecialCellXPoints = ReckonCellHeight(currentWorksheetPart.Worksheet, layoutSpecialCellRow, heightMeasuringUnit);
 
@@ -249,7 +249,7 @@ namespace SharedExcel
 
                         // The reference is one column and one row past the page's bottom right
                         // break, e.g. breaks at column 3 and row 10 give "D11".
-                        StoreSpecialCellForProperty(sheetNames[count], CoordinatesUtils.GetColLetterFromNumber((int)bkColumn + 1) + (bkRow + 1).ToString(), layoutWidth, layoutYPoints: layoutSpecialCellYPoints, layoutHeight, layoutXPoints: layoutSpecialCellXPoints);
+                        StoreSpecialCellForProperty(sheetNames[count], CoordinatesUtils.GetColLetterFromNumber((int)bkColumn + 1) + (bkRow + 1).ToString(), layoutWidth, width: layoutSpecialCellYPoints, layoutHeight, height: layoutSpecialCellXPoints);
 
                         //Comments
                         if (!ConversionParameters.comments && currentWorksheetPart.WorksheetCommentsPart != null)

@@ -11,6 +11,7 @@ using System.IO;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
 using WpfAnimatedGif;
+using AddinRibbon.Utils;
 using System.Drawing.Imaging;
 
 namespace ValbeVio

@@ -10,7 +10,6 @@ using System.Windows.Controls;
 using System.Windows.Forms;
 using System.Windows.Interop;
 using AddinRibbon.EInvoice;
-using AddinRibbon.Models;
 using ValbeVio.Properties;
 using SharedExcel;
 using Microsoft.Office.Interop.Excel;
@@ -23,14 +22,11 @@ using Action = System.Action;
 using System.Runtime.InteropServices;
 using System.Windows.Media;
 using AddinRibbon.Utils;
-using AddinRibbon.ViewModels;
-using AddinRibbon.Views;
 using Microsoft.Office.Interop.Excel;
 
 namespace ValbeVio
 {
     [System.Security.Permissions.PermissionSet(System.Security.Permissions.SecurityAction.Demand, Name = "FullTrust")]
-    [global::Microsoft.VisualStudio.Tools.Applications.Runtime.StartupObjectAttribute(0)]
     public sealed partial class ThisAddIn : Microsoft.Office.Tools.AddInBase, IAlvavexPdfBrewerAddIn, IExcelAddIn, IEInvoiceAddIn, IExcelLayout
     {
         /// <summary>

@@ -22,16 +22,12 @@ using SharedExcel;
 using AddinRibbon.Dialogs;
 using System.ComponentModel.Composition.Primitives;
 using AddinRibbon.Exceptions;
-using SharedOffice;
-using System.Collections.Immutable;
 using AddinRibbon;
 using System.Windows.Controls;
-using ValbeVio.PropertiesViews;
 
 namespace ValbeVio
 {
     [System.Security.Permissions.PermissionSet(System.Security.Permissions.SecurityAction.Demand, Name = "FullTrust")]
-    [StartupObject(0)]
     public sealed partial class ThisAddIn : Microsoft.Office.Tools.AddInBase, IAlvavexPdfBrewerAddIn, IExcelAddIn, IEInvoiceAddIn, IExcelLayout
     {
 

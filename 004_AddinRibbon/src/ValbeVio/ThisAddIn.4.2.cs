@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using AddinRibbon.Classes;
 using Office = Microsoft.Office.Core;
 using Excel = Microsoft.Office.Interop.Excel;
 using AddinRibbon.Interfaces;
 using System.Windows.Forms;
-using CPS_CAL;
 
 namespace ValbeVio
 {

@@ -1,13 +1,8 @@
 namespace ValbeVio
 {
-    using AddinRibbon.Constants;
-    using AddinRibbon.Enumerations;
-    using AddinRibbon.Excel;
-    using AddinRibbon.Excel.Generation;
     using AddinRibbon.Interfaces;
     using AddinRibbon.Utils;
     using ValbeVio.Properties;
-    using ValbeVio.Scripts;
     using Microsoft.Office.Core;
     using Microsoft.Office.Interop.Excel;
     using Microsoft.Office.Tools.Excel;

@@ -15,7 +15,6 @@ using Window = Microsoft.Office.Interop.Excel.Window;
 using xl = Microsoft.Office.Interop.Excel;
 namespace ValbeVio
 {
-    [Microsoft.VisualStudio.Tools.Applications.Runtime.StartupObject(0)]
     [System.Security.Permissions.PermissionSet(System.Security.Permissions.SecurityAction.Demand, Name = "FullTrust")]
     public sealed partial class ThisAddIn : Microsoft.Office.Tools.AddInBase, IAlvavexPdfBrewerAddIn, IExcelAddIn, IEInvoiceAddIn, IExcelLayout
     {

@@ -86,7 +86,7 @@ namespace ValbeVio
         {
             List<Tuple<string, bool>> list = new List<Tuple<string, bool>>();
             string activeName = Application.ActiveSheet.Name;
-            if (SheetSelection == SheetBookMenu.WholeBook)
+            if (SheetSelection == SheetBookMenu.WholeWorkbook)
             {
                 foreach (Worksheet sheet in Application.ActiveWorkbook.Worksheets)
                 {

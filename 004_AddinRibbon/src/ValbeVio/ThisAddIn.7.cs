@@ -10,12 +10,13 @@ using Microsoft.VisualStudio.Tools.Applications.Runtime;
 
 namespace ValbeVio
 {
-    [StartupObject(0)]
     [PermissionSet(SecurityAction.Demand, Name = "FullTrust")]
     public sealed partial class ThisAddIn : AddInBase, IAlvavexPdfBrewerAddIn, IExcelAddIn, IEInvoiceAddIn, IExcelLayout
     {
         public partial class ExportAreaHelper
         {
+            public Range ExportAreaSelection;
+
             public ExportAreaHelper() { }
         }
 
@@ -53,13 +54,11 @@ namespace ValbeVio
             ErrorDlg.ShowDialog();
         }
 
-        public class EInvoicePaneHelper
-        {
-            public EInvoicePaneHelper() { }
-        }
-
         public class SheetPageSetup
         {
+            public bool centeredH;
+            public bool centeredV;
+
             public SheetPageSetup() { }
         }
     }

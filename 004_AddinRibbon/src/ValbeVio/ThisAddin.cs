@@ -12,7 +12,6 @@ using Microsoft.Office.Tools;
 
 using DocumentFormat.OpenXml.Wordprocessing;
 using static ValbeVio.Globals;
-using static ValbeVio.Ribbon;
 using System.Windows;
 using System.Windows.Documents;
 using Image = System.Drawing.Image;
@@ -30,9 +29,6 @@ using System.Windows.Forms;
 using AddinRibbon.Utils;
 using SharedExcel;
 using AddinRibbon.Interfaces;
-using static SharedExcel.SharedExcelExport;
-using static SharedExcel.AlvavexHtmlToOoxml;
-using static SharedExcel.SharedExcelUtilities;
 using SimpleJSON;
 using DocumentFormat.OpenXml.Packaging;
 using AddinRibbon.EInvoice;
@@ -41,7 +37,6 @@ using Microsoft.Office.Interop.Excel;
 using DialogResult = System.Windows.Forms.DialogResult;
 using DataValidation = DocumentFormat.OpenXml.Spreadsheet.DataValidation;
 using System.Diagnostics.Eventing.Reader;
-using static SharedExcel.ExcelManipulate;
 
 namespace ValbeVio
 {
@@ -293,7 +288,7 @@ namespace ValbeVio
 		}
 
 		
-		private void CreatePane(int WindowHwnd, Workbook Workbook, Worksheet Worksheet, EInvoiceFormat InvoiceType, bool Visibility)
+		private void CreatePane(int WindowHwnd, Workbook Workbook, Worksheet Worksheet, EInvoiceFormat InvoiceType, bool Visibility = false)
 		{
 			ExcelUtils.RemoveEditingMode(Globals.ThisAddIn.Application);
 

@@ -6,6 +6,7 @@ namespace AddinRibbon.EInvoice
     /// </summary>
     public enum EInvoiceItemType
     {
+        None = -1,
         Optional = 0,
         Mandatory = 1,
         MandatoryDefaulted = 2,

@@ -50,7 +50,11 @@ namespace AddinRibbon.Interfaces
         /// FatturaPA is the only member whose label carries no version.
         /// </summary>
         [System.ComponentModel.Description("FatturaPA")]
-        FatturaPA = 8
+        FatturaPA = 8,
+        [System.ComponentModel.Description("XRechnung 1.2")]
+        XRechnung120 = 12,
+        [System.ComponentModel.Description("XRechnung 1.3")]
+        XRechnung130 = 13
     }
 
     /// <summary>

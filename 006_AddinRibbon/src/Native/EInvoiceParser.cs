@@ -101,7 +101,7 @@ namespace AddinRibbon.Native
                                                 // Mandatory and OptionalDefaulted items go into the
                                                 // optionals list, and every other type goes into the
                                                 // mandatories list.
-                                                if (itemType == EInvoiceItemType.Mandatory || itemType == EInvoiceItemType.OptionalDefaulted)
+                                                if (itemType == EInvoiceItemType.Optional || itemType == EInvoiceItemType.OptionalDefaulted)
                                                 {
                                                     optionals.Add(new EInvoiceItem(label, helpText, color, itemType, path, helpTextStringId));
                                                 }

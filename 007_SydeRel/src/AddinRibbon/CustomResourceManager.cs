@@ -13,7 +13,7 @@ using System.IO;
 using System.Reflection;
 using System.Resources;
 
-namespace AddinRibbon {
+namespace AddinRibbon.Utils {
     /// <summary>
     /// Wird benötigt, um die im Exe-Ordner liegde Ressource-DLL nutzen zu können.
     /// </summary>
@@ -136,6 +136,14 @@ namespace AddinRibbon {
                 QuickLogger.LogError($"Exception during GetBitmap: {e}");
             }
             return null;
+        }
+
+        /// <summary>
+        /// Gets a bitmap from the ResourceManager as a WPF image source, or null.
+        /// </summary>
+        public System.Windows.Media.Imaging.BitmapSource GetBitmapSource(string Key) {
+            Bitmap Result = GetBitmap(Key);
+            return Result == null ? null : BitmapHelper.BitmapImageFactory(Result);
         }
     }
 }

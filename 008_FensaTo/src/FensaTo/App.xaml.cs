@@ -2,10 +2,11 @@
  * The start of the letter client. "FensaTo.exe letter1.pdf letter2.pdf" opens the job list with
  * one job a letter; "FensaTo.exe -analysis [validate]" opens the batch analysis window instead
  * (its argument "validate" checks the _DETECTION files of a folder). Settings are read at start
- * and written at exit.
+ * (the saved language is applied) and written at exit.
  */
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
@@ -20,6 +21,7 @@ namespace FensaTo
         private void ApplicationStartup(object sender, StartupEventArgs e)
         {
             QuickLogger.LogStart("FensaTo.log");
+            UI.Localization.Manager.Instance.ChangeLanguage(CultureInfo.GetCultureInfo(SettingsManager.Instance.Settings.Language.ToLower()));
             string[] Args = e.Args;
             if (Args.Length > 0 && (Args[0] == "-analysis" || Args[0] == "/analysis"))
             {
@@ -40,31 +42,40 @@ namespace FensaTo
 
         /// <summary>
         /// Logs in to the selected server with the saved credentials (the Vellatix Login
-        /// operation) and returns the engine's result, 0 when the login succeeded.
+        /// operation) and returns the engine's result, 0 when the login succeeded, -1 when the
+        /// engine could not be reached.
         /// </summary>
         public static Task<int> CheckLogin()
         {
             return Task.Run(() =>
             {
                 Settings Settings = SettingsManager.Instance.Settings;
-                using (VellatixJob Job = new VellatixJob())
+                try
                 {
-                    Job.SetProperty(VellatixProperties.Operation, VellatixOperations.Login);
-                    Job.SetProperty(VellatixProperties.BaseURL, Settings.Server.CurrentServer);
-                    Job.SetProperty(VellatixProperties.Username, Settings.Username);
-                    Job.SetProperty(VellatixProperties.Password, Settings.Password);
-                    if (Settings.ProxyType != VellatixProxySettings.ProxyType.None)
+                    using (VellatixJob Job = new VellatixJob())
                     {
-                        Job.SetProperty(VellatixProperties.ProxyType, Settings.ProxyType.ToString());
-                        Job.SetProperty(VellatixProperties.ProxyHost, Settings.ProxyHost);
-                        Job.SetProperty(VellatixProperties.ProxyPort, Settings.ProxyPort.ToString());
-                        Job.SetProperty(VellatixProperties.ProxyUserName, Settings.ProxyUser);
-                        Job.SetProperty(VellatixProperties.ProxyPassword, Settings.ProxyPassword);
+                        Job.SetProperty(VellatixProperties.Operation, VellatixOperations.Login);
+                        Job.SetProperty(VellatixProperties.BaseURL, Settings.Server.CurrentServer);
+                        Job.SetProperty(VellatixProperties.Username, Settings.Username);
+                        Job.SetProperty(VellatixProperties.Password, Settings.Password);
+                        if (Settings.ProxyType != VellatixProxySettings.ProxyType.None)
+                        {
+                            Job.SetProperty(VellatixProperties.ProxyType, Settings.ProxyType.ToString());
+                            Job.SetProperty(VellatixProperties.ProxyHost, Settings.ProxyHost);
+                            Job.SetProperty(VellatixProperties.ProxyPort, Settings.ProxyPort.ToString());
+                            Job.SetProperty(VellatixProperties.ProxyUserName, Settings.ProxyUser);
+                            Job.SetProperty(VellatixProperties.ProxyPassword, Settings.ProxyPassword);
+                        }
+                        int Result = (int)Job.ExecuteNoThrow();
+                        if (Result != 0)
+                            QuickLogger.LogWarning("Login failed: " + Job.GetProperty(VellatixProperties.ErrorMessage));
+                        return Result;
                     }
-                    int Result = (int)Job.ExecuteNoThrow();
-                    if (Result != 0)
-                        QuickLogger.LogWarning("Login failed: " + Job.GetProperty(VellatixProperties.ErrorMessage));
-                    return Result;
+                }
+                catch (Exception E)
+                {
+                    QuickLogger.LogError("Login failed: " + E.Message);
+                    return -1;
                 }
             });
         }

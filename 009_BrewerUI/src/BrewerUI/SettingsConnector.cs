@@ -154,6 +154,39 @@ namespace BrewerUI
             return converter_.getJobProperty(job_, total_path, 1024) == "1";
         }
 
+        /// <summary>
+        /// Appends ".isLocked()" like propertyIsModified: true when the setting is locked by the
+        /// administrator.
+        /// </summary>
+        public bool propertyIsLocked(params string[] path)
+        {
+            return getProperty(string.Join("/", path), ".isLocked()") == "1";
+        }
+
+        public string getMachineId()
+        {
+            return getProperty("other:MachineId");
+        }
+
+        public bool isFreewareLimitExceeded()
+        {
+            return getPropertyAsBool("other:FreewareLimitExceeded");
+        }
+
+        /// <summary>
+        /// Counts one more use of the named statistic; syncStats persists the counters.
+        /// </summary>
+        public bool incStat(string name)
+        {
+            setProperty("other:Statistic", name);
+            return execute("incstat");
+        }
+
+        public bool syncStats()
+        {
+            return execute("syncstats");
+        }
+
         public bool copyProperties(string copyTo, string copyFrom)
         {
             return converter_.copyProperties(job_, copyTo, copyFrom);

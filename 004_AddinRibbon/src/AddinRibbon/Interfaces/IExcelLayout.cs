@@ -18,6 +18,6 @@ namespace AddinRibbon.Interfaces
 		string CommentsInfo();
 		bool ContainsComments();
 		bool ContainsThreadedComments();
-		void SearchKey(object Sel); //TEMP
+		void SearchKey(Microsoft.Office.Interop.Excel.Range Sel);
 	}
 }

@@ -601,7 +601,7 @@ namespace AddinRibbon.Saving
                     }
 
                     // Check if we have overflowing pages or items
-                    foreach ( var entry in Document.AsArray )
+                    foreach ( JSONNode entry in Document.AsArray )
                     {
                         if ( !entry.IsObject )
                         {

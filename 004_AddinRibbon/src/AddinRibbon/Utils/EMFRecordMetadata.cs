@@ -47,7 +47,7 @@ namespace AddinRibbon.Utils
             if (Json != null && Json.IsArray)
             {
                 var Parsed = new List<EMFRecordMetadata>();
-                foreach(var Item in Json.AsArray)
+                foreach(JSONNode Item in Json.AsArray)
                 {
                     if(Item.IsObject)
                     {
@@ -70,7 +70,7 @@ namespace AddinRibbon.Utils
 
                         // Unknown or non-numeric structure values are dropped with a warning, so a
                         // bad entry here can make the count check below fail.
-                        foreach (var s in Record[qq.cY()].AsArray)
+                        foreach (JSONNode s in Record[qq.cY()].AsArray)
                         {
                             if (s.IsNumber && Enum.IsDefined(typeof(MSODOCEXSTRUCTTYPE), s.AsInt))
                             {
@@ -81,7 +81,7 @@ namespace AddinRibbon.Utils
                                 QuickLogger.LogWarning(qq.cy());
                             }
                         }
-                        foreach (var s in Record[qq.cZ()].AsArray)
+                        foreach (JSONNode s in Record[qq.cZ()].AsArray)
                         {
                             if (s.IsString)
                             {

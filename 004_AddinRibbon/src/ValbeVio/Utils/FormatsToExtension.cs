@@ -1,5 +1,6 @@
 using Microsoft.Office.Interop.Excel;
 using System.Collections.Generic;
+using ValbeVio.Properties;
 
 namespace ValbeVio.Utils
 {

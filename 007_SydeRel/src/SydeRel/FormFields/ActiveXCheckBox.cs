@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Microsoft.Office.Interop.Word;
-using SydeRel.AddinRibbon;
+using BrewerSettings = AddinRibbon.BrewerSettings;
 using SimpleJSON;
 
 namespace SydeRel.FormFields

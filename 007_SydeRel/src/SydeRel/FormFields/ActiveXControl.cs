@@ -3,7 +3,7 @@ using Microsoft.Office.Interop.Word;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static AddinRibbon.BrewerSettings;
+using AddinRibbon.BrewerSettings;
 
 namespace SydeRel.FormFields
 {
@@ -16,7 +16,7 @@ namespace SydeRel.FormFields
 		}
 
 		public OLEFormat OLE { get; }
-		public object OLEObj => OLE?.Object;
+		public dynamic OLEObj => OLE?.Object;
 		public bool Inlined { get; }
 		public float LineHeight { get; set; }
 

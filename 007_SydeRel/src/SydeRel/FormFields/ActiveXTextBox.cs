@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using Mtf = ma.sa;
+using Mtf = ma;
 using SimpleJSON;
 using Word = Microsoft.Office.Interop.Word;
 using System.Linq;

@@ -1,4 +1,3 @@
-using SydeRel.Contentcontrols;
 using Microsoft.Office.Interop.Word;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,5 @@
 using AddinRibbon;
+using BrewerSettings = AddinRibbon.BrewerSettings;
 using Microsoft.Office.Interop.Word;
 using System;
 using System.Linq;
@@ -72,7 +73,7 @@ namespace SydeRel.FormFields
             if(InlineShape.Range != null && InlineShape.Range.Font != null) {
                 DefaultFontSize = InlineShape.Range.Font.Size;
             }
-            ActiveXControl Control = ActiveXControl.GetActiveXBaseControl(InlineShape.OLEFormat, inlineShape: true, DefaultFontSize, CheckBoxStyle);
+            ActiveXControl Control = ActiveXControl.GetActiveXBaseControl(InlineShape.OLEFormat, Inlined: true, DefaultFontSize, CheckBoxStyle);
             // These three locals are not used; the same values are read again below.
             int Page = InlineShape.Range.Information[WdInformation.wdActiveEndPageNumber];
             float Top = InlineShape.Range.Information[WdInformation.wdVerticalPositionRelativeToPage];
@@ -141,7 +142,7 @@ namespace SydeRel.FormFields
                 if(Shape.Anchor != null && Shape.Anchor.Font != null) {
                     DefaultFontSize = Shape.Anchor.Font.Size;
                 }
-                Control = ActiveXControl.GetActiveXBaseControl(Shape.OLEFormat, inlineShape: false, DefaultFontSize, CheckBoxStyle);
+                Control = ActiveXControl.GetActiveXBaseControl(Shape.OLEFormat, Inlined: false, DefaultFontSize, CheckBoxStyle);
             } else
             {
                 Control = new CustomSignatureControl(Shape);

@@ -1,5 +1,5 @@
 using AddinRibbon;
-using SydeRel.Contentcontrols;
+using BrewerSettings = AddinRibbon.BrewerSettings;
 using SydeRel.Utils;
 using DocumentFormat.OpenXml.Wordprocessing;
 using Microsoft.Office.Interop.Word;

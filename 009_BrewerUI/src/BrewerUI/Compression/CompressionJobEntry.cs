@@ -77,7 +77,7 @@ namespace BrewerUI.Compression
 
         public override void AfterExecution()
         {
-            if (Status == BatchJobEntryStatus.Finished)
+            if (Status == BatchJobStatus.Completed)
             {
                 if (OpenAfterwards)
                 {

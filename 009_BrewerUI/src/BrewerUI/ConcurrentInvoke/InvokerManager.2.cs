@@ -434,8 +434,8 @@ namespace BrewerUI.ConcurrentInvoke
                         MainInputFile = "Alvavex-PDF-Spooler-File-Input.OverrideBrokenConnection";
                     }
 
-                    Job.setProperty(AlvavexProperty.LicenseCompany, LicenseKeyHolder.GetLicenseCompany());
-                    Job.setProperty(AlvavexProperty.LicenseKey, LicenseKeyHolder.GetLicenseKey());
+                    Job.setProperty(AlvavexProperty.LicenseCompany, Alvavex.Wrappers.PdfLicenseUtils.GetLicenseCompany());
+                    Job.setProperty(AlvavexProperty.LicenseKey, Alvavex.Wrappers.PdfLicenseUtils.GetLicenseKey());
                     Job.setProperty(AlvavexProperty.UsedProfile, ProfileId);
                     Job.setProperty(AlvavexProperty.InputFilename, MainInputFile);
                     Job.setProperty(AlvavexProperty.DestinationDirectory, Directory);

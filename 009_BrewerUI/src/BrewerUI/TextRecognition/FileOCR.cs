@@ -96,7 +96,7 @@ namespace BrewerUI.TextRecognition
         {
             // Only a finished job with the viewer option opens its result. Path.Combine returns
             // OutputFileName unchanged when it is a rooted path.
-            if (Status == BatchJobStatus.Finished && OpenAfterwards)
+            if (Status == BatchJobStatus.Completed && OpenAfterwards)
             {
                 Process.Start(Path.Combine(Path.GetDirectoryName(FileName), OutputFileName));
             }

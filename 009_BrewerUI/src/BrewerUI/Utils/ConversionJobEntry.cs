@@ -1,5 +1,6 @@
 namespace BrewerUI.Utils
 {
+	using BrewerUI.BatchProgress;
 	using SimpleJSON;
 	using System;
 	using System.IO;
@@ -95,7 +96,7 @@ namespace BrewerUI.Utils
 					// The result file never appeared and the document is missing or has the same
 					// write time recorded at construction, so no new output exists.
 					// Dispatcher.Invoke sets the message on the UI thread.
-					Application.Current.Dispatcher.Invoke(() => JobErrorMessage = (string)Localize.PublicVoidProxyElements.Peek("ConversionErrorGeneratingDocument"));
+					Application.Current.Dispatcher.Invoke(() => JobErrorMessage = (string)Localization.PublicVoidProxyElements.Peek("ConversionErrorGeneratingDocument"));
 					return false;
 				}
 				else
@@ -125,7 +126,7 @@ namespace BrewerUI.Utils
 			// failure even if parsing succeeded.
 			if (!File.Exists((string)FileJson["Path"]) || FileJson["HadError"].AsBool)
 			{
-				Application.Current.Dispatcher.Invoke(() => JobErrorMessage = (string)Localize.PublicVoidProxyElements.Peek("ConversionErrorGeneratingDocument"));
+				Application.Current.Dispatcher.Invoke(() => JobErrorMessage = (string)Localization.PublicVoidProxyElements.Peek("ConversionErrorGeneratingDocument"));
 				return false;
 			}
 			else
@@ -229,7 +230,7 @@ namespace BrewerUI.Utils
 		public override void ItemAction()
 		{
 			// Only a finished job has a document to open.
-			if (this.Status == BatchJobStatus.Finished)
+			if (this.Status == BatchJobStatus.Completed)
 			{ Process.Start(Document); }
 		}
 	}

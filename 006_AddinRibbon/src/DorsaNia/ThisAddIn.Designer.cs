@@ -1,0 +1,32 @@
+// The designer part of ThisAddIn that Visual Studio generates for a PowerPoint add-in and that
+// the first commit lacks: the fields ThisAddIn.cs uses, the constructor the runtime calls, and
+// TaskPaneHost, the add-in's Globals class (the add-in and the factory of its task panes).
+namespace DorsaNia
+{
+	public sealed partial class ThisAddIn
+	{
+		internal Microsoft.Office.Interop.PowerPoint.Application AddIn;
+
+		private AddinRibbon.Ribbon ribbon;
+		private System.Globalization.CultureInfo uiCultureInfo;
+		/// <summary>Drawn shapes for the engine; the PowerPoint add-in collects none.</summary>
+		private string Shapes;
+
+		[System.Diagnostics.DebuggerNonUserCode()]
+		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+		public ThisAddIn(Microsoft.Office.Tools.Factory factory, System.IServiceProvider serviceProvider) :
+			base(factory, serviceProvider, "AddIn", "ThisAddIn")
+		{
+			TaskPaneHost.Factory = factory;
+		}
+	}
+
+	internal sealed partial class TaskPaneHost
+	{
+		private TaskPaneHost() { }
+
+		internal static ThisAddIn ThisAddIn { get; set; }
+
+		internal static Microsoft.Office.Tools.Factory Factory { get; set; }
+	}
+}

@@ -1,0 +1,69 @@
+// Host example of the PowerPoint add-in DorsaNia: does PowerPoint's part and no more. It opens a
+// .pptx in the PowerPoint stand-in, creates the add-in as the VSTO runtime does (constructor,
+// Initialize, InitializeDataBindings, FinishInitialization), asks for the ribbon
+// (CreateRibbonExtensibilityObject, GetCustomUI, the onLoad callback), presses "create PDF"
+// through the ribbon callback and shuts the add-in down.
+// Usage: PowerPointHost.exe <presentation.pptx> [control id, default Ribbon_CreatePDFButton]
+using System;
+using DorsaNia;
+using Microsoft.Office.Core;
+using Microsoft.VisualStudio.Tools.Applications.Runtime;
+using PowerPoint = Microsoft.Office.Interop.PowerPoint;
+
+namespace PowerPointHost
+{
+	public static class Program
+	{
+		public static int Main(string[] args)
+		{
+			if (args.Length < 1)
+			{
+				Console.Error.WriteLine("usage: PowerPointHost <presentation.pptx> [control id]");
+				return 2;
+			}
+			PowerPoint.Application application = new PowerPoint.Application();
+			application.Presentations.Open(args[0]);
+
+			IEntryPoint addIn = new ThisAddIn(new Microsoft.Office.Tools.Factory(), new HostServices(application));
+			addIn.Initialize();
+			addIn.InitializeDataBindings();
+			addIn.FinishInitialization();
+
+			AddinRibbon.Ribbon ribbon = (AddinRibbon.Ribbon)addIn.CreateRibbonExtensibilityObject();
+			if (ribbon == null)
+			{
+				Console.Error.WriteLine("The add-in made no ribbon.");
+				return 1;
+			}
+			Console.WriteLine(ribbon.GetCustomUI("Microsoft.PowerPoint.Presentation"));
+			ribbon.RibbonLoad(new RibbonUI());
+			ribbon.CreatePDFAction(new RibbonControl(args.Length > 1 ? args[1] : "Ribbon_CreatePDFButton"));
+			addIn.OnShutdown();
+			return 0;
+		}
+
+		/// <summary>What the runtime's service provider hands the add-in: PowerPoint's Application.</summary>
+		private sealed class HostServices : IServiceProvider
+		{
+			private readonly PowerPoint.Application Application;
+			public HostServices(PowerPoint.Application application) { Application = application; }
+			public object GetService(Type serviceType) => serviceType == typeof(PowerPoint.Application) ? Application : null;
+		}
+
+		private sealed class RibbonUI : IRibbonUI
+		{
+			public void Invalidate() { }
+			public void InvalidateControl(string ControlID) { }
+			public void ActivateTabMso(string ControlID) { }
+			public void ActivateTabQ(string ControlID, string Namespace) { }
+		}
+
+		private sealed class RibbonControl : IRibbonControl
+		{
+			public RibbonControl(string id) { Id = id; }
+			public string Id { get; }
+			public object Context => null;
+			public string Tag => "";
+		}
+	}
+}
