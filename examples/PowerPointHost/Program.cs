@@ -2,8 +2,10 @@
 // .pptx in the PowerPoint stand-in, creates the add-in as the VSTO runtime does (constructor,
 // Initialize, InitializeDataBindings, FinishInitialization), asks for the ribbon
 // (CreateRibbonExtensibilityObject, GetCustomUI, the onLoad callback), presses "create PDF"
-// through the ribbon callback and shuts the add-in down.
-// Usage: PowerPointHost.exe <presentation.pptx> [control id, default Ribbon_CreatePDFButton]
+// through the ribbon callback and shuts the add-in down, as the runtime does, reporting what the
+// add-in throws instead of stopping. Under Mono the ribbon is not made: AddinRibbon.Ribbon needs
+// WPF (see README).
+// Usage: mono PowerPointHost.exe <presentation.pptx>
 using System;
 using DorsaNia;
 using Microsoft.Office.Core;
@@ -18,28 +20,42 @@ namespace PowerPointHost
 		{
 			if (args.Length < 1)
 			{
-				Console.Error.WriteLine("usage: PowerPointHost <presentation.pptx> [control id]");
+				Console.Error.WriteLine("usage: PowerPointHost <presentation.pptx>");
 				return 2;
 			}
 			PowerPoint.Application application = new PowerPoint.Application();
-			application.Presentations.Open(args[0]);
+			PowerPoint.Presentation presentation = application.Presentations.Open(args[0]);
+			Console.WriteLine("Opened " + presentation.FullName + ": " + presentation.Slides.Count + " slides.");
 
 			IEntryPoint addIn = new ThisAddIn(new Microsoft.Office.Tools.Factory(), new HostServices(application));
 			addIn.Initialize();
 			addIn.InitializeDataBindings();
 			addIn.FinishInitialization();
+			Console.WriteLine("Add-in started.");
 
 			AddinRibbon.Ribbon ribbon = (AddinRibbon.Ribbon)addIn.CreateRibbonExtensibilityObject();
 			if (ribbon == null)
 			{
-				Console.Error.WriteLine("The add-in made no ribbon.");
+				Console.WriteLine("The add-in made no ribbon.");
+			}
+			else
+			{
+				Console.WriteLine(ribbon.GetCustomUI("Microsoft.PowerPoint.Presentation"));
+				ribbon.RibbonLoad(new RibbonUI());
+				ribbon.CreatePDFPress(new RibbonControl("Ribbon_CreatePDF"), true);
+				Console.WriteLine("Create PDF pressed.");
+			}
+			try
+			{
+				addIn.OnShutdown();
+			}
+			catch (Exception e)
+			{
+				Console.WriteLine("The add-in failed on shutdown: " + e.Message);
 				return 1;
 			}
-			Console.WriteLine(ribbon.GetCustomUI("Microsoft.PowerPoint.Presentation"));
-			ribbon.RibbonLoad(new RibbonUI());
-			ribbon.CreatePDFAction(new RibbonControl(args.Length > 1 ? args[1] : "Ribbon_CreatePDFButton"));
-			addIn.OnShutdown();
-			return 0;
+			Console.WriteLine("Add-in shut down.");
+			return ribbon == null ? 1 : 0;
 		}
 
 		/// <summary>What the runtime's service provider hands the add-in: PowerPoint's Application.</summary>

@@ -59,13 +59,7 @@ namespace DorsaNia.Tests
 				"><p:cSld><p:spTree/></p:cSld>",
 				PresentationFile.MovieSlide.Replace("{0}", "Movie1").Replace("{{", "{").Replace("}}", "}"))).AddIn;
 			string temp = Path.Combine(Folder, "temp");
-			Directory.CreateDirectory(temp);
-			// What ExtractPptMedia leaves for the movie's slide (2): its relationships, naming the
-			// shape's plug-in part, and the part that names the movie file. Under the placeholder
-			// strings the unzip filters match no entry, so the test puts them where it would (the
-			// attributes are read in the namespace that Text1() names).
-			File.WriteAllText(Path.Combine(temp, "GetString9072GetString908"), "<GetString912Movie1GetString913 xmlns:t=\"Text1\"><Relationship t:GetString914=\"rId7\"/></GetString912Movie1GetString913>");
-			File.WriteAllText(Path.Combine(temp, "GetString9072GetString909"), "<Relationships xmlns:t=\"Text1\"><Relationship t:GetString915=\"rId6\" t:GetString916=\"../media/other.mp4\"/><Relationship t:GetString915=\"rId7\" t:GetString916=\"../media/media1.mp4\"/></Relationships>");
+			PresentationFile.WriteMovieRelationships(temp, 2, "Movie1");
 
 			JSONArray media = JSON.Parse(addIn.GetRichMedia(temp)).AsArray;
 

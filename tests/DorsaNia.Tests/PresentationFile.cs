@@ -49,6 +49,19 @@ namespace DorsaNia.Tests
 			return path;
 		}
 
+		/// <summary>
+		/// What ExtractPptMedia leaves in the temp folder for a movie's slide: its relationships,
+		/// naming the shape's plug-in part, and the part that names the movie file (media1.mp4).
+		/// Under the placeholder strings the unzip filters match no entry, so the test puts them
+		/// where it would (the attributes are read in the namespace that Text1() names).
+		/// </summary>
+		public static void WriteMovieRelationships(string temp, int slide, string shape)
+		{
+			Directory.CreateDirectory(temp);
+			File.WriteAllText(Path.Combine(temp, "GetString907" + slide + "GetString908"), "<GetString912" + shape + "GetString913 xmlns:t=\"Text1\"><Relationship t:GetString914=\"rId7\"/></GetString912" + shape + "GetString913>");
+			File.WriteAllText(Path.Combine(temp, "GetString907" + slide + "GetString909"), "<Relationships xmlns:t=\"Text1\"><Relationship t:GetString915=\"rId6\" t:GetString916=\"../media/other.mp4\"/><Relationship t:GetString915=\"rId7\" t:GetString916=\"../media/media1.mp4\"/></Relationships>");
+		}
+
 		private static void Feed(OpenXmlPart part, string xml)
 		{
 			using (MemoryStream stream = new MemoryStream(Encoding.UTF8.GetBytes(xml)))

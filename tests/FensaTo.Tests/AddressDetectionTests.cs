@@ -13,6 +13,12 @@ namespace FensaTo.Tests
     {
         static Settings Settings => TestSetup.Settings;
 
+        public AddressDetectionTests()
+        {
+            // Settings file and address-recognition service of the tests, before any use.
+            _ = TestSetup.Settings;
+        }
+
         [Fact]
         public void PerformDetection_OnLetterWithMissingSenderWindow_SearchesWithTheServiceAndReportsNothingFound()
         {

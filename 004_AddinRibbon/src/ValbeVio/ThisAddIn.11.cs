@@ -17,8 +17,8 @@ namespace ValbeVio
 {
     public sealed partial class ThisAddIn
     {
-        private AddinRibbon.Ribbon Ribbon;
-        public SettingsReader BrewerSettings { get; private set; }
+        internal AddinRibbon.Ribbon Ribbon;
+        public SettingsReader BrewerSettings { get; internal set; }
         private CultureInfo Culture;
         private Dispatcher DispatcherInternal;
         private readonly object ShowNewsLock = new object();

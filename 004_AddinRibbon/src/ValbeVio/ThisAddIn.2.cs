@@ -182,7 +182,7 @@ namespace ValbeVio
                     Dispatcher.Invoke(() =>
                     {
                         CustomizedErrorMsgBox UnableToPinpoint = new CustomizedErrorMsgBox(Ribbon.ResourceManager.GetString(nameof(ValbeVio.Properties.Strings.EInvoiceCellUnableToPinpoint)), Ribbon.ResourceManager);
-                        UnableToPinpoint.CenterOnOwner((IntPtr)Application.ActiveWindow.Hwnd, Application.ActiveWindow.WindowState == XlWindowState.xlMaximized);
+                        RibbonUtils.CenterOnOwner(UnableToPinpoint, (IntPtr)Application.ActiveWindow.Hwnd, Application.ActiveWindow.WindowState == XlWindowState.xlMaximized);
                         _ = UnableToPinpoint.ShowDialog();
                     });
 

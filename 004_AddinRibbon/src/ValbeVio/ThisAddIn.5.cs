@@ -115,7 +115,7 @@ namespace ValbeVio
                         // not retry on the next workbook.
                         BrewerSettings.ShowNews = false;
                         var newsWindow = new NewsWindow(Ribbon.ResourceManager);
-                        newsWindow.CenterOnOwner(new IntPtr(Application.ActiveWindow.Hwnd), Application.ActiveWindow.WindowState == XlWindowState.xlMaximized);
+                        RibbonUtils.CenterOnOwner(newsWindow, new IntPtr(Application.ActiveWindow.Hwnd), Application.ActiveWindow.WindowState == XlWindowState.xlMaximized);
                         newsWindow.Show();
                     }
                 }

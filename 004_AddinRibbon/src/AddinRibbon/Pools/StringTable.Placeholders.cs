@@ -23,6 +23,14 @@ namespace App.Strings
 			}
 		}
 
+		public static string GetString438() => "GetString438";
+		public static string GetString439() => "GetString439";
+		public static string GetString440() => "GetString440";
+		public static string GetString441() => "GetString441";
+		public static string GetString467() => "GetString467";
+		public static string GetString469() => "GetString469";
+		public static string GetString476() => "GetString476";
+		public static string GetString477() => "GetString477";
 		public static string DW() => "DW";
 		public static string EL() => "EL";
 		public static string EN() => "EN";
@@ -52,14 +60,6 @@ namespace App.Strings
 		public static string Ex() => "Ex";
 		public static string Ey() => "Ey";
 		public static string Ez() => "Ez";
-		public static string GetString438() => "GetString438";
-		public static string GetString439() => "GetString439";
-		public static string GetString440() => "GetString440";
-		public static string GetString441() => "GetString441";
-		public static string GetString467() => "GetString467";
-		public static string GetString469() => "GetString469";
-		public static string GetString476() => "GetString476";
-		public static string GetString477() => "GetString477";
 		public static string eA() => "eA";
 		public static string eB() => "eB";
 		public static string eC() => "eC";

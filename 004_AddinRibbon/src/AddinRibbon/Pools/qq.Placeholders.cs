@@ -453,7 +453,6 @@ namespace kt
 		public static string cO() => "cO";
 		public static string cP() => "cP";
 		public static string cQ() => "cQ";
-		public static string cR() => "cR";
 		public static string cS() => "cS";
 		public static string cT() => "cT";
 		public static string cU() => "cU";

@@ -40,3 +40,20 @@ namespace SydeRel.FormFields
         public const string V = "V";
     }
 }
+
+namespace SydeRel.FormFields
+{
+    /// <summary>
+    /// Names of the PDF list-box field and its appearance.
+    /// </summary>
+    internal static class LiteralsForCSable
+    {
+        public const string Widget = "Widget";
+        public const string n = "N";
+        public const string ft = "FT";
+        public const string Btn = "Btn";
+        public const string ff = "Ff";
+        public const string Opt = "Opt";
+        public const string Kids = "Kids";
+    }
+}

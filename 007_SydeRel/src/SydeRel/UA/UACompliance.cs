@@ -455,7 +455,7 @@ namespace SydeRel.UA
                         {
                             // The paragraph text is truncated to 16 characters for the message. If
                             // Text is null, Feedback stays null and the page is still added.
-                            Feedback = string.Format(MultilingualStrings.TL_HEADING_HIERACHY, Truncate(FaultyRange.Text, 16), currentOutlineLevel);
+                            Feedback = string.Format(MultilingualStrings.TL_HEADING_HIERACHY, RibbonUtils.Truncate(FaultyRange.Text, 16), currentOutlineLevel);
                         }
                         Dispatcher.Invoke(new Action(() =>
                         {
@@ -505,7 +505,7 @@ namespace SydeRel.UA
                         Feedback = null;
                         if (FaultyRange.Text != null)
                         {
-                            Feedback = string.Format(MultilingualStrings.TL_HEADING_HIERACHY, Truncate(FaultyRange.Text, 16), currentOutlineLevel);
+                            Feedback = string.Format(MultilingualStrings.TL_HEADING_HIERACHY, RibbonUtils.Truncate(FaultyRange.Text, 16), currentOutlineLevel);
                         }
                         Dispatcher.Invoke(new Action(() =>
                         {

@@ -336,7 +336,7 @@ namespace SydeRel.UA
                 // Removal happens after the scan because the array cannot be modified while it is
                 // being enumerated.
                 foreach (JSONArray JointToErase in JointsToErase)
-                    Joints.Remove(JointToErase);
+                    Joints.Remove((JSONNode)JointToErase);
 
                 // An emptied array is removed so consumers never see an empty sharedParagraphs
                 // key.
@@ -749,7 +749,7 @@ namespace SydeRel.UA
             foreach (FootnoteAddinRecord AddinRecord in FootnoteAddinRecords)
             {
                 FootnoteUAInfo Info = new FootnoteUAInfo();
-                Info.Kind = AddinRecord.Kind == typeof(Word.Footnote) ? MSODOCEXSTRUCTTYPE.msodocexStructTypeNote : MSODOCEXSTRUCTTYPE.msodocexStructTypeEndnote;
+                Info.Kind = AddinRecord.Kind == typeof(Word.Footnote) ? MSODOCEXSTRUCTTYPE.msodocexStructTypeFootnote : MSODOCEXSTRUCTTYPE.msodocexStructTypeEndnote;
 
                 Info.ReferenceLabel = EMFRecords.FirstOrDefault(EMFRecord =>
                     EMFRecord.Page == AddinRecord.ReferencePage &&

@@ -16,6 +16,13 @@ namespace Alvavex.Wrappers
         {
             public const Wrappers.AlvavexProperty DrawShape = Wrappers.AlvavexProperty.DrawShape;
             public const Wrappers.AlvavexProperty JoinHistory = Wrappers.AlvavexProperty.JoinHistory;
+            public const Wrappers.AlvavexProperty InsertEmptyPageAtJoinHistoryIfUneven = Wrappers.AlvavexProperty.InsertEmptyPageAtJoinHistoryIfUneven;
+            public const Wrappers.AlvavexProperty InsertEmptyPageOmitLast = Wrappers.AlvavexProperty.InsertEmptyPageOmitLast;
         }
     }
+
+    /// <summary>
+    /// The old name of <see cref="AlvavexPdfToolbox2Job"/>, which 009's ThumbnailPreviewer still uses.
+    /// </summary>
+    public class PdfModuleJob : AlvavexPdfToolbox2Job { }
 }

@@ -617,7 +617,7 @@ namespace BrewerUI.ConcurrentInvoke
                         {
                             if (Member != null && Member.IsObject)
                             {
-                                foreach (var Child in Member.AsObject)
+                                foreach (KeyValuePair<string, JSONNode> Child in Member.AsObject)
                                 {
                                     if (Child.Value == null) continue;
                                     // Array members become "Path[i]/Key" and scalars stay "Path".

@@ -61,3 +61,41 @@ namespace BrewerUI
         }
     }
 }
+
+namespace BrewerUI
+{
+    /// <summary>
+    /// Placeholder of the hidden string pool Str (its text is not in the code and is not decoded
+    /// here): each called member holds its own name, per the project's placeholder rule.
+    /// </summary>
+    internal static class Str
+    {
+        public const string PROXY = nameof(PROXY);
+        public const string ENABLE = nameof(ENABLE);
+        public const string Host = nameof(Host);
+        public const string PROXY_PORT = nameof(PROXY_PORT);
+        public const string Username = nameof(Username);
+        public const string Password = nameof(Password);
+    }
+
+    /// <summary>
+    /// The PDF toolbox's keys of the documents' rotations (the whole document, and "+ page index").
+    /// </summary>
+    internal static class FreeLocalVars
+    {
+        public const string kPropertyKeyRotation = "Rotation";
+        public const string kPropertyKeyPageRotation = "PageRotation.";
+    }
+}
+
+namespace BrewerUI.ConcurrentInvoke
+{
+    internal static class Settings
+    {
+        /// <summary>
+        /// The folder, below the temporary ALVAVEX folder, where the previews of the invokes are
+        /// converted.
+        /// </summary>
+        public static string GetConfigDir() => "_concurrentinvokes";
+    }
+}

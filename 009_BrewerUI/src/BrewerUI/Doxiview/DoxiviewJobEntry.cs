@@ -158,7 +158,7 @@ namespace BrewerUI.Doxiview
         public override void ItemAction()
         {
             // Only after successful upload
-            if (Status == CommonStyle.ST.ButtonState.Normal)
+            if (Status == BatchJobStatus.Completed)
             {
                 VisitLink();
             }

@@ -317,7 +317,7 @@ namespace BrewerUI.Localization
       }
       else if (Context is TextBox textBox)
       {
-        textBox.SetPlaceholder(Text);
+        Alvavex.UI.CommonStyle.TextBoxExtensions.SetPlaceholder(textBox, Text);
       }
       else if (Context is ListBoxItem LBI)
       {

@@ -81,8 +81,8 @@ namespace BrewerUI.MergeSplit
                     {
                         Job.setProperty("defaults.profile", "intermediate_step");
                         Job.setProperty(AlvavexProperty.BrewerIntermediateStep, "true");
-                        Job.setProperty(AlvavexProperty.LicenseCompany, HostSecurity.LicenseKey.COMPANY);
-                        Job.setProperty(AlvavexProperty.LicenseKey, HostSecurity.LicenseKey.LICENSE);
+                        Job.setProperty(AlvavexProperty.LicenseCompany, Alvavex.Wrappers.PdfLicenseUtils.GetLicenseCompany());
+                        Job.setProperty(AlvavexProperty.LicenseKey, Alvavex.Wrappers.PdfLicenseUtils.GetLicenseKey());
                         Job.setProperty(AlvavexProperty.InputFilename, File);
                         Job.setProperty(AlvavexProperty.UsedProfile, "intermediate_step");
                         Job.setProperty(AlvavexProperty.SaveLocation, "same");

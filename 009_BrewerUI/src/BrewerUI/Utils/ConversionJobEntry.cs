@@ -96,7 +96,7 @@ namespace BrewerUI.Utils
 					// The result file never appeared and the document is missing or has the same
 					// write time recorded at construction, so no new output exists.
 					// Dispatcher.Invoke sets the message on the UI thread.
-					Application.Current.Dispatcher.Invoke(() => JobErrorMessage = (string)Localization.PublicVoidProxyElements.Peek("ConversionErrorGeneratingDocument"));
+					Application.Current.Dispatcher.Invoke(() => JobErrorMessage = (string)BrewerUI.Localization.PublicVoidProxyElements.Peek("ConversionErrorGeneratingDocument"));
 					return false;
 				}
 				else
@@ -126,7 +126,7 @@ namespace BrewerUI.Utils
 			// failure even if parsing succeeded.
 			if (!File.Exists((string)FileJson["Path"]) || FileJson["HadError"].AsBool)
 			{
-				Application.Current.Dispatcher.Invoke(() => JobErrorMessage = (string)Localization.PublicVoidProxyElements.Peek("ConversionErrorGeneratingDocument"));
+				Application.Current.Dispatcher.Invoke(() => JobErrorMessage = (string)BrewerUI.Localization.PublicVoidProxyElements.Peek("ConversionErrorGeneratingDocument"));
 				return false;
 			}
 			else

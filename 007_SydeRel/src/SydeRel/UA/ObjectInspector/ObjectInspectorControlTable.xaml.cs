@@ -494,7 +494,7 @@ namespace SydeRel.UA.ObjectInspector
                     // a flag already written before the failure is written again. If the retry
                     // fails with no locks left, the nested call rethrows. On No, nothing is
                     // undone: steps that succeeded before the failure stay in the document.
-                    if (System.Windows.Forms.MessageBox.Show(Win32WindowWrapper.FromHandle(WindowHwnd), ErrorMessage, ErrorTitle, System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Exclamation) == System.Windows.Forms.DialogResult.Yes)
+                    if (System.Windows.Forms.MessageBox.Show(AddinRibbon.Native.WindowHandleWrapper.FromIntHandle(WindowHwnd), ErrorMessage, ErrorTitle, System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Exclamation) == System.Windows.Forms.DialogResult.Yes)
                     {
                         foreach (Microsoft.Office.Interop.Word.ContentControl item in ContentControls)
                         {

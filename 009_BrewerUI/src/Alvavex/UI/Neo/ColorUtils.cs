@@ -9,7 +9,7 @@ using System.Windows.Media;
 
 namespace Alvavex.UI.Neo
 {
-    static class ColorUtils
+    public static class ColorUtils
     {
         /// <summary>
         /// Alpha comes from the top byte, and red, green and blue from the lowest, second and third
