@@ -7,7 +7,8 @@ namespace DorsaNia.Tests
 {
 	/// <summary>
 	/// The add-in's Initialize turns on WinForms visual styles, which under Mono needs an X display:
-	/// when none is set, a private Xvfb is started for the test run and stopped when it ends.
+	/// when none is set, a private Xvfb is started for the test run, and a watcher stops it once
+	/// the test process has gone.
 	/// </summary>
 	internal static class Display
 	{
@@ -27,8 +28,8 @@ namespace DorsaNia.Tests
 					{
 						continue;
 					}
-					Process server = Process.Start(new ProcessStartInfo("Xvfb", ":" + number + " -nolisten tcp") { UseShellExecute = false, RedirectStandardError = true });
-					AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { server.Kill(); } catch { } };
+					string watch = "Xvfb :" + number + " -nolisten tcp 2>/dev/null & x=$!; while kill -0 " + Process.GetCurrentProcess().Id + " 2>/dev/null; do sleep 1; done; kill $x";
+					Process.Start(new ProcessStartInfo("sh", "-c \"" + watch + "\"") { UseShellExecute = false });
 					for (int i = 0; i < 100 && !File.Exists("/tmp/.X11-unix/X" + number); i++)
 					{
 						Thread.Sleep(50);
