@@ -34,6 +34,11 @@ internal class LibraryInterface
     };
   }
 
+  /// <summary>
+  /// The facade that every entry point forwards to (SavingWorkflow reaches it through here).
+  /// </summary>
+  internal static BrewerUi GetBrewerUi() => BrewerUi.GetBrewerUi();
+
   [return: MarshalAs(UnmanagedType.LPWStr)]
   public static string isLocked([MarshalAs(UnmanagedType.LPWStr)]string filename)
   {

@@ -43,6 +43,20 @@ namespace Microsoft.Office.Interop.Excel
 		/// <summary>All cells; index with [row, column] (1-based).</summary>
 		public Range Cells => new Range(this, new[] { (1, 1, 1048576, 16384) });
 
+		/// <summary>A range by its address ("B2", "B2:C3"), or the span between two cells.</summary>
+		public Range get_Range(object Cell1, object Cell2 = null)
+		{
+			if (Cell2 != null)
+			{
+				Range from = get_Range(Cell1), to = get_Range(Cell2);
+				return new Range(this, new[] { (from.Row, from.Column, to.Row, to.Column) });
+			}
+			string[] ends = Cell1.ToString().Replace("$", "").Split(':');
+			var (row1, column1) = XlsxPackage.Parse(ends[0]);
+			var (row2, column2) = ends.Length > 1 ? XlsxPackage.Parse(ends[1]) : (row1, column1);
+			return new Range(this, new[] { (row1, column1, row2, column2) });
+		}
+
 		/// <summary>From A1 to the last cell that holds something.</summary>
 		internal Range UsedRange
 		{

@@ -73,7 +73,8 @@ namespace AddinRibbon.Tests
 				new[] { typeof(CreationParameters), typeof(bool).MakeByRefType() }, null).Invoke(null, Arguments);
 
 			Assert.False((bool)Arguments[1]);
-			Assert.True(File.Exists(Path.Combine(TempPath, "Book")) || File.Exists(Path.Combine(TempPath, "Book.pdf")));
+			// The intermediate PDF lands where the final job reads its input.
+			Assert.True(File.Exists(Result.ExportedDocument));
 		}
 
 		[Fact]

@@ -39,7 +39,7 @@ namespace DorsaNia.Tests
 			ThisAddIn addIn = new AddInHost(PresentationFile.Write(Path.Combine(Folder, "talk.pptx"), "2",
 				"><p:cSld><p:spTree/></p:cSld><p:transition><p:dissolve/></p:transition>",
 				" show=\"0\"><p:cSld><p:spTree/></p:cSld>",
-				PresentationFile.MovieSlide.Replace("{0}", "Movie1").Replace("{{", "{").Replace("}}", "}"))).AddIn;
+				PresentationFile.MovieSlide("Movie1"))).AddIn;
 			string temp = Path.Combine(Folder, "temp");
 			PresentationFile.WriteMovieRelationships(temp, 3, "Movie1");
 			object configuration = Create("AddinRibbon.Saving.SavingParameters", ("AddIn", addIn), ("UseEmbeddedVideos", true), ("UsePresentationMode", true));

@@ -28,7 +28,7 @@ namespace DorsaNia.Tests
 					{
 						continue;
 					}
-					string watch = "Xvfb :" + number + " -nolisten tcp 2>/dev/null & x=$!; while kill -0 " + Process.GetCurrentProcess().Id + " 2>/dev/null; do sleep 1; done; kill $x";
+					string watch = "Xvfb :" + number + " -nolisten tcp 2>/dev/null & x=$!; while kill -0 " + Process.GetCurrentProcess().Id + " 2>/dev/null; do sleep 1; done; kill $x; wait $x";
 					Process.Start(new ProcessStartInfo("sh", "-c \"" + watch + "\"") { UseShellExecute = false });
 					for (int i = 0; i < 100 && !File.Exists("/tmp/.X11-unix/X" + number); i++)
 					{

@@ -57,7 +57,7 @@ namespace DorsaNia.Tests
 		{
 			ThisAddIn addIn = new AddInHost(PresentationFile.Write(Path.Combine(Folder, "talk.pptx"), null,
 				"><p:cSld><p:spTree/></p:cSld>",
-				PresentationFile.MovieSlide.Replace("{0}", "Movie1").Replace("{{", "{").Replace("}}", "}"))).AddIn;
+				PresentationFile.MovieSlide("Movie1"))).AddIn;
 			string temp = Path.Combine(Folder, "temp");
 			PresentationFile.WriteMovieRelationships(temp, 2, "Movie1");
 
@@ -71,6 +71,25 @@ namespace DorsaNia.Tests
 			Assert.Equal("100Text186", media[0]["Text187"].Value);
 			Assert.Equal("50Text186", media[0]["Text188"].Value);
 			Assert.Equal("GetString932", media[0]["GetString928"].Value);
+		}
+
+		[Fact]
+		public void GetHybridSource_IsTheSavedFileOrACopyOfTheUnsavedPresentationInTheTempFolder()
+		{
+			string path = PresentationFile.Write(Path.Combine(Folder, "talk.pptx"), null, "><p:cSld><p:spTree/></p:cSld>");
+			AddInHost host = new AddInHost(path);
+			string temp = Path.Combine(Folder, "temp");
+			Directory.CreateDirectory(temp);
+
+			Assert.Equal(path, host.AddIn.GetHybridSource(temp));
+			host.Application.ActivePresentation.Saved = Microsoft.Office.Core.MsoTriState.msoFalse;
+			string copy = host.AddIn.GetHybridSource(temp);
+
+			Assert.Equal(Path.Combine(temp, "talk.pptx"), copy);
+			using (var document = DocumentFormat.OpenXml.Packaging.PresentationDocument.Open(copy, false))
+			{
+				Assert.Single(document.PresentationPart.SlideParts);
+			}
 		}
 	}
 }

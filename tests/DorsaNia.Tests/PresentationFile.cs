@@ -13,9 +13,9 @@ namespace DorsaNia.Tests
 
 		/// <summary>A slide with a movie picture named <paramref name="name"/> (shape id 2) whose
 		/// video is a part of the package (relationship ids rIdVideo, rIdMedia).</summary>
-		public const string MovieSlide = "><p:cSld><p:spTree><p:nvGrpSpPr><p:cNvPr id=\"1\" name=\"\"/><p:cNvGrpSpPr/><p:nvPr/></p:nvGrpSpPr><p:grpSpPr/>"
+		public static string MovieSlide(string name) => string.Format("><p:cSld><p:spTree><p:nvGrpSpPr><p:cNvPr id=\"1\" name=\"\"/><p:cNvGrpSpPr/><p:nvPr/></p:nvGrpSpPr><p:grpSpPr/>"
 			+ "<p:pic><p:nvPicPr><p:cNvPr id=\"2\" name=\"{0}\"/><p:cNvPicPr/><p:nvPr><a:videoFile r:link=\"rIdVideo\"/><p:extLst><p:ext uri=\"{{DAA4B4D4-6D71-4841-9C94-3DE7FCFB9230}}\"><p14:media r:embed=\"rIdMedia\"/></p:ext></p:extLst></p:nvPr></p:nvPicPr>"
-			+ "<p:blipFill/><p:spPr><a:xfrm><a:off x=\"127000\" y=\"254000\"/><a:ext cx=\"1270000\" cy=\"635000\"/></a:xfrm></p:spPr></p:pic></p:spTree></p:cSld>";
+			+ "<p:blipFill/><p:spPr><a:xfrm><a:off x=\"127000\" y=\"254000\"/><a:ext cx=\"1270000\" cy=\"635000\"/></a:xfrm></p:spPr></p:pic></p:spTree></p:cSld>", name);
 
 		public static string Write(string path, string startSlide, params string[] slides)
 		{

@@ -42,6 +42,27 @@ namespace FensaTo.Tests
         }
 
         [Fact]
+        public void PerformDetection_ByTheRulesAndTheService_ReportsNothingFound()
+        {
+            Settings.Provider = FeaturesProvider.Germany;
+            Settings.UseAIAddressRecognition = true;
+            string Letter = TestSetup.WriteLetter("ruled.pdf", "Max Muster Weg 1 12345 Stadt", "Erika Muster", "Hauptstr. 5", "54321 Berlin");
+
+            DetectionResult Result = AddressDetection.PerformDetection(new DetectionInfo
+            {
+                InputFile = Letter,
+                Rules = TargetAddressesRule.GetTestRules(),
+                UseOCRAsFallback = true,
+                TestMode = true,
+            });
+
+            // As the batch analysis asks: the rule windows hold no text the stand-in can read, then
+            // the service finds no address either.
+            Assert.Equal(AddressStatus.Invalid, Result.Status);
+            Assert.Null(Result.Recipient);
+        }
+
+        [Fact]
         public void PerformDetection_WithoutRules_Throws()
         {
             var E = Assert.Throws<Exception>(() => AddressDetection.PerformDetection(new DetectionInfo { InputFile = "x.pdf", Rules = new TargetAddressesRule() }));

@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
+using System.Runtime.Serialization;
 using AddinRibbon.BrewerSettings;
 using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Packaging;
@@ -34,7 +35,11 @@ namespace ValbeVio.Tests
             Globals.ThisAddIn = AddIn;
             AddIn.BrewerSettings = new SettingsReaderQuick();
             ((IEntryPoint)AddIn).FinishInitialization();
-            Ribbon = new AddinRibbon.Ribbon(CultureInfo.InvariantCulture, AddIn);
+            // The ribbon's constructor cannot be compiled under Mono (it names a WPF class), so the
+            // ribbon is made without it and given the two fields that the constructor sets first.
+            Ribbon = (AddinRibbon.Ribbon)FormatterServices.GetUninitializedObject(typeof(AddinRibbon.Ribbon));
+            SetField(Ribbon, "AddIn", AddIn);
+            SetField(Ribbon, "BrewerSettings", AddIn.BrewerSettings);
             Ribbon.RibbonLoad(new RibbonUI());
             AddIn.Ribbon = Ribbon;
         }
@@ -102,9 +107,15 @@ namespace ValbeVio.Tests
                 new CellStyles(new CellStyle { Name = "Normal", FormatId = 0, BuiltinId = 0 }));
         }
 
+        private static void SetField(object target, string name, object value)
+        {
+            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+        }
+
+        /// <summary>Excel is not shut down: the add-in would save its settings into the user's profile.</summary>
         public void Dispose()
         {
-            ((IEntryPoint)AddIn).OnShutdown();
+            Directory.Delete(Folder, true);
         }
 
         public sealed class Control : IRibbonControl

@@ -89,7 +89,7 @@ namespace AddinRibbon
 				this.InvalidateAll();
 			});
 
-			MakeTextBigger.WatchScaleFactor((Object a, System.Management.EventArrivedEventArgs b) => {
+			ThemeUtils.WatchScaleFactor((Object a, System.Management.EventArrivedEventArgs b) => {
 				this.InvalidateAll();
 			});
 		}

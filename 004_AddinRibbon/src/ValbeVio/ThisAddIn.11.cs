@@ -30,7 +30,7 @@ namespace ValbeVio
         // Per Excel window (keyed by its handle).
         private readonly FlagsHelper FlagsHelper = new FlagsHelper();
         private readonly Dictionary<int, ExportAreaHelper> ExportAreaCache = new Dictionary<int, ExportAreaHelper>();
-        private readonly Dictionary<int, ExcelLayoutInfo> ExcelLayoutCache = new Dictionary<int, ExcelLayoutInfo>();
+        internal readonly Dictionary<int, ExcelLayoutInfo> ExcelLayoutCache = new Dictionary<int, ExcelLayoutInfo>();
         private readonly Dictionary<int, EInvoicePaneHelper> EInvoicePanes = new Dictionary<int, EInvoicePaneHelper>();
         /// <summary>The sheets' centring before an export, by sheet name.</summary>
         private readonly Dictionary<string, SheetPageSetup> SheetsPageSetup = new Dictionary<string, SheetPageSetup>();

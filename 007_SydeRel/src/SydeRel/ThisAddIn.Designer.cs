@@ -10,7 +10,7 @@ namespace SydeRel
 
         [System.Diagnostics.DebuggerNonUserCode]
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-        public ThisAddIn(Microsoft.Office.Tools.Word.ApplicationFactory factory, IServiceProvider serviceProvider) :
+        internal ThisAddIn(Microsoft.Office.Tools.Word.ApplicationFactory factory, IServiceProvider serviceProvider) :
                 base(factory, serviceProvider, "AddIn", "ThisAddIn")
         {
             Globals.Factory = factory;

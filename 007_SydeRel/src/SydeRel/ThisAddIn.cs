@@ -31,6 +31,8 @@ using SydeRel.Utils;
 using FormField = AddinRibbon.FormField;
 using Dispatcher = System.Windows.Threading.Dispatcher;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("SydeRel.Tests")]
+
 namespace SydeRel
 {
     [Microsoft.VisualStudio.Tools.Applications.Runtime.StartupObject(0)]
@@ -217,19 +219,11 @@ namespace SydeRel
         }
 
         /// <summary>
-        /// The form of the active window; the members of the JSON object Input are added to it.
+        /// The form of the active window. Input (the export's temp folder) is not needed for Word.
         /// </summary>
         public Tuple<JSONObject, JSONArray> ExportFormFields(CheckBoxStyle CheckBoxStyle, string Input = null)
         {
-            var Result = FormFields.FormFields.Export(Application, Application.ActiveWindow, CheckBoxStyle);
-            if (!string.IsNullOrWhiteSpace(Input))
-            {
-                foreach (KeyValuePair<string, JSONNode> Entry in JSON.Parse(Input).AsObject)
-                {
-                    Result.Item1[Entry.Key] = Entry.Value;
-                }
-            }
-            return Result;
+            return FormFields.FormFields.Export(Application, Application.ActiveWindow, CheckBoxStyle);
         }
 
         public bool IsMailMergeReady()

@@ -5,7 +5,7 @@
  * %3B/%26 escaped), sets PageCount (the pages of all input PDFs) and writes the output: to
  * OutputFilename, or into memory (MemoryOutput "#;address;length") when OutputInMemory is true,
  * as a copy of the first input PDF or a minimal PDF. What the engine would compute beyond that
- * (rendering, text, OCR, checks) stays empty.
+ * (rendering, text, OCR, checks) stays empty; a text-in-regions query finds no text ("[]").
  */
 #include "engine.h"
 
@@ -80,6 +80,10 @@ EXPORT uint32_t WINAPI ALVAVEX_PDF_TOOLBOX2_JOB_EXECUTE(job *j)
         }
         free(doc);
     }
+    /* Text in regions (TextExtraction[Regions): the stand-in reads no text, so the JSON text
+       output is the empty result list. */
+    prop *regions = job_find(j, "TextExtraction[Regions");
+    if (!j->error && regions && regions->val[0]) job_set(j, "TextOutput[Json", "[]");
     if (!j->error && pdfs) {
         char count[32];
         snprintf(count, sizeof count, "%ld", pages);

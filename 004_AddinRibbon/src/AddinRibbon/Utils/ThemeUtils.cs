@@ -379,6 +379,41 @@ namespace AddinRibbon.Utils
             return null;
         }
 
+        private static ManagementEventWatcher Watcher = null;
+
+        /// <summary>
+        /// One shared watcher serves all handlers; a failed creation is retried on the next call
+        /// because Watcher stays null.
+        /// </summary>
+        public static void WatchScaleFactor(EventArrivedEventHandler Handler)
+        {
+            //Start Watcher
+            if (Watcher == null)
+                try
+                {
+                    var CurrentUser = WindowsIdentity.GetCurrent().User.Value;
+                    // Watches the current user's WindowMetrics key under HKEY_USERS by SID;
+                    // backslashes are doubled for WQL.
+                    Watcher = new ManagementEventWatcher(new WqlEventQuery(
+                        @"SELECT * FROM RegistryTreeChangeEvent WHERE Hive='HKEY_USERS' AND RootPath='" + CurrentUser + @"\\Control Panel\\Desktop\\WindowMetrics'"));
+                    Watcher.Start();
+                    QuickLogger.LogInfo("[WatchScaleFactor()] Management Event Watcher created.");
+                }
+                catch (Exception Exception)
+                {
+                    QuickLogger.LogWarning("[WatchScaleFactor()] ManagementEventWatcher not created! -- " + Exception.Message);
+                }
+
+            // Without a watcher the scale stays at the value read at start-up.
+            if (Watcher == null)
+            {
+                QuickLogger.LogInfo("[WatchScaleFactor()] Cannot track the win dpi changes");
+                return;
+            }
+
+            Watcher.EventArrived += Handler;
+        }
+
         /// <summary>
         /// Watchers are created once and shared, and each call adds Handler again, so calling twice
         /// with the same handler runs it twice.

@@ -46,42 +46,7 @@ namespace AddinRibbon.WPF
             // The factor is read once here and then again only when the watcher reports a registry
             // change.
             this.ScaleFactor = GetScaleFactor();
-            WatchScaleFactor((a, b) => this.ScaleFactorChange());
-        }
-
-        private static ManagementEventWatcher Watcher = null;
-
-        /// <summary>
-        /// One shared watcher serves all handlers; a failed creation is retried on the next call
-        /// because Watcher stays null.
-        /// </summary>
-        public static void WatchScaleFactor(EventArrivedEventHandler Handler)
-        {
-            //Start Watcher
-            if (Watcher == null)
-                try
-                {
-                    var CurrentUser = WindowsIdentity.GetCurrent().User.Value;
-                    // Watches the current user's WindowMetrics key under HKEY_USERS by SID;
-                    // backslashes are doubled for WQL.
-                    Watcher = new ManagementEventWatcher(new WqlEventQuery(
-                        @"SELECT * FROM RegistryTreeChangeEvent WHERE Hive='HKEY_USERS' AND RootPath='" + CurrentUser + @"\\Control Panel\\Desktop\\WindowMetrics'"));
-                    Watcher.Start();
-                    QuickLogger.LogInfo("[WatchScaleFactor()] Management Event Watcher created.");
-                }
-                catch (Exception Exception)
-                {
-                    QuickLogger.LogWarning("[WatchScaleFactor()] ManagementEventWatcher not created! -- " + Exception.Message);
-                }
-
-            // Without a watcher the scale stays at the value read at start-up.
-            if (Watcher == null)
-            {
-                QuickLogger.LogInfo("[WatchScaleFactor()] Cannot track the win dpi changes");
-                return;
-            }
-
-            Watcher.EventArrived += Handler;
+            ThemeUtils.WatchScaleFactor((a, b) => this.ScaleFactorChange());
         }
 
         public void ScaleFactorChange()

@@ -12,7 +12,7 @@ using System.Windows.Controls;
 using System.Windows.Interop;
 using BrewerUI.Localization;
 using BrewerUI.ProfileEditor;
-using BrewerUI.UIHelper;
+using static BrewerUI.UIHelper;
 using Alvavex.UI.Neo;
 using System.Security.Cryptography.X509Certificates;
 using System.Globalization;

@@ -8,7 +8,7 @@ using System.Management;
 using System.Threading;
 using System.Windows.Controls;
 using System.Windows.Input;
-using UIHelper;
+using static BrewerUI.UIHelper;
 
 namespace BrewerUI.GlobalSettings
 {

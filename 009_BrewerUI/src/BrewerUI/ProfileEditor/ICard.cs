@@ -1,6 +1,5 @@
 namespace BrewerUI.ProfileEditor
 {
-    using Setting;
     using System;
     using System.ComponentModel;
     using System.Windows.Controls;

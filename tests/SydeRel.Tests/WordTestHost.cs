@@ -1,0 +1,100 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization;
+using AddinRibbon.BrewerSettings;
+using DocumentFormat.OpenXml.Packaging;
+using Microsoft.Office.Core;
+using Microsoft.VisualStudio.Tools.Applications.Runtime;
+using W = DocumentFormat.OpenXml.Wordprocessing;
+using Word = Microsoft.Office.Interop.Word;
+
+namespace SydeRel.Tests
+{
+    /// <summary>
+    /// Plays Word and the VSTO runtime for the add-in: the Word stand-in with a document that the
+    /// test wrote, the add-in created through its constructor and started, and its ribbon loaded.
+    /// (Initialize needs a display and the ribbon's constructor needs WPF, which Mono lacks: their
+    /// assignments are made here, as in the other add-ins' tests.)
+    /// </summary>
+    internal sealed class WordTestHost : IDisposable
+    {
+        public readonly string Folder = Path.Combine(Path.GetTempPath(), "SydeRel.Tests", Guid.NewGuid().ToString());
+        public readonly Word.Application Application = new Word.Application();
+        public readonly ThisAddIn AddIn;
+        public readonly AddinRibbon.Ribbon Ribbon;
+
+        public WordTestHost()
+        {
+            Directory.CreateDirectory(Folder);
+            Environment.SetEnvironmentVariable("APPDATA", Path.Combine(Path.GetTempPath(), "SydeRel.Tests", "AppData"));
+            AddIn = (ThisAddIn)Activator.CreateInstance(typeof(ThisAddIn), BindingFlags.Instance | BindingFlags.NonPublic, null,
+                new object[] { new Microsoft.Office.Tools.Word.ApplicationFactory(), new Services(Application) }, null);
+            AddIn.Application = Application;
+            Globals.ThisAddIn = AddIn;
+            AddIn.BrewerSettings = new SettingsReaderQuick();
+            ((IEntryPoint)AddIn).FinishInitialization();
+            Ribbon = (AddinRibbon.Ribbon)FormatterServices.GetUninitializedObject(typeof(AddinRibbon.Ribbon));
+            SetField(Ribbon, "AddIn", AddIn);
+            SetField(Ribbon, "BrewerSettings", AddIn.BrewerSettings);
+            Ribbon.RibbonLoad(new RibbonUI());
+        }
+
+        /// <summary>Writes a .docx with the given body and opens it in Word.</summary>
+        public Word.Document Open(Action<W.Body> build, string name = "Document.docx")
+        {
+            string path = Path.Combine(Folder, name);
+            using (WordprocessingDocument document = WordprocessingDocument.Create(path, DocumentFormat.OpenXml.WordprocessingDocumentType.Document))
+            {
+                MainDocumentPart part = document.AddMainDocumentPart();
+                W.Body body = new W.Body();
+                build(body);
+                part.Document = new W.Document(body);
+                part.Document.Save();
+            }
+            return Application.Documents.Open(path);
+        }
+
+        public static W.Paragraph Paragraph(string text, string style = null)
+        {
+            W.Paragraph paragraph = new W.Paragraph(new W.Run(new W.Text(text)));
+            if (style != null) paragraph.PrependChild(new W.ParagraphProperties(new W.ParagraphStyleId { Val = style }));
+            return paragraph;
+        }
+
+        public void Press(string controlId) => Ribbon.OnAddFormClick(new RibbonControl(controlId));
+
+        private static void SetField(object target, string name, object value)
+        {
+            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(Folder, true);
+        }
+
+        private sealed class Services : IServiceProvider
+        {
+            private readonly Word.Application Application;
+            public Services(Word.Application application) { Application = application; }
+            public object GetService(Type serviceType) => serviceType == typeof(Word.Application) ? Application : null;
+        }
+
+        private sealed class RibbonUI : IRibbonUI
+        {
+            public void Invalidate() { }
+            public void InvalidateControl(string ControlID) { }
+            public void ActivateTabMso(string ControlID) { }
+            public void ActivateTabQ(string ControlID, string Namespace) { }
+        }
+
+        private sealed class RibbonControl : IRibbonControl
+        {
+            public RibbonControl(string id) { Id = id; }
+            public string Id { get; }
+            public object Context => null;
+            public string Tag => "";
+        }
+    }
+}
