@@ -81,7 +81,7 @@ namespace SydeRel.Tests
                 JSONObject form = result.Item1;
                 JSONArray redact = result.Item2;
 
-                Assert.Null(form["Kids"]);
+                Assert.Equal(0, form.Count);
                 Assert.Equal(0, redact.Count);
             }
         }
