@@ -185,7 +185,7 @@ namespace Microsoft.Office.Interop.Excel
 		/// <summary>The selected range (or null before anything is selected).</summary>
 		public Range Selection { get; internal set; }
 		/// <summary>The grouped sheets (Worksheet.Select(false) adds one).</summary>
-		public Sheets SelectedSheets => new Sheets(Workbook, Workbook.SelectedSheets);
+		public Sheets SelectedSheets => new Sheets(Workbook.SelectedSheets);
 
 		public void Activate() => Workbook.Activate();
 	}

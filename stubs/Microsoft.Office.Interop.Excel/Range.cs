@@ -23,7 +23,6 @@ namespace Microsoft.Office.Interop.Excel
 		}
 
 		public dynamic Parent => Sheet;
-		public Worksheet Worksheet => Sheet;
 		public int Row => Areas[0].Row1;
 		public int Column => Areas[0].Column1;
 		public int Count => CellList().Count();
@@ -79,8 +78,6 @@ namespace Microsoft.Office.Interop.Excel
 				Sheet.Workbook.Saved = false;
 			}
 		}
-
-		public dynamic Value2 { get => Value; set => Value = value; }
 
 		/// <summary>The formula with its leading '=', or the value's text when the cell holds none.</summary>
 		public dynamic Formula

@@ -47,7 +47,6 @@ namespace Microsoft.Office.Interop.Excel
 
 		public string Name { get; private set; }
 		public string FullName { get; private set; }
-		public string Path => System.IO.Path.IsPathRooted(FullName) ? System.IO.Path.GetDirectoryName(FullName) : "";
 		public bool Saved { get; set; }
 		public string Title { get; set; } = "";
 		public string Author { get; set; } = "";
@@ -56,7 +55,7 @@ namespace Microsoft.Office.Interop.Excel
 		public bool HasVBProject { get; internal set; }
 		public XlFileFormat FileFormat => FileFormats.FromExtension(System.IO.Path.GetExtension(FullName));
 		public Windows Windows => new Windows(IsAddin ? new List<Window>() : WindowList);
-		public Sheets Worksheets => new Sheets(this, SheetList);
+		public Sheets Worksheets => new Sheets(SheetList);
 		public Sheets Sheets => Worksheets;
 		internal Worksheet ActiveSheetItem;
 		public dynamic ActiveSheet => ActiveSheetItem;
@@ -129,12 +128,10 @@ namespace Microsoft.Office.Interop.Excel
 	/// <summary>The sheets of a workbook (or the grouped ones), by 1-based index or by name.</summary>
 	public class Sheets : IEnumerable
 	{
-		private readonly Workbook Workbook;
 		private readonly List<Worksheet> Items;
 
-		internal Sheets(Workbook workbook, List<Worksheet> items)
+		internal Sheets(List<Worksheet> items)
 		{
-			Workbook = workbook;
 			Items = items;
 		}
 
@@ -148,14 +145,6 @@ namespace Microsoft.Office.Interop.Excel
 				return Items.FirstOrDefault(s => string.Equals(s.Name, Index.ToString(), StringComparison.OrdinalIgnoreCase))
 					?? throw new COMException("Subscript out of range", unchecked((int)0x8002000B));
 			}
-		}
-
-		public Worksheet Add()
-		{
-			Worksheet sheet = new Worksheet(Workbook, "Sheet" + (Workbook.SheetList.Count + 1));
-			Workbook.SheetList.Add(sheet);
-			sheet.Activate();
-			return sheet;
 		}
 
 		public IEnumerator GetEnumerator() => Items.ToList().GetEnumerator();

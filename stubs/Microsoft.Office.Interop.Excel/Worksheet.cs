@@ -39,7 +39,6 @@ namespace Microsoft.Office.Interop.Excel
 		public PageSetup PageSetup { get; } = new PageSetup();
 		public Shapes Shapes { get; } = new Shapes();
 		public dynamic Parent => Workbook;
-		public int Index => Workbook.SheetList.IndexOf(this) + 1;
 		/// <summary>All cells; index with [row, column] (1-based).</summary>
 		public Range Cells => new Range(this, new[] { (1, 1, 1048576, 16384) });
 

@@ -132,6 +132,7 @@ namespace Microsoft.Office.Interop.Word
 							D.AllHyperlinks.Add(new Hyperlink { Address = Address, SubAddress = Link.Anchor?.Value, TextToDisplay = Link.InnerText, Range = new Range(D, Start, Start + Link.InnerText.Length) });
 							break;
 						case W.Drawing Drawing: Picture(Drawing, Index, Para); break;
+						case W.FormFieldData Data: LegacyField(Data, Index); break;
 					}
 				}
 			}
@@ -173,6 +174,33 @@ namespace Microsoft.Office.Interop.Word
 					};
 					D.ShapeList.Add(Shape);
 				}
+			}
+
+			/// <summary>A legacy form field (check box, text input, drop-down) in the paragraph.</summary>
+			private void LegacyField(W.FormFieldData Data, int Index)
+			{
+				var Field = new FormField
+				{
+					Name = Data.GetFirstChild<W.FormFieldName>()?.Val?.Value ?? "",
+					Range = new Range(D, D.ParaStart(Index), D.ParaEnd(Index) - 1),
+				};
+				var Check = Data.GetFirstChild<W.CheckBox>();
+				var DropDown = Data.GetFirstChild<W.DropDownListFormField>();
+				if (Check != null)
+				{
+					Field.Type = WdFieldType.wdFieldFormCheckBox;
+					Field.CheckBox.Value = Check.GetFirstChild<W.Checked>() != null;
+				}
+				else if (DropDown != null)
+				{
+					Field.Type = WdFieldType.wdFieldFormDropDown;
+					foreach (var Entry in DropDown.Elements<W.ListEntryFormField>()) Field.DropDown.ListEntries.Add(Entry.Val?.Value);
+				}
+				else
+				{
+					Field.Type = WdFieldType.wdFieldFormTextInput;
+				}
+				D.AllFormFields.Add(Field);
 			}
 
 			private void Table(W.Table T, Table Parent)

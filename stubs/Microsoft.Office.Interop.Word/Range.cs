@@ -104,14 +104,17 @@ namespace Microsoft.Office.Interop.Word
 			else Document.SaveCopy(FileName);
 		}
 
+		/// <summary>An optional COM argument that was passed (not null, not Type.Missing).</summary>
+		private static bool Given(object Argument) => Argument != null && !(Argument is System.Reflection.Missing);
+
 		public Range Next(ref object Unit, ref object Count) => Next(Unit, Count);
 		public Range Previous(ref object Unit, ref object Count) => Previous(Unit, Count);
 
 		/// <summary>The next unit (a character by default, or a paragraph) after the range; null at the end.</summary>
 		public Range Next(object Unit = null, object Count = null)
 		{
-			int N = Count == null ? 1 : Convert.ToInt32(Count);
-			if (Unit != null && (WdUnits)Convert.ToInt32(Unit) == WdUnits.wdParagraph)
+			int N = Given(Count) ? Convert.ToInt32(Count) : 1;
+			if (Given(Unit) && (WdUnits)Convert.ToInt32(Unit) == WdUnits.wdParagraph)
 			{
 				int P = Document.ParaIndexAt(Math.Max(Start, End - 1)) + N;
 				return P < Document.Paras.Count ? new Range(Document, Document.ParaStart(P), Document.ParaEnd(P)) : null;
@@ -123,8 +126,8 @@ namespace Microsoft.Office.Interop.Word
 		/// <summary>The unit before the range (a character by default, or a paragraph); null at the start.</summary>
 		public Range Previous(object Unit = null, object Count = null)
 		{
-			int N = Count == null ? 1 : Convert.ToInt32(Count);
-			if (Unit != null && (WdUnits)Convert.ToInt32(Unit) == WdUnits.wdParagraph)
+			int N = Given(Count) ? Convert.ToInt32(Count) : 1;
+			if (Given(Unit) && (WdUnits)Convert.ToInt32(Unit) == WdUnits.wdParagraph)
 			{
 				int P = Document.ParaIndexAt(Start) - N;
 				return P >= 0 ? new Range(Document, Document.ParaStart(P), Document.ParaEnd(P)) : null;
@@ -142,8 +145,8 @@ namespace Microsoft.Office.Interop.Word
 		/// </summary>
 		public Range GoTo(object What = null, object Which = null, object Count = null, object Name = null)
 		{
-			WdGoToItem Item = What == null ? WdGoToItem.wdGoToPage : (WdGoToItem)Convert.ToInt32(What);
-			WdGoToDirection Direction = Which == null ? WdGoToDirection.wdGoToFirst : (WdGoToDirection)Convert.ToInt32(Which);
+			WdGoToItem Item = Given(What) ? (WdGoToItem)Convert.ToInt32(What) : WdGoToItem.wdGoToPage;
+			WdGoToDirection Direction = Given(Which) ? (WdGoToDirection)Convert.ToInt32(Which) : WdGoToDirection.wdGoToFirst;
 			var Paras = Document.Paras;
 			int Found = -1;
 			if (Item == WdGoToItem.wdGoToHeading)
@@ -154,7 +157,7 @@ namespace Microsoft.Office.Interop.Word
 			}
 			else if (Item == WdGoToItem.wdGoToPage)
 			{
-				int Page = Count == null ? 1 : Convert.ToInt32(Count);
+				int Page = Given(Count) ? Convert.ToInt32(Count) : 1;
 				if (Direction == WdGoToDirection.wdGoToNext) Page = Document.PageOf(Start) + 1;
 				for (int i = 0; i < Paras.Count && Found < 0; i++)
 					if (Document.LineOf(i) / Document.LinesPerPage + 1 >= Page) Found = i;

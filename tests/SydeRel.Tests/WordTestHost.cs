@@ -27,7 +27,9 @@ namespace SydeRel.Tests
         public WordTestHost()
         {
             Directory.CreateDirectory(Folder);
+            // The roaming profile (APPDATA, and XDG_CONFIG_HOME that Mono reads for it) is a temp folder.
             Environment.SetEnvironmentVariable("APPDATA", Path.Combine(Path.GetTempPath(), "SydeRel.Tests", "AppData"));
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Path.GetTempPath(), "SydeRel.Tests", "AppData"));
             AddIn = (ThisAddIn)Activator.CreateInstance(typeof(ThisAddIn), BindingFlags.Instance | BindingFlags.NonPublic, null,
                 new object[] { new Microsoft.Office.Tools.Word.ApplicationFactory(), new Services(Application) }, null);
             AddIn.Application = Application;

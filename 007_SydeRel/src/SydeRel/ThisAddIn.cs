@@ -173,14 +173,15 @@ namespace SydeRel
         }
 
         /// <summary>
-        /// The RTF of the whole document, written to TempPath without touching the document.
+        /// The whole document as RTF, written to TempPath without touching the document. Returns
+        /// the file's path: the export hands it to the engine as its input file.
         /// </summary>
         public string GetRtf(string TempPath)
         {
             Directory.CreateDirectory(TempPath);
             string RtfPath = Path.Combine(TempPath, Path.GetFileNameWithoutExtension(ActiveDocument.Name) + ".rtf");
             ActiveDocument.Content.ExportFragment(RtfPath, WdSaveFormat.wdFormatRTF);
-            return File.ReadAllText(RtfPath);
+            return RtfPath;
         }
 
         public bool ContainsLegacyControls()

@@ -1,101 +1,190 @@
 /*
- * Plain-named constant holders that the first commit's files read and lack. The engine keys and
- * commands are the ones the engine stand-in (stubs/engine/dll/AlvavexConverter.c) serves.
+ * The constants of BrewerUI's pages: engine setting names, localization keys, JSON keys of the
+ * engine's answers, separators. Plain values as their names and uses imply; a localization key or
+ * a view-model property name is its own name.
  */
 namespace BrewerUI
 {
-    internal static class Default
+    public static class Constants
     {
-        public const string String = "";
-    }
-
-    internal static class Log
-    {
-        public const string EnglishUSLocale = "en-US";
-    }
-
-    internal static class R
-    {
-        internal static class Core
+        public const string AcrobatICCMethodProperty = "AcrobatICCMethod";
+        public const string ActiveForCMYKProfilesProperty = "ActiveForCMYKProfiles";
+        public const string ActiveForRGBProfilesProperty = "ActiveForRGBProfiles";
+        public const string attachmentDescriptionSeparator = " - ";
+        public const string AttachmentsTitle = "AttachmentsTitle";
+        public const string CMYKProfileSelected = "CMYKProfileSelected";
+        public const string ColorManagementDisabled = "ColorManagementDisabled";
+        public const string ColorManagementDisabledByFormat = "ColorManagementDisabledByFormat";
+        public const string ColorSpaceSelectedCMYK = "CMYK";
+        public const string ColorSpaceSelectedRGB = "RGB";
+        public const string CommonId = "id=";
+        public const string CommonJSONMime = "application/json";
+        public const string ContactUsHostname = "contactus";
+        public const string ContactUsHostnameMask = "https://www.example.com/contactus";
+        public const string ContactUsMemcachedURI = "ContactUsMemcachedURI";
+        public const string ContactUsMemcachedURIProperty = "ContactUsMemcachedURI";
+        public const string CurrentPageProperty = "CurrentPage";
+        public const string CustomEnableICCSetting = "CustomEnableICC";
+        public const string EnableCommon = "true";
+        public const string FreewareFeedbackAlreadySentProperty = "FreewareFeedbackAlreadySent";
+        public const string FreewareFeedbackLastClosingDateProperty = "FreewareFeedbackLastClosingDate";
+        public const string iccDefaultSufix = "_default.icc";
+        public const string JSONprofileDefault = "Default";
+        public const string JSONprofileName = "Name";
+        public const string JSONprofilePath = "Path";
+        public const string JSONprofilesCMYK = "CMYK";
+        public const string JSONprofilesRGB = "RGB";
+        public const string KeyProfileActiveColorSpace = "CMYKActive";
+        public const string KeyProfileColorProfiles = "ColorProfiles";
+        public const string listingSeparator = ", ";
+        public const string PostProcessingEmbeddedCommandsEnabledProperty = "PostProcessingEmbeddedCommandsEnabled";
+        public const string PostProcessingTitle2 = "PostProcessingTitle2";
+        public const string profileSeparator = "|";
+        public const string ProfilesPathSelectedSuffix = "ProfilesPath";
+        public const string RGBProfileSelected = "RGBProfileSelected";
+        public const string STRING_10NUMBERSIGN = "#";
+        public const string STRING_DOUBLEPERCENT = "%%";
+        public const string STRING_EMPTY = "";
+        public const string STRING_FILESPRESERVEDIMITER = "?";
+        public const string STRING_SEPARATOR = " - ";
+        public const string TEMPFILE_MERGECL_DIRATE = "MergeSplit";
+        public const string TrialDaysLappuped = "TrialDaysLapsed";
+        public const string URL_BREWER = "https://www.example.com/brewer";
+        public const string V1Separator = ";";
+        public const string V2Separator = ";";
+        public const string V3Separator = ";";
+        public const string V4Separator = ";";
+        public const string WorkflowEmbeddedCommandsSubTitle = "WorkflowEmbeddedCommandsSubTitle";
+        public static class Keys
         {
-            public const string Comma = "\"";
-            public const string FileProgram = "explorer.exe";
-            public const string Zero = "";
-            public const string JobsCount = nameof(JobsCount);
-            public const string JobsCompleted = nameof(JobsCompleted);
-            public const string JobsError = nameof(JobsError);
-            public const string Notification = nameof(Notification);
-            public const string BatchJobsCompleted = "All jobs completed";
-            public const string BatchJobsAllErrors = "All jobs failed";
-            public const string BatchJobsSomeErrors = "Some jobs failed";
+            public static class Attachment
+            {
+                public const string HybridOutput = "HybridOutputEnabled";
+                public const string HybridShared = "HybridShared";
+            }
+            public static class BindableVisibility
+            {
+                public const string ProfilePdfAttachmentHybridOptions = "ProfilePdfAttachmentHybridOptions";
+                public const string ProfileSecurityPermissions = "ProfileSecurityPermissions";
+                public const string ProfileSecurityPermissionsPdfOptions = "ProfileSecurityPermissionsPdfOptions";
+            }
+            public static class FormSpecialized
+            {
+                public const string ItemSelectedForm = "ItemSelectedForm";
+            }
+            public static class Presentation
+            {
+                public const string AdaptContent = "AdaptContent";
+                public const string Center = "Center";
+                public const string ContentOnly = "ContentOnly";
+                public const string Direction = "Direction";
+                public const string DocumentTitle = "DocumentTitle";
+                public const string Fullscreen = "Fullscreen";
+                public const string HideMenubar = "HideMenubar";
+                public const string HideToolbar = "HideToolbar";
+                public const string Layout = "Layout";
+                public const string Opening = "Opening";
+                public const string PageMode = "PageMode";
+                public const string Zoom = "Zoom";
+            }
+            public static class PropertyHandlerNames
+            {
+                public const string AssemblyPermissionLockedVisibility = "AssemblyPermissionLockedVisibility";
+                public const string CommentingPermissionLockedVisibility = "CommentingPermissionLockedVisibility";
+                public const string CopyCotentPermissionLockedVisibility = "CopyCotentPermissionLockedVisibility";
+                public const string DocumentChangingPermissionLockedVisibility = "DocumentChangingPermissionLockedVisibility";
+                public const string DynamicHybridMargin = "DynamicHybridMargin";
+                public const string DynamicInfoTitle = "DynamicInfoTitle";
+                public const string DynamicInverseAskForUserPassword = "DynamicInverseAskForUserPassword";
+                public const string DynamicOwnerPasswordBorderThickness = "DynamicOwnerPasswordBorderThickness";
+                public const string FillFormFieldPermissionLockedVisibility = "FillFormFieldPermissionLockedVisibility";
+                public const string ModifyPermissionsLockedVisibility = "ModifyPermissionsLockedVisibility";
+                public const string ModifyUserPasswordLockedVisibility = "ModifyUserPasswordLockedVisibility";
+                public const string OwnerPasswordLockedVisibility = "OwnerPasswordLockedVisibility";
+                public const string PdfVersionAllowsPermissionsVisibility = "PdfVersionAllowsPermissionsVisibility";
+                public const string PrintingPermissionLockedVisibility = "PrintingPermissionLockedVisibility";
+                public const string ReadAloudPermissionLockedVisibility = "ReadAloudPermissionLockedVisibility";
+            }
+            public static class Security
+            {
+                public const string AskForUserPassword = "EncryptAskForPasswordEnabled";
+                public const string Comment = "EncryptEnableNotes";
+                public const string Copy = "EncryptEnableClipboard";
+                public const string Document = "EncryptEnableModifying";
+                public const string Fill = "EncryptEnableForms";
+                public const string OwnerPassword = "EncryptOwnerPassword";
+                public const string Permissions = "EncryptOwnerPasswordEnabled";
+                public const string Printing = "EncryptEnablePrinting";
+                public const string Sign = "EncryptEnableAssembling";
+                public const string Text = "EncryptEnableExtract";
+            }
+            public static class Setting
+            {
+                public static class Pdf
+                {
+                    public const string PdfVersion = "PdfVersion";
+                }
+            }
         }
-
-        internal static class Crypt
+        public static class Localization
         {
-            public const string JobEntryFileAbsolutePath = "Settings/Crypt/InputFile";
-            public const string JobEntryFormat = "Settings/Crypt/Format";
-            public const string JobEntryPassword = "Settings/Crypt/Password";
-            public const string JobEntryUserPassword = "Settings/Crypt/UserPassword";
-            public const string JobEntryOwnerPassword = "Settings/Crypt/OwnerPassword";
-            public const string JobEntryOverwrite = "Settings/Crypt/Overwrite";
-            public const string JobEntryPermAnnotations = "Settings/Crypt/PermAnnotations";
-            public const string JobEntryPermAssemble = "Settings/Crypt/PermAssemble";
-            public const string JobEntryPermCopy = "Settings/Crypt/PermCopy";
-            public const string JobEntryPermContentAccess = "Settings/Crypt/PermContentAccess";
-            public const string JobEntryPermFillFormnFields = "Settings/Crypt/PermFillFormFields";
-            public const string JobEntryPermModify = "Settings/Crypt/PermModify";
-            public const string JobEntryPermPrint = "Settings/Crypt/PermPrint";
-            public const string JobEntryEncryptionExecutor = "Crypt/Encrypt";
-            public const string JobEntryDecryptionExecutor = "Crypt/Decrypt";
-            public const string JobEntryEncryptionCancelExecutor = "Crypt/CancelEncrypt";
-            public const string JobEntryDecryptionCancelExecutor = "Crypt/CancelDecrypt";
-            public const string JobEntryEncryptionFinalFileName = "Settings/Crypt/FinalFileName";
-            public const string JobEntryDecryptionFinalFileName = "Settings/Crypt/FinalFileName";
-            public const string JobEntryProgressJson = "Job/Status/Json";
-            public const string JobEntryProgressJsonCompleted = "Job/Status/Json";
-            public const string JobEntryProgressEncryptionJsonCompleted = "Job/Status/Json";
-            public const string OperationExecuted = "TotalObjects";
-            public const string OperationCompleted = "CurrentObject";
-            public const string ErrorWrongDecryptPassword = "The password is wrong.";
-            public const string ErrorDecryptFileFormat = "The file cannot be decrypted: ";
+            public static class Keys
+            {
+                public const string AdaptContent = "AdaptContent";
+                public const string AttachmentsHybridDescription0 = "AttachmentsHybridDescription0";
+                public const string AttachmentsHybridDescription1 = "AttachmentsHybridDescription1";
+                public const string AttachmentsHybridDescription2 = "AttachmentsHybridDescription2";
+                public const string Comments = "Comments";
+                public const string ContentOnly = "ContentOnly";
+                public const string CopyingText = "CopyingText";
+                public const string DisplaySettingsPageDescColumn = "DisplaySettingsPageDescColumn";
+                public const string DisplaySettingsPageDescNameReadingRTL = "DisplaySettingsPageDescNameReadingRTL";
+                public const string DisplaySettingsPageDescPageAttach = "DisplaySettingsPageDescPageAttach";
+                public const string DocumentChanging = "DocumentChanging";
+                public const string DocumentTitle = "DocumentTitle";
+                public const string EditingAsPreviousActions = "EditingAsPreviousActions";
+                public const string FillingFormFields = "FillingFormFields";
+                public const string Fit = "Fit";
+                public const string FitWidth = "FitWidth";
+                public const string FullScreenDescKey = "FullScreenDescKey";
+                public const string HideMenubar = "HideMenubar";
+                public const string HideToolbar = "HideToolbar";
+                public const string HybridTitle = "HybridTitle";
+                public const string OneColumnTip = "OneColumnTip";
+                public const string OpenWithPage = "OpenWithPage";
+                public const string OwnerPasswordIsRequired = "OwnerPasswordIsRequired";
+                public const string PDFColumntwoleft = "PDFColumntwoleft";
+                public const string PDFColumntworight = "PDFColumntworight";
+                public const string PdfDescDefault = "PdfDescDefault";
+                public const string PDFOptionalContent = "PDFOptionalContent";
+                public const string PDFPagetwoleft = "PDFPagetwoleft";
+                public const string PDFPagetworight = "PDFPagetworight";
+                public const string PDFPerrmissionFAQForm = "PDFPerrmissionFAQForm";
+                public const string Printing = "Printing";
+                public const string ProfileDisplayTitle = "ProfileDisplayTitle";
+                public const string ProfilePermissionsDescription = "ProfilePermissionsDescription";
+                public const string ProfilePermissionsTitle = "ProfilePermissionsTitle";
+                public const string ReadAloud = "ReadAloud";
+                public const string SinglePageTip = "SinglePageTip";
+                public const string ThumbOutlines = "ThumbOutlines";
+                public const string ThumbsVisible = "ThumbsVisible";
+                public const string TwoColumnLeftTip = "TwoColumnLeftTip";
+                public const string TwoColumnRightTip = "TwoColumnRightTip";
+                public const string TwoPageLeftTip = "TwoPageLeftTip";
+                public const string TwoPageRightTip = "TwoPageRightTip";
+                public const string UnsupportedOption = "UnsupportedOption";
+                public const string UserPassword = "UserPassword";
+                public const string WindowCentered = "WindowCentered";
+            }
         }
-    }
-}
-
-namespace BrewerUI
-{
-    /// <summary>
-    /// Placeholder of the hidden string pool Str (its text is not in the code and is not decoded
-    /// here): each called member holds its own name, per the project's placeholder rule.
-    /// </summary>
-    internal static class Str
-    {
-        public const string PROXY = nameof(PROXY);
-        public const string ENABLE = nameof(ENABLE);
-        public const string Host = nameof(Host);
-        public const string PROXY_PORT = nameof(PROXY_PORT);
-        public const string Username = nameof(Username);
-        public const string Password = nameof(Password);
-    }
-
-    /// <summary>
-    /// The PDF toolbox's keys of the documents' rotations (the whole document, and "+ page index").
-    /// </summary>
-    internal static class FreeLocalVars
-    {
-        public const string kPropertyKeyRotation = "Rotation";
-        public const string kPropertyKeyPageRotation = "PageRotation.";
-    }
-}
-
-namespace BrewerUI.ConcurrentInvoke
-{
-    internal static class Settings
-    {
-        /// <summary>
-        /// The folder, below the temporary ALVAVEX folder, where the previews of the invokes are
-        /// converted.
-        /// </summary>
-        public static string GetConfigDir() => "_concurrentinvokes";
+        public static class Security
+        {
+            public const string passwordFilter = "ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz0123456789";
+        }
+        public static class Temp
+        {
+            public const string DescriptionSeparator = ", ";
+            public const string EmptyString = "";
+        }
     }
 }

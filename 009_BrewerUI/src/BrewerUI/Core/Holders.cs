@@ -1,0 +1,102 @@
+/*
+ * Plain-named constant holders, and the placeholder of the hidden pool Str, that the first
+ * commit's files read and lack. The engine keys and commands are the ones the engine stand-in
+ * (stubs/engine/dll/AlvavexConverter.c) serves.
+ */
+namespace BrewerUI
+{
+    internal static class Default
+    {
+        public const string String = "";
+    }
+
+    internal static class Log
+    {
+        public const string EnglishUSLocale = "en-US";
+    }
+
+    internal static class R
+    {
+        internal static class Core
+        {
+            public const string Comma = "\"";
+            public const string FileProgram = "explorer.exe";
+            public const string Zero = "";
+            public const string JobsCount = nameof(JobsCount);
+            public const string JobsCompleted = nameof(JobsCompleted);
+            public const string JobsError = nameof(JobsError);
+            public const string Notification = nameof(Notification);
+            public const string BatchJobsCompleted = "All jobs completed";
+            public const string BatchJobsAllErrors = "All jobs failed";
+            public const string BatchJobsSomeErrors = "Some jobs failed";
+        }
+
+        internal static class Crypt
+        {
+            public const string JobEntryFileAbsolutePath = "Settings/Crypt/InputFile";
+            public const string JobEntryFormat = "Settings/Crypt/Format";
+            public const string JobEntryPassword = "Settings/Crypt/Password";
+            public const string JobEntryUserPassword = "Settings/Crypt/UserPassword";
+            public const string JobEntryOwnerPassword = "Settings/Crypt/OwnerPassword";
+            public const string JobEntryOverwrite = "Settings/Crypt/Overwrite";
+            public const string JobEntryPermAnnotations = "Settings/Crypt/PermAnnotations";
+            public const string JobEntryPermAssemble = "Settings/Crypt/PermAssemble";
+            public const string JobEntryPermCopy = "Settings/Crypt/PermCopy";
+            public const string JobEntryPermContentAccess = "Settings/Crypt/PermContentAccess";
+            public const string JobEntryPermFillFormnFields = "Settings/Crypt/PermFillFormFields";
+            public const string JobEntryPermModify = "Settings/Crypt/PermModify";
+            public const string JobEntryPermPrint = "Settings/Crypt/PermPrint";
+            public const string JobEntryEncryptionExecutor = "Crypt/Encrypt";
+            public const string JobEntryDecryptionExecutor = "Crypt/Decrypt";
+            public const string JobEntryEncryptionCancelExecutor = "Crypt/CancelEncrypt";
+            public const string JobEntryDecryptionCancelExecutor = "Crypt/CancelDecrypt";
+            public const string JobEntryEncryptionFinalFileName = "Settings/Crypt/FinalFileName";
+            public const string JobEntryDecryptionFinalFileName = "Settings/Crypt/FinalFileName";
+            public const string JobEntryProgressJson = "Job/Status/Json";
+            public const string JobEntryProgressJsonCompleted = "Job/Status/Json";
+            public const string JobEntryProgressEncryptionJsonCompleted = "Job/Status/Json";
+            public const string OperationExecuted = "TotalObjects";
+            public const string OperationCompleted = "CurrentObject";
+            public const string ErrorWrongDecryptPassword = "The password is wrong.";
+            public const string ErrorDecryptFileFormat = "The file cannot be decrypted: ";
+        }
+    }
+}
+
+namespace BrewerUI
+{
+    /// <summary>
+    /// Placeholder of the hidden string pool Str (its text is not in the code and is not decoded
+    /// here): each called member holds its own name, per the project's placeholder rule.
+    /// </summary>
+    internal static class Str
+    {
+        public const string PROXY = nameof(PROXY);
+        public const string ENABLE = nameof(ENABLE);
+        public const string Host = nameof(Host);
+        public const string PROXY_PORT = nameof(PROXY_PORT);
+        public const string Username = nameof(Username);
+        public const string Password = nameof(Password);
+    }
+
+    /// <summary>
+    /// The PDF toolbox's keys of the documents' rotations (the whole document, and "+ page index").
+    /// </summary>
+    internal static class FreeLocalVars
+    {
+        public const string kPropertyKeyRotation = "Rotation";
+        public const string kPropertyKeyPageRotation = "PageRotation.";
+    }
+}
+
+namespace BrewerUI.ConcurrentInvoke
+{
+    internal static class Settings
+    {
+        /// <summary>
+        /// The folder, below the temporary ALVAVEX folder, where the previews of the invokes are
+        /// converted.
+        /// </summary>
+        public static string GetConfigDir() => "_concurrentinvokes";
+    }
+}
