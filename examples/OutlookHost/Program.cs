@@ -1,15 +1,15 @@
 /*
- * Plays Outlook for the Outlook add-in, and no more: starts it as the VSTO runtime does, asks it
- * for its ribbon, selects two mails in the Outlook stand-in and presses "create PDF". The ribbon's
- * create-PDF callback shows WPF progress windows, which do not run under Mono; so the example runs
- * what those windows' worker runs (the add-in's batch loop) and prints the PDFs the engine wrote.
- * Usage: OutlookHost.exe [output folder]
+ * Plays Outlook for the Outlook add-in, and no more: lays down the host machine
+ * (../HostMachine.cs), starts the add-in as the VSTO runtime does, asks it for its ribbon (GetCustomUI,
+ * onLoad), selects two mails in the Outlook stand-in and presses "create PDF" through the ribbon
+ * callback. The export runs inside WPF progress windows, which do not run under Mono; so the
+ * example then runs what those windows' worker runs (the add-in's batch loop) and prints the PDFs
+ * the engine wrote. Usage: OutlookHost.exe [output folder]
  */
 using System;
 using System.Collections.Generic;
 using System.IO;
 using IxraTro;
-using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Outlook;
 using Microsoft.Office.Tools;
 using Microsoft.VisualStudio.Tools.Applications.Runtime;
@@ -26,9 +26,7 @@ namespace OutlookHost
 
         private static int Main(string[] args)
         {
-            // Windows gives every process APPDATA; the add-in's settings are read from there.
-            if (Environment.GetEnvironmentVariable("APPDATA") == null)
-                Environment.SetEnvironmentVariable("APPDATA", Path.Combine(Path.GetTempPath(), "OutlookHost.AppData"));
+            Examples.HostMachine.Prepare("OutlookHost");
             string Output = Path.GetFullPath(args.Length > 0 ? args[0] : Path.Combine(Path.GetTempPath(), "OutlookHost"));
             Directory.CreateDirectory(Output);
 
@@ -45,13 +43,14 @@ namespace OutlookHost
             Entry.Initialize();
             Entry.InitializeDataBindings();
             Entry.FinishInitialization();
-            IRibbonExtensibility Ribbon = Entry.CreateRibbonExtensibilityObject();
-            Console.WriteLine("Ribbon: " + (Ribbon == null ? "none" : Ribbon.GetType().FullName));
-            Console.WriteLine("Ribbon XML: " + (Ribbon?.GetCustomUI("Microsoft.Outlook.Explorer").Length ?? 0) + " characters");
+            var Ribbon = (AddinRibbon.Ribbon)Entry.CreateRibbonExtensibilityObject();
+            Console.WriteLine("Ribbon XML: " + Ribbon.GetCustomUI("Microsoft.Outlook.Explorer").Length + " characters");
+            Ribbon.RibbonLoad(new Examples.RibbonUI());
 
             // The user selects the two mails and presses "create PDF".
             Outlook.Application.ActiveExplorer().Selection.Add(First);
             Outlook.Application.ActiveExplorer().Selection.Add(Second);
+            Examples.HostMachine.Press("Create PDF", () => Ribbon.CreatePDFPress(new Examples.RibbonControl("Ribbon_CreatePDF"), true));
             var Pdfs = new List<string>();
             AddIn.ConvertMails(AddIn.GetSelectedItems(), Output, Pdfs,
                 (Current, Total) => Console.WriteLine("Converting mail {0} of {1}", Current, Total), () => false);

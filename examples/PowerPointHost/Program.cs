@@ -1,11 +1,10 @@
-// Host example of the PowerPoint add-in DorsaNia: does PowerPoint's part and no more. It opens a
-// .pptx in the PowerPoint stand-in, creates the add-in as the VSTO runtime does (constructor,
-// Initialize, InitializeDataBindings, FinishInitialization), asks for the ribbon
-// (CreateRibbonExtensibilityObject, GetCustomUI, the onLoad callback), presses "create PDF"
-// through the ribbon callback and shuts the add-in down, as the runtime does, reporting what the
-// add-in throws instead of stopping. Under Mono the ribbon is not made: AddinRibbon.Ribbon needs
-// WPF (see README).
-// Usage: mono PowerPointHost.exe <presentation.pptx>
+// Host example of the PowerPoint add-in DorsaNia: does PowerPoint's part and no more. It lays down
+// the host machine (../HostMachine.cs), opens a .pptx in the PowerPoint stand-in, creates the
+// add-in as the VSTO runtime does (constructor, Initialize, InitializeDataBindings,
+// FinishInitialization), asks for the ribbon (CreateRibbonExtensibilityObject, GetCustomUI, the
+// onLoad callback), presses "create PDF" through the ribbon callback and shuts the add-in down, as
+// the runtime does. The export runs inside WPF progress dialogs: under Mono it stops there.
+// Usage: xvfb-run -a mono PowerPointHost.exe <presentation.pptx>
 using System;
 using DorsaNia;
 using Microsoft.Office.Core;
@@ -23,6 +22,7 @@ namespace PowerPointHost
 				Console.Error.WriteLine("usage: PowerPointHost <presentation.pptx>");
 				return 2;
 			}
+			Examples.HostMachine.Prepare("PowerPointHost");
 			PowerPoint.Application application = new PowerPoint.Application();
 			PowerPoint.Presentation presentation = application.Presentations.Open(args[0]);
 			Console.WriteLine("Opened " + presentation.FullName + ": " + presentation.Slides.Count + " slides.");
@@ -40,10 +40,9 @@ namespace PowerPointHost
 			}
 			else
 			{
-				Console.WriteLine(ribbon.GetCustomUI("Microsoft.PowerPoint.Presentation"));
-				ribbon.RibbonLoad(new RibbonUI());
-				ribbon.CreatePDFPress(new RibbonControl("Ribbon_CreatePDF"), true);
-				Console.WriteLine("Create PDF pressed.");
+				Console.WriteLine("Ribbon XML: " + ribbon.GetCustomUI("Microsoft.PowerPoint.Presentation").Length + " characters");
+				ribbon.RibbonLoad(new Examples.RibbonUI());
+				Examples.HostMachine.Press("Create PDF", () => ribbon.CreatePDFPress(new Examples.RibbonControl("Ribbon_CreatePDF"), true));
 			}
 			try
 			{
@@ -64,22 +63,6 @@ namespace PowerPointHost
 			private readonly PowerPoint.Application Application;
 			public HostServices(PowerPoint.Application application) { Application = application; }
 			public object GetService(Type serviceType) => serviceType == typeof(PowerPoint.Application) ? Application : null;
-		}
-
-		private sealed class RibbonUI : IRibbonUI
-		{
-			public void Invalidate() { }
-			public void InvalidateControl(string ControlID) { }
-			public void ActivateTabMso(string ControlID) { }
-			public void ActivateTabQ(string ControlID, string Namespace) { }
-		}
-
-		private sealed class RibbonControl : IRibbonControl
-		{
-			public RibbonControl(string id) { Id = id; }
-			public string Id { get; }
-			public object Context => null;
-			public string Tag => "";
 		}
 	}
 }

@@ -4,7 +4,10 @@
 // FinishInitialization), loads the ribbon (GetCustomUI, the onLoad callback), opens a document in
 // the Word stand-in, presses the ribbon's form-field buttons (check box, edit box, signature),
 // shows the form the add-in exports from them, presses the form-field toggle and the create-PDF
-// control, shuts the add-in down and lists the PDFs written.
+// control, shuts the add-in down and lists the PDFs written. Under Mono the ribbon is not made
+// (it needs WPF): the example then asks the add-in for what those buttons ask of it (the fields,
+// and Word's PDF export that create PDF hands to the engine). Run it under xvfb-run (the add-in's
+// start enables WinForms visual styles).
 // Usage: WordHost.exe [document.docx] [control id, default Ribbon_QuickCreatePDF]
 using System;
 using System.IO;
@@ -12,6 +15,7 @@ using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
 using AddinRibbon.BrewerSettings;
+using AddinRibbon;
 using AddinRibbon.Interfaces;
 using Microsoft.Office.Core;
 using Microsoft.VisualStudio.Tools.Applications.Runtime;
@@ -39,15 +43,18 @@ namespace WordHost
 			addIn.InitializeDataBindings();
 			AddinRibbon.Ribbon ribbon = (AddinRibbon.Ribbon)addIn.CreateRibbonExtensibilityObject();
 			addIn.FinishInitialization();
-			if (ribbon == null)
+			XDocument ribbonXml = null;
+			if (ribbon != null)
 			{
-				Console.Error.WriteLine("The add-in made no ribbon.");
-				return 1;
+				ribbonXml = XDocument.Parse(ribbon.GetCustomUI("Microsoft.Word.Document"));
+				Console.WriteLine("Ribbon: " + ribbonXml.Descendants().Count(e => e.Attribute("id") != null) + " controls");
+				Invoke(ribbon, ribbonXml.Root.Attribute("onLoad")?.Value, new RibbonUI());
 			}
-
-			XDocument ribbonXml = XDocument.Parse(ribbon.GetCustomUI("Microsoft.Word.Document"));
-			Console.WriteLine("Ribbon: " + ribbonXml.Descendants().Count(e => e.Attribute("id") != null) + " controls");
-			Invoke(ribbon, ribbonXml.Root.Attribute("onLoad")?.Value, new RibbonUI());
+			else
+			{
+				Console.WriteLine("The add-in made no ribbon (AddinRibbon.Ribbon needs WPF, which Mono lacks): "
+					+ "the buttons' work is asked of the add-in the way the ribbon's callbacks ask it.");
+			}
 
 			Word.Document opened = application.Documents.Open(document);
 			Console.WriteLine("Opened " + document);
@@ -55,19 +62,31 @@ namespace WordHost
 			// The user puts the cursor at the end of the first paragraph and adds three fields.
 			opened.Paragraphs[1].Range.Select();
 			application.Selection.Collapse(0);
-			foreach (string field in new[] { "Ribbon_CheckBoxControl", "Ribbon_EditBoxControl", "Ribbon_SignatureControl" })
+			var fields = new[] { Tuple.Create("Ribbon_CheckBoxControl", FormField.CheckBox), Tuple.Create("Ribbon_EditBoxControl", FormField.EditBox), Tuple.Create("Ribbon_SignatureControl", FormField.Signature) };
+			foreach (var field in fields)
 			{
-				Press(ribbon, ribbonXml, field);
+				if (ribbon != null) Press(ribbon, ribbonXml, field.Item1);
+				else ((IFormFieldsHandler)addIn).AddFormField(field.Item2);
 			}
 			var form = ((IFormFieldsHandler)addIn).ExportFormFields(CheckBoxStyle.Check);
 			Console.WriteLine("Form fields: " + form.Item1.ToString());
 			Console.WriteLine("Redact: " + form.Item2.ToString());
 
 			DateTime pressed = DateTime.Now;
-			Press(ribbon, ribbonXml, "Ribbon_FormFieldsToggle");
-			if (!Press(ribbon, ribbonXml, controlId))
+			if (ribbon != null)
 			{
-				return 1;
+				Press(ribbon, ribbonXml, "Ribbon_FormFieldsToggle");
+				if (!Press(ribbon, ribbonXml, controlId))
+				{
+					return 1;
+				}
+			}
+			else
+			{
+				// Create PDF: the document as PDF, exported by Word for the engine (the export's
+				// progress dialogs are WPF too).
+				string temp = Path.Combine(work, "brewer");
+				Console.WriteLine("Word exported " + ((IAlvavexPdfBrewerAddIn)addIn).GetPDF(temp));
 			}
 			addIn.OnShutdown();
 

@@ -167,6 +167,14 @@ namespace Microsoft.Office.Interop.Word
 				Paras.Insert(P + i, new Para { Text = Parts[i] });
 			}
 			Paras[P + Parts.Length - 1].Text += Tail;
+			// What is anchored at or after the insertion point moves with its text.
+			var Anchored = AllInlineShapes.Select(S => S.Range).Concat(ShapeList.Select(S => S.Anchor)).Concat(AllHyperlinks.Select(H => H.Range))
+				.Concat(AllFormFields.Select(F => F.Range)).Concat(AllContentControls.Select(C => C.Range));
+			foreach (Range Moved in Anchored.Where(R => R != null && R.Start >= Position).ToList())
+			{
+				Moved.End += Text.Length;
+				Moved.Start += Text.Length;
+			}
 			Saved = false;
 		}
 

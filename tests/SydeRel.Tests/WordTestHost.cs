@@ -19,6 +19,7 @@ namespace SydeRel.Tests
     /// </summary>
     internal sealed class WordTestHost : IDisposable
     {
+        private static readonly string AppData = Path.Combine(Path.GetTempPath(), "SydeRel.Tests", "AppData-" + Guid.NewGuid().ToString("N"));
         public readonly string Folder = Path.Combine(Path.GetTempPath(), "SydeRel.Tests", Guid.NewGuid().ToString());
         public readonly Word.Application Application = new Word.Application();
         public readonly ThisAddIn AddIn;
@@ -27,9 +28,10 @@ namespace SydeRel.Tests
         public WordTestHost()
         {
             Directory.CreateDirectory(Folder);
-            // The roaming profile (APPDATA, and XDG_CONFIG_HOME that Mono reads for it) is a temp folder.
-            Environment.SetEnvironmentVariable("APPDATA", Path.Combine(Path.GetTempPath(), "SydeRel.Tests", "AppData"));
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Path.GetTempPath(), "SydeRel.Tests", "AppData"));
+            // The roaming profile (APPDATA, and XDG_CONFIG_HOME that Mono reads for it) is a new
+            // temp folder for each test run.
+            Environment.SetEnvironmentVariable("APPDATA", AppData);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", AppData);
             AddIn = (ThisAddIn)Activator.CreateInstance(typeof(ThisAddIn), BindingFlags.Instance | BindingFlags.NonPublic, null,
                 new object[] { new Microsoft.Office.Tools.Word.ApplicationFactory(), new Services(Application) }, null);
             AddIn.Application = Application;

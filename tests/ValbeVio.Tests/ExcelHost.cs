@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
-using System.Runtime.Serialization;
 using AddinRibbon.BrewerSettings;
 using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Packaging;
@@ -35,11 +34,7 @@ namespace ValbeVio.Tests
             Globals.ThisAddIn = AddIn;
             AddIn.BrewerSettings = new SettingsReaderQuick();
             ((IEntryPoint)AddIn).FinishInitialization();
-            // The ribbon's constructor cannot be compiled under Mono (it names a WPF class), so the
-            // ribbon is made without it and given the two fields that the constructor sets first.
-            Ribbon = (AddinRibbon.Ribbon)FormatterServices.GetUninitializedObject(typeof(AddinRibbon.Ribbon));
-            SetField(Ribbon, "AddIn", AddIn);
-            SetField(Ribbon, "BrewerSettings", AddIn.BrewerSettings);
+            Ribbon = new AddinRibbon.Ribbon(CultureInfo.InvariantCulture, AddIn);
             Ribbon.RibbonLoad(new RibbonUI());
             AddIn.Ribbon = Ribbon;
         }
@@ -105,11 +100,6 @@ namespace ValbeVio.Tests
                 new CellStyleFormats(new CellFormat { NumberFormatId = 0, FontId = 0, FillId = 0, BorderId = 0 }),
                 new CellFormats(new CellFormat { NumberFormatId = 0, FontId = 0, FillId = 0, BorderId = 0, FormatId = 0 }),
                 new CellStyles(new CellStyle { Name = "Normal", FormatId = 0, BuiltinId = 0 }));
-        }
-
-        private static void SetField(object target, string name, object value)
-        {
-            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
         }
 
         /// <summary>Excel is not shut down: the add-in would save its settings into the user's profile.</summary>

@@ -15,7 +15,6 @@ using System.Windows.Markup;
 using System.Windows.Media;
 using BrewerUI.EditorPages;
 using BrewerUI.Utils;
-using BrewerUI.Resources;
 
 
 

@@ -11,10 +11,9 @@ namespace BrewerUI
 	using System.Windows.Controls;
 	using System.Windows.Input;
 	using System.IO;
-	using BrewerUI.Localize;
+	using BrewerUI.Localization;
 	using MahApps.Metro.Controls;
 	using MahApps.Metro.Controls.Dialogs;
-	using UIHelper;
 
 	/// <summary>
 	/// Interaction logic for ProfileSelection.xaml

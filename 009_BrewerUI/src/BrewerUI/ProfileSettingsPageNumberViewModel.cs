@@ -9,8 +9,8 @@
  */
 using System;
 using System.Collections.Generic;
-using PageNumberFormat = BrewerUI.PageNumber.PageNumberFormat;
-using StampPosition = BrewerUI.PageNumber.StampPosition;
+using PageNumberFormat = BrewerUI.EditorPages.PageNumberFormat;
+using StampPosition = BrewerUI.EditorPages.StampPosition;
 using EditorPages = BrewerUI.EditorPages;
 
 namespace BrewerUI

@@ -1,4 +1,4 @@
-using BrewerUI.Localize;
+using BrewerUI.Localization;
 using Alvavex.IO;
 using Alvavex.UI;
 using MahApps.Metro.Controls;
@@ -288,8 +288,8 @@ namespace BrewerUI
                 case SavingState.Update:
                     // Only the negative button, Skip this version, records the offered version as
                     // skipped and persists it globally. Remember later changes nothing.
-                    if (await (System.Windows.Application.Current.Windows.OfType<Window>().FirstOrDefault(x => x.IsActive) as MetroWindow).ShowMessageAsync((string)Localize.PublicVoidProxyElements.Peek("GlobalInformation"), (string)Localize.PublicVoidProxyElements.Peek("RememberLaterOrSkip"),
-                        MessageDialogStyle.AffirmativeAndNegative, new MetroDialogSettings() { AffirmativeButtonText = (string)Localize.PublicVoidProxyElements.Peek("RememberLater"), NegativeButtonText = (string)Localize.PublicVoidProxyElements.Peek("SkipThisVersion"), DefaultButtonFocus = MessageDialogResult.Affirmative }) == MessageDialogResult.Negative)
+                    if (await (System.Windows.Application.Current.Windows.OfType<Window>().FirstOrDefault(x => x.IsActive) as MetroWindow).ShowMessageAsync((string)Localization.PublicVoidProxyElements.Peek("GlobalInformation"), (string)Localization.PublicVoidProxyElements.Peek("RememberLaterOrSkip"),
+                        MessageDialogStyle.AffirmativeAndNegative, new MetroDialogSettings() { AffirmativeButtonText = (string)Localization.PublicVoidProxyElements.Peek("RememberLater"), NegativeButtonText = (string)Localization.PublicVoidProxyElements.Peek("SkipThisVersion"), DefaultButtonFocus = MessageDialogResult.Affirmative }) == MessageDialogResult.Negative)
                     {
                         string newVersion = manager_.Connector.getProperty("update:response:newversion");
                         manager_.Connector.setProperty("SkipVersion", newVersion);
@@ -633,7 +633,7 @@ namespace BrewerUI
                         }
                         break;
                     case -1:
-                        await (System.Windows.Application.Current.Windows.OfType<Window>().FirstOrDefault(x => x.IsActive) as MetroWindow).ShowMessageAsync((string)Localize.PublicVoidProxyElements.Peek("GlobalInformation"), (string)Localize.PublicVoidProxyElements.Peek("WorkflowServerOutOfReach"));
+                        await (System.Windows.Application.Current.Windows.OfType<Window>().FirstOrDefault(x => x.IsActive) as MetroWindow).ShowMessageAsync((string)Localization.PublicVoidProxyElements.Peek("GlobalInformation"), (string)Localization.PublicVoidProxyElements.Peek("WorkflowServerOutOfReach"));
                         break;
                     default:
                         manager_.Connector.getProperty("update:response:postvars");

@@ -257,6 +257,15 @@ namespace BrewerUI
         }
 
         /// <summary>
+        /// Sets Group/Name, for the callers that name the two parts apart.
+        /// </summary>
+        public bool setProperty(string Group, string Name, string value) => setProperty(new[] { Group, Name }, value);
+
+        public bool setProperty(string Group, string Name, int value) => setProperty(new[] { Group, Name }, value);
+
+        public bool setProperty(string Group, string Name, bool value) => setProperty(new[] { Group, Name }, value);
+
+        /// <summary>
         /// Not recommended as it is easy to mistake Property() with Property(value).
         /// </summary>
         public bool setProperty(string path, string value)

@@ -17,7 +17,7 @@ namespace BrewerUI
 			LicenseCompany.Text = company;
 			LicenseKey.Text = key;
 			TheHeader.SetConnector(conn);
-			Localize.ProxyFrameworkElement.Builder(ref LabelTitle, "SettingsLicenseWindowTitle", () => {
+			Localization.ProxyFrameworkElement.Builder(ref LabelTitle, "SettingsLicenseWindowTitle", () => {
 				Title = LabelTitle.Content;
 				}, true);
 		}
@@ -29,7 +29,7 @@ namespace BrewerUI
 			}
 		}
 		
-		Localize.ProxyFrameworkElement LabelTitle;
+		Localization.ProxyFrameworkElement LabelTitle;
 		
 		void SettingsAboutLandingPage_MouseDown(object sender, MouseButtonEventArgs e)
 		{

@@ -24,7 +24,7 @@ namespace BrewerUI
         /// Only the folder of this path is used, as the default target for copies.
         /// </summary>
         private string pdfFilename_;
-        private Localize.ProxyFrameworkElement WindowTitleHandler;
+        private Localization.ProxyFrameworkElement WindowTitleHandler;
 
         public AfterWorkWindow(string filename, string pdfFilename)
         {
@@ -33,7 +33,7 @@ namespace BrewerUI
             InitializeComponent();
             // UpdateTitle is passed as the callback that sets the title from
             // WindowTitleHandler.Content under a fixed prefix.
-            Localize.ProxyFrameworkElement.Builder(ref WindowTitleHandler, "AfterWorkWindowTitle", UpdateTitle, true);
+            Localization.ProxyFrameworkElement.Builder(ref WindowTitleHandler, "AfterWorkWindowTitle", UpdateTitle, true);
             DataContext = this;
         }
 

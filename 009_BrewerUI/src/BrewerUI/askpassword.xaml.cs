@@ -31,7 +31,7 @@ namespace BrewerUI
             PasswordBox.Focus();
 
             var fileName = System.IO.Path.GetFileName(FileName);
-            AskPasswordHeader.Text = String.Format(Localize.PublicVoidProxyElements.Peek("AskPasswordHeader") as string, fileName);
+            AskPasswordHeader.Text = String.Format((string)Localization.PublicVoidProxyElements.Peek("AskPasswordHeader"), fileName);
         }
 
         private void OKClick(object sender, RoutedEventArgs e)

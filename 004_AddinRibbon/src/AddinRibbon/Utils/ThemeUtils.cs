@@ -99,7 +99,8 @@ namespace AddinRibbon.Utils
 
         /// <summary>
         /// Colours for one Office theme, in the form of ARGB uint values, plus Drawing colours and
-        /// WPF brushes built from them.
+        /// WPF brushes built from them. The brushes are built when read, so that the theme tables
+        /// (and the watchers beside them) load where WPF is absent (Mono).
         /// </summary>
         public class Theme
         {
@@ -129,12 +130,6 @@ namespace AddinRibbon.Utils
                 this.ButtonForeground   = System.Drawing.Color.FromArgb(this.ButtonForegroundRGB);
                 this.ButtonBackground   = System.Drawing.Color.FromArgb(this.ButtonBackgroundRGB);
                 this.ButtonBorder       = System.Drawing.Color.FromArgb(this.ButtonBorderRGB);
-                this.ForegroundColorBrush       = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(this.Foreground.A, this.Foreground.R, this.Foreground.G, this.Foreground.B));
-                this.BackgroundColorBrush       = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(this.Background.A, this.Background.R, this.Background.G, this.Background.B));
-                this.LinkColorBrush     = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(this.Link.A, this.Link.R, this.Link.G, this.Link.B));
-                this.ButtonForegroundColorBrush = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(this.ButtonForeground.A, this.ButtonForeground.R, this.ButtonForeground.G, this.ButtonForeground.B));
-                this.ButtonBackgroundColorBrush = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(this.ButtonBackground.A, this.ButtonBackground.R, this.ButtonBackground.G, this.ButtonBackground.B));
-                this.ButtonBorderColorBrush     = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(this.ButtonBorder.A, this.ButtonBorder.R, this.ButtonBorder.G, this.ButtonBorder.B));
             }
 
             public int ThemedLinkRGB(OfficeApplication App)
@@ -165,12 +160,12 @@ namespace AddinRibbon.Utils
             public System.Drawing.Color ButtonBackground { get; }
             public System.Drawing.Color ButtonBorder { get; }
 
-            public System.Windows.Media.SolidColorBrush ForegroundColorBrush { get; }
-            public System.Windows.Media.SolidColorBrush BackgroundColorBrush { get; }
-            public System.Windows.Media.SolidColorBrush LinkColorBrush { get; }
-            public System.Windows.Media.SolidColorBrush ButtonForegroundColorBrush { get; }
-            public System.Windows.Media.SolidColorBrush ButtonBackgroundColorBrush { get; }
-            public System.Windows.Media.SolidColorBrush ButtonBorderColorBrush { get; }
+            public System.Windows.Media.SolidColorBrush ForegroundColorBrush => new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(Foreground.A, Foreground.R, Foreground.G, Foreground.B));
+            public System.Windows.Media.SolidColorBrush BackgroundColorBrush => new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(Background.A, Background.R, Background.G, Background.B));
+            public System.Windows.Media.SolidColorBrush LinkColorBrush => new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(Link.A, Link.R, Link.G, Link.B));
+            public System.Windows.Media.SolidColorBrush ButtonForegroundColorBrush => new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(ButtonForeground.A, ButtonForeground.R, ButtonForeground.G, ButtonForeground.B));
+            public System.Windows.Media.SolidColorBrush ButtonBackgroundColorBrush => new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(ButtonBackground.A, ButtonBackground.R, ButtonBackground.G, ButtonBackground.B));
+            public System.Windows.Media.SolidColorBrush ButtonBorderColorBrush => new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(ButtonBorder.A, ButtonBorder.R, ButtonBorder.G, ButtonBorder.B));
 
             /// <summary>
             /// Rotate Color HUE by a number of degrees

@@ -1,8 +1,6 @@
 // Accessors of the hidden pool App.Strings.StringTable that the PowerPoint add-in's ThisAddIn
 // calls and the first commit lacks (shared/PLAN.md, "Hidden strings"): each returns its own name,
 // never the hidden text. The pool is built in the AddinRibbon library; the add-in reads it there.
-[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("DorsaNia")]
-
 namespace App.Strings
 {
 	internal partial class StringTable

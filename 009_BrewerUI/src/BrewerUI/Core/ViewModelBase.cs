@@ -16,6 +16,13 @@ namespace BrewerUI
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(PropertyName));
         }
 
+        /// <summary>
+        /// The page's title and description, where a settings page shows them.
+        /// </summary>
+        public virtual string LocalizedTitle => null;
+
+        public virtual string LocalizedDescription => null;
+
         public void NotifyAllPropertiesHaveChanged()
         {
             OnPropertyChanged(string.Empty);

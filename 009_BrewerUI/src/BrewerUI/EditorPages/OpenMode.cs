@@ -1,6 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Controls;
-using Setting;
 
 namespace BrewerUI.EditorPages
 {

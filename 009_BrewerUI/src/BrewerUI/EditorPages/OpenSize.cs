@@ -4,7 +4,6 @@ using System.Windows.Automation.Peers;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using BrewerUI.Localization;
-using Setting;
 
 namespace BrewerUI.EditorPages
 {

@@ -4,7 +4,6 @@
  */
 using System.Windows.Controls;
 using BrewerUI.Utils;
-using static BrewerUI.XCombo.ExportTools;
 
 namespace BrewerUI.EditorPages
 {

@@ -4,7 +4,7 @@
  */
 using System.Windows.Controls;
 using BrewerUI.ProfileEditor;
-using BrewerUI.UIHelper;
+using static BrewerUI.UIHelper;
 
 namespace BrewerUI.EditorPages
 {

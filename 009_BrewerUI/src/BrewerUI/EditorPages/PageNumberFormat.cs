@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using BrewerUI.Localization;
 using BrewerUI.Utils;
-using Setting;
 
 namespace BrewerUI.EditorPages
 {

@@ -5,7 +5,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using BrewerUI.Resources;
 using BrewerUI.Profiles;
 using BrewerUI.Utils;
 using FontFamily = System.Drawing.FontFamily;

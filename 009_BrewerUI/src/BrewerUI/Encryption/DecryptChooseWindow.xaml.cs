@@ -1,5 +1,4 @@
 using BrewerUI.Localization;
-using Setting;
 
 namespace BrewerUI.Encryption
 {

@@ -15,6 +15,7 @@ using Alvavex.UI;
 using System.Windows.Media.Effects;
 using SimpleJSON;
 using BrewerUI.Utils;
+using BrewerUI.GlobalSettings;
 using System.Diagnostics;
 
 namespace BrewerUI.Feedback

@@ -87,7 +87,7 @@ namespace BrewerUI.GlobalSettings
 
         private bool IsTraceEnabled()
         {
-            return !string.IsNullOrWhiteSpace(Model.GetPropertyFullPath(Str.DebugPath1) as string);
+            return !string.IsNullOrWhiteSpace((string)Model.GetPropertyFullPath(Str.DebugPath1));
         }
 
         private async void SetTracesFilePath(string path)
@@ -101,7 +101,7 @@ namespace BrewerUI.GlobalSettings
             }
             catch (Exception e)
             {
-                await DialogOverlay.ShowMessage(Window.GetWindow(this) as WindowNeo, (string)Localization.Peek("SettingsExtensionsTracesErrorTitle"), e.Message, (string)Localization.Peek("GenericErrorButton"), null, null, DialogOverlayImage.None, null);
+                await DialogOverlay.ShowMessage(Window.GetWindow(this) as WindowNeo, (string)Localization.PublicVoidProxyElements.Peek("SettingsExtensionsTracesErrorTitle"), e.Message, (string)Localization.PublicVoidProxyElements.Peek("GenericErrorButton"), null, null, DialogOverlayImage.None, null);
             }
         }
 
@@ -221,7 +221,7 @@ namespace BrewerUI.GlobalSettings
                     return;
                 }
 
-                await DialogOverlay.ShowErrorMessage(Window.GetWindow(this) as WindowNeo, e.Message, (string)Localization.Peek("GenericErrorButton"), null, null, null);
+                await DialogOverlay.ShowErrorMessage(Window.GetWindow(this) as WindowNeo, e.Message, (string)Localization.PublicVoidProxyElements.Peek("GenericErrorButton"), null, null, null);
             }
             finally
             {
@@ -299,7 +299,7 @@ namespace BrewerUI.GlobalSettings
 
             if (oneRebootRequired)
             {
-                await DialogOverlay.ShowInformationMessage(Window.GetWindow(this) as WindowNeo, (string)Localization.Peek("RemovaltOnNextBootMessage"), (string)Localization.Peek("GenericErrorButton"), null, null, null);
+                await DialogOverlay.ShowInformationMessage(Window.GetWindow(this) as WindowNeo, (string)Localization.PublicVoidProxyElements.Peek("RemovaltOnNextBootMessage"), (string)Localization.PublicVoidProxyElements.Peek("GenericErrorButton"), null, null, null);
             }
 
             InsideDelete = 0;

@@ -22,7 +22,6 @@ using System.Net.Http;
 using System.Windows.Threading;
 using Alvavex.UI;
 using Alvavex.WebServices.Connector;
-using Alvavex.System;
 using BrewerUI.Licensing;
 
 namespace BrewerUI.GlobalSettings

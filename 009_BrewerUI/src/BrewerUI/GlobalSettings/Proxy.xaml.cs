@@ -87,14 +87,14 @@ namespace BrewerUI.GlobalSettings
                 {
                     Dispatcher.Invoke(() =>
                     {
-                        Toasty.ShowToast(ToastType.Success, (string)Localization.Peek("SettingsProxyCheckErrorOptionValid"), true);
+                        Toasty.ShowToast(ToastType.Success, (string)Localization.PublicVoidProxyElements.Peek("SettingsProxyCheckErrorOptionValid"), true);
                     });
                 }
                 else
                 {
                     Dispatcher.Invoke(() =>
                     {
-                        Toasty.ShowToast(ToastType.Error, (string)Localization.Peek("SettingsProxyCheckError"), true);
+                        Toasty.ShowToast(ToastType.Error, (string)Localization.PublicVoidProxyElements.Peek("SettingsProxyCheckError"), true);
                     });
                 }
 

@@ -102,7 +102,7 @@ namespace BrewerUI.GlobalSettings
         {
             // Enter and Space activate the focusable image from the keyboard, the same as the
             // mouse-up path.
-            if (e.Key == Key.Return || e.Key == Key.Space)
+            if (e.Key == System.Windows.Input.Key.Return || e.Key == System.Windows.Input.Key.Space)
                 LaunchAdWeb();
         }
     }

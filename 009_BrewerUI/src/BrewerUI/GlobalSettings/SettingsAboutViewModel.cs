@@ -118,7 +118,7 @@ namespace BrewerUI.GlobalSettings
             catch { }
         }
 
-        public override string LocalizedTitle => (string)Localization.Peek("SettingsAboutTitle");
-        public override string LocalizedDescription => (string)Localization.Peek("AboutText") + ProductNameAndVersion + CopyrightText;
+        public override string LocalizedTitle => (string)Localization.PublicVoidProxyElements.Peek("SettingsAboutTitle");
+        public override string LocalizedDescription => (string)Localization.PublicVoidProxyElements.Peek("AboutText") + ProductNameAndVersion + CopyrightText;
     }
 }

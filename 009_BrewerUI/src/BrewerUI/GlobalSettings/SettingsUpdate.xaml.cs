@@ -203,10 +203,10 @@ namespace BrewerUI.GlobalSettings
                 if (newIndex == 0 && oldIndex != 0)
                 {
                     var result = await DialogOverlay.ShowMessage(Window.GetWindow(this) as WindowNeo,
-                        PublicVoidProxyElements.Peek(ala.bat.Kn()) as string,
-                        PublicVoidProxyElements.Peek(ala.bat.sr()) as string,
-                        PublicVoidProxyElements.Peek(ala.bat.Do()) as string,
-                        PublicVoidProxyElements.Peek(ala.bat.KH()) as string,
+                        (string)PublicVoidProxyElements.Peek(ala.bat.Kn()),
+                        (string)PublicVoidProxyElements.Peek(ala.bat.sr()),
+                        (string)PublicVoidProxyElements.Peek(ala.bat.Do()),
+                        (string)PublicVoidProxyElements.Peek(ala.bat.KH()),
                         null, DialogOverlayImage.Information, null);
                     // The second button re-selects the previous item. That raises this handler
                     // again with a non-zero new index, so no second dialog appears, and the TwoWay

@@ -1,6 +1,5 @@
 using BrewerUI.Localization;
 using BrewerUI.Utils;
-using Setting;
 
 namespace BrewerUI.GlobalSettings
 {

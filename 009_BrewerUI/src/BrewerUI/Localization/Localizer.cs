@@ -1,4 +1,3 @@
-using Setting;
 using System.Resources;
 using System.Windows;
 using System.Windows.Automation;

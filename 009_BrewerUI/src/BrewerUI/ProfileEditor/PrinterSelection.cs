@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using BrewerUI.Localization;
 using BrewerUI.Utils;
-using Setting;
 
 namespace BrewerUI.ProfileEditor
 {

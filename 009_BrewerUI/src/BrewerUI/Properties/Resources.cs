@@ -20,5 +20,14 @@ namespace BrewerUI.Properties
         internal static string EInvoiceWeb => ResourceManager.GetString(nameof(EInvoiceWeb), Culture);
         internal static string Invoice_PDF => ResourceManager.GetString(nameof(Invoice_PDF), Culture);
         internal static string Strings_Images_PDF_compress_blank => ResourceManager.GetString(nameof(Strings_Images_PDF_compress_blank), Culture);
+        internal static string SaveBeforeExitDialogHeader => ResourceManager.GetString(nameof(SaveBeforeExitDialogHeader), Culture);
+        internal static string HelpFile => ResourceManager.GetString(nameof(HelpFile), Culture);
+        internal static string OpenMessageBoxImage => ResourceManager.GetString(nameof(OpenMessageBoxImage), Culture);
+        internal static string ButtonSaveChanges => ResourceManager.GetString(nameof(ButtonSaveChanges), Culture);
+        internal static string AfterWorkSubtitle => ResourceManager.GetString(nameof(AfterWorkSubtitle), Culture);
+        internal static string SaveChangesText => ResourceManager.GetString(nameof(SaveChangesText), Culture);
+        internal static string SaveChangesTitle => ResourceManager.GetString(nameof(SaveChangesTitle), Culture);
+        internal static string SaveFileDialogTitle => ResourceManager.GetString(nameof(SaveFileDialogTitle), Culture);
+        internal static string SaveBeforeExitDialogSavePdf => ResourceManager.GetString(nameof(SaveBeforeExitDialogSavePdf), Culture);
     }
 }

@@ -8,7 +8,7 @@ using SimpleJSON;
 using System.Timers;
 using BrewerUI;
 
-using BrewerUI.Localize;
+using BrewerUI.Localization;
 
 namespace Alvavex.Bellavex.Api
 {
@@ -43,7 +43,7 @@ namespace Alvavex.Bellavex.Api
                         // may call this from a worker thread.
                         return (string)Application.Current.Dispatcher.Invoke(new Func<ProxyFrameworkElement>(() =>
                         {
-                            return BrewerUI.Localize.PublicVoidProxyElements.Peek(id);
+                            return BrewerUI.Localization.PublicVoidProxyElements.Peek(id);
                         }));
                     }
                 );
@@ -53,7 +53,7 @@ namespace Alvavex.Bellavex.Api
                 Processor = new BellavexProcessor(BaseAddress, User,
                     (string id) => (string)Application.Current.Dispatcher.Invoke(new Func<ProxyFrameworkElement>(() =>
                         {
-                            return BrewerUI.Localize.PublicVoidProxyElements.Peek(id);
+                            return BrewerUI.Localization.PublicVoidProxyElements.Peek(id);
                         }))
                     );
             }
@@ -105,7 +105,7 @@ namespace Alvavex.Bellavex.Api
                     // inside the invoked delegate.
                     Application.Current.Dispatcher.Invoke(new Func<String>(()=>
                         {
-                            return JobErrorMessage = (string)BrewerUI.Localize.PublicVoidProxyElements.Peek("BellavexSyncJobFail");
+                            return JobErrorMessage = (string)BrewerUI.Localization.PublicVoidProxyElements.Peek("BellavexSyncJobFail");
                         }));
                 }
 

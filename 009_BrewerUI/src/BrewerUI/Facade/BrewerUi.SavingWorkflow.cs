@@ -1,0 +1,54 @@
+/*
+ * The save workflow of the BrewerUi facade: the save dialog (MainWindow) driven by SavingWorkflow
+ * over the job's profiles, and the save-as question the engine asks on its own.
+ */
+using System;
+
+namespace BrewerUI
+{
+    public partial class BrewerUi
+    {
+        /// <summary>
+        /// goToNextState shows the dialog modally when a page is needed, so the workflow has run
+        /// to its end state when it returns; EndWorkflow closes a window left open and releases it.
+        /// </summary>
+        partial void RunSavingWorkflow(SettingsConnector Connector, SavingState Begin, SavingState End, bool KeepOpen, ref bool Result, ref Func<bool> EndWorkflow)
+        {
+            ProfileManager Manager = new ProfileManager(Connector);
+            Manager.LoadProfiles();
+            MainWindow Main = new MainWindow(Manager);
+            SavingWorkflow Workflow = new SavingWorkflow(Manager, Main, Begin, End, KeepOpen);
+            IntPtr Previous = Attach(Main);
+            try
+            {
+                Workflow.goToNextState();
+            }
+            finally
+            {
+                BrewerHwnd = Previous;
+            }
+            Result = Workflow.IsSuccessfull;
+            EndWorkflow = () =>
+            {
+                if (Main.IsVisible)
+                    Main.Close();
+                Main.dispose();
+                return Workflow.IsSuccessfull;
+            };
+        }
+
+        /// <summary>
+        /// The save dialog of the workflow; Type takes the chosen FileExists action.
+        /// </summary>
+        partial void ShowSaveAsFilename(string Filename, ref int Type, bool ShowAppendPrepend, string ApplicationName, ref string Result)
+        {
+            EnsureApplication();
+            string Chosen = Filename;
+            if (new SaveFileDialog().ShowDialog(null, OwnerHwnd, PositionHwnd, ref Chosen, out Alvavex.UI.FileExists Action, ShowAppendPrepend))
+            {
+                Type = (int)Action;
+                Result = Chosen;
+            }
+        }
+    }
+}

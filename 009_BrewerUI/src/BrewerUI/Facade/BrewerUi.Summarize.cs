@@ -1,0 +1,13 @@
+/*
+ * Summaries of the BrewerUi facade.
+ */
+using BrewerUI.Summarize;
+
+namespace BrewerUI
+{
+    public partial class BrewerUi
+    {
+        partial void ShowSummarize(SettingsConnector Connector, string File, string Name) =>
+            ShowModal(new FileSummarize(Connector, File, Name));
+    }
+}
