@@ -47,6 +47,22 @@ namespace Examples
 		private static T Private<T>(Type Type, string Field) =>
 			(T)Type.GetField(Field, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 
+		/// <summary>Shuts the add-in down as the VSTO runtime does; false when the add-in throws.</summary>
+		public static bool Shutdown(Microsoft.VisualStudio.Tools.Applications.Runtime.IEntryPoint AddIn)
+		{
+			try
+			{
+				AddIn.OnShutdown();
+				Console.WriteLine("Add-in shut down.");
+				return true;
+			}
+			catch (Exception E)
+			{
+				Console.WriteLine("The add-in failed on shutdown: " + E.GetType().Name + ": " + E.Message);
+				return false;
+			}
+		}
+
 		/// <summary>Runs a ribbon callback and prints the first error that the add-in logged meanwhile.</summary>
 		public static void Press(string What, Action Callback)
 		{

@@ -57,8 +57,7 @@ namespace OutlookHost
             foreach (string Pdf in Pdfs)
                 Console.WriteLine("PDF: " + Pdf + " (" + new FileInfo(Pdf).Length + " bytes)");
 
-            Entry.OnShutdown();
-            return Pdfs.Count == 2 ? 0 : 1;
+            return Examples.HostMachine.Shutdown(Entry) && Pdfs.Count == 2 ? 0 : 1;
         }
     }
 }

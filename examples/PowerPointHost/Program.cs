@@ -7,7 +7,6 @@
 // Usage: xvfb-run -a mono PowerPointHost.exe <presentation.pptx>
 using System;
 using DorsaNia;
-using Microsoft.Office.Core;
 using Microsoft.VisualStudio.Tools.Applications.Runtime;
 using PowerPoint = Microsoft.Office.Interop.PowerPoint;
 
@@ -44,17 +43,7 @@ namespace PowerPointHost
 				ribbon.RibbonLoad(new Examples.RibbonUI());
 				Examples.HostMachine.Press("Create PDF", () => ribbon.CreatePDFPress(new Examples.RibbonControl("Ribbon_CreatePDF"), true));
 			}
-			try
-			{
-				addIn.OnShutdown();
-			}
-			catch (Exception e)
-			{
-				Console.WriteLine("The add-in failed on shutdown: " + e.Message);
-				return 1;
-			}
-			Console.WriteLine("Add-in shut down.");
-			return ribbon == null ? 1 : 0;
+			return Examples.HostMachine.Shutdown(addIn) && ribbon != null ? 0 : 1;
 		}
 
 		/// <summary>What the runtime's service provider hands the add-in: PowerPoint's Application.</summary>

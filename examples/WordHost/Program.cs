@@ -4,10 +4,10 @@
 // FinishInitialization), loads the ribbon (GetCustomUI, the onLoad callback), opens a document in
 // the Word stand-in, presses the ribbon's form-field buttons (check box, edit box, signature),
 // shows the form the add-in exports from them, presses the form-field toggle and the create-PDF
-// control, shuts the add-in down and lists the PDFs written. Under Mono the ribbon is not made
-// (it needs WPF): the example then asks the add-in for what those buttons ask of it (the fields,
-// and Word's PDF export that create PDF hands to the engine). Run it under xvfb-run (the add-in's
-// start enables WinForms visual styles).
+// control, shuts the add-in down and lists the PDFs written. Where the ribbon is not made, the
+// example asks the add-in for what its buttons ask of it; where the export writes nothing (under
+// Mono it stops at its WPF progress dialog), it shows the PDF that Word exports for the engine.
+// Run it under xvfb-run (the add-in's start enables WinForms visual styles).
 // Usage: WordHost.exe [document.docx] [control id, default Ribbon_QuickCreatePDF]
 using System;
 using System.IO;
@@ -81,18 +81,16 @@ namespace WordHost
 					return 1;
 				}
 			}
-			else
+			if (!NewPdfs(document, pressed).Any())
 			{
-				// Create PDF: the document as PDF, exported by Word for the engine (the export's
-				// progress dialogs are WPF too).
-				string temp = Path.Combine(work, "brewer");
-				Console.WriteLine("Word exported " + ((IAlvavexPdfBrewerAddIn)addIn).GetPDF(temp));
+				// Under Mono the export stops at its first progress dialog (WPF): what the add-in
+				// hands the engine is then asked of it directly.
+				Console.WriteLine("The export wrote no PDF here (its progress dialogs need WPF); Word's PDF for the engine:");
+				Console.WriteLine("Word exported " + ((IAlvavexPdfBrewerAddIn)addIn).GetPDF(Path.Combine(work, "brewer")));
 			}
 			addIn.OnShutdown();
 
-			string[] pdfs = Directory.GetFiles(Path.GetTempPath(), "*.pdf", SearchOption.AllDirectories)
-				.Concat(Directory.GetFiles(Path.GetDirectoryName(document), "*.pdf"))
-				.Where(f => File.GetLastWriteTime(f) >= pressed).Distinct().ToArray();
+			string[] pdfs = NewPdfs(document, pressed);
 			foreach (string pdf in pdfs)
 			{
 				Console.WriteLine("PDF: " + pdf + " (" + new FileInfo(pdf).Length + " bytes)");
@@ -102,6 +100,14 @@ namespace WordHost
 				Console.WriteLine("No PDF was written.");
 			}
 			return pdfs.Length > 0 ? 0 : 1;
+		}
+
+		/// <summary>The PDFs written since the given time, in the temp folders or beside the document.</summary>
+		private static string[] NewPdfs(string document, DateTime since)
+		{
+			return Directory.GetFiles(Path.GetTempPath(), "*.pdf", SearchOption.AllDirectories)
+				.Concat(Directory.GetFiles(Path.GetDirectoryName(document), "*.pdf"))
+				.Where(f => File.GetLastWriteTime(f) >= since).Distinct().ToArray();
 		}
 
 		/// <summary>Presses a ribbon control through the callback its ribbon XML names.</summary>

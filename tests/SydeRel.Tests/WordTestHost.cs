@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Reflection;
-using System.Runtime.Serialization;
-using AddinRibbon.BrewerSettings;
 using DocumentFormat.OpenXml.Packaging;
 using Microsoft.Office.Core;
 using Microsoft.VisualStudio.Tools.Applications.Runtime;
@@ -13,9 +11,8 @@ namespace SydeRel.Tests
 {
     /// <summary>
     /// Plays Word and the VSTO runtime for the add-in: the Word stand-in with a document that the
-    /// test wrote, the add-in created through its constructor and started, and its ribbon loaded.
-    /// (Initialize needs a display and the ribbon's constructor needs WPF, which Mono lacks: their
-    /// assignments are made here, as in the other add-ins' tests.)
+    /// test wrote, the add-in created through its constructor and started, and its ribbon made and
+    /// loaded. (Initialize needs a display: its two assignments are made here.)
     /// </summary>
     internal sealed class WordTestHost : IDisposable
     {
@@ -36,11 +33,8 @@ namespace SydeRel.Tests
                 new object[] { new Microsoft.Office.Tools.Word.ApplicationFactory(), new Services(Application) }, null);
             AddIn.Application = Application;
             Globals.ThisAddIn = AddIn;
-            AddIn.BrewerSettings = new SettingsReaderQuick();
+            Ribbon = (AddinRibbon.Ribbon)((IEntryPoint)AddIn).CreateRibbonExtensibilityObject();
             ((IEntryPoint)AddIn).FinishInitialization();
-            Ribbon = (AddinRibbon.Ribbon)FormatterServices.GetUninitializedObject(typeof(AddinRibbon.Ribbon));
-            SetField(Ribbon, "AddIn", AddIn);
-            SetField(Ribbon, "BrewerSettings", AddIn.BrewerSettings);
             Ribbon.RibbonLoad(new RibbonUI());
         }
 
@@ -67,11 +61,6 @@ namespace SydeRel.Tests
         }
 
         public void Press(string controlId) => Ribbon.OnAddFormClick(new RibbonControl(controlId));
-
-        private static void SetField(object target, string name, object value)
-        {
-            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-        }
 
         public void Dispose()
         {

@@ -6,7 +6,8 @@
  * change and mouse enter or leave. Typed font sizes are filtered to digits and the decimal
  * separator, and a size that is not in the list is added to the view model's Sizes.
  */
-using BrewerUI.Localize;
+using BrewerUI.Localization;
+using BrewerUI.Utils;
 using MahApps.Metro.Controls;
 using System;
 using System.Globalization;

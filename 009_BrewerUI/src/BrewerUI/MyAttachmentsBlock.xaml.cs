@@ -76,7 +76,7 @@ namespace BrewerUI {
                 CheckPathExists = true,
                 DereferenceLinks = true,
                 Multiselect = true,
-                Filter = ((string)Localize.GetString("MyAttachmentsBlockAllFiles")) + " (*.*)|*.*"
+                Filter = ((string)Localization.PublicVoidProxyElements.Peek("MyAttachmentsBlockAllFiles")) + " (*.*)|*.*"
             };
 
             // Filter strings are label|pattern pairs; with XRechnungUsed the all-files filter is

@@ -64,7 +64,7 @@ namespace BrewerUI {
                 CheckPathExists = true,
                 DereferenceLinks = true,
                 Multiselect = true,
-                Filter = ((string)Localize.GetString("ProfileSavingDocument")) + " (*.pdf;*.tif;*.png;*.bmp;*.jpg)|*.pdf;*.tif;*.png;*.bmp;*.jpg"
+                Filter = ((string)Localization.PublicVoidProxyElements.Peek("ProfileSavingDocument")) + " (*.pdf;*.tif;*.png;*.bmp;*.jpg)|*.pdf;*.tif;*.png;*.bmp;*.jpg"
             };
             
             if (dialog.ShowDialog() == true) {

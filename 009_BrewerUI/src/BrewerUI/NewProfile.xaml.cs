@@ -110,8 +110,8 @@ namespace BrewerUI
             {
                 DialogManager.ShowMessageAsync(
                             this,
-                            Localize.S["GlobalError"],
-                            Localize.S["NewProfileSetName"]);
+                            Localization.PublicVoidProxyElements.Peek("GlobalError"),
+                            Localization.PublicVoidProxyElements.Peek("NewProfileSetName"));
                 return;
             }
 
@@ -120,8 +120,8 @@ namespace BrewerUI
             {
                 DialogManager.ShowMessageAsync(
                            this,
-                           Localize.S["GlobalError"],
-                           Localize.S["NewProfileUseDifferent"]);
+                           Localization.PublicVoidProxyElements.Peek("GlobalError"),
+                           Localization.PublicVoidProxyElements.Peek("NewProfileUseDifferent"));
                 return;
             }
             Canceled = false;

@@ -7,7 +7,7 @@ using Alvavex.WF;
 
 namespace BrewerUI
 {
-    internal class ProfileMergingViewModel : ViewModelBase
+    public class ProfileMergingViewModel : ViewModelBase
     {
         private SettingsModel model_;
         private ObservableCollection<FileMerge> covers_;

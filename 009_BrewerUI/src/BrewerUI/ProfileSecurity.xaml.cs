@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using Alvavex.UI;
+using BrewerUI.EditorPages;
 
 namespace BrewerUI
 {
@@ -11,7 +12,7 @@ namespace BrewerUI
     public partial class ProfileSecurity : UserControl, IPostOptionInterface
     {
 
-        private Localize.ProxyFrameworkElement HintMessage;
+        private Localization.ProxyFrameworkElement HintMessage;
         private SettingsModel model_;
         private ProfileSecurityAbstractViewModel VM;
 
@@ -37,7 +38,7 @@ namespace BrewerUI
             // when they are created.
             DataContext = VM;
             InitializeComponent();
-            Localize.ProxyFrameworkElement.Builder(ref HintMessage,"ProfileSecurityHintMessage", UpdateHint, true); 
+            Localization.ProxyFrameworkElement.Builder(ref HintMessage,"ProfileSecurityHintMessage", UpdateHint, true); 
         }
         
         /// <summary>
@@ -50,7 +51,7 @@ namespace BrewerUI
             VM = ViewModel;
             DataContext = VM;
             InitializeComponent();
-            Localize.ProxyFrameworkElement.Builder(ref HintMessage, "ProfileSecurityHintMessage", UpdateHint, true);
+            Localization.ProxyFrameworkElement.Builder(ref HintMessage, "ProfileSecurityHintMessage", UpdateHint, true);
         }
 
         /// <summary>
@@ -107,13 +108,13 @@ namespace BrewerUI
                     {
                         var returnvalue = await MahApps.Metro.Controls.Dialogs.DialogManager.ShowMessageAsync(
                             System.Windows.Window.GetWindow(this) as MahApps.Metro.Controls.MetroWindow,
-                            (string)Localize.PublicVoidProxyElements.Peek("GlobalInformation"),
-                            (string)Localize.PublicVoidProxyElements.Peek("ProfileSecurityDigitalSignatureDependency"),
+                            (string)Localization.PublicVoidProxyElements.Peek("GlobalInformation"),
+                            (string)Localization.PublicVoidProxyElements.Peek("ProfileSecurityDigitalSignatureDependency"),
                                MahApps.Metro.Controls.Dialogs.MessageDialogStyle.AffirmativeAndNegative,
                             new MahApps.Metro.Controls.Dialogs.MetroDialogSettings
                             {
-                                AffirmativeButtonText = (string)Localize.PublicVoidProxyElements.Peek("GlobalYes"),
-                                NegativeButtonText = (string)Localize.PublicVoidProxyElements.Peek("GlobalNo")
+                                AffirmativeButtonText = (string)Localization.PublicVoidProxyElements.Peek("GlobalYes"),
+                                NegativeButtonText = (string)Localization.PublicVoidProxyElements.Peek("GlobalNo")
                             });
                         // Any result other than Negative or Affirmative falls through and
                         // continues with the dependency check.

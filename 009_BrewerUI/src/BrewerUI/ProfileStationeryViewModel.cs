@@ -12,7 +12,9 @@ using System.Linq;
 using System.ComponentModel;
 using System.IO;
 using System.Collections.Specialized;
-using BrewerUI.Localize;
+using BrewerUI.Localization;
+using BrewerUI.EditorPages;
+using BrewerUI.Utils;
 using System.Windows;
 
 namespace BrewerUI {

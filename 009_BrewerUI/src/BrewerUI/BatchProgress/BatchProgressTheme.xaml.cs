@@ -4,6 +4,7 @@
  * "/<assembly>;component/BatchProgress/BatchProgressTheme.Dark.xaml".
  */
 using Alvavex.UI.Neo;
+using Neo = Alvavex.UI.Neo;
 using System;
 using System.Reflection;
 using System.Windows.Markup;

@@ -11,6 +11,7 @@ using BrewerUI.Localization;
 using Alvavex.UI;
 using Alvavex.UI.CommonStyle;
 using Alvavex.UI.Neo;
+using Neo = Alvavex.UI.Neo;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -162,7 +163,7 @@ namespace BrewerUI.BatchProgress
                     BatchProgressTitle.Text = R.Core.BatchJobsSomeErrors;
                 ShowMoreCheckBox.IsChecked = true;
             }
-            ShowMoreCheckBox.SetCloseButtonDropdown(true);
+            CheckBoxExtensions.SetCloseButtonDropdown(ShowMoreCheckBox, true);
             FlashWindow.Flash(this, uint.MaxValue);
             // A batch whose jobs were all canceled or removed closes immediately, without the
             // fade.

@@ -116,7 +116,7 @@ namespace BrewerUI
         /// Asks to close the file that another program holds; true to try again.
         /// </summary>
         public static Task<bool> DisplayLockedFileError(string filename) =>
-            displayMessage(string.Format(GetBrewerUi().getLocalizeText("locked_error"), filename), MessageType.Error, MessageButton.OkCancel);
+            displayMessage(filename + Environment.NewLine + GetBrewerUi().getLocalizeText("locked_error"), MessageType.Error, MessageButton.OkCancel);
 
         /// <summary>
         /// Shows the text; true when it is answered with OK or Yes.

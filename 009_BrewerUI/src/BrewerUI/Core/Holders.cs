@@ -17,6 +17,8 @@ namespace BrewerUI
 
     internal static class R
     {
+        public const string ProductIcon = "/PellaNor;component/Resources/brewer_256.png";
+
         internal static class Core
         {
             public const string Comma = "\"";

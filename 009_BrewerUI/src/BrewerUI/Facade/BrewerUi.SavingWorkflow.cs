@@ -44,7 +44,7 @@ namespace BrewerUI
         {
             EnsureApplication();
             string Chosen = Filename;
-            if (new SaveFileDialog().ShowDialog(null, OwnerHwnd, PositionHwnd, ref Chosen, out Alvavex.UI.FileExists Action, ShowAppendPrepend))
+            if (new SaveFileDialog().ShowDialog(null, OwnerHwnd, IntPtr.Zero, ref Chosen, out var Action, ShowAppendPrepend))
             {
                 Type = (int)Action;
                 Result = Chosen;

@@ -1,0 +1,42 @@
+using BrewerUI;
+using BrewerUI.Feedback;
+using BrewerUI.Utils;
+using Xunit;
+
+namespace PellaNor.Tests
+{
+    [Collection("Engine")]
+    public class Screens12bTests : EngineTest
+    {
+        [Fact]
+        public void FreewareFeedbackIsAskedOnceTheLimitIsExceededButNotOnTheDayItWasClosed()
+        {
+            var Connector = new SettingsConnector("PDF Printer");
+            Connector.setProperty("other:FreewareLimitExceeded", true);
+            Connector.setProperty(Constants.FreewareFeedbackLastClosingDateProperty, 0);
+            Assert.True(FeedbackUtils.FreewareFeedbackNeeded(Connector));
+
+            Connector.setProperty(Constants.FreewareFeedbackLastClosingDateProperty, DateUtils.GetDaysSince1970());
+            Assert.False(FeedbackUtils.FreewareFeedbackNeeded(Connector));
+            Connector.dispose();
+        }
+
+        [Fact]
+        public void ZUGFeRDErrorsPairEachErrorWithItsKind()
+        {
+            var Model = new ZUGFeRDErrorsViewModel("Missing buyer\r\nRounded total\nNo due date", "E\nWarning");
+
+            Assert.Equal(new[] { "Missing buyer", "Rounded total", "No due date" }, Model.Errors.ConvertAll(E => E.Message));
+            Assert.Equal(new[] { InvoiceErrorType.Error, InvoiceErrorType.Warning, InvoiceErrorType.Error }, Model.Errors.ConvertAll(E => E.Type));
+        }
+
+        [Fact]
+        public void FeedbackEmailMustBeOneWholeAddress()
+        {
+            Assert.True(EmailUtils.IsValidEmail("anna@example.com"));
+            Assert.False(EmailUtils.IsValidEmail("anna@example"));
+            Assert.False(EmailUtils.IsValidEmail("Anna <anna@example.com>"));
+            Assert.False(EmailUtils.IsValidEmail(""));
+        }
+    }
+}
