@@ -6,6 +6,9 @@ using AddinRibbon.Native;
 using SimpleJSON;
 using Xunit;
 
+// The engine stand-in is reached through one process-wide kernel32 shim: the tests take turns.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace AddinRibbon.Tests
 {
 	public class EInvoiceParserTests

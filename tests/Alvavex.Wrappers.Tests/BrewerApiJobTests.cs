@@ -2,6 +2,9 @@ using System.IO;
 using Alvavex.Wrappers.BrewerApi;
 using Xunit;
 
+// The engine stand-in is reached through one process-wide kernel32 shim: the tests take turns.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Alvavex.Wrappers.Tests
 {
     using AlvavexProperty = Alvavex.Wrappers.BrewerApi.AlvavexProperty;

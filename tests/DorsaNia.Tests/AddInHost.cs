@@ -2,6 +2,9 @@ using System;
 using Microsoft.VisualStudio.Tools.Applications.Runtime;
 using PowerPoint = Microsoft.Office.Interop.PowerPoint;
 
+// The engine stand-in is reached through one process-wide kernel32 shim: the tests take turns.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace DorsaNia.Tests
 {
 	/// <summary>Plays the VSTO runtime and PowerPoint: opens the file and starts the add-in on it.</summary>

@@ -5,6 +5,9 @@ using HtmlAgilityPack;
 using IxraTro;
 using Xunit;
 
+// The engine stand-in is reached through one process-wide kernel32 shim: the tests take turns.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 public class CustomizeHTMLTests
 {
     private static string WriteFile(string Html, Encoding Encoding)

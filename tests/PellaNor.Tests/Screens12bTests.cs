@@ -27,7 +27,7 @@ namespace PellaNor.Tests
             var Model = new ZUGFeRDErrorsViewModel("Missing buyer\r\nRounded total\nNo due date", "E\nWarning");
 
             Assert.Equal(new[] { "Missing buyer", "Rounded total", "No due date" }, Model.Errors.ConvertAll(E => E.Message));
-            Assert.Equal(new[] { InvoiceErrorType.Error, InvoiceErrorType.Warning, InvoiceErrorType.Error }, Model.Errors.ConvertAll(E => E.Type));
+            Assert.Equal(new[] { "Error", "Warning", "Error" }, Model.Errors.ConvertAll(E => E.Type.ToString()));
         }
 
         [Fact]

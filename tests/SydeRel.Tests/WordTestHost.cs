@@ -7,6 +7,9 @@ using Microsoft.VisualStudio.Tools.Applications.Runtime;
 using W = DocumentFormat.OpenXml.Wordprocessing;
 using Word = Microsoft.Office.Interop.Word;
 
+// The engine stand-in is reached through one process-wide kernel32 shim: the tests take turns.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace SydeRel.Tests
 {
     /// <summary>

@@ -6,6 +6,9 @@ using DocumentFormat.OpenXml.Spreadsheet;
 using Xunit;
 using Excel = Microsoft.Office.Interop.Excel;
 
+// The engine stand-in is reached through one process-wide kernel32 shim: the tests take turns.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace ValbeVio.Tests
 {
     /// <summary>

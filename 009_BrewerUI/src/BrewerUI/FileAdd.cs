@@ -99,7 +99,7 @@ namespace BrewerUI
         protected BitmapSource GetFileIcon(String path)
         {
             var extension = System.IO.Path.GetExtension(path);
-            return Utils.user32.getIcon(path, true);
+            return pinvoke.user32.getIcon(path, true);
         }
 
         /// <summary>

@@ -11,7 +11,7 @@ namespace BrewerUI
     {
         public System.Windows.Media.Color Color { get; set; }
 
-        public FontStyle Style { get; set; }
+        public Utils.FontStyle Style { get; set; }
 
         public FontFamily Family { get; set; }
 
