@@ -98,7 +98,7 @@ namespace AddinRibbon.Native
 
                                                 // When "type" is missing, the item gets type 1.
                                                 EInvoiceItemType itemType = (EInvoiceItemType)GetArrayElement(jsonItem["type"], new JSONNumber(1)).AsInt;
-                                                // Mandatory and OptionalDefaulted items go into the
+                                                // Optional and OptionalDefaulted items go into the
                                                 // optionals list, and every other type goes into the
                                                 // mandatories list.
                                                 if (itemType == EInvoiceItemType.Optional || itemType == EInvoiceItemType.OptionalDefaulted)

@@ -5,9 +5,9 @@ using System.Collections.ObjectModel;
 
 namespace BrewerUI
 {
-    public class EnumUtils
+    public static class EnumUtils
     {
-        public static string GetEnumDescription(Enum value)
+        public static string GetEnumDescription(this Enum value)
         {
             DescriptionAttribute[] attributes = (DescriptionAttribute[])value.GetType().GetField(value.ToString()).GetCustomAttributes(typeof(DescriptionAttribute), false);
             return attributes.Length > 0 ? attributes[0].Description : value.ToString();
@@ -20,6 +20,16 @@ namespace BrewerUI
             {
                 if (Skip == null || (Skip != null && !Skip.Contains(value)))
                     values.Add(GetEnumDescription(value as Enum));
+            }
+            return values;
+        }
+
+        public static ObservableCollection<T> GetObservableEnumT<T>()
+        {
+            var values = new ObservableCollection<T>();
+            foreach (T value in Enum.GetValues(typeof(T)))
+            {
+                values.Add(value);
             }
             return values;
         }

@@ -56,7 +56,7 @@ namespace BrewerUI
         }
         
 
-        public string CurrentUnhandledFormat => string.Format(Localization.FormatNotYetHandled, UnhandledFormat);
+        public string CurrentUnhandledFormat => string.Format(Localization.Localization.FormatNotYetHandled, UnhandledFormat);
 
         /// <summary>
         /// Ignores the format and refuses only when the backend-mode flag is set. In that case it
@@ -65,8 +65,8 @@ namespace BrewerUI
         /// </summary>
         public bool Handles(Enum format)
         {
-            if (Model.GetPropertyFullPath(Localization.BooklyBackendModeToken).asBool()){
-                UnhandledFormat = Localization.BooklyIncompatibleToken;
+            if (Model.GetPropertyFullPath(Localization.Localization.BooklyBackendModeToken).asBool()){
+                UnhandledFormat = Localization.Localization.BooklyIncompatibleToken;
                 IsEnabled = false;
                 return false;
             }
@@ -90,15 +90,15 @@ namespace BrewerUI
             if (IsActive)
             {
                 if (DeepERActive)
-                    output += Localization.DeepERTitle + ", ";
+                    output += Localization.Localization.DeepERTitle + ", ";
                 else
-                    output += Localization.TesseractTitle + ", ";
+                    output += Localization.Localization.TesseractTitle + ", ";
 
                 if (OCROnlyOnImagePages)
-                    output += Localization.ImagePageOnly + ", ";
+                    output += Localization.Localization.ImagePageOnly + ", ";
                     
                 if (LaunchDoXiviewToCorrectOCR)
-                    output += Localization.ManualCorrectionRequested + ", ";
+                    output += Localization.Localization.ManualCorrectionRequested + ", ";
             }
 
             // Each part ends with ", ". The first character is uppercased and the last two
@@ -106,7 +106,7 @@ namespace BrewerUI
             // empty string and falls back to Inactive.
             if (!string.IsNullOrWhiteSpace(output))
                 return (output[0].ToString().ToUpper() + output.Substring(1)).Remove(output.Length - 2, 2);
-            return Localization.Inactive;
+            return Localization.Localization.Inactive;
         }
         
         public bool UseOCR
@@ -138,13 +138,13 @@ namespace BrewerUI
             {
                 // True only when the AskIfOCRIncorrect bit is set in the action mask and
                 // OCRCorrectionAllowed is also true.
-                return ((int)Model.GetProperty(Localization.TriggerActionMask).asEnum<ProfileEditor.ActionMask>() & (int)ProfileEditor.ActionMask.AskIfOCRIncorrect)>0 && Model.GetProperty("OCRCorrectionAllowed").asBool();
+                return ((int)Model.GetProperty(Localization.Localization.TriggerActionMask).asEnum<ProfileEditor.ActionMask>() & (int)ProfileEditor.ActionMask.AskIfOCRIncorrect)>0 && Model.GetProperty("OCRCorrectionAllowed").asBool();
             }
             set {
                 // Setting true adds the bit. Setting false leaves the bit in place and only clears
                 // OCRCorrectionAllowed, which is enough to make the getter return false.
                 if (value)
-                    Model.SetProperty(Localization.TriggerActionMask, (int)Model.GetProperty(Localization.TriggerActionMask).asEnum<ProfileEditor.ActionMask>() | (int)ProfileEditor.ActionMask.AskIfOCRIncorrect);
+                    Model.SetProperty(Localization.Localization.TriggerActionMask, (int)Model.GetProperty(Localization.Localization.TriggerActionMask).asEnum<ProfileEditor.ActionMask>() | (int)ProfileEditor.ActionMask.AskIfOCRIncorrect);
                 Model.SetProperty("OCRCorrectionAllowed", value); 
                 OnPropertyChanged("IsActive");
             }
@@ -167,11 +167,11 @@ namespace BrewerUI
         /// <summary>
         /// The stored value is cast directly, so it must be a boxed bool.
         /// </summary>
-        public bool OCRDeepERVisibility => (bool)Model.GetPropertyFullPath(Localization.LocaleZH_CNToken);
+        public bool OCRDeepERVisibility => (bool)Model.GetPropertyFullPath(Localization.Localization.LocaleZH_CNToken);
 
 
-        public bool DoxiviewVisibility => (bool)Model.GetPropertyFullPath(Localization.DoXiviewAdminModeToken);
+        public bool DoxiviewVisibility => (bool)Model.GetPropertyFullPath(Localization.Localization.DoXiviewAdminModeToken);
 
-        public override string LocalizedTitle => Localization.ProfileOCRTitle;
+        public override string LocalizedTitle => Localization.Localization.ProfileOCRTitle;
     }
 }

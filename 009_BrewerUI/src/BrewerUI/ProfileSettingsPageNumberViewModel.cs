@@ -39,7 +39,7 @@ namespace BrewerUI
             set { if(IsActive!=value) Model.SetProperty("NumberPages", value); }
         }
 
-        public string CurrentUnhandledFormat => string.Format(Localization.FormatNotYetHandled, UnhandledFormat);
+        public string CurrentUnhandledFormat => string.Format(Localization.Localization.FormatNotYetHandled, UnhandledFormat);
 
         /// <summary>
         /// Checks run in order: the backend-mode flag, then three invoice formats, then any
@@ -49,9 +49,9 @@ namespace BrewerUI
         /// </summary>
         public bool Handles(Enum format)
         {
-            if (Model.GetPropertyFullPath(Localization.BooklyBackendModeToken).asBool())
+            if (Model.GetPropertyFullPath(Localization.Localization.BooklyBackendModeToken).asBool())
             {
-                UnhandledFormat = Localization.BooklyIncompatibleToken;
+                UnhandledFormat = Localization.Localization.BooklyIncompatibleToken;
                 IsEnabled = false;
                 return false;
             }
@@ -110,7 +110,7 @@ namespace BrewerUI
             // When active, the summary is the description of the selected format; otherwise it is
             // a fixed inactive text.
             if (!IsActive)
-                return Localization.AnonymousInactive;
+                return Localization.Localization.AnonymousInactive;
 
             return BrewerUI.EnumUtils.GetEnumDescription((PageNumberFormat)PageNumberFormatIndex);
         }
@@ -392,6 +392,6 @@ namespace BrewerUI
             set{ Model.SetProperty("PageNumberingDistance", value); }
         }
 
-        public override string LocalizedTitle => Localization.ProfilePageNumberTitle;
+        public override string LocalizedTitle => Localization.Localization.ProfilePageNumberTitle;
     }
 }

@@ -38,5 +38,24 @@ namespace pinvoke
 
         [DllImport("user32.dll", SetLastError = true)]
         public static extern bool GetWindowPlacement(IntPtr hWnd, ref WINDOWPLACEMENT lpwndpl);
+
+        [DllImport("user32.dll", SetLastError = true)]
+        /// <summary>
+        /// The shell icon of a file (FileAdd, PostOptionsHybrid), or null when the file has none;
+        /// Small gives it at 16 x 16.
+        /// </summary>
+        public static System.Windows.Media.Imaging.BitmapSource getIcon(string path, bool Small)
+        {
+            if (!System.IO.File.Exists(path))
+            {
+                return null;
+            }
+            using (var Icon = System.Drawing.Icon.ExtractAssociatedIcon(path))
+            {
+                var Handle = Icon.Handle;
+                var Size = Small ? System.Windows.Media.Imaging.BitmapSizeOptions.FromWidthAndHeight(16, 16) : System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions();
+                return System.Windows.Interop.Imaging.CreateBitmapSourceFromHIcon(Handle, System.Windows.Int32Rect.Empty, Size);
+            }
+        }
     }
 }

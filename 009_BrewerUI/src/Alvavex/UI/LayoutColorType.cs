@@ -6,7 +6,7 @@ namespace Alvavex.UI
     public enum LayoutColorType
     {
         /// <summary>
-        /// Only member, value zero.
+        /// Value zero.
         /// </summary>
         PdfBrewer4,
         Default,

@@ -29,6 +29,8 @@ using BrewerUI.Utils;
 
 namespace BrewerUI.Bellavex
 {
+    using MessageType = Alvavex.Bellavex.Api.MessageType;
+
     public partial class BellavexUpload : WindowNeo
     {
         /// <summary>
@@ -295,7 +297,7 @@ namespace BrewerUI.Bellavex
             if (e.Error != null)
             {
                 await DisplayException(e.Error);
-                if (e.Error is BellavexApiException exception)
+                if (e.Error is BellaVexApiException exception)
                 {
                     // Only these four rejection types keep the dialog open; every other error
                     // still falls through to DialogResult.
@@ -328,7 +330,7 @@ namespace BrewerUI.Bellavex
         private async System.Threading.Tasks.Task DisplayException(Exception Exception)
         {
             string Message;
-            if (Exception is BellavexApiException exception)
+            if (Exception is BellaVexApiException exception)
             {
                 switch (exception.BellavexError.Type)
                 {

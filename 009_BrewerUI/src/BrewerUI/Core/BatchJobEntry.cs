@@ -51,6 +51,14 @@ namespace BrewerUI
         /// </summary>
         public List<Task> PendingTasks { get; } = new List<Task>();
 
+        /// <summary>
+        /// Sets the status from inside a job, such as a job that the engine reports canceled.
+        /// </summary>
+        protected void ChangeState(BatchJobStatus State)
+        {
+            Status = State;
+        }
+
         public BatchJobStatus Status
         {
             get => InternalStatus;

@@ -59,6 +59,10 @@ namespace BrewerUI
             public const string JobEntryProgressEncryptionJsonCompleted = "Job/Status/Json";
             public const string OperationExecuted = "TotalObjects";
             public const string OperationCompleted = "CurrentObject";
+            public const string Password = nameof(Password);
+            public const string About1 = "FileEncryptAbout1";
+            public const string About2 = "FileEncryptAbout2";
+            public const string AllowedCharacters = "ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz0123456789!#$%&()*+,-./:;<=>?@[]^_{|}~";
             public const string ErrorWrongDecryptPassword = "The password is wrong.";
             public const string ErrorDecryptFileFormat = "The file cannot be decrypted: ";
         }

@@ -154,5 +154,19 @@ namespace BrewerUI
         public string GetPlainVersion() => Connector.getPlainVersion();
 
         public string GetMachineId() => Connector.getMachineId();
+
+        public int verifyCertificatePassword(string File, string Password) => Connector.verifyCertificatePassword(File, Password);
+
+        /// <summary>
+        /// The expiry date of the product's own signing certificate, as the engine gives it
+        /// ("dd.MM.yyyy HH:mm:ss").
+        /// </summary>
+        public string getALVAVEXZertExpiringDate() => Connector.getProperty("AlvavexCertificateExpiringDate");
+
+        // The link properties of a profile.
+        public const string AddLink = "AddLink";
+        public const string AddLinkColor = "AddLinkColor";
+        public const string AddLinkType = "AddLinkType";
+        public const string AddLinkWidth = "AddLinkWidth";
     }
 }

@@ -18,6 +18,8 @@ namespace BrewerUI.EditorPages
         UseThumbs,
         UseOC,
         UseAttachments,
-        FullScreen
+        FullScreen,
+        // The mode the display card writes when full screen is off.
+        Standard = UseNone
     };
 }

@@ -44,7 +44,7 @@ namespace BrewerUI.EditorPages
             // Runs after InitializeComponent because UpdateHint, which is handed to the builder
             // here, writes to ProfileBookmarksHint, and that element exists only once the markup
             // has loaded.
-            ProxyFrameworkElement.Builder(ref HintMessage, BrewerUI.Localization.Properties.Resources.ProfileBookmarksHint, UpdateHint, true);
+            ProxyFrameworkElement.Builder(ref HintMessage, BrewerUI.Properties.Resources.ProfileBookmarksHint, UpdateHint, true);
         }
 
         private void AddHeaderStyleClick(object sender, RoutedEventArgs e)

@@ -35,7 +35,7 @@ namespace BrewerUI.EditorPages
             this.VM = VM;
             InitializeComponent();
 
-            ProxyFrameworkElement.Builder(out HintMessage, BrewerUI.Properties.Resources.hintCertificate, UpdateHint, true);
+            ProxyFrameworkElement.Builder(ref HintMessage, BrewerUI.Properties.Resources.hintCertificate, UpdateHint, true);
             ReasonInput.UpdatePreview();
             ContactInfoInput.UpdatePreview();
             LocationInput.UpdatePreview();

@@ -23,7 +23,7 @@ namespace BrewerUI.EditorPages
             }
         }
 
-        private readonly Regex NaturalsGreaterThanZero = new Regex(BrewerUI.Localization.Properties.Resources.OpenPageHintExpression);
+        private readonly Regex NaturalsGreaterThanZero = new Regex(BrewerUI.Properties.Resources.OpenPageHintExpression);
 
         public PageDisplay(ProfileSettingsDisplayViewModel ViewModel)
         {
@@ -49,7 +49,7 @@ namespace BrewerUI.EditorPages
             // falls back to the localized default.
             if (Receiver != null && !NaturalsGreaterThanZero.IsMatch(Receiver.Text))
             {
-                Receiver.Text = BrewerUI.Localization.Properties.Resources.OpenPageHintDefault;
+                Receiver.Text = BrewerUI.Properties.Resources.OpenPageHintDefault;
             }
         }
     }

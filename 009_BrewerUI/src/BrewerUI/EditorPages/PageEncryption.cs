@@ -34,8 +34,8 @@ namespace BrewerUI.EditorPages
                     if (!VM.UsingBestVersion)
                     {
                         await DialogOverlay.ShowInformationMessage(Window as WindowNeo,
-                            string.Format((string)PublicVoidProxyElements.Peek(BrewerUI.Localization.Properties.Resources.PopUpEncryptionMessage), VM.CurrentPDFVersion),
-                            (string)PublicVoidProxyElements.Peek(BrewerUI.Localization.Properties.Resources.PopUpEncryptionHeadline));
+                            string.Format((string)PublicVoidProxyElements.Peek(BrewerUI.Properties.Resources.PopUpEncryptionMessage), VM.CurrentPDFVersion),
+                            (string)PublicVoidProxyElements.Peek(BrewerUI.Properties.Resources.PopUpEncryptionHeadline));
                     }
                 });
             }
@@ -56,7 +56,7 @@ namespace BrewerUI.EditorPages
             this.VM = VM;
             this.DataContext = VM;
             this.InitializeComponent();
-            ProxyFrameworkElement.Builder(ref HintMessage, BrewerUI.Localization.Properties.Resources.ProfileEncyptionHint, UpdateHint, true);
+            ProxyFrameworkElement.Builder(ref HintMessage, BrewerUI.Properties.Resources.ProfileEncyptionHint, UpdateHint, true);
         }
 
         private ProfileSettingsEncryptionViewModel VM;

@@ -43,18 +43,18 @@ namespace BrewerUI.EditorPages
         {
             if (!string.IsNullOrWhiteSpace(token))
             {
-                Process.Start(BrewerUI.Localization.Properties.Resources.SolutionsWebsiteUrl + token);
+                Process.Start(BrewerUI.Properties.Resources.SolutionsWebsiteUrl + token);
             }
         }
 
         private void ProfileEInvoice_Click1(object sender, RoutedEventArgs e)
         {
-            LaunchWeb(BrewerUI.Localization.Properties.Resources.EInvoiceWeb);
+            LaunchWeb(BrewerUI.Properties.Resources.EInvoiceWeb);
         }
 
         private void ProfileEInvoiceHelpFacturX_Click(object sender, RoutedEventArgs e)
         {
-            LaunchWeb(BrewerUI.Localization.Properties.Resources.eInvoiceFacturXMarkupWeb);
+            LaunchWeb(BrewerUI.Properties.Resources.eInvoiceFacturXMarkupWeb);
         }
     }
 }

@@ -35,18 +35,18 @@ namespace BrewerUI.EditorPages
         {
             if (!string.IsNullOrWhiteSpace(token))
             {
-                Process.Start(BrewerUI.Localization.Properties.Resources.SolutionsWebsiteUrl + token);
+                Process.Start(BrewerUI.Properties.Resources.SolutionsWebsiteUrl + token);
             }
         }
 
         private void ProfileEInvoice_Click1(object sender, System.Windows.RoutedEventArgs e)
         {
-            LaunchWeb(BrewerUI.Localization.Properties.Resources.EInvoiceWeb);
+            LaunchWeb(BrewerUI.Properties.Resources.EInvoiceWeb);
         }
 
         private void ProfileEInvoice_Click4(object sender, System.Windows.RoutedEventArgs e)
         {
-            LaunchWeb(BrewerUI.Localization.Properties.Resources.eInvoiceFatturaPAMarkupWeb);
+            LaunchWeb(BrewerUI.Properties.Resources.eInvoiceFatturaPAMarkupWeb);
         }
     }
 }

@@ -30,17 +30,17 @@ namespace BrewerUI.EditorPages
             // Process.Start, which on .NET Framework opens it through the shell, normally in the
             // default browser.
             if (!string.IsNullOrWhiteSpace(token))
-                Process.Start(Localization.AnonymousURLPrefix + token);
+                Process.Start(Localization.Localization.AnonymousURLPrefix + token);
         }
 
         private void OCRDeepERWebsiteClick(object sender, RoutedEventArgs e)
         {
-            LaunchWeb(Localization.DeepERWebsiteToken);
+            LaunchWeb(Localization.Localization.DeepERWebsiteToken);
         }
 
         private void OCRDoxiviewWebsiteClick(object sender, RoutedEventArgs e)
         {
-            LaunchWeb(Localization.DoXiviewWebsiteToken);
+            LaunchWeb(Localization.Localization.DoXiviewWebsiteToken);
         }
 
         public string LocalizedTitle => VM.LocalizedTitle;

@@ -10,6 +10,7 @@ using System.ComponentModel;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
+using FontStyle = BrewerUI.Utils.FontStyle;
 using System.Windows.Data;
 using System.Windows.Media;
 

@@ -1,4 +1,5 @@
 using System;
+using DisplaySettings = BrewerUI.EditorPages;
 using System.Reflection;
 using System.Windows.Controls;
 

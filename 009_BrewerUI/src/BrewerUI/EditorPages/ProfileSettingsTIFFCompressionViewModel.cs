@@ -94,7 +94,7 @@ namespace BrewerUI.EditorPages
                 if (Model.GetProperty("Resolution").asInt() == 150 &&
                     Model.GetProperty("ColorDepth").asEnum<TiffColorDepth>() == TiffColorDepth.Depth1 &&
                     Model.GetProperty("Compression").asEnum<TiffCompression>() == TiffCompression.Group4 &&
-                    Model.GetProperty("TIFFCompressionQuality").asInt() == (int)TIFFJPEGQuality.JPEGQuality75)
+                    Model.GetProperty("TIFFCompressionQuality").asInt() == (int)TIFFJPEGQuality.Q75)
                     return false;
                 else
                     return true;
@@ -110,7 +110,7 @@ namespace BrewerUI.EditorPages
                     Model.SetProperty("Resolution", 150);
                     Model.SetProperty("ColorDepth", (int)TiffColorDepth.Depth1);
                     Model.SetProperty("Compression", (int)TiffCompression.Group4);
-                    Model.SetProperty("TIFFCompressionQuality", (int)TIFFJPEGQuality.JPEGQuality75);
+                    Model.SetProperty("TIFFCompressionQuality", (int)TIFFJPEGQuality.Q75);
                 }
             }
         }
@@ -130,7 +130,7 @@ namespace BrewerUI.EditorPages
         {
             get
             {
-                return String.Format((string)PublicVoidProxyElements.Peek(ProfileEditor.MessageIssue), UnhandledFormat);
+                return String.Format((string)PublicVoidProxyElements.Peek(ProfileSettings.MessageIssue), UnhandledFormat);
             }
         }
 
@@ -251,7 +251,7 @@ namespace BrewerUI.EditorPages
             get
             {
                 // Tags the 150 dpi stop as the default.
-                return SliderData[SliderValue].DPI.ToString() + ProfileEditor.DotOrientated + (SliderData[SliderValue].DPI == 150 ? ProfileEditor.DefaultParenthesis : "");
+                return SliderData[SliderValue].DPI.ToString() + ProfileSettings.DotOrientated + (SliderData[SliderValue].DPI == 150 ? ProfileSettings.DefaultParenthesis : "");
             }
         }
 

@@ -104,7 +104,7 @@ namespace BrewerUI.Encryption
             switch (Mode)
             {
                 case CryptChooseWindowMode.Encrypt:
-                    CryptChooseWindowOption1Button.SetTextIcon("");
+                    GenericExtensions.SetTextIcon(CryptChooseWindowOption1Button, "");
                     ProxyFrameworkElement.Builder(ref LabelTitle, "Compress Documents", UpdateTitle, true);
                     ProxyFrameworkElement.Builder(ref LabelInfo1, "0038" + ((this.MatchingDocuments.Count > 1) ? ('M') : ('S')), UpdateInfo1, true);
                     ProxyFrameworkElement.Builder(ref LabelInfo2, "0039" + ((this.NotMatchingDocuments.Count > 1) ? ('M') : ('S')), UpdateInfo2, true);
@@ -118,7 +118,7 @@ namespace BrewerUI.Encryption
                     }
                     break;
                 case CryptChooseWindowMode.Decrypt:
-                    CryptChooseWindowOption1Button.SetTextIcon("");
+                    GenericExtensions.SetTextIcon(CryptChooseWindowOption1Button, "");
                     ProxyFrameworkElement.Builder(ref LabelTitle, "Decompress Documents", UpdateTitle, true);
                     ProxyFrameworkElement.Builder(ref LabelInfo1, "0042" + ((this.MatchingDocuments.Count > 1) ? ('M') : ('S')), UpdateInfo1, true);
                     ProxyFrameworkElement.Builder(ref LabelInfo2, "0043" + ((this.NotMatchingDocuments.Count > 1) ? ('M') : ('S')), UpdateInfo2, true);

@@ -1,7 +1,8 @@
 /*
- * The engine's own questions in the BrewerUi facade: a file's password, saving before exit, the
+ * The engine's own questions in the BrewerUi facade: where to save, saving before exit, the
  * e-invoice errors, the expired licence and the hint after opening.
  */
+using System;
 using System.IO;
 
 namespace BrewerUI
@@ -9,13 +10,17 @@ namespace BrewerUI
     public partial class BrewerUi
     {
         /// <summary>
-        /// The password that opened the file, empty when none did.
+        /// The save dialog of the workflow; Type takes the chosen FileExists action.
         /// </summary>
-        partial void ShowPassword(SettingsConnector Connector, string FileName, string ApplicationName, ref string Result)
+        partial void ShowSaveAsFilename(string Filename, ref int Type, bool ShowAppendPrepend, string ApplicationName, ref string Result)
         {
-            AskPassword Window = new AskPassword(Connector, FileName);
-            ShowModal(Window);
-            Result = Window.Password;
+            EnsureApplication();
+            string Chosen = Filename;
+            if (new SaveFileDialog().ShowDialog(null, OwnerHwnd, IntPtr.Zero, ref Chosen, out var Action, ShowAppendPrepend))
+            {
+                Type = (int)Action;
+                Result = Chosen;
+            }
         }
 
         /// <summary>

@@ -1,6 +1,6 @@
 /*
  * The save workflow of the BrewerUi facade: the save dialog (MainWindow) driven by SavingWorkflow
- * over the job's profiles, and the save-as question the engine asks on its own.
+ * over the job's profiles.
  */
 using System;
 
@@ -35,20 +35,6 @@ namespace BrewerUI
                 Main.dispose();
                 return Workflow.IsSuccessfull;
             };
-        }
-
-        /// <summary>
-        /// The save dialog of the workflow; Type takes the chosen FileExists action.
-        /// </summary>
-        partial void ShowSaveAsFilename(string Filename, ref int Type, bool ShowAppendPrepend, string ApplicationName, ref string Result)
-        {
-            EnsureApplication();
-            string Chosen = Filename;
-            if (new SaveFileDialog().ShowDialog(null, OwnerHwnd, IntPtr.Zero, ref Chosen, out var Action, ShowAppendPrepend))
-            {
-                Type = (int)Action;
-                Result = Chosen;
-            }
         }
     }
 }

@@ -37,6 +37,14 @@ namespace BrewerUI.Localization
 
     public static LocalizationManager Instance { get; } = new LocalizationManager();
 
+    /// <summary>
+    /// The shared proxy of a key, as the profile-editor cards look it up (PublicVoidProxyElements).
+    /// </summary>
+    public static class Dictionary
+    {
+      public static ProxyFrameworkElement Peek(string ID) => PublicVoidProxyElements.Peek(ID);
+    }
+
     #endregion
 
     #region Alpha

@@ -16,6 +16,7 @@ namespace BrewerUI.ProfileEditor
         StartBellavex = 1 << 5,
         Print = 1 << 6,
         StartDoxiview = 1 << 7,
+        AskIfOCRIncorrect = 1 << 8,
 
         /// <summary>
         /// A composite of four flags; test with HasFlag or a mask, not equality.

@@ -70,7 +70,7 @@ namespace BrewerUI.ProfileEditor
                                               where B.Name != Proxy.fF
                                               let G = B.Content as Grid
                                               where G != null
-                                              let Description = B.GetTextDescription()
+                                              let Description = GetTextDescription(B)
                                               // Find the first text block in the Grid
                                               let T = G.Children.OfType<TextBlock>().FirstOrDefault()
                                               where T != null && T.Text == (e.OldItems[0] as Setting).LocalizedTitle && Description == (e.OldItems[0] as Setting).LocalizedDescription

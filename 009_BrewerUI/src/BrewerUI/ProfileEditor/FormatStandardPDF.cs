@@ -27,5 +27,8 @@ namespace BrewerUI.ProfileEditor
         PDF15 = 3,
         [LocalizedDescription("ProfileSavingStdFormatPDF14", typeof(FormatStandardPDF))]
         PDF14 = 4,
+        // Formats that the setting cards name when they refuse one.
+        PDF_1_7EL3 = 100,
+        BestCompatibility = 101,
     }
 }

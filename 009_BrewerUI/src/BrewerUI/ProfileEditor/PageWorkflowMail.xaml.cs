@@ -25,7 +25,7 @@ namespace BrewerUI.ProfileEditor {
             if (!((DataContext as WorkflowMailViewModel).Connector.execute(Settings.Default.TryOpenEmailClient)) ) {
                 Alvavex.UI.Neo.DialogOverlay.ShowErrorMessage(Window.GetWindow(this) as Alvavex.UI.Neo.WindowNeo,
                     Localization.PublicVoidProxyElements.Peek(IntString.eError),
-                    Localization.PublicVoidProxyElements.Peek(IntString.HelpMessage38), AfterClosed: null);
+                    Localization.PublicVoidProxyElements.Peek(IntString.HelpMessage38));
             }
         }
 

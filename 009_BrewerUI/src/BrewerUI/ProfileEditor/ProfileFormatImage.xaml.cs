@@ -6,5 +6,7 @@ namespace BrewerUI.ProfileEditor
     public enum FormatImageOutput
     {
         TIFF = 0,
+        // The name one setting card uses for TIFF output.
+        Tiff = TIFF,
     }
 }

@@ -39,12 +39,12 @@ namespace Alvavex.Bellavex.Api
         /// A null error-message lookup falls back to returning the message id unchanged, so
         /// getErrorMessage is never null afterwards.
         /// </summary>
-        public BellavexProcessor(string bellavexBaseAddress, Func<string, string> getErrorMessage){
+        public BellavexProcessor(string bellavexBaseAddress, Func<string, string> getErrorMessage, IWebProxy proxy = null){
             if (getErrorMessage == null) this.getErrorMessage = id => id;
             else
                 this.getErrorMessage = getErrorMessage;
             bellavexBaseAddress_ = bellavexBaseAddress;
-            client = new HttpClient
+            client = new HttpClient(new HttpClientHandler { Proxy = proxy, UseProxy = proxy != null })
             {
                 BaseAddress = new Uri(bellavexBaseAddress)
             };
@@ -57,7 +57,7 @@ namespace Alvavex.Bellavex.Api
         /// With a user given, the Basic header is set and a login round-trip is made right away, so
         /// construction throws if the credentials are rejected.
         /// </summary>
-        public BellavexProcessor(string bellavexBaseAddress, BellavexUser bellavexUser=null, Func<string, string> getErrorMessage=null) : this(bellavexBaseAddress, getErrorMessage)
+        public BellavexProcessor(string bellavexBaseAddress, BellavexUser bellavexUser=null, Func<string, string> getErrorMessage=null, IWebProxy proxy = null) : this(bellavexBaseAddress, getErrorMessage, proxy)
         {
             if(bellavexUser != null)
             {

@@ -38,7 +38,7 @@ namespace Alvavex.UI.CommonStyle
         /// Matches are yielded depth-first in pre-order. Count() walks each subtree once more
         /// before its items are yielded.
         /// </summary>
-        public static IEnumerable<T> FindChildren<T>(DependencyObject depObj) where T : DependencyObject
+        public static IEnumerable<T> FindChildren<T>(this DependencyObject depObj) where T : DependencyObject
         {
             if (depObj != null)
             {

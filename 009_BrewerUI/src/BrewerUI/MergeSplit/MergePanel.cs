@@ -1,0 +1,58 @@
+/*
+ * The pages of the merge window (its DataContext is the window's FileMergingViewModel): the
+ * files added here are split into pages by MergeHelper, with undo, and an empty file name adds
+ * an empty page.
+ */
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+using Alvavex.UI.Neo;
+using Microsoft.Win32;
+
+namespace BrewerUI.MergeSplit
+{
+    public partial class MergePanel : UserControl
+    {
+        public MergePanel()
+        {
+            InitializeComponent();
+        }
+
+        private FileMergingViewModel VM => (FileMergingViewModel)DataContext;
+
+        public void AddFiles(IEnumerable<string> Files)
+        {
+            var Info = new ProcessFileInfo(VM.PagesToMerge, VM.PageCreator)
+            {
+                UndoRedoManager = VM.URManager,
+                ShowErrorToast = VM.ShowErrorToast,
+                Host = Window.GetWindow(this) as WindowNeo
+            };
+            MergeHelper.ProcessFilesAsync(Files, Info);
+        }
+
+        public void AddFile(string File)
+        {
+            if (string.IsNullOrEmpty(File))
+            {
+                VM.PagesToMerge.Add(VM.PageCreator.Build(bat.tR()));
+                return;
+            }
+            AddFiles(new[] { File });
+        }
+
+        public void AddFileDialog()
+        {
+            var Dialog = new OpenFileDialog { Multiselect = true };
+            if (Dialog.ShowDialog(Window.GetWindow(this)) == true)
+            {
+                AddFiles(Dialog.FileNames);
+            }
+        }
+
+        public void CleanSelection()
+        {
+            PageList.UnselectAll();
+        }
+    }
+}

@@ -1,1 +1,0 @@
-namespace BrewerUI.CustomControls { public class MyBellaVexBlock : System.Windows.Controls.UserControl { public void SetModel(SettingsModel M) { } } }
