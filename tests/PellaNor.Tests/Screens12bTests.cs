@@ -1,4 +1,5 @@
 using BrewerUI;
+using BrewerUI.Compression;
 using BrewerUI.Feedback;
 using BrewerUI.Utils;
 using Xunit;
@@ -18,6 +19,22 @@ namespace PellaNor.Tests
 
             Connector.setProperty(Constants.FreewareFeedbackLastClosingDateProperty, DateUtils.GetDaysSince1970());
             Assert.False(FeedbackUtils.FreewareFeedbackNeeded(Connector));
+            Connector.dispose();
+        }
+
+        [Fact]
+        public void CompressionLevelFallsBackToThreeOnceAfterAReset()
+        {
+            var Connector = new SettingsConnector("PDF Printer");
+            var Model = new FileCompressionViewModel(Connector);
+            Model.SliderValue = 5;
+            Assert.Equal(5, Model.SliderValue);
+
+            Connector.setProperty("Settings/Compression/SliderReset", true);
+            Assert.Equal(3, Model.SliderValue);
+            Assert.False(Connector.getPropertyAsBool("Settings/Compression/SliderReset"));
+            Model.SliderValue = 1;
+            Assert.Equal(1, Model.SliderValue);
             Connector.dispose();
         }
 

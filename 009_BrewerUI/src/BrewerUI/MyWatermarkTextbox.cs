@@ -1,5 +1,5 @@
 /*
- * A text box that shows WatermarkText as its tooltip-like hint while it is empty.
+ * A text box with a hint text (WatermarkText), shown as its tooltip.
  */
 using System.Windows;
 using System.Windows.Controls;

@@ -3,6 +3,7 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using Alvavex.UI;
 using BrewerUI.EditorPages;
+using BrewerUI.Utils;
 
 namespace BrewerUI
 {

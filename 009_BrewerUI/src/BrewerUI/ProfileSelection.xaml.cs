@@ -103,11 +103,11 @@ namespace BrewerUI
 			if(helper!=null){
 				return;
 			}
-			ProfileEditor ed = null;
+			ProfileEditor.ProfileEditorWindow ed = null;
 			try
 			{
 				ProfileSelectionViewModel viewModel = (ProfileSelectionViewModel)this.DataContext;
-				ed = new ProfileEditor(viewModel.ProfilesViewSource[viewModel.SelectedIndex], manager_);
+				ed = new ProfileEditor.ProfileEditorWindow(viewModel.ProfilesViewSource[viewModel.SelectedIndex], manager_);
 				ed.Owner = ParentWindow;
 				helper=new UIHelper.ShowAndWaitHelper(ed,Window.GetWindow(this));
 				helper.ShowAndWait();
@@ -118,13 +118,13 @@ namespace BrewerUI
 					viewModel.initFromManager();
 				}
 				viewModel.ProfilesFiltered.Refresh();
-				if (ed.NewProfileCreated)
+				if (((ProfileEditor.ProfileEditorViewModel)ed.DataContext).NewProfileCreated)
 				{
 					// A newly created profile is expected to be the last entry in the filtered
 					// view. With 4 entries visible, index 3 is selected.
 					viewModel.SelectedIndex = viewModel.ProfilesFiltered.Cast<object>().Count() - 1;
 				}
-				UpdateQuickOptions(ed.ProfileWasSaved||ed.NewProfileCreated);
+				UpdateQuickOptions(((ProfileEditor.ProfileEditorViewModel)ed.DataContext).ProfileWasSaved||((ProfileEditor.ProfileEditorViewModel)ed.DataContext).NewProfileCreated);
 			}
 			catch
 			{

@@ -35,9 +35,9 @@ namespace BrewerUI
         /// Asks where to save fileName (a PDF when pdf is set); the user's confirmed replacement
         /// of an existing file comes back as FileExists.Overwrite.
         /// </summary>
-        public bool ShowDialog(Window owner, IntPtr ownerHandle, IntPtr reserved, ref string fileName, out FileExists fileExists, bool pdf)
+        public bool ShowDialog(Window owner, IntPtr ownerHandle, IntPtr reserved, ref string fileName, out Alvavex.UI.FileExists fileExists, bool pdf)
         {
-            fileExists = FileExists.Overwrite;
+            fileExists = Alvavex.UI.FileExists.Overwrite;
             DefaultExt = pdf ? ".pdf" : Path.GetExtension(fileName);
             FileName = Path.GetFileName(fileName);
             InitialDirectory = Path.GetDirectoryName(fileName);

@@ -14,6 +14,8 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.IO;
+using BrewerUI.EditorPages;
+using BrewerUI.ProfileEditor;
 
 namespace BrewerUI
 {
@@ -325,13 +327,13 @@ namespace BrewerUI
             string filename = "";
             switch (saveLocation)
             {
-                case SaveLocation.predefined:
+                case SaveLocation.Predefined:
                     filename = Environment.ExpandEnvironmentVariables(this.manager_.Connector.getJobProperty(profileId,"DestinationDirectory"));
                     break;
-                case SaveLocation.last:
+                case SaveLocation.Last:
                     filename = this.manager_.Connector.getProperty("LastDirectory");
                     break;
-                case SaveLocation.desktop:
+                case SaveLocation.Desktop:
                     filename = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
                     break;
                 default:

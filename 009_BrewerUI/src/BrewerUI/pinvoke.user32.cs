@@ -39,7 +39,6 @@ namespace pinvoke
         [DllImport("user32.dll", SetLastError = true)]
         public static extern bool GetWindowPlacement(IntPtr hWnd, ref WINDOWPLACEMENT lpwndpl);
 
-        [DllImport("user32.dll", SetLastError = true)]
         /// <summary>
         /// The shell icon of a file (FileAdd, PostOptionsHybrid), or null when the file has none;
         /// Small gives it at 16 x 16.

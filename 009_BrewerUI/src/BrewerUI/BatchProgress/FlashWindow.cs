@@ -1,13 +1,14 @@
 /*
- * Flashes a window's taskbar button until it is stopped (FlashWindowEx of user32), as the batch
- * progress does when its jobs end.
+ * Flashes a window's taskbar button (FlashWindowEx of user32): until it is stopped, as the batch
+ * progress does when its jobs end, or until the window comes to the front, as the merge window
+ * does when files are handed to it.
  */
 using System;
 using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Interop;
 
-namespace BrewerUI.BatchProgress
+namespace BrewerUI
 {
     internal static class FlashWindow
     {
@@ -23,6 +24,7 @@ namespace BrewerUI.BatchProgress
 
         private const uint FLASHW_STOP = 0;
         private const uint FLASHW_ALL = 3;
+        private const uint FLASHW_TIMERNOFG = 12;
 
         [DllImport("user32.dll")]
         private static extern bool FlashWindowEx(ref FLASHWINFO pwfi);
@@ -42,5 +44,7 @@ namespace BrewerUI.BatchProgress
         public static bool Flash(Window Window, uint Count) => Send(Window, FLASHW_ALL, Count);
 
         public static bool StopFlash(Window Window) => Send(Window, FLASHW_STOP, 0);
+
+        public static bool FlashUntilActivated(Window Window) => Send(Window, FLASHW_ALL | FLASHW_TIMERNOFG, 0);
     }
 }

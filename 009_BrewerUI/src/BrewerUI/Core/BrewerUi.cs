@@ -2,9 +2,9 @@
  * The process-wide facade that LibraryInterface forwards the engine's calls to. Each call wraps
  * the job handle it is given in a SettingsConnector (the handle stays the engine's) and hands it
  * to the class of its job. No field and none of the calls that need no window name a WPF type:
- * the windows are made in the partial methods of BrewerUiWindows.cs, so this class loads, and
- * isLocked, setLibrarySuffix, notifyProgress, getBrewerHWND and uiTrackCtxMenuConversion run,
- * where WPF is absent.
+ * the windows are made in the partial methods of BrewerUiWindows.cs and Facade/BrewerUi.*.cs, so
+ * this class loads, and isLocked, setLibrarySuffix, notifyProgress, getBrewerHWND and
+ * uiTrackCtxMenuConversion run, where WPF is absent.
  */
 using System;
 using System.Collections.Generic;
@@ -252,9 +252,8 @@ namespace BrewerUI
 
         public string syncWithBellavex(IntPtr job, string files, string sharesID, string filesID, string users, string pwds, string address)
         {
-            string Result = string.Empty;
-            ShowBellavexSync(new SettingsConnector(job), files, sharesID, filesID, users, pwds, address, ref Result);
-            return Result;
+            ShowBellavexSync(new SettingsConnector(job), files, sharesID, filesID, users, pwds, address);
+            return string.Empty;
         }
 
         public string compressUI(IntPtr job, string files)
@@ -329,7 +328,7 @@ namespace BrewerUI
         partial void ShowProfileEditor(SettingsConnector Connector);
         partial void ShowGlobalSettings(SettingsConnector Connector);
         partial void ShowBellavexUpload(SettingsConnector Connector, string DocName, string Filename, ref string Result);
-        partial void ShowBellavexSync(SettingsConnector Connector, string Files, string SharesID, string FilesID, string Users, string Pwds, string Address, ref string Result);
+        partial void ShowBellavexSync(SettingsConnector Connector, string Files, string SharesID, string FilesID, string Users, string Pwds, string Address);
         partial void ShowCompression(SettingsConnector Connector, string Files, ref string Result);
         partial void ShowOCR(SettingsConnector Connector, string Files, bool RunAsUtility, ref string Result);
         partial void ShowMerging(SettingsConnector Connector, string Files, ref string Result);

@@ -146,6 +146,88 @@ namespace BrewerUI
         public const string kPropertyKeyRotation = "Rotation";
         public const string kPropertyKeyPageRotation = "PageRotation.";
     }
+
+    /// <summary>
+    /// Readable-named texts and keys that the pages read through Strings, each the plain value its
+    /// name implies (file extensions, separators, resource and localization keys).
+    /// </summary>
+    internal static class Strings
+    {
+        public static string Comma() => ", ";
+        public static string Space() => " ";
+        public static string FloralWhite() => "FloralWhite";
+        public static string Gray() => "Gray";
+        public static string Note() => "Note";
+        public static string PagePermissionsRestrictions() => "PagePermissionsRestrictions";
+        public static string PageStationery() => "PageStationery";
+        public static string PageStationeryNameFilter() => "PDF, TIFF, JPG|*.pdf;*.tif;*.tiff;*.jpg";
+        public static string PageStationery_Jpg() => ".jpg";
+        public static string PageStationery_NoHint() => "";
+        public static string PageStationery_OutlineLight() => "OutlineLight";
+        public static string PageStationery_Pdf() => ".pdf";
+        public static string PageStationery_Pdf2() => ".pdf";
+        public static string PageStationery_Tif() => ".tif";
+        public static string PageStationery_Tiff() => ".tiff";
+        public static string PageTIFFCompress_OptimizedFor() => "PageTIFFCompress_OptimizedFor";
+        public static string PreAction_Warning1() => "PreAction_Warning1";
+        public const string ID_BREWERSUITEUI_MERGESPLIT_TITLE = nameof(ID_BREWERSUITEUI_MERGESPLIT_TITLE);
+        public const string ID_BREWERSUITEUI_MERGESPLIT_SELECT = nameof(ID_BREWERSUITEUI_MERGESPLIT_SELECT);
+        public const string ID_BREWERSUITEUI_MERGESPLIT_PROCESSING = nameof(ID_BREWERSUITEUI_MERGESPLIT_PROCESSING);
+        public const string ID_BREWERSUITEUI_MERGESPLIT_UNIQUEMERGE = nameof(ID_BREWERSUITEUI_MERGESPLIT_UNIQUEMERGE);
+        public const string ID_BREWERSUITEUI_MERGESPLIT_MULTIMERGE = nameof(ID_BREWERSUITEUI_MERGESPLIT_MULTIMERGE);
+        public const string ID_BREWERSUITEUI_MERGESPLIT_ONEPAGE = "{0}_{1}";
+        public const string ID_BREWERSUITEUI_MERGESPLIT_ISOLATEDMERGE = "{0}_{1}-{2}";
+        public const string ID_DIALOG_ORDERWARNING_TITLE = nameof(ID_DIALOG_ORDERWARNING_TITLE);
+        public const string ID_DIALOG_ORDERWARNING_SUBTITLE = nameof(ID_DIALOG_ORDERWARNING_SUBTITLE);
+        public const string ID_CONFIRM_YES = nameof(ID_CONFIRM_YES);
+        public const string ID_CONFIRM_NO = nameof(ID_CONFIRM_NO);
+        public const string AllowedMergeSplitDelimiters = ";";
+        public const string PROPERTY_MESSAGE_TYPE = "type";
+        public const string PROPERTY_MESSAGE_BUTTON = "button";
+        public const string PROPERTY_MESSAGE_SOURCEHWND = "sourceHwnd";
+        public const string BrewdashDash = " - ";
+        public const string BrewerProfileDocompose = "Docompose";
+        public const string ConvertInputToItemWithProfileAndWait = "/hwnd {0} /convert \"{1}\" /profile OCR /wait";
+        public const string CouldNotOCRTheDocumentBecauseOf = "Could not OCR the document because of: ";
+        public const string CouldNotSummarizeTheInputBecauseOf = "Could not summarize the input because of: ";
+        public const string CrLf = "\r\n";
+        public const string CustomPrompts = "CustomPrompts";
+        public const string DataText = "data:text";
+        public const string DotHtml = ".html";
+        public const string En = "en";
+        public const string StartFragmentMarker = "<!--StartFragment-->";
+        public const string EndFragmentMarker = "<!--EndFragment-->";
+        public const string ExtraLarge = "ExtraLarge";
+        public const string FilePathTypeFile = "explorer.exe";
+        public const string GetCommandArgs0 = "/select,\"";
+        public const string GetCommandArgs1 = "\"";
+        public const string GeneratingPdf = "Generating the PDF...";
+        public const string LogoSpace = "SummarizeTitle";
+        public const string Medium = "Medium";
+        public const string SummaryMedium = "3";
+        public const string Yes = "Yes";
+        public const string No = "No";
+        public const string PDF2_0 = "2.0";
+        public const string PdfNotDigitallyBorn = "This PDF was scanned";
+        public const string PreparingTheSummary = "Preparing the summary...";
+        public const string PrivacyPolicyUrl = "https://www.example.com/privacy";
+        public const string SameAsInput = "SameAsInput";
+        public const string SorryAboutThatPleaseTryAgain = "Sorry about that. Please try again.";
+        public const string StartView = "1";
+        public const string True = "true";
+        public const string StatSeparator = "_";
+        public const string SummariesRequested = "SummariesRequested_";
+        public const string Summarized = "Summarized_";
+        public const string SummarizingTheInput = "Summarizing the input...";
+        public const string SummaryCopiedToTheClipboard = "Summary copied to the clipboard";
+        public const string SummaryFolderName = "Summary";
+        public const string SystemDefault = "System default";
+        public const string ThisFileTypeIsnTCurrentlySupported = "This file type isn't currently supported: ";
+        public const string ThisLooksLikeAScannedDocument = "This looks like a scanned document. Recognize its text first?";
+        public const string VersionInfo040EncodingUTF80StartHTMLEndHTMLStartFragmentEndFragment = "Version:0.9\r\nStartHTML:{0:D10}\r\nEndHTML:{1:D10}\r\nStartFragment:{2:D10}\r\nEndFragment:{3:D10}";
+        public const string WeRanIntoAProblemGeneratingTheSummary = "We ran into a problem generating the summary";
+        public const string YourBrewerylogTxt = "brewery_{0:yyyyMMdd_HHmmss}.log.txt";
+    }
 }
 
 namespace BrewerUI.ConcurrentInvoke

@@ -13,5 +13,13 @@ namespace BrewerUI
         public bool IsMarkup { get; set; }
         public bool IsAPI { get; set; }
         public bool IsFormfields { get; set; }
+
+        /// <summary>
+        /// The PDF toolbox licence that the summary's jobs are given: none ships here, so the
+        /// toolbox answers unlicensed.
+        /// </summary>
+        public static string LicenseCompany() => "";
+
+        public static string LicenseValue() => "";
     }
 }

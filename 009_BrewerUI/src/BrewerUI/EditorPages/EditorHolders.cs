@@ -1,7 +1,7 @@
 /*
  * Holders of the names that the profile-editor cards and pages read: localization keys, profile
  * property names and a few literal texts, each member holding the plain value its name and use
- * imply. Proxy, Texts, I, M and LocalizationProvider.Provider are hidden pools whose byte pools the
+ * imply. I, M and LocalizationProvider.Provider are hidden pools whose byte pools the
  * first commit lacks: each member returns its own name (see PLAN "Hidden strings").
  */
 namespace BrewerUI
@@ -54,27 +54,6 @@ namespace BrewerUI
         public const string SpecialsStampOptionNoStamp = "SpecialsStampOptionNoStamp";
         public const string SpecialsStationeryOptionNoStamp = "SpecialsStationeryOptionNoStamp";
         public const string StampText = "StampText";
-    }
-
-    internal static class Strings
-    {
-        public static string Comma() => ", ";
-        public static string Space() => " ";
-        public static string FloralWhite() => "FloralWhite";
-        public static string Gray() => "Gray";
-        public static string Note() => "Note";
-        public static string PagePermissionsRestrictions() => "PagePermissionsRestrictions";
-        public static string PageStationery() => "PageStationery";
-        public static string PageStationeryNameFilter() => "PDF, TIFF, JPG|*.pdf;*.tif;*.tiff;*.jpg";
-        public static string PageStationery_Jpg() => ".jpg";
-        public static string PageStationery_NoHint() => "";
-        public static string PageStationery_OutlineLight() => "OutlineLight";
-        public static string PageStationery_Pdf() => ".pdf";
-        public static string PageStationery_Pdf2() => ".pdf";
-        public static string PageStationery_Tif() => ".tif";
-        public static string PageStationery_Tiff() => ".tiff";
-        public static string PageTIFFCompress_OptimizedFor() => "PageTIFFCompress_OptimizedFor";
-        public static string PreAction_Warning1() => "PreAction_Warning1";
     }
 
     internal static class BrewerUIConstants
@@ -187,32 +166,6 @@ namespace BrewerUI
         public static string GetCompany() => "";
 
         public static string GetKey() => "";
-    }
-
-    internal static class Proxy
-    {
-        public const string B = "B";
-        public const string C = "C";
-        public const string W = "W";
-        public const string d = "d";
-        public const string eZ = "eZ";
-        public const string f = "f";
-        public const string fF = "fF";
-        public const string g = "g";
-        public const string h = "h";
-        public const string i = "i";
-        public const string k = "k";
-        public const string n = "n";
-        public const string of = "of";
-        public const string ot = "ot";
-        public const string ou = "ou";
-        public const string s = "s";
-        public const string una = "una";
-    }
-
-    internal static class Texts
-    {
-        public static string Pub(string Key) => Key;
     }
 
     internal static class I

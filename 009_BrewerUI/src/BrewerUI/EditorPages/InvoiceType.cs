@@ -5,6 +5,8 @@ namespace BrewerUI.EditorPages
     /// </summary>
     public enum InvoiceType
     {
+        // No invoice: the value DependencyHandler compares with, outside the stored range.
+        none = -1,
         zugferd1 = 0,
         zugferd2 = 1,
         xrechnung = 2,

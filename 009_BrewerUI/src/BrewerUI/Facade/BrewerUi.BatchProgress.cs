@@ -12,6 +12,7 @@ namespace BrewerUI
     {
         partial void ShowBatchProgress(SettingsConnector Connector, string Files, ref bool Result)
         {
+            EnsureApplication();
             BatchProgressWindow Window = new BatchProgressWindow();
             foreach (JSONNode Entry in JSON.Parse(Files).AsArray)
                 Window.AddJob(new ConversionJobEntry(Entry["TrackFile"], Entry["Document"], Entry["ResultFilename"]));

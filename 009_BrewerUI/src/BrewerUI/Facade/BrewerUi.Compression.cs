@@ -9,6 +9,7 @@ namespace BrewerUI
     {
         partial void ShowCompression(SettingsConnector Connector, string Files, ref string Result)
         {
+            EnsureApplication();
             FileCompression Window = new FileCompression(Connector, Files);
             ShowModal(Window);
             if (!Window.CanceledByUser)

@@ -33,11 +33,17 @@ namespace BrewerUI
             Result = Window.ShowDialog(OwnerHwnd) == true;
         }
 
-        partial void ShowZugferdErrors(string Errors, string Colors, string Documentation, string ApplicationName) =>
+        partial void ShowZugferdErrors(string Errors, string Colors, string Documentation, string ApplicationName)
+        {
+            EnsureApplication();
             ShowModal(new ZUGFeRDErrors(Errors, Colors, Documentation));
+        }
 
-        partial void ShowExpiredLicense(SettingsConnector Connector, string Company, string Key, ref bool Result) =>
+        partial void ShowExpiredLicense(SettingsConnector Connector, string Company, string Key, ref bool Result)
+        {
+            EnsureApplication();
             Result = ShowModal(new ShowLicenseExpire(Connector, Company, Key)) == true;
+        }
 
         partial void ShowOpenMessageBox()
         {

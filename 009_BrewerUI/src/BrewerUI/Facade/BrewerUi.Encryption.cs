@@ -10,6 +10,7 @@ namespace BrewerUI
     {
         partial void ShowCryptChoose(SettingsConnector Connector, bool Encrypt, string Encrypted, string Normal)
         {
+            EnsureApplication();
             CryptChooseWindow Window = Encrypt
                 ? new CryptChooseWindow(CryptChooseWindowMode.Encrypt, Encrypted, Normal, Connector)
                 : new CryptChooseWindow(CryptChooseWindowMode.Decrypt, Normal, Encrypted, Connector);

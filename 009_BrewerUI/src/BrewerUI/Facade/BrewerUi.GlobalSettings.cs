@@ -7,7 +7,10 @@ namespace BrewerUI
 {
     public partial class BrewerUi
     {
-        partial void ShowGlobalSettings(SettingsConnector Connector) =>
+        partial void ShowGlobalSettings(SettingsConnector Connector)
+        {
+            EnsureApplication();
             ShowModal(new GlobalSettingsWindow(new SettingsModel(Connector, string.Empty)));
+        }
     }
 }

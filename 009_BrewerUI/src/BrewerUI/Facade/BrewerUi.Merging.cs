@@ -12,6 +12,7 @@ namespace BrewerUI
     {
         partial void ShowMerging(SettingsConnector Connector, string Files, ref string Result)
         {
+            EnsureApplication();
             InvokerManager Manager = InvokerManager.Instance;
             if (Manager.Invokes.Count == 0)
             {

@@ -10,6 +10,7 @@ namespace BrewerUI
         /// </summary>
         partial void ShowPassword(SettingsConnector Connector, string FileName, string ApplicationName, ref string Result)
         {
+            EnsureApplication();
             AskPassword Window = new AskPassword(Connector, FileName);
             ShowModal(Window);
             Result = Window.Password;

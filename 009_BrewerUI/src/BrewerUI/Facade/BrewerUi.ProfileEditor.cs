@@ -13,6 +13,7 @@ namespace BrewerUI
         /// </summary>
         partial void ShowProfileEditor(SettingsConnector Connector)
         {
+            EnsureApplication();
             ProfileManager Manager = new ProfileManager(Connector);
             Manager.LoadProfiles();
             string Id = Connector.getProperty("Job/UsedProfile");

@@ -16,6 +16,7 @@ namespace BrewerUI
         /// </summary>
         partial void ShowSaveFileFormat(ref int Format, ref string Password, ref bool Result)
         {
+            EnsureApplication();
             ComboBox Formats = new ComboBox { Margin = new Thickness(0, 12, 0, 0) };
             foreach (ProfileFormat Each in Enum.GetValues(typeof(ProfileFormat)))
                 Formats.Items.Add(getLocalizeText("ProfileFormat" + Each));

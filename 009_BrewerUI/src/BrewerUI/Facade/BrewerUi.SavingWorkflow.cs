@@ -14,6 +14,7 @@ namespace BrewerUI
         /// </summary>
         partial void RunSavingWorkflow(SettingsConnector Connector, SavingState Begin, SavingState End, bool KeepOpen, ref bool Result, ref Func<bool> EndWorkflow)
         {
+            EnsureApplication();
             ProfileManager Manager = new ProfileManager(Connector);
             Manager.LoadProfiles();
             MainWindow Main = new MainWindow(Manager);

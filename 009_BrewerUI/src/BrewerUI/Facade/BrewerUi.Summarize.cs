@@ -7,7 +7,10 @@ namespace BrewerUI
 {
     public partial class BrewerUi
     {
-        partial void ShowSummarize(SettingsConnector Connector, string File, string Name) =>
+        partial void ShowSummarize(SettingsConnector Connector, string File, string Name)
+        {
+            EnsureApplication();
             ShowModal(new FileSummarize(Connector, File, Name));
+        }
     }
 }

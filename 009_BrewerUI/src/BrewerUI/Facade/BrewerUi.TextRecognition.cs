@@ -9,6 +9,7 @@ namespace BrewerUI
     {
         partial void ShowOCR(SettingsConnector Connector, string Files, bool RunAsUtility, ref string Result)
         {
+            EnsureApplication();
             FileOCR Window = new FileOCR(Connector, Files, RunAsUtility);
             ShowModal(Window);
             if (!Window.CanceledByUser)

@@ -1,7 +1,9 @@
 /*
  * Localization.Get(key): the localized text of a key, as the profile-editor cards read it; the
  * other members are the keys, profile paths and addresses those cards name through Localization.
- * Translations holds the keys that the cards name through it, each the key itself.
+ * Translations holds the keys that the cards name through it, each the key itself. Proxy and
+ * Texts are hidden pools whose byte pools the first commit lacks: each member returns its own name
+ * and Texts.Pub the key it is given (see PLAN "Hidden strings").
  */
 namespace BrewerUI.Localization
 {
@@ -52,5 +54,32 @@ namespace BrewerUI.Localization
         public const string FatturapaDescription = "FatturapaDescription";
         public const string NoIntegratedFatturapaDescription = "NoIntegratedFatturapaDescription";
         public const string ProfileEInvoiceLabelFatturapa = "ProfileEInvoiceLabelFatturapa";
+    }
+
+    internal static class Proxy
+    {
+        public const string B = "B";
+        public const string C = "C";
+        public const string W = "W";
+        public const string d = "d";
+        public const string eZ = "eZ";
+        public const string f = "f";
+        public const string fF = "fF";
+        public const string g = "g";
+        public const string h = "h";
+        public const string i = "i";
+        public const string k = "k";
+        public const string n = "n";
+        public const string of = "of";
+        public const string ot = "ot";
+        public const string ou = "ou";
+        public const string s = "s";
+        public const string una = "una";
+        public const string ba = "ba";
+    }
+
+    internal static class Texts
+    {
+        public static string Pub(string Key) => Key;
     }
 }

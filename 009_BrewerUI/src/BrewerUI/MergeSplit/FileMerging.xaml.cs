@@ -136,7 +136,7 @@ namespace BrewerUI.MergeSplit
                 Close();
             };
             FileMergingMerge.Content = PublicVoidProxyElements.Peek(Strings.ID_BREWERSUITEUI_MERGESPLIT_SELECT).ToString();
-            FileMergingMerge.SetTextIcon(FontAwesome5.SolidIcons.Check);
+            GenericExtensions.SetTextIcon(FileMergingMerge, FontAwesome5.SolidIcons.Check);
             // Closing without accepting restores the original view mode and undoes every recorded
             // edit, leaving the shared collection as it was.
             Closing += (a, b) => { if (!Accepted) { VM.ShowPagesToMerge = ShowPages; VM.URManager.UndoAll(); } };

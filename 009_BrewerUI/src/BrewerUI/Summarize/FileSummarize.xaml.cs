@@ -181,7 +181,7 @@ public partial class FileSummarize : WindowNeo
                         }
                         Job.SetProperty(TextToolboxProperty.InputFilename, VM.File);
 
-                        (Markdown, Html) = SummaryProperties.ApplySummaryProperties(Job.SetProperty, Job.GetProperty, CacheKey, VM, Connector, Job.Execute);
+                        (Markdown, Html) = SummaryProperties.ApplySummaryProperties((P, V) => Job.SetProperty(P.GetDescription(), V), P => Job.GetProperty(P.GetDescription()), CacheKey, VM, Connector, Job.Execute);
                     }
                     else
                     {
@@ -478,7 +478,7 @@ public class Settings
 
 internal static class SummaryProperties
 {
-    public static Tuple<string, string> ApplySummaryProperties(Action<string, string> SetProperty, Func<string, string> GetProperty, Settings CacheKey, FileSummarizeViewModel Vm, SettingsConnector Connector, Action Execute)
+    public static Tuple<string, string> ApplySummaryProperties(Action<AlvavexProperty, string> SetProperty, Func<AlvavexProperty, string> GetProperty, Settings CacheKey, FileSummarizeViewModel Vm, SettingsConnector Connector, Action Execute)
     {
         SetProperty(AlvavexProperty.Summarize, Strings.True);
         SetProperty(AlvavexProperty.SummaryLanguage, CacheKey.Language.EnglishName);

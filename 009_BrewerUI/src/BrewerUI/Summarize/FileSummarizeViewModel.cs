@@ -158,6 +158,12 @@ namespace BrewerUI.Summarize
 
         private string InternalSelectedPrompt;
 
+        /// <summary>
+        /// The prompt as AdvancedSettings applies it: the window summarizes again when this one
+        /// changes, not at each edit of SelectedPrompt.
+        /// </summary>
+        public string CustomPrompt => SelectedPrompt;
+
         [NotNull]
         public string SelectedPrompt
         {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using BrewerUI.EditorPages;
 using MahApps.Metro.Controls;
 using MahApps.Metro.Controls.Dialogs;
 
@@ -303,15 +304,15 @@ namespace BrewerUI.Utils
                     }
 
                     string message = GetNameFromPdfVersionSet(RootRule) + " " +
-                        Localize.PublicVoidProxyElements.Peek("DependencyHandlerRequiresPDFVersionSetTo") +
+                        Localization.PublicVoidProxyElements.Peek("DependencyHandlerRequiresPDFVersionSetTo") +
                         " " + PdfVersionUtils.Stringify(BestVersion) +
                         ".";
 
-                    var result = await DialogManager.ShowMessageAsync(Window, (string)Localize.PublicVoidProxyElements.Peek("DependencyHandlerIncompatibleTitle"), message, MessageDialogStyle.AffirmativeAndNegative,
+                    var result = await DialogManager.ShowMessageAsync(Window, (string)Localization.PublicVoidProxyElements.Peek("DependencyHandlerIncompatibleTitle"), message, MessageDialogStyle.AffirmativeAndNegative,
                         new MetroDialogSettings()
                         {
-                            AffirmativeButtonText = (string)Localize.PublicVoidProxyElements.Peek("GlobalApply"),
-                            NegativeButtonText = (string)Localize.PublicVoidProxyElements.Peek("GlobalDiscard")
+                            AffirmativeButtonText = (string)Localization.PublicVoidProxyElements.Peek("GlobalApply"),
+                            NegativeButtonText = (string)Localization.PublicVoidProxyElements.Peek("GlobalDiscard")
                         });
                     if (result == MessageDialogResult.Affirmative)
                     {
@@ -334,8 +335,8 @@ namespace BrewerUI.Utils
                         // The information box appears only when something was actually disabled.
                         if (IncompatibilitiesDisabler.Count() > 0)
                         {
-                            await DialogManager.ShowMessageAsync(Window, (string)Localize.PublicVoidProxyElements.Peek("GlobalInformation"),
-                                Localize.PublicVoidProxyElements.Peek("DependencyHandlerRulesDisabled") + "\n" + FailedRulesMessage, MessageDialogStyle.Affirmative);
+                            await DialogManager.ShowMessageAsync(Window, (string)Localization.PublicVoidProxyElements.Peek("GlobalInformation"),
+                                Localization.PublicVoidProxyElements.Peek("DependencyHandlerRulesDisabled") + "\n" + FailedRulesMessage, MessageDialogStyle.Affirmative);
                         }
                     }
 
@@ -375,22 +376,22 @@ namespace BrewerUI.Utils
 
 
                 string message = GetNameFromPdfVersionSet(RootRule) + " " +
-                    Localize.PublicVoidProxyElements.Peek("DependencyHandlerRequires") + " " + FailedRulesMessage + " " +
-                    Localize.PublicVoidProxyElements.Peek("DependencyHandlerToBeDisabled");
+                    Localization.PublicVoidProxyElements.Peek("DependencyHandlerRequires") + " " + FailedRulesMessage + " " +
+                    Localization.PublicVoidProxyElements.Peek("DependencyHandlerToBeDisabled");
                 if (NewPdfVersion != CurrentVersion)
                 {
-                    message += " " + Localize.PublicVoidProxyElements.Peek("DependencyHandlerAndPdfVersionSetTo") +
+                    message += " " + Localization.PublicVoidProxyElements.Peek("DependencyHandlerAndPdfVersionSetTo") +
                         " " + PdfVersionUtils.Stringify(NewPdfVersion);
                     
                 }
                 message += ".";
 
 
-                var result = await DialogManager.ShowMessageAsync(Window, (string)Localize.PublicVoidProxyElements.Peek("DependencyHandlerIncompatibleTitle"), message, MessageDialogStyle.AffirmativeAndNegative,
+                var result = await DialogManager.ShowMessageAsync(Window, (string)Localization.PublicVoidProxyElements.Peek("DependencyHandlerIncompatibleTitle"), message, MessageDialogStyle.AffirmativeAndNegative,
                     new MetroDialogSettings()
                     {
-                        AffirmativeButtonText = (string)Localize.PublicVoidProxyElements.Peek("GlobalApply"),
-                        NegativeButtonText = (string)Localize.PublicVoidProxyElements.Peek("GlobalDiscard")
+                        AffirmativeButtonText = (string)Localization.PublicVoidProxyElements.Peek("GlobalApply"),
+                        NegativeButtonText = (string)Localization.PublicVoidProxyElements.Peek("GlobalDiscard")
                     });
                 if (result == MessageDialogResult.Affirmative)
                 {
@@ -420,11 +421,11 @@ namespace BrewerUI.Utils
             {
                 if (Disabler == EncryptionDisabler)
                 {
-                    FailedRulesMessage += Localize.PublicVoidProxyElements.Peek("DependencyHandlerRuleMsgEncryption") + ",";
+                    FailedRulesMessage += Localization.PublicVoidProxyElements.Peek("DependencyHandlerRuleMsgEncryption") + ",";
                 }
                 else if (Disabler == AttachmentsDisabler)
                 {
-                    FailedRulesMessage += Localize.PublicVoidProxyElements.Peek("DependencyHandlerRuleMsgAttachments") + ",";
+                    FailedRulesMessage += Localization.PublicVoidProxyElements.Peek("DependencyHandlerRuleMsgAttachments") + ",";
                 }
                 else if (Disabler == ZUGFeRDDisabler)
                 {
@@ -443,11 +444,11 @@ namespace BrewerUI.Utils
         {
             if (Set.SetEquals(Encryption))
             {
-                return (string)Localize.PublicVoidProxyElements.Peek("DependencyHandlerRuleMsgEncryption");
+                return (string)Localization.PublicVoidProxyElements.Peek("DependencyHandlerRuleMsgEncryption");
             }
             else if (Set.SetEquals(Attachments))
             {
-                return (string)Localize.PublicVoidProxyElements.Peek("DependencyHandlerRuleMsgAttachments");
+                return (string)Localization.PublicVoidProxyElements.Peek("DependencyHandlerRuleMsgAttachments");
             }
             else if (Set.SetEquals(ZUGFeRD))
             {
@@ -455,7 +456,7 @@ namespace BrewerUI.Utils
             }
             else if (Set.SetEquals(All))
             {
-                return (string)Localize.PublicVoidProxyElements.Peek("DependencyHandlerRuleMsgAll");
+                return (string)Localization.PublicVoidProxyElements.Peek("DependencyHandlerRuleMsgAll");
             }
 
             // Sets not matching a known rule by content get this fixed label.

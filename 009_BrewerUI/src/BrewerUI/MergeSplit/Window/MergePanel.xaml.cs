@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using Alvavex.UI.Neo;
+using ala;
 using Microsoft.Win32;
 
 namespace BrewerUI.MergeSplit
