@@ -10,6 +10,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
+using Examples;
 using Microsoft.Office.Core;
 using Microsoft.VisualStudio.Tools.Applications.Runtime;
 using ValbeVio;
@@ -23,7 +24,7 @@ namespace ExcelHost
 		{
 			string work = Path.Combine(Path.GetTempPath(), "ExcelHost");
 			Directory.CreateDirectory(work);
-			InstallConverter(Path.Combine(work, "AppData"));
+			HostMachine.Prepare("ExcelHost");
 
 			Excel.Application application = new Excel.Application();
 			string workbook = args.Length > 0 ? Path.GetFullPath(args[0]) : SampleWorkbook(application, work);
@@ -60,13 +61,13 @@ namespace ExcelHost
 			Console.WriteLine("Pressing " + controlId + " (" + callback + ")");
 			if (control.Name.LocalName == "toggleButton" || control.Name.LocalName == "checkBox")
 			{
-				Invoke(ribbon, callback, new RibbonControl(controlId), true);
+				HostMachine.Press(controlId, () => Invoke(ribbon, callback, new RibbonControl(controlId), true));
 			}
 			else
 			{
-				Invoke(ribbon, callback, new RibbonControl(controlId));
+				HostMachine.Press(controlId, () => Invoke(ribbon, callback, new RibbonControl(controlId)));
 			}
-			addIn.OnShutdown();
+			HostMachine.Shutdown(addIn);
 
 			string[] pdfs = Directory.GetFiles(Path.GetTempPath(), "*.pdf", SearchOption.AllDirectories)
 				.Concat(Directory.GetFiles(Path.GetDirectoryName(workbook), "*.pdf"))
@@ -80,19 +81,6 @@ namespace ExcelHost
 				Console.WriteLine("No PDF was written.");
 			}
 			return pdfs.Length > 0 ? 0 : 1;
-		}
-
-		/// <summary>
-		/// What the installer leaves on disk: the per-user converter folder (its icon and the
-		/// converter program, which runs only for the settings and share buttons).
-		/// </summary>
-		private static void InstallConverter(string appData)
-		{
-			Environment.SetEnvironmentVariable("APPDATA", appData);
-			string bin = Path.Combine(appData, "Fabrikam\\BPOW", "Bin");
-			Directory.CreateDirectory(bin);
-			File.WriteAllBytes(Path.Combine(bin, "Pdf.ico"), new byte[0]);
-			File.WriteAllBytes(Path.Combine(bin, "BPOWBrewer.exe"), new byte[0]);
 		}
 
 		/// <summary>A user's workbook: a small invoice, saved and closed.</summary>
@@ -136,22 +124,6 @@ namespace ExcelHost
 			private readonly Excel.Application Application;
 			public HostServices(Excel.Application application) { Application = application; }
 			public object GetService(Type serviceType) => serviceType == typeof(Excel.Application) ? Application : null;
-		}
-
-		private sealed class RibbonUI : IRibbonUI
-		{
-			public void Invalidate() { }
-			public void InvalidateControl(string ControlID) { }
-			public void ActivateTabMso(string ControlID) { }
-			public void ActivateTabQ(string ControlID, string Namespace) { }
-		}
-
-		private sealed class RibbonControl : IRibbonControl
-		{
-			public RibbonControl(string id) { Id = id; }
-			public string Id { get; }
-			public object Context => null;
-			public string Tag => "";
 		}
 	}
 }

@@ -17,6 +17,7 @@ using System.Xml.Linq;
 using AddinRibbon.BrewerSettings;
 using AddinRibbon;
 using AddinRibbon.Interfaces;
+using Examples;
 using Microsoft.Office.Core;
 using Microsoft.VisualStudio.Tools.Applications.Runtime;
 using SydeRel;
@@ -30,7 +31,7 @@ namespace WordHost
 		{
 			string work = Path.Combine(Path.GetTempPath(), "WordHost");
 			Directory.CreateDirectory(work);
-			InstallConverter(Path.Combine(work, "AppData"));
+			HostMachine.Prepare("WordHost");
 
 			Word.Application application = new Word.Application();
 			string document = args.Length > 0 ? Path.GetFullPath(args[0]) : SampleDocument(application, work);
@@ -88,7 +89,7 @@ namespace WordHost
 				Console.WriteLine("The export wrote no PDF here (its progress dialogs need WPF); Word's PDF for the engine:");
 				Console.WriteLine("Word exported " + ((IAlvavexPdfBrewerAddIn)addIn).GetPDF(Path.Combine(work, "brewer")));
 			}
-			addIn.OnShutdown();
+			HostMachine.Shutdown(addIn);
 
 			string[] pdfs = NewPdfs(document, pressed);
 			foreach (string pdf in pdfs)
@@ -132,19 +133,6 @@ namespace WordHost
 			return true;
 		}
 
-		/// <summary>
-		/// What the installer leaves on disk: the per-user converter folder (its icon and the
-		/// converter program, which runs only for the settings and share buttons).
-		/// </summary>
-		private static void InstallConverter(string appData)
-		{
-			Environment.SetEnvironmentVariable("APPDATA", appData);
-			string bin = Path.Combine(appData, "Fabrikam\\BPOW", "Bin");
-			Directory.CreateDirectory(bin);
-			File.WriteAllBytes(Path.Combine(bin, "Pdf.ico"), new byte[0]);
-			File.WriteAllBytes(Path.Combine(bin, "BPOWBrewer.exe"), new byte[0]);
-		}
-
 		/// <summary>A user's letter: a heading and two paragraphs, saved and closed.</summary>
 		private static string SampleDocument(Word.Application application, string folder)
 		{
@@ -176,22 +164,6 @@ namespace WordHost
 			private readonly Word.Application Application;
 			public HostServices(Word.Application application) { Application = application; }
 			public object GetService(Type serviceType) => serviceType == typeof(Word.Application) ? Application : null;
-		}
-
-		private sealed class RibbonUI : IRibbonUI
-		{
-			public void Invalidate() { }
-			public void InvalidateControl(string ControlID) { }
-			public void ActivateTabMso(string ControlID) { }
-			public void ActivateTabQ(string ControlID, string Namespace) { }
-		}
-
-		private sealed class RibbonControl : IRibbonControl
-		{
-			public RibbonControl(string id) { Id = id; }
-			public string Id { get; }
-			public object Context => null;
-			public string Tag => "";
 		}
 	}
 }
