@@ -10,15 +10,14 @@ using System.Linq;
 using System.Windows.Controls;
 
 namespace BrewerUI.ProfileEditor {
-    public class WorkflowCmdAgregatorViewModel : ViewModelBase, ICard {
+    public class WorkflowCmdAgregatorViewModel : WorkflowActionCardViewModel {
 
         private static readonly string[] Keys = { "ProgramCmd", "ArgumentsCmd" };
 
-        private readonly SettingsModel Model;
         private WorkflowCmdViewModel NewProgram;
 
-        public WorkflowCmdAgregatorViewModel(SettingsModel Model) {
-            this.Model = Model;
+        public WorkflowCmdAgregatorViewModel(SettingsModel Model)
+            : base(Model, ActionMask.ExecuteProgram, Settings.Default.WorkflowCmdTitle, "WorkflowCmdDescription", '\uE756') {
             Programs = new ObservableCollection<Cmd>(Model.GetPropertyArray<Cmd>("Programs", null, Keys).Select(C => new WorkflowCmdViewModel(C, ProgramChanged)));
             Programs.CollectionChanged += (s, e) => Save();
         }
@@ -41,30 +40,9 @@ namespace BrewerUI.ProfileEditor {
             IsActive = Programs.Count > 0;
         }
 
-        public Setting Setting => new Setting(Settings.Default.WorkflowCmdTitle, "WorkflowCmdDescription", '\uE756');
-
-        public bool IsActive {
-            get { return Model.GetProperty(Settings.Default.OcrActions).asEnum<ActionMask>().HasFlag(ActionMask.ExecuteProgram); }
-            set {
-                int Mask = (int)Model.GetProperty(Settings.Default.OcrActions).asEnum<ActionMask>();
-                Model.SetProperty(Settings.Default.OcrActions, value ? Mask | (int)ActionMask.ExecuteProgram : Mask & ~(int)ActionMask.ExecuteProgram);
-                OnPropertyChanged();
-            }
-        }
-
-        public bool IsEnabled { get { return true; } set { } }
-
-        public string CurrentUnhandledFormat => Settings.Default.Empty;
-
-        public bool Handles(Enum format) {
-            return true;
-        }
-
         /// <summary>
         /// A fresh program page each time the card is opened with nothing typed in the last one.
         /// </summary>
-        public UserControl View => (NewProgram ?? (NewProgram = new WorkflowCmdViewModel(ProgramChanged))).View;
-
-        public override String LocalizedTitle => Localization.PublicVoidProxyElements.Peek(Settings.Default.WorkflowCmdTitle);
+        public override UserControl View => (NewProgram ?? (NewProgram = new WorkflowCmdViewModel(ProgramChanged))).View;
     }
 }

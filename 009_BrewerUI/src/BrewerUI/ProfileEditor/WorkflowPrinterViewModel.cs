@@ -1,41 +1,15 @@
 /*
- * Workflow card "Printer": on while the Print bit of the profile's OcrActions mask is set; switching it
- * sets or clears only that bit.
+ * Workflow card "Printer": on while the Print bit of the profile's OcrActions mask is set.
  */
-using BrewerUI.Properties;
-using System;
 using System.Windows.Controls;
 
 namespace BrewerUI.ProfileEditor {
-    public class WorkflowPrinterViewModel : ViewModelBase, ICard {
+    public class WorkflowPrinterViewModel : WorkflowActionCardViewModel {
 
-        public const String TitleKey = "WorkflowPrinter";
-        public const String DescriptionKey = "WorkflowPrinterDescription";
-
-        private readonly SettingsModel Model;
         private PageWorkflowPrinter InternalView;
 
-        public WorkflowPrinterViewModel(SettingsModel Model) {
-            this.Model = Model;
-        }
-
-        public Setting Setting => new Setting(TitleKey, DescriptionKey, '\uE749');
-
-        public bool IsActive {
-            get { return Model.GetProperty(Settings.Default.OcrActions).asEnum<ActionMask>().HasFlag(ActionMask.Print); }
-            set {
-                int Mask = (int)Model.GetProperty(Settings.Default.OcrActions).asEnum<ActionMask>();
-                Model.SetProperty(Settings.Default.OcrActions, value ? Mask | (int)ActionMask.Print : Mask & ~(int)ActionMask.Print);
-                OnPropertyChanged();
-            }
-        }
-
-        public bool IsEnabled { get { return true; } set { } }
-
-        public string CurrentUnhandledFormat => Settings.Default.Empty;
-
-        public bool Handles(Enum format) {
-            return true;
+        public WorkflowPrinterViewModel(SettingsModel Model)
+            : base(Model, ActionMask.Print, "WorkflowPrinter", "WorkflowPrinterDescription", '\uE749') {
         }
 
         public SettingsConnector Connector => Model.Connector;
@@ -60,8 +34,6 @@ namespace BrewerUI.ProfileEditor {
             set { Model.SetProperty("PrinterDuplex", (int)value); OnPropertyChanged(); }
         }
 
-        public UserControl View => InternalView ?? (InternalView = new PageWorkflowPrinter(this));
-
-        public override String LocalizedTitle => Localization.PublicVoidProxyElements.Peek(TitleKey);
+        public override UserControl View => InternalView ?? (InternalView = new PageWorkflowPrinter(this));
     }
 }
