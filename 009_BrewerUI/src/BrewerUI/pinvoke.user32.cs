@@ -4,36 +4,21 @@
  */
 using System;
 using System.Runtime.InteropServices;
+using STACK.ASPD.Internals;
 
 namespace pinvoke
 {
     public static class user32
     {
         [StructLayout(LayoutKind.Sequential)]
-        public struct POINT
-        {
-            public int X;
-            public int Y;
-        }
-
-        [StructLayout(LayoutKind.Sequential)]
-        public struct RECT
-        {
-            public int Left;
-            public int Top;
-            public int Right;
-            public int Bottom;
-        }
-
-        [StructLayout(LayoutKind.Sequential)]
         public struct WINDOWPLACEMENT
         {
             public int length;
             public uint flags;
             public uint showCmd;
-            public POINT ptMinPosition;
-            public POINT ptMaxPosition;
-            public RECT rcNormalPosition;
+            public User32.POINT ptMinPosition;
+            public User32.POINT ptMaxPosition;
+            public User32.RECT rcNormalPosition;
         }
 
         [DllImport("user32.dll", SetLastError = true)]
