@@ -104,6 +104,9 @@ namespace Microsoft.Office.Interop.Word
 			else Document.SaveCopy(FileName);
 		}
 
+		/// <summary>The range drawn as an enhanced metafile: Word's renderer is not rebuilt here, so the picture is empty.</summary>
+		public object EnhMetaFileBits => new byte[0];
+
 		/// <summary>An optional COM argument that was passed (not null, not Type.Missing).</summary>
 		private static bool Given(object Argument) => Argument != null && !(Argument is System.Reflection.Missing);
 

@@ -18,7 +18,6 @@ using App.Strings;
 using AddinRibbon;
 using AddinRibbon.Dialogs;
 using AddinRibbon.Interfaces;
-using AddinRibbon.Properties;
 using AddinRibbon.Saving;
 using AddinRibbon.Utils;
 
@@ -555,7 +554,7 @@ namespace AddinRibbon.Native
 
 					// Entries that are malformed are skipped. The first entry whose first item
 					// holds a non-blank string sets hasText, and the scan stops there.
-					foreach (var entry in json.AsArray)
+					foreach (JSONNode entry in json.AsArray)
 					{
 						if (!entry.IsObject)
 						{

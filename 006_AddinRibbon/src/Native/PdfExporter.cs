@@ -139,8 +139,8 @@ namespace AddinRibbon.Native {
         // This reuses the input-file flag instead of anything about actual form fields.
         result.SetHasFormFields(options.GetHasInputFile());
       } else if (options.GetHasInputFile()) {
-        if (options.GetBrewerAddIn() is ISheetBookAddIn sheetBookAddIn) {
-          sheetBookAddIn.SelectSheet(options.GetInputFiles().First().Item1);
+        if (options.GetBrewerAddIn() is IExcelAddIn sheetBookAddIn) {
+          sheetBookAddIn.RevertSheetSelection(options.GetInputFiles().First().Item1);
         }
 
         result.SetPdfPath(Path.Combine(result.GetTempFolder(), result.GetFileName() + StringTable.Text360()));

@@ -12,6 +12,7 @@ using System.Resources;
 using System.Windows;
 using System.Windows.Controls;
 using Microsoft.Win32;
+using AddinRibbon.Utils;
 
 namespace AddinRibbon
 {

@@ -1,5 +1,6 @@
 /*
- * Abstract base for wizard pages, plus designer support for that abstract type. A page reports
+ * Abstract base for wizard pages; designer support for that abstract type comes from
+ * SydeRel.AbstractControlDescriptionProvider (NeoUAWizardPage.cs). A page reports
  * whether it is complete, may ask to be skipped, can run an action, and tells the wizard about
  * changes through PropertyChanged.
  */
@@ -9,33 +10,7 @@ using System.Windows.Controls;
 
 namespace AddinRibbon
 {
-    /// <summary>
-    /// Substitutes TBase whenever TAbstract is reflected on or created, so a designer can
-    /// instantiate a type derived from an abstract base; every other type goes to the provider
-    /// already registered for TAbstract.
-    /// </summary>
-    public class AbstractControlDescriptionProvider<TAbstract, TBase> : TypeDescriptionProvider
-    {
-        public AbstractControlDescriptionProvider() :
-            base(TypeDescriptor.GetProvider(typeof(TAbstract)))
-        { }
-
-        public override Type GetReflectionType(Type objectType, object instance)
-        {
-            if (objectType == typeof(TAbstract))
-                return typeof(TBase);
-            return base.GetReflectionType(objectType, instance);
-        }
-
-        public override object CreateInstance(IServiceProvider provider, Type objectType, Type[] argTypes, object[] args)
-        {
-            if (objectType == typeof(TAbstract))
-                objectType = typeof(TBase);
-            return base.CreateInstance(provider, objectType, argTypes, args);
-        }
-    }
-
-    [TypeDescriptionProvider(typeof(AbstractControlDescriptionProvider<UAWizardPage, UserControl>))]
+    [TypeDescriptionProvider(typeof(SydeRel.AbstractControlDescriptionProvider<UAWizardPage, UserControl>))]
     public abstract class UAWizardPage : UserControl, INotifyPropertyChanged
     {
         /// <summary>

@@ -60,7 +60,7 @@ namespace SydeRel
                 }
                 else
                 {
-                    AddinRibbon.QuickLogger.LogWarning($"Cannot get bitmap for image {guid}");
+                    AddinRibbon.Utils.QuickLogger.LogWarning($"Cannot get bitmap for image {guid}");
                 }
             });
         }

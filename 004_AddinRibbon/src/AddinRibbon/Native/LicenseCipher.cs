@@ -11,5 +11,8 @@ namespace AddinRibbon.Native
 		{
 			return Protected;
 		}
+
+		/// <summary>The same hand-on under the name 006's InvoiceExporter calls.</summary>
+		public static string Decrypt(string Protected) => a(Protected);
 	}
 }
