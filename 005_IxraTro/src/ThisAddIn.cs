@@ -3,8 +3,9 @@
  * creates the suite's one ribbon, reads the settings through SettingsReaderQuick (the reader that
  * holds the Outlook option), and answers the ribbon's export pipeline: GetPDF turns the items
  * selected in the active explorer into PDFs through the engine, one mail at a time, with the
- * batch progress window when more than one is selected. Each mail is normalized
- * (OutlookAddinFactory), saved as HTML, prepared (PreparedMailItem), repaired
+ * batch progress window (on the add-in's UI thread) when more than one is selected, and hands
+ * their PDFs on as one document, joined as the pipeline joins Excel's selected sheets. Each mail
+ * is normalized (OutlookAddinFactory), saved as HTML, prepared (PreparedMailItem), repaired
  * (CustomizeHTML.FixHtml) and converted by an engine job, with its attachments embedded when
  * the Outlook option asks for them.
  */
@@ -16,9 +17,11 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Windows.Threading;
 using AddinRibbon;
 using AddinRibbon.BrewerSettings;
 using AddinRibbon.Interfaces;
+using AddinRibbon.Saving;
 using AddinRibbon.Utils;
 using Alvavex.Wrappers.BrewerApi;
 using Microsoft.Office.Core;
@@ -34,11 +37,18 @@ namespace IxraTro
     {
         private Ribbon ribbon;
 
+        /// <summary>The add-in's UI thread, on which its windows are shown.</summary>
+        private Dispatcher Dispatcher;
+
         public SettingsReader BrewerSettings { get; private set; }
 
         private void InternalStartup()
         {
-            this.Startup += (sender, e) => QuickLogger.LogInfo("Outlook add-in started");
+            this.Startup += (sender, e) =>
+            {
+                Dispatcher = Dispatcher.CurrentDispatcher;
+                QuickLogger.LogInfo("Outlook add-in started");
+            };
             this.Shutdown += ThisAddIn_Shutdown;
         }
 
@@ -83,20 +93,29 @@ namespace IxraTro
         }
 
         /// <summary>
-        /// Converts the selected items into PDFs in TempPath and returns the first one, which the
-        /// ribbon's pipeline hands on; with several items the batch window shows the progress.
+        /// Converts the selected items into PDFs in TempPath and returns the one document that the
+        /// ribbon's pipeline hands on: the PDF of a single item, or the items' PDFs joined. With
+        /// several items the batch window shows the progress.
         /// </summary>
         public string GetPDF(string TempPath, string documentName = "")
         {
             List<IOutlookItem> Items = GetSelectedItems();
             List<string> Pdfs = new List<string>();
             if (Items.Count > 1)
-                ConvertBatch(Items, TempPath, Pdfs);
+                Dispatcher.Invoke(() => ConvertBatch(Items, TempPath, Pdfs));
             else
                 ConvertMails(Items, TempPath, Pdfs, (Current, Total) => { }, () => false);
-            return Pdfs.FirstOrDefault() ?? "";
+            if (Pdfs.Count < 2)
+                return Pdfs.FirstOrDefault() ?? "";
+            CreationParameters Joined = JoinPdfs(Pdfs, TempPath);
+            CreateOutputStep.GetMergedPDF(Joined);
+            return Joined.ExportedDocument;
         }
 
+        /// <summary>
+        /// Shows the batch window, whose worker runs the batch loop; GetPDF runs in the pipeline's
+        /// worker thread, so this is called on the add-in's UI thread.
+        /// </summary>
         private void ConvertBatch(List<IOutlookItem> Items, string TempPath, List<string> Pdfs)
         {
             BackgroundWorker Worker = new BackgroundWorker();
@@ -106,6 +125,22 @@ namespace IxraTro
                 () => Window.WindowClosed);
             Window = new MailBatchProgress(ribbon.ResourceManager, Worker);
             Window.ShowDialog();
+        }
+
+        /// <summary>
+        /// The pipeline's merge of the items' PDFs, in selection order, as its merge mode joins
+        /// Excel's selected sheets: into a folder of its own under the first item's name. The list
+        /// is copied, as a cancelled batch's worker may still add the item it was converting.
+        /// </summary>
+        internal CreationParameters JoinPdfs(List<string> Pdfs, string TempPath)
+        {
+            string Folder = Path.Combine(TempPath, Guid.NewGuid().ToString());
+            Directory.CreateDirectory(Folder);
+            return new CreationParameters
+            {
+                ExportedDocument = Path.Combine(Folder, Path.GetFileName(Pdfs[0])),
+                ExportedDocumentsToMerge = new List<string>(Pdfs),
+            };
         }
 
         /// <summary>

@@ -52,19 +52,23 @@ public class ThisAddInTests
     }
 
     [Fact]
-    public void CreatePdf_TwoSelectedMails_ReachTheEngine()
+    public void CreatePdf_TwoSelectedMails_BothReachTheJoinedPdf()
     {
         ThisAddIn AddIn = StartWithTwoMails();
         string TempPath = NewFolder();
         var Steps = new List<string>();
         var Pdfs = new List<string>();
 
+        // What the batch window's worker runs, then what GetPDF hands to the pipeline's merge (pdftk, not here).
         AddIn.ConvertMails(AddIn.GetSelectedItems(), TempPath, Pdfs, (Current, Total) => Steps.Add(Current + "/" + Total), () => false);
+        var Joined = AddIn.JoinPdfs(Pdfs, TempPath);
 
         Assert.Equal(new[] { "1/2", "2/2" }, Steps);
-        Assert.Equal(new[] { Path.Combine(TempPath, "Quarterly report.pdf"), Path.Combine(TempPath, "Quarterly report (2).pdf") }, Pdfs);
-        Assert.All(Pdfs, Pdf => Assert.StartsWith("%PDF", File.ReadAllText(Pdf)));
-        Assert.Equal(Pdfs.OrderBy(P => P), Directory.GetFileSystemEntries(TempPath).OrderBy(P => P));
+        Assert.Equal(new[] { Path.Combine(TempPath, "Quarterly report.pdf"), Path.Combine(TempPath, "Quarterly report (2).pdf") }, Joined.ExportedDocumentsToMerge);
+        Assert.All(Joined.ExportedDocumentsToMerge, Pdf => Assert.StartsWith("%PDF", File.ReadAllText(Pdf)));
+        Assert.Equal("Quarterly report.pdf", Path.GetFileName(Joined.ExportedDocument));
+        Assert.DoesNotContain(Joined.ExportedDocument, Joined.ExportedDocumentsToMerge);
+        Assert.True(Directory.Exists(Path.GetDirectoryName(Joined.ExportedDocument)));
     }
 
     [Fact]

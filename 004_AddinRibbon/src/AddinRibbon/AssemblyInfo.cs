@@ -5,3 +5,4 @@
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("SydeRel")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("IxraTro")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("AddinRibbon.Tests")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("IxraTro.Tests")]

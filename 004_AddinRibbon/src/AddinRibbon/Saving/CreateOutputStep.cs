@@ -463,7 +463,7 @@ namespace AddinRibbon.Saving
         /// with the output path followed by the inputs. For example, "a.pdf_TEMP_FILE" becomes
         /// "a.pdf".
         /// </summary>
-        private static void GetMergedPDF( CreationParameters Parameters )
+        internal static void GetMergedPDF( CreationParameters Parameters )
         {
             var PdfTempIndicatorRegex = new System.Text.RegularExpressions.Regex( "_TEMP_FILE$" );
             List<string> AllNames = new List<string>();
