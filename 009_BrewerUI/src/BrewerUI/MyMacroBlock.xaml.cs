@@ -36,8 +36,6 @@ namespace BrewerUI
             set { SetValue(TextProperty, value); }
         }
 
-        public MyMacroBlockType Type { get; private set; }
-
         /// <summary>
         /// The job whose values fill the macros of the preview.
         /// </summary>
@@ -45,7 +43,6 @@ namespace BrewerUI
 
         public void SetupPredefinedMacroBlock(MyMacroBlockType Type, SettingsConnector Connector)
         {
-            this.Type = Type;
             Job = Connector.Job;
             MacroList.Items.Clear();
 

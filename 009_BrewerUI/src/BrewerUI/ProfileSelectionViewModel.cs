@@ -1,7 +1,8 @@
 /*
  * The profile choice of the save workflow: the profiles (deleted ones hidden), the selected one,
  * and its quick options, the files it embeds in the PDF (EmbeddedFilesList, as on the profile
- * editor's attachments card).
+ * editor's attachments card) and its document information (as on the metadata card); and, where
+ * the job offers it, saving in the document's own directory (the workflow's SaveInSameDirectory).
  */
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -31,6 +32,17 @@ namespace BrewerUI
         public Attachment SelectedAttachment { get; set; }
 
         public bool ShowSaveInSameDirectory { get; set; }
+
+        public bool SaveInSameDirectory
+        {
+            get => Manager.Connector.getPropertyAsBool("SaveInSameDirectory");
+            set { Manager.Connector.setProperty("SaveInSameDirectory", value); OnPropertyChanged(); }
+        }
+
+        /// <summary>
+        /// The document information of the selected profile, null without one.
+        /// </summary>
+        public EditorPages.ProfileSettingsMetadataViewModel Metadata { get; private set; }
 
         public int SelectedIndex
         {
@@ -65,6 +77,7 @@ namespace BrewerUI
             if (Profile == null)
             {
                 Attachments = new ObservableCollection<Attachment>();
+                Metadata = null;
             }
             else
             {
@@ -72,8 +85,10 @@ namespace BrewerUI
                 SettingsModel Model = Profile.Model;
                 Attachments = Model.GetPropertyArray<Attachment>("EmbeddedFilesList", null, AttachmentKeys);
                 Attachments.CollectionChanged += (s, e) => Model.SetPropertyArray("EmbeddedFilesList", Attachments, AttachmentKeys);
+                Metadata = new EditorPages.ProfileSettingsMetadataViewModel(Model);
             }
             OnPropertyChanged(nameof(Attachments));
+            OnPropertyChanged(nameof(Metadata));
         }
     }
 }

@@ -17,7 +17,19 @@ namespace BrewerUI.Bellavex
 
         public BellavexUploadViewModel(Lazy<string> BellavexAddress, Dispatcher Dispatcher)
         {
+            this.BellavexAddress = BellavexAddress;
+            this.Dispatcher = Dispatcher;
         }
+
+        /// <summary>
+        /// The service's address, looked up (or its fallback) on the first read.
+        /// </summary>
+        public Lazy<string> BellavexAddress { get; }
+
+        /// <summary>
+        /// The window's dispatcher, for what must run on its thread.
+        /// </summary>
+        public Dispatcher Dispatcher { get; }
 
         public string CodeText
         {

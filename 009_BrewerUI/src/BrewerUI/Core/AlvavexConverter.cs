@@ -27,6 +27,12 @@ namespace BrewerUI
 
         private readonly IntPtr dllHandle_;
 
+        /// <summary>
+        /// Set by the engine (setLibrarySuffix) before the first job; it follows the bitness in
+        /// the library's name, as with the toolbox libraries ("64" + "_x" gives "64_x.dll").
+        /// </summary>
+        internal static string LibrarySuffix = string.Empty;
+
         private AlvavexConverter()
         {
             // The library sits in the x64 driver folder; a 64-bit process loads the 64 variant.

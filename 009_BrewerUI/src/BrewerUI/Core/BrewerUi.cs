@@ -28,11 +28,6 @@ namespace BrewerUI
         public BackgroundWorker BackgroundWorker { get; set; }
 
         /// <summary>
-        /// The suffix of the engine library that loaded this one, as the engine gives it.
-        /// </summary>
-        public string LibrarySuffix { get; private set; } = string.Empty;
-
-        /// <summary>
         /// The native window that owns the windows shown, and the one they are centred on.
         /// </summary>
         private IntPtr OwnerHwnd;
@@ -69,7 +64,11 @@ namespace BrewerUI
 
         public void SetPositionWindow(int hwnd) => PositionHwnd = new IntPtr(hwnd);
 
-        public void setLibrarySuffix(string suffix) => LibrarySuffix = suffix ?? string.Empty;
+        /// <summary>
+        /// The suffix of the engine library that loaded this one; the converter library that
+        /// AlvavexConverter loads carries it.
+        /// </summary>
+        public void setLibrarySuffix(string suffix) => AlvavexConverter.LibrarySuffix = suffix ?? string.Empty;
 
         public IntPtr getBrewerHWND() => BrewerHwnd;
 
@@ -89,7 +88,14 @@ namespace BrewerUI
             return Connector.incStat(tracker) && Connector.syncStats();
         }
 
-        public bool notifyConcurrentInvoke(IntPtr job, string options) => InvokerManager.Instance.Add(new SettingsConnector(job), options);
+        /// <summary>
+        /// The invoke's pages are read through the application's dispatcher, so it is made first.
+        /// </summary>
+        public bool notifyConcurrentInvoke(IntPtr job, string options)
+        {
+            EnsureApplication();
+            return InvokerManager.Instance.Add(new SettingsConnector(job), options);
+        }
 
         /// <summary>
         /// The JSON array of the options of the invokes not yet processed.

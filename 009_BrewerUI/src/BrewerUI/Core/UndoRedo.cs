@@ -27,13 +27,9 @@ namespace BrewerUI.MergeSplit
     public class UndoRedoManager
     {
         private readonly Stack<UndoRedo> UndoStack = new Stack<UndoRedo>();
-        private readonly Stack<UndoRedo> RedoStack = new Stack<UndoRedo>();
         private readonly Dictionary<Guid, List<UndoRedo>> Lockers = new Dictionary<Guid, List<UndoRedo>>();
         private int RecordingLocks;
         private bool Replaying;
-
-        public bool CanUndo => UndoStack.Count > 0;
-        public bool CanRedo => RedoStack.Count > 0;
 
         /// <summary>
         /// Ignored while recording is locked or a step is being replayed; a record of a file whose
@@ -51,7 +47,6 @@ namespace BrewerUI.MergeSplit
             }
 
             UndoStack.Push(Action);
-            RedoStack.Clear();
         }
 
         public void LockerCreate(Guid FileId)
@@ -87,30 +82,13 @@ namespace BrewerUI.MergeSplit
 
         public void UnlockActionRecording() => RecordingLocks = Math.Max(0, RecordingLocks - 1);
 
-        public void Undo()
-        {
-            if (!CanUndo)
-                return;
-
-            UndoRedo Step = UndoStack.Pop();
-            Replay(Step.Undo);
-            RedoStack.Push(Step);
-        }
-
-        public void Redo()
-        {
-            if (!CanRedo)
-                return;
-
-            UndoRedo Step = RedoStack.Pop();
-            Replay(Step.Redo);
-            UndoStack.Push(Step);
-        }
-
+        /// <summary>
+        /// Reverts every recorded step, the latest first.
+        /// </summary>
         public void UndoAll()
         {
-            while (CanUndo)
-                Undo();
+            while (UndoStack.Count > 0)
+                Replay(UndoStack.Pop().Undo);
         }
 
         private void Replay(Action Step)

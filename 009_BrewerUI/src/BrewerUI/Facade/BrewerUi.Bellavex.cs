@@ -17,6 +17,12 @@ namespace BrewerUI
         private const string BellavexSource = "PDFBrewer";
 
         /// <summary>
+        /// The setting with the service's address, which the upload uses when the redirect
+        /// lookup fails (the sync is given its address by the engine).
+        /// </summary>
+        internal const string BellavexAddressSetting = "BellavexAddress";
+
+        /// <summary>
         /// The retrieve code of the share made, empty when cancelled.
         /// </summary>
         partial void ShowBellavexUpload(SettingsConnector Connector, string DocName, string Filename, ref string Result)
@@ -26,7 +32,7 @@ namespace BrewerUI
             {
                 new BellavexFileRequest { FilePath = Filename, Content = File.ReadAllBytes(Filename), BellavexFileName = DocName }
             };
-            BellavexUpload Window = new BellavexUpload(new SettingsModel(Connector, string.Empty), new BellavexDeposit { Source = BellavexSource }, Files, null, null);
+            BellavexUpload Window = new BellavexUpload(new SettingsModel(Connector, string.Empty), new BellavexDeposit { Source = BellavexSource }, Files, null, Connector.getProperty(BellavexAddressSetting));
             ShowModal(Window);
             if (!Window.Result.CanceledByUser)
                 Result = Window.Result.BellavexRetrieveCode ?? string.Empty;

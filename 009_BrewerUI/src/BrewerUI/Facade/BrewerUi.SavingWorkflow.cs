@@ -19,6 +19,9 @@ namespace BrewerUI
             Manager.LoadProfiles();
             MainWindow Main = new MainWindow(Manager);
             SavingWorkflow Workflow = new SavingWorkflow(Manager, Main, Begin, End, KeepOpen);
+            // The profile selection offers saving in the document's directory where the job or the
+            // settings allow it, as the workflow's save location reads them.
+            Workflow.NeedShowSaveInSameDirectory = Connector.getPropertyAsBool("ShowSaveInSameDirectory") || Connector.getPropertyAsBool("Job", "ShowSaveInSameDirectory");
             IntPtr Previous = Attach(Main);
             try
             {

@@ -54,10 +54,8 @@ namespace Alvavex.Bellavex.Api
     {
         public BellavexResult(string BaseAddress)
         {
-            this.BaseAddress = BaseAddress;
         }
 
-        public string BaseAddress { get; }
         public string BellavexRetrieveCode { get; set; }
         public string BellavexManageCode { get; set; }
         public string Folder { get; set; }

@@ -1,7 +1,8 @@
 /*
  * The pages of the merge window (its DataContext is the window's FileMergingViewModel): the
  * files added here are split into pages by MergeHelper, with undo, and an empty file name adds
- * an empty page.
+ * an empty page. Each page turns by a quarter or is marked removed (both undoable on the page);
+ * the selected pages are saved as a PDF of their own (the split).
  */
 using System.Collections.Generic;
 using System.Windows;
@@ -49,6 +50,15 @@ namespace BrewerUI.MergeSplit
             {
                 AddFiles(Dialog.FileNames);
             }
+        }
+
+        /// <summary>
+        /// Turns the page of the button by the degrees in its Tag.
+        /// </summary>
+        private void RotateClick(object Sender, RoutedEventArgs E)
+        {
+            var Button = (FrameworkElement)Sender;
+            ((PageToMerge)Button.DataContext).Rotation += int.Parse((string)Button.Tag);
         }
 
         public void CleanSelection()
