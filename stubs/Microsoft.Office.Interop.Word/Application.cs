@@ -7,6 +7,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using Microsoft.Office.Core;
 
 namespace Microsoft.Office.Interop.Word
@@ -28,11 +29,17 @@ namespace Microsoft.Office.Interop.Word
 		public event ApplicationEvents4_DocumentChangeEventHandler DocumentChange;
 
 		public Documents Documents { get; }
+		public ProtectedViewWindows ProtectedViewWindows { get; } = new ProtectedViewWindows();
 		public Document ActiveDocument => Documents.Active ?? throw new InvalidOperationException("No document is open.");
 		public Window ActiveWindow => ActiveDocument.ActiveWindow;
 		public Selection Selection => ActiveWindow.Selection;
 		public Windows Windows => new Windows(Documents.Items.Select(D => D.ActiveWindow));
-		public ProtectedViewWindow ActiveProtectedViewWindow { get; set; }
+		/// <summary>The last protected view window opened; as in Word, an error when none is open.</summary>
+		public ProtectedViewWindow ActiveProtectedViewWindow => ProtectedViewWindows.Count > 0
+			? ProtectedViewWindows[ProtectedViewWindows.Count]
+			: throw new COMException("This command is not available because no document is open in Protected View.");
+		/// <summary>The printer Word prints to; Word takes a printer's name.</summary>
+		public string ActivePrinter { get; set; } = "Default Printer";
 		public bool ScreenUpdating { get; set; } = true;
 		public bool Visible { get; set; } = true;
 		public string Name => "Microsoft Word";
@@ -45,7 +52,7 @@ namespace Microsoft.Office.Interop.Word
 		public AddIns AddIns { get; } = new AddIns();
 		public UndoRecord UndoRecord { get; } = new UndoRecord();
 		public WdWindowState WindowState { get; set; } = WdWindowState.wdWindowStateMaximize;
-		/// <summary>What PrintOut sent to the printer: one entry per printed document or record.</summary>
+		/// <summary>What PrintOut sent to the printer: one entry per printed document or record, with the printer.</summary>
 		public List<string> PrintedJobs { get; } = new List<string>();
 
 		public FileDialog get_FileDialog(MsoFileDialogType Type)
@@ -142,12 +149,36 @@ namespace Microsoft.Office.Interop.Word
 	public class View
 	{
 		public bool ShowFieldCodes { get; set; }
-		public int Type { get; set; } = 3;
+		public WdViewType Type { get; set; } = WdViewType.wdPrintView;
 	}
 
+	/// <summary>A file open read-only in protected view (the user plays opening one).</summary>
 	public class ProtectedViewWindow
 	{
-		public Document Document { get; set; }
+		private readonly ProtectedViewWindows Windows;
+		internal ProtectedViewWindow(ProtectedViewWindows Windows, string Path)
+		{
+			this.Windows = Windows;
+			SourcePath = System.IO.Path.GetDirectoryName(Path);
+			SourceName = System.IO.Path.GetFileName(Path);
+		}
+		public string SourcePath { get; }
+		public string SourceName { get; }
+		public void Close() => Windows.Items.Remove(this);
+	}
+
+	public class ProtectedViewWindows : IEnumerable
+	{
+		internal readonly List<ProtectedViewWindow> Items = new List<ProtectedViewWindow>();
+		public int Count => Items.Count;
+		public ProtectedViewWindow this[int Index] => Items[Index - 1];
+		public ProtectedViewWindow Open(string FileName)
+		{
+			var Window = new ProtectedViewWindow(this, System.IO.Path.GetFullPath(FileName));
+			Items.Add(Window);
+			return Window;
+		}
+		public IEnumerator GetEnumerator() => Items.GetEnumerator();
 	}
 
 	public class AddIn

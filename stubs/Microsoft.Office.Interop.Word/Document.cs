@@ -253,12 +253,12 @@ namespace Microsoft.Office.Interop.Word
 			MinimalPdf.Write(OutputFileName, this);
 		}
 
-		/// <summary>Prints to the default printer: the stand-in records the job.</summary>
+		/// <summary>Prints to the active printer: the stand-in records the job and the printer.</summary>
 		public void PrintOut(object Background = null, object Append = null, object Range = null, object OutputFileName = null)
 		{
 			string Job = Name;
-			if (MailMerge.DataSource.RecordCount > 0) Job += "#" + MailMerge.DataSource.ActiveRecord;
-			Application.PrintedJobs.Add(Job);
+			if (MailMerge.DataSource.RecordCount > 0) Job += "#" + (int)MailMerge.DataSource.ActiveRecord;
+			Application.PrintedJobs.Add(Job + " on " + Application.ActivePrinter);
 		}
 
 		public void Close(object SaveChanges = null, object OriginalFormat = null, object RouteDocument = null)
@@ -305,7 +305,7 @@ namespace Microsoft.Office.Interop.Word
 			DataSource.Name = Name;
 			DataSource.FieldNames = Lines[0].Split(',');
 			DataSource.Records = Lines.Skip(1).Select(L => L.Split(',')).ToList();
-			DataSource.ActiveRecord = 1;
+			DataSource.ActiveRecord = (WdMailMergeActiveRecord)1;
 		}
 	}
 
@@ -317,18 +317,18 @@ namespace Microsoft.Office.Interop.Word
 		public int RecordCount => Records.Count;
 		private int Active;
 		/// <summary>1-based; also takes the WdMailMergeActiveRecord moves.</summary>
-		public int ActiveRecord
+		public WdMailMergeActiveRecord ActiveRecord
 		{
-			get => Active;
+			get => (WdMailMergeActiveRecord)Active;
 			set
 			{
-				switch ((WdMailMergeActiveRecord)value)
+				switch (value)
 				{
 					case WdMailMergeActiveRecord.wdFirstRecord: Active = 1; break;
 					case WdMailMergeActiveRecord.wdLastRecord: Active = RecordCount; break;
 					case WdMailMergeActiveRecord.wdNextRecord: Active = Math.Min(Active + 1, RecordCount); break;
 					case WdMailMergeActiveRecord.wdPreviousRecord: Active = Math.Max(Active - 1, 1); break;
-					default: Active = value; break;
+					default: Active = (int)value; break;
 				}
 			}
 		}

@@ -50,12 +50,13 @@ namespace Microsoft.Office.Interop.Word
 	public enum WdExportOptimizeFor { wdExportOptimizeForPrint = 0, wdExportOptimizeForOnScreen = 1 }
 	public enum WdExportFormat { wdExportFormatPDF = 17, wdExportFormatXPS = 18 }
 	public enum WdExportItem { wdExportDocumentContent = 0, wdExportDocumentWithMarkup = 7 }
-	public enum WdColor { wdColorAutomatic = -16777216, wdColorBlack = 0, wdColorWhite = 16777215 }
+	public enum WdColor { wdColorAutomatic = -16777216, wdColorBlack = 0, wdColorWhite = 16777215, wdUndefined = 9999999 }
 	public enum WdBuiltInProperty { wdPropertyTitle = 1, wdPropertySubject = 2, wdPropertyAuthor = 3, wdPropertyKeywords = 4 }
 	public enum WdWrapType { wdWrapSquare = 0, wdWrapTight = 1, wdWrapThrough = 2, wdWrapNone = 3, wdWrapTopBottom = 4, wdWrapBehind = 5, wdWrapFront = 3, wdWrapInline = 7 }
 	public enum WdWindowState { wdWindowStateNormal = 0, wdWindowStateMaximize = 1, wdWindowStateMinimize = 2 }
 	public enum WdSaveFormat { wdFormatDocument = 0, wdFormatRTF = 6, wdFormatXMLDocument = 12, wdFormatDocumentDefault = 16, wdFormatPDF = 17 }
 	public enum WdMailMergeState { wdNormalDocument = 0, wdMainDocumentOnly = 1, wdMainAndDataSource = 2, wdMainAndHeader = 3, wdMainAndSourceAndHeader = 4, wdDataSource = 5 }
+	public enum WdViewType { wdNormalView = 1, wdOutlineView = 2, wdPrintView = 3, wdPrintPreview = 4, wdMasterView = 5, wdWebView = 6, wdReadingView = 7 }
 	public enum WdMailMergeActiveRecord { wdNoActiveRecord = -1, wdNextRecord = -2, wdPreviousRecord = -3, wdFirstRecord = -4, wdLastRecord = -5 }
 	public enum WdSelectionType { wdNoSelection = 0, wdSelectionIP = 1, wdSelectionNormal = 2, wdSelectionFrame = 3, wdSelectionColumn = 4, wdSelectionRow = 5, wdSelectionBlock = 6, wdSelectionInlineShape = 7, wdSelectionShape = 8 }
 	public enum WdProtectionType { wdNoProtection = -1, wdAllowOnlyRevisions = 0, wdAllowOnlyComments = 1, wdAllowOnlyFormFields = 2, wdAllowOnlyReading = 3 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using Xunit;
@@ -9,26 +10,38 @@ namespace SydeRel.Tests
     public class MailMergeTests
     {
         [Fact]
-        public void EachChosenRecordIsPrintedUntilCancelledAndTheActiveRecordIsKept()
+        public void EachChosenRecordIsPrintedToThePdfPrinterUntilCancelledAndTheActiveRecordAndPrinterAreKept()
         {
-            using (var host = new WordTestHost())
+            // The engine stand-in names the PDF printer that this machine plays.
+            Environment.SetEnvironmentVariable("ALVAVEX_BREWER_PRINTER", "Brewer PDF");
+            try
             {
-                Word.Document letter = host.Open(body => body.Append(WordTestHost.Paragraph("Dear customer")), "Letter.docx");
-                string source = Path.Combine(host.Folder, "Customers.csv");
-                File.WriteAllLines(source, new[] { "Name,City", "Ann,Bonn", "Ben,Kiel", "Cem,Ulm" });
-                letter.MailMerge.OpenDataSource(source);
-                Assert.True(host.AddIn.IsMailMergeReady());
+                using (var host = new WordTestHost())
+                {
+                    Word.Document letter = host.Open(body => body.Append(WordTestHost.Paragraph("Dear customer")), "Letter.docx");
+                    string source = Path.Combine(host.Folder, "Customers.csv");
+                    File.WriteAllLines(source, new[] { "Name,City", "Ann,Bonn", "Ben,Kiel", "Cem,Ulm" });
+                    letter.MailMerge.OpenDataSource(source);
+                    Assert.True(host.AddIn.IsMailMergeReady());
+                    string printer = host.Application.ActivePrinter;
 
-                var progress = new List<string>();
-                ThisAddIn.SendLetters(letter, 2, 3, (step, steps) => progress.Add(step + "/" + steps), () => false);
+                    var progress = new List<string>();
+                    ThisAddIn.SendLetters(letter, 2, 3, (step, steps) => progress.Add(step + "/" + steps), () => false);
 
-                Assert.Equal(new[] { "Letter.docx#2", "Letter.docx#3" }, host.Application.PrintedJobs);
-                Assert.Equal(new[] { "1/2", "2/2" }, progress);
-                Assert.Equal(1, letter.MailMerge.DataSource.ActiveRecord);
+                    Assert.Equal(new[] { "Letter.docx#2 on Brewer PDF", "Letter.docx#3 on Brewer PDF" }, host.Application.PrintedJobs);
+                    Assert.Equal(new[] { "1/2", "2/2" }, progress);
+                    Assert.Equal(1, (int)letter.MailMerge.DataSource.ActiveRecord);
+                    Assert.Equal(printer, host.Application.ActivePrinter);
 
-                host.Application.PrintedJobs.Clear();
-                ThisAddIn.SendLetters(letter, 1, 3, (step, steps) => { }, () => host.Application.PrintedJobs.Count == 1);
-                Assert.Equal(new[] { "Letter.docx#1" }, host.Application.PrintedJobs);
+                    host.Application.PrintedJobs.Clear();
+                    ThisAddIn.SendLetters(letter, 1, 3, (step, steps) => { }, () => host.Application.PrintedJobs.Count == 1);
+                    Assert.Equal(new[] { "Letter.docx#1 on Brewer PDF" }, host.Application.PrintedJobs);
+                    Assert.Equal(printer, host.Application.ActivePrinter);
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("ALVAVEX_BREWER_PRINTER", null);
             }
         }
     }

@@ -32,6 +32,12 @@ namespace SydeRel.Tests
             // temp folder for each test run.
             Environment.SetEnvironmentVariable("APPDATA", AppData);
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", AppData);
+            // The installed converter's files, where the ribbon looks for them before it loads its
+            // resources (empty: no converter runs).
+            string bin = Path.Combine(AppData, "Fabrikam\\BPOW", "Bin");
+            Directory.CreateDirectory(bin);
+            File.WriteAllBytes(Path.Combine(bin, "Pdf.ico"), new byte[0]);
+            File.WriteAllBytes(Path.Combine(bin, "BPOWBrewer.exe"), new byte[0]);
             AddIn = (ThisAddIn)Activator.CreateInstance(typeof(ThisAddIn), BindingFlags.Instance | BindingFlags.NonPublic, null,
                 new object[] { new Microsoft.Office.Tools.Word.ApplicationFactory(), new Services(Application) }, null);
             AddIn.Application = Application;
@@ -64,6 +70,9 @@ namespace SydeRel.Tests
         }
 
         public void Press(string controlId) => Ribbon.OnAddFormClick(new RibbonControl(controlId));
+
+        /// <summary>What the ribbon's getEnabled callback answers Office for a control.</summary>
+        public bool Enabled(string controlId) => Ribbon.GetButtonEnabled(new RibbonControl(controlId));
 
         public void Dispose()
         {

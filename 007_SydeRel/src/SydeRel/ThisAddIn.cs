@@ -6,19 +6,24 @@
  */
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using System.Linq;
+using System.Net;
 using System.Resources;
 using System.Windows.Forms;
 using System.Windows.Forms.Integration;
 using AddinRibbon;
 using AddinRibbon.BrewerSettings;
+using AddinRibbon.Dialogs;
 using AddinRibbon.EInvoice;
 using AddinRibbon.Interfaces;
 using AddinRibbon.Saving;
 using AddinRibbon.UA;
 using AddinRibbon.Utils;
+using Alvavex.Wrappers.BrewerApi;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Word;
 using Microsoft.Office.Tools;
@@ -46,6 +51,7 @@ namespace SydeRel
         {
             public EInvoiceWizard Wizard;
             public CustomTaskPane Pane;
+            public Document Document;
             public EInvoiceFormat Format;
             public bool Ready;
             public bool ReportingErrors;
@@ -60,11 +66,43 @@ namespace SydeRel
         private readonly Dictionary<int, CustomTaskPane> WizardPanes = new Dictionary<int, CustomTaskPane>();
         private readonly Dictionary<int, CustomTaskPane> InspectorPanes = new Dictionary<int, CustomTaskPane>();
 
+        // The e-invoice field being painted: the document, the colour, and the wizard's callbacks
+        // for a finished and for a cancelled painting (AbortPainting is null when none waits).
+        private Document PaintedDocument;
+        private System.Drawing.Color PaintColor;
+        private EInvoiceWizard.CompletePaintingFn CompletePainting;
+        private Action AbortPainting;
+
+        /// <summary>
+        /// The example invoice of each format: its key on the examples' share and its file name.
+        /// </summary>
+        private static readonly Dictionary<EInvoiceFormat, Tuple<string, string>> EInvoiceExamples = new Dictionary<EInvoiceFormat, Tuple<string, string>>
+        {
+            [EInvoiceFormat.ZUGFeRD10Basic] = Tuple.Create("ZUGFeRD10BasicWord", "ZUGFeRD 1.0 Basic example"),
+            [EInvoiceFormat.ZUGFeRD10Comfort] = Tuple.Create("ZUGFeRD10ComfortWord", "ZUGFeRD 1.0 Comfort example"),
+            [EInvoiceFormat.ZUGFeRD23Basic] = Tuple.Create("ZUGFeRD23BasicWord", "ZUGFeRD 2.3 Basic example"),
+            [EInvoiceFormat.ZUGFeRD23Comfort] = Tuple.Create("ZUGFeRD23ComfortWord", "ZUGFeRD 2.3 Comfort example"),
+            [EInvoiceFormat.ZUGFeRD23Extended] = Tuple.Create("ZUGFeRD23ExtendedWord", "ZUGFeRD 2.3 Extended example"),
+            [EInvoiceFormat.XRechnung200] = Tuple.Create("XRechnungWord", "XRechnung example"),
+            [EInvoiceFormat.XRechnung220] = Tuple.Create("XRechnungWord", "XRechnung example"),
+            [EInvoiceFormat.XRechnung231] = Tuple.Create("XRechnungWord", "XRechnung example"),
+            [EInvoiceFormat.XRechnung302] = Tuple.Create("XRechnungWord", "XRechnung example"),
+            [EInvoiceFormat.FatturaPA] = Tuple.Create("FatturaPAWord", "FatturaPA example"),
+        };
+        private const string EInvoiceExamplesAddress = "https://share.example/index.php/s/";
+
         private void InternalStartup()
         {
             this.Startup += (Sender, Args) => Dispatcher = Dispatcher.CurrentDispatcher;
-            this.Shutdown += (Sender, Args) => QuickLogger.LogInfo("Word add-in shut down");
+            this.Shutdown += (Sender, Args) =>
+            {
+                QuickLogger.LogInfo("Saving settings");
+                Ribbon?.SaveCachedSettings();
+            };
         }
+
+        /// <summary>The add-in's UI thread, once Word has started it.</summary>
+        private Dispatcher UIDispatcher => Dispatcher ?? Dispatcher.CurrentDispatcher;
 
         protected override IRibbonExtensibility CreateRibbonExtensibilityObject()
         {
@@ -116,9 +154,13 @@ namespace SydeRel
         public string GetKeywords() => GetProperty(WdBuiltInProperty.wdPropertyKeywords);
         public string GetSubject() => GetProperty(WdBuiltInProperty.wdPropertySubject);
 
+        /// <summary>
+        /// Word, unlike Excel and PowerPoint, raises an error for ActiveProtectedViewWindow when no
+        /// protected view window is open, so the open ones are counted.
+        /// </summary>
         public bool IsProtectedView()
         {
-            return Application.ActiveProtectedViewWindow != null;
+            return Application.ProtectedViewWindows.Count > 0;
         }
 
         /// <summary>
@@ -240,7 +282,7 @@ namespace SydeRel
         {
             Document Document = ActiveDocument;
             MailMergeDataSource Source = Document.MailMerge.DataSource;
-            MailingConfiguration Configuration = new MailingConfiguration(Manager, Source.ActiveRecord, Source.RecordCount);
+            MailingConfiguration Configuration = new MailingConfiguration(Manager, (int)Source.ActiveRecord, Source.RecordCount);
             Configuration.ShowDialog();
             if (Configuration.Canceled)
             {
@@ -261,13 +303,22 @@ namespace SydeRel
         }
 
         /// <summary>
-        /// The merge loop: records First to Last, one printed letter each; the active record is
-        /// put back afterwards. Stops early when Cancelled says so.
+        /// The merge loop: records First to Last, one letter each printed in the foreground to the
+        /// PDF printer (Word's active printer is switched to it unless it is already selected);
+        /// the active record and the printer are put back afterwards. Stops early when Cancelled
+        /// says so.
         /// </summary>
         internal static void SendLetters(Document Document, int First, int Last, Action<int, int> ReportProgress, Func<bool> Cancelled)
         {
             MailMergeDataSource Source = Document.MailMerge.DataSource;
-            int Original = Source.ActiveRecord;
+            WdMailMergeActiveRecord Original = Source.ActiveRecord;
+            string PreviousPrinter = Document.Application.ActivePrinter;
+            string BrewerPrinterName = AlvavexPdfbrewerApiJob.BrewerPrinterName;
+            // A prefix test, as Word's ActivePrinter carries the port after the printer's name.
+            if (!PreviousPrinter.StartsWith(BrewerPrinterName))
+            {
+                Document.Application.ActivePrinter = BrewerPrinterName;
+            }
             try
             {
                 for (int Letter = First; Letter <= Last; Letter++)
@@ -276,14 +327,15 @@ namespace SydeRel
                     {
                         break;
                     }
-                    Source.ActiveRecord = Letter;
-                    Document.PrintOut();
+                    Source.ActiveRecord = (WdMailMergeActiveRecord)Letter;
+                    Document.PrintOut(Background: false);
                     ReportProgress(Letter - First + 1, Last - First + 1);
                 }
             }
             finally
             {
                 Source.ActiveRecord = Original;
+                Document.Application.ActivePrinter = PreviousPrinter;
             }
         }
 
@@ -300,46 +352,131 @@ namespace SydeRel
             }
         }
 
+        /// <summary>
+        /// Gives the active window a pane, in the format of the settings, if it has none.
+        /// </summary>
         public void InitPane()
         {
             int Hwnd = GetHwnd();
-            if (EInvoicePanes.ContainsKey(Hwnd))
+            Document Document = ActiveDocument;
+            if (!EInvoicePanes.ContainsKey(Hwnd))
             {
-                return;
+                UIDispatcher.Invoke(() => CreatePane(Hwnd, Document, BrewerSettings.InvoiceType, false));
             }
-            (Dispatcher ?? Dispatcher.CurrentDispatcher).Invoke(() =>
-            {
-                var Helper = new EInvoicePane { Format = BrewerSettings.InvoiceType };
-                Helper.Wizard = new EInvoiceWizard(new IntPtr(Hwnd), ThemeUtils.OfficeApplication.Word, Ribbon.ResourceManager, UICulture, PaintItem,
-                    State => { Helper.Ready = State; Ribbon.InvalidateAll(); },
-                    State => Ribbon.InvalidateAll(),
-                    ThemeUtils.GetActiveTheme(Application.Version), null);
-                Helper.Pane = CustomTaskPanes.Add(Helper.Wizard, Ribbon.ResourceManager.GetString("einvoice_setup"), Application.ActiveWindow);
-                Helper.Pane.DockPosition = MsoCTPDockPosition.msoCTPDockPositionLeft;
-                Helper.Pane.Width = 390;
-                Helper.Pane.Visible = false;
-                Helper.Pane.VisibleChanged += (Sender, Args) => Ribbon.InvalidateAll();
-                EInvoicePanes[Hwnd] = Helper;
-            });
         }
 
         /// <summary>
-        /// Marks the selected text as the invoice item being filled: it is wrapped in a content
-        /// control tagged with the item's colour. Nothing selected aborts the painting.
+        /// A new pane for the window Hwnd of Document, replacing its earlier one, as Excel's
+        /// CreatePane: the wizard applies Format once it has read the formats' items, and marks
+        /// those whose colours the document shows (ColorMatcher). Hiding the pane cancels a
+        /// painting that is still waiting.
         /// </summary>
-        private void PaintItem(System.Drawing.Color Color, EInvoiceWizard.CompletePaintingFn CompletePaint, Action AbortPaint)
+        private void CreatePane(int Hwnd, Document Document, EInvoiceFormat Format, bool Visible)
         {
-            Range Selected = Application.Selection.Range;
-            if (Selected.Start == Selected.End)
+            if (EInvoicePanes.TryGetValue(Hwnd, out EInvoicePane Old))
             {
-                AbortPaint();
+                Old.Pane.Visible = false;
+                EInvoicePanes.Remove(Hwnd);
+            }
+
+            var Helper = new EInvoicePane { Format = Format, Document = Document };
+            Helper.Wizard = new EInvoiceWizard(new IntPtr(Hwnd), ThemeUtils.OfficeApplication.Word, Ribbon.ResourceManager, UICulture, PaintItem,
+                State => { Helper.Ready = State; Ribbon.InvalidateAll(); },
+                State => SetEInvoicePaneVisibility(State),
+                ThemeUtils.GetActiveTheme(Application.Version),
+                Tuple.Create(Format, new Action<Dictionary<int, EInvoiceItem>>(Items => ColorMatcher(Document, Items))));
+            Helper.Pane = CustomTaskPanes.Add(Helper.Wizard, Ribbon.ResourceManager.GetString("einvoice_setup"), Document.ActiveWindow);
+            Helper.Pane.DockPosition = MsoCTPDockPosition.msoCTPDockPositionLeft;
+            Helper.Pane.Width = 390;
+            Helper.Pane.Visible = Visible;
+            Helper.Pane.VisibleChanged += (Sender, Args) =>
+            {
+                if (!Helper.Pane.Visible)
+                {
+                    CancelPainting();
+                }
+                Ribbon.InvalidateAll();
+            };
+            EInvoicePanes[Hwnd] = Helper;
+        }
+
+        /// <summary>
+        /// Marks each item whose colour the document's text shows as Completed, as Excel's
+        /// ColorMatcher does for a sheet; its HasChanges then tells whether the item's colour has
+        /// changed since. A paragraph of mixed colours is read word by word.
+        /// </summary>
+        internal void ColorMatcher(Document Document, Dictionary<int, EInvoiceItem> ColorMap)
+        {
+            if (ColorMap.Count == 0)
+            {
                 return;
             }
-            object Target = Selected;
-            Microsoft.Office.Interop.Word.ContentControl Item = ActiveDocument.ContentControls.Add(WdContentControlType.wdContentControlRichText, ref Target);
-            Item.Tag = System.Drawing.ColorTranslator.ToHtml(Color);
-            string Painted = Item.Range.Text;
-            CompletePaint(() => Item.Range.Text != Painted);
+
+            Action<WdColor> MatchColor = Color =>
+            {
+                if (ColorMap.TryGetValue((int)Color, out EInvoiceItem Item))
+                {
+                    Item.Completed = true;
+                    Item.HasChanges = () => (int)Color != Item.BGR24;
+                }
+            };
+            foreach (Paragraph Paragraph in Document.Paragraphs)
+            {
+                WdColor Color = Paragraph.Range.Font.Color;
+                if (Color != WdColor.wdUndefined)
+                {
+                    MatchColor(Color);
+                    continue;
+                }
+                foreach (Range WordRange in Paragraph.Range.Words)
+                {
+                    MatchColor(WordRange.Font.Color);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The wizard's PaintItem, as Excel's: the next text the user selects in the document is
+        /// painted in Color (its font colour), then CompletePaint gets the check whether the text
+        /// still shows it. A selection in another document or hiding the pane cancels the
+        /// painting (AbortPaint).
+        /// </summary>
+        internal void PaintItem(System.Drawing.Color Color, EInvoiceWizard.CompletePaintingFn CompletePaint, Action AbortPaint)
+        {
+            Application.WindowSelectionChange -= PaintSelection;
+            PaintedDocument = ActiveDocument;
+            PaintColor = Color;
+            CompletePainting = CompletePaint;
+            AbortPainting = AbortPaint;
+            Application.WindowSelectionChange += PaintSelection;
+        }
+
+        private void PaintSelection(Selection Selection)
+        {
+            if (Selection.Document != PaintedDocument)
+            {
+                CancelPainting();
+                return;
+            }
+            Range Selected = Selection.Range;
+            // A selection with no text keeps the painting waiting.
+            if (string.IsNullOrWhiteSpace(Selected.Text))
+            {
+                return;
+            }
+            WdColor TextColor = (WdColor)(PaintColor.B << 16 | PaintColor.G << 8 | PaintColor.R);
+            Selected.Font.Color = TextColor;
+            Application.WindowSelectionChange -= PaintSelection;
+            AbortPainting = null;
+            CompletePainting(() => Selected.Font.Color != TextColor);
+        }
+
+        private void CancelPainting()
+        {
+            Application.WindowSelectionChange -= PaintSelection;
+            Action Abort = AbortPainting;
+            AbortPainting = null;
+            Abort?.Invoke();
         }
 
         public bool IsInvoiceReady()
@@ -364,33 +501,114 @@ namespace SydeRel
         }
 
         /// <summary>
-        /// No example documents ship for Word: the format is chosen and the pane shown.
+        /// Opens the format's example invoice, as Excel does: downloaded (for 15 seconds at most)
+        /// into the Downloads folder under a name not yet taken, opened in Word and given a pane in
+        /// the format. A format with no example opens the examples' address instead.
         /// </summary>
         public void NavigateToEInvoiceExample(EInvoiceFormat Format)
         {
-            SetCurrentEInvoiceFormat(Format);
-            SetEInvoicePaneVisibility(true);
+            try
+            {
+                if (!EInvoiceExamples.TryGetValue(Format, out Tuple<string, string> Example))
+                {
+                    Process.Start(EInvoiceExamplesAddress);
+                    return;
+                }
+
+                bool Success = false;
+                Document Opened = null;
+                var Worker = new BackgroundWorker();
+                Worker.DoWork += (Sender, Args) =>
+                {
+                    try
+                    {
+                        string Folder = FileUtils.GetDownloadPath();
+                        if (!Directory.Exists(Folder))
+                        {
+                            Folder = Path.Combine(Path.GetTempPath(), "Temp-Brew-WD", Guid.NewGuid().ToString());
+                            Directory.CreateDirectory(Folder);
+                        }
+                        string FileName = Path.Combine(Folder, Example.Item2 + ".docx");
+                        for (int Count = 1; File.Exists(FileName); Count++)
+                        {
+                            FileName = Path.Combine(Folder, $"{Example.Item2}_{Count}.docx");
+                        }
+                        ServicePointManager.SecurityProtocol |= SecurityProtocolType.Tls12;
+                        using (var Client = new WebClient())
+                        {
+                            if (!Client.DownloadFileTaskAsync(EInvoiceExamplesAddress + Example.Item1, FileName).Wait(TimeSpan.FromSeconds(15)))
+                            {
+                                Client.CancelAsync();
+                                throw new TimeoutException(EInvoiceExamplesAddress + Example.Item1);
+                            }
+                        }
+                        Opened = Application.Documents.Open(FileName);
+                        Success = true;
+                    }
+                    catch (Exception Ex)
+                    {
+                        QuickLogger.LogWarning($"E-invoice example not opened: {Ex}");
+                    }
+                };
+                var Progress = new ProgressDialog(Ribbon.ResourceManager, Worker, Ribbon.ResourceManager.GetString("ProgressOpenSampleFile"), () => Success, null,
+                    Ribbon.ResourceManager.GetString("ProgressCancel"), false);
+                RibbonUtils.CenterOnOwner(Progress, (IntPtr)GetHwnd(), IsMaximized());
+                Progress.ShowDialog();
+                if (!Success)
+                {
+                    return;
+                }
+
+                UIDispatcher.Invoke(() =>
+                {
+                    CreatePane(Opened.ActiveWindow.Hwnd, Opened, Format, false);
+                    Opened.ActiveWindow.Activate();
+                    Ribbon.ActivateTab();
+                });
+            }
+            catch (Exception Ex)
+            {
+                QuickLogger.LogError($"E-invoice example of {Format} not opened: {Ex}");
+            }
         }
 
+        /// <summary>
+        /// Hwnd 0 means the active window (wb and sh name an Excel workbook and sheet). A window
+        /// with no pane gets one in Format; else its wizard changes to Format, which is kept even
+        /// when the change fails, as in Excel.
+        /// </summary>
         public void SetCurrentEInvoiceFormat(EInvoiceFormat Format, int Hwnd = 0, string wb = null, string sh = null)
         {
             if (Hwnd == 0)
             {
-                InitPane();
                 Hwnd = GetHwnd();
             }
             if (EInvoicePanes.TryGetValue(Hwnd, out EInvoicePane Helper))
             {
                 Helper.Format = Format;
                 Helper.Ready = false;
-                Helper.Wizard.ChangeEInvoice(Format, Items => { });
+                try
+                {
+                    Helper.Wizard.ChangeEInvoice(Format, Items => ColorMatcher(Helper.Document, Items));
+                }
+                catch (Exception Ex)
+                {
+                    QuickLogger.LogError($"The e-invoice format could not be changed: {Ex}");
+                }
             }
+            else
+            {
+                CreatePane(Hwnd, Application.Windows.Cast<Window>().First(Window => Window.Hwnd == Hwnd).Document, Format, false);
+            }
+            Ribbon.InvalidateAll();
         }
 
+        /// <summary>
+        /// Active in protected view, and while the pane reports errors, as in Excel.
+        /// </summary>
         public bool IsWizardActive()
         {
-            EInvoicePane Helper = CurrentEInvoicePane;
-            return Helper != null && Helper.Pane.Visible && !Helper.ReportingErrors;
+            return IsProtectedView() || (CurrentEInvoicePane?.ReportingErrors ?? false);
         }
 
         public void CancelWizard()
@@ -411,9 +629,12 @@ namespace SydeRel
 
         /// <summary>
         /// Walks the user through the validator's errors (a JSON array) in the pane's error host.
+        /// The export's worker thread calls it: the pane and the ribbon are driven on the UI
+        /// thread, as in Excel.
         /// </summary>
         public void ReportEInvoiceErrors(Action ReAttempt, string Array)
         {
+            JSONArray Errors = JSON.Parse(Array).AsArray;
             EInvoicePane Helper = CurrentEInvoicePane;
             if (Helper == null)
             {
@@ -421,11 +642,15 @@ namespace SydeRel
                 return;
             }
             Helper.ReportingErrors = true;
-            Helper.Wizard.ReportEInvoiceErrors(ReAttempt, () =>
+            UIDispatcher.Invoke(() =>
             {
-                Helper.ReportingErrors = false;
                 Ribbon.InvalidateAll();
-            }, JSON.Parse(Array).AsArray);
+                Helper.Wizard.ReportEInvoiceErrors(ReAttempt, () =>
+                {
+                    Helper.ReportingErrors = false;
+                    UIDispatcher.Invoke(() => Ribbon.InvalidateAll());
+                }, Errors);
+            });
         }
 
         public EInvoiceFormat GetCurrentEInvoiceFormat()
@@ -456,7 +681,7 @@ namespace SydeRel
             Document Document = ActiveDocument;
             Window Window = Application.ActiveWindow;
             Dispatcher UIDispatcher = AppInfo.Dispatcher;
-            Action ActivateOutlineView = () => Window.View.Type = 2;
+            Action ActivateOutlineView = () => Window.View.Type = WdViewType.wdOutlineView;
             var ShowWCAG = new PrimitiveWrapper<bool> { Value = AppInfo.ShowWCAGCheck };
             var Pages = Information.Pages ?? new List<ObjectInspectorControl>();
             if (Information.ComplementaryInformation == null)
@@ -583,6 +808,17 @@ namespace SydeRel
                     CustomTaskPane Pane = CustomTaskPanes.Add(Control, Title, Window);
                     Pane.Width = 390;
                     Pane.Visible = true;
+                    // As the inspector's: a closed wizard's pane goes, and the create-PDF
+                    // toggle, pressed while the wizard shows, is asked again.
+                    Pane.VisibleChanged += (Sender, Args) =>
+                    {
+                        if (!Pane.Visible)
+                        {
+                            WizardPanes.Remove(Hwnd);
+                            CustomTaskPanes.Remove(Pane);
+                            Ribbon.InvalidateAll();
+                        }
+                    };
                     WizardPanes[Hwnd] = Pane;
                     return Pane;
                 },
@@ -590,12 +826,12 @@ namespace SydeRel
                 AssociatedWindowHwnd = new IntPtr(Hwnd),
                 AssociatedWindowObject = Application.ActiveWindow,
                 Manager = Ribbon.ResourceManager,
-                Dispatcher = Dispatcher ?? Dispatcher.CurrentDispatcher,
+                Dispatcher = UIDispatcher,
                 ShowWCAGCheck = BrewerSettings.ShowWCAGCheck,
                 PaymentTypeCode = BrewerSettings.PaymentTypeCode.ToString(),
                 PdfUaVersion = BrewerSettings.PdfUaVersion,
                 IsMaximized = IsMaximized,
-                IsBackStageOpen = () => false,
+                IsBackStageOpen = () => Ribbon.BackStageOnView,
                 ClearSelection = () => Application.Selection.Collapse(),
                 Undos = new List<Action>()
             });

@@ -144,10 +144,15 @@ EXPORT uint32_t WINAPI AlvavexPdfBrJobGetError(job *j, int32_t *error)
     return E_OK;
 }
 
-/* No printer is installed here: the name is empty. Success is 1 for this call. */
+/* No printer is installed here: the name is empty, unless ALVAVEX_BREWER_PRINTER names the printer
+ * that a host plays. Success is 1 for this call. */
 EXPORT uint32_t WINAPI AlvavexPdfBrAPIGetBrewerPrinternameW(wch *buf, uintptr_t *len)
 {
-    return put_w(buf, len, empty_w) == E_OK ? 1u : E_MORE_DATA;
+    const char *printer = getenv("ALVAVEX_BREWER_PRINTER");
+    wch *name = from_utf8(printer ? printer : "");
+    uint32_t result = put_w(buf, len, name) == E_OK ? 1u : E_MORE_DATA;
+    free(name);
+    return result;
 }
 
 EXPORT uint32_t WINAPI AlvavexPdfBrJobSetPaperSize(job *j, unsigned char size)

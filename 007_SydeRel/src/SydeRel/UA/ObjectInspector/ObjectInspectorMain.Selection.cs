@@ -101,15 +101,10 @@ namespace SydeRel.UA.ObjectInspector
             Word.Range Paragraph = Selection.Paragraphs[1].Range;
             if (Selection.Paragraphs[1].OutlineLevel != Word.WdOutlineLevel.wdOutlineLevelBodyText)
             {
-                return new ObjectInspectorControlHeadings(Paragraph, null, () => Document.ActiveWindow.View.Type = OutlineView);
+                return new ObjectInspectorControlHeadings(Paragraph, null, () => Document.ActiveWindow.View.Type = Word.WdViewType.wdOutlineView);
             }
 
             return EmptyPage;
         }
-
-        /// <summary>
-        /// The outline view of a Word window (WdViewType.wdOutlineView).
-        /// </summary>
-        private const int OutlineView = 2;
     }
 }
