@@ -75,6 +75,8 @@ namespace SydeRel
 
         /// <summary>
         /// The example invoice of each format: its key on the examples' share and its file name.
+        /// The Word documents' keys are not known here: placeholders named after the format, as
+        /// the Excel add-in's are.
         /// </summary>
         private static readonly Dictionary<EInvoiceFormat, Tuple<string, string>> EInvoiceExamples = new Dictionary<EInvoiceFormat, Tuple<string, string>>
         {
