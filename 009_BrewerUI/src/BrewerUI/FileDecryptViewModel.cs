@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Forms;
 using BrewerUI;
-using CLW = CLWrapper;
 
 
 namespace BrewerUI

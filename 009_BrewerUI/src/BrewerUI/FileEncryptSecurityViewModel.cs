@@ -28,10 +28,10 @@ namespace BrewerUI
         public FileEncryptSecurityViewModel(SettingsConnector Connector)
         {
             this.Connector = Connector;
-            InfoTitle = (string)Localize.PublicVoidProxyElements.Peek("ProfileSecurityInfoTitle");
+            InfoTitle = (string)Localization.PublicVoidProxyElements.Peek("ProfileSecurityInfoTitle");
             InfoComments = new ObservableCollection<InfoComment>()
             {
-                new InfoComment((string) Localize.PublicVoidProxyElements.Peek("ProfileSecurityInfoAnyCharacter")),
+                new InfoComment((string) Localization.PublicVoidProxyElements.Peek("ProfileSecurityInfoAnyCharacter")),
             };
         }
 
@@ -119,7 +119,7 @@ namespace BrewerUI
         /// </summary>
         public System.Func<string, string> TranslatorProxy => new System.Func<string, string>((proxyFuncParam) =>
         {
-            return (string)Localize.PublicVoidProxyElements.Peek(proxyFuncParam);
+            return (string)Localization.PublicVoidProxyElements.Peek(proxyFuncParam);
         });
         public string InfoTitle
         {

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using BrewerUI.Localize;
+using BrewerUI.EditorPages;
+using BrewerUI.Localization;
 
-using static BrewerUI.LogHandling;
 
 namespace BrewerUI
 {
@@ -151,7 +151,7 @@ namespace BrewerUI
             }
             set
             {
-                model_.SetProperty<ConformanceLevel>("Zugferd1ConformanceLevel", (value == 1 ? ConformanceLevel.extended : ConformanceLevel.basic));
+                model_.SetProperty<ConformanceLevel>("Zugferd1ConformanceLevel", (value == 1 ? ConformanceLevel.Extended : ConformanceLevel.Basic));
             }
         }
 
@@ -175,7 +175,7 @@ namespace BrewerUI
             }
             set
             {
-                model_.SetProperty<ConformanceLevel>("Zugferd2ConformanceLevel", (value == 1 ? ConformanceLevel.extended : ConformanceLevel.basic));
+                model_.SetProperty<ConformanceLevel>("Zugferd2ConformanceLevel", (value == 1 ? ConformanceLevel.Extended : ConformanceLevel.Basic));
             }
         }
 
@@ -187,7 +187,7 @@ namespace BrewerUI
             }
             set
             {
-                model_.SetProperty<ConformanceLevel>("FacturXConformanceLevel", (value == 1 ? ConformanceLevel.extended : ConformanceLevel.basic));
+                model_.SetProperty<ConformanceLevel>("FacturXConformanceLevel", (value == 1 ? ConformanceLevel.Extended : ConformanceLevel.Basic));
             }
         }
 

@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Alvavex.UI;
 using Alvavex.WF;
+using BrewerUI.EditorPages;
 
 namespace BrewerUI
 {
@@ -36,12 +37,12 @@ namespace BrewerUI
         }
 
         /// <summary>
-        /// Any value other than Archive counts as hybrid. Setting it writes only the two values
-        /// Hybrid_enabled and Archive.
+        /// Any value other than Hybrid_disabled counts as hybrid. Setting it writes only the two values
+        /// Hybrid_enabled and Hybrid_disabled.
         /// </summary>
         public bool UseHybrid {
-            get => this.model_.GetProperty("HybridOutputEnabled").asEnum<HybridOutput>()!=HybridOutput.Archive;
-            set => this.model_.SetProperty("HybridOutputEnabled", value?HybridOutput.Hybrid_enabled:HybridOutput.Archive);
+            get => this.model_.GetProperty("HybridOutputEnabled").asEnum<HybridOutput>()!=HybridOutput.Hybrid_disabled;
+            set => this.model_.SetProperty("HybridOutputEnabled", value?HybridOutput.Hybrid_enabled:HybridOutput.Hybrid_disabled);
         }
 
         public void FootersChanged(object sender, NotifyCollectionChangedEventArgs e)

@@ -1,6 +1,6 @@
-using BrewerUI.Layout.Macros;
 using System.Windows;
 using System.Windows.Controls;
+using BrewerUI.EditorPages;
 
 namespace BrewerUI
 {
@@ -13,7 +13,7 @@ namespace BrewerUI
         {
             // DataContext is set before InitializeComponent so bindings in the XAML find the view
             // model at once.
-            this.DataContext = new ProfileMetadataViewModel(model);
+            this.DataContext = new ProfileSettingsMetadataViewModel(model);
 
             InitializeComponent();
 

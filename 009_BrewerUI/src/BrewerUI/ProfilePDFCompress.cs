@@ -1,7 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Controls;
-using BrewerUI.Localize;
+using BrewerUI.EditorPages;
+using BrewerUI.Localization;
 
 namespace BrewerUI {
 	/// <summary>

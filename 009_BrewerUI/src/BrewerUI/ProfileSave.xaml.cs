@@ -1,4 +1,5 @@
-using BrewerUI.Layout.Macros;
+using BrewerUI.EditorPages;
+using BrewerUI.ProfileEditor;
 using BrewerUI.Utils;
 using MahApps.Metro.Controls;
 using System;
@@ -18,7 +19,7 @@ namespace BrewerUI
         /// constructor.
         /// </summary>
         SettingsModel model_;
-        ProfileSaveViewModel VM;
+        WorkflowSaveViewModel VM;
         /// <summary>
         /// Last PDF version the dependency check ran for; it starts at the enum's default, so the
         /// first check compares against that value.
@@ -30,7 +31,7 @@ namespace BrewerUI
             model_ = model;
             // The view model is built and set as DataContext before InitializeComponent so XAML
             // bindings resolve against it as soon as they are created.
-            VM = new ProfileSaveViewModel(model);
+            VM = new WorkflowSaveViewModel(model, null);
             this.DataContext = VM;
 
             InitializeComponent();

@@ -22,7 +22,7 @@ namespace BrewerUI
         /// The password box cannot be bound directly, so these handlers copy the password between
         /// the box and the view model by hand.
         /// </summary>
-        Localize.ProxyFrameworkElement HintMessage;
+        Localization.ProxyFrameworkElement HintMessage;
         SettingsModel Model;
 
         public ProfileSignature(SettingsModel model)
@@ -35,7 +35,7 @@ namespace BrewerUI
 
             // Passing true here, unlike the view model's hint, links the hint to page visibility,
             // which PageIsVisibleChanged keeps in step.
-            Localize.ProxyFrameworkElement.Builder(ref HintMessage, "ProfileSignatureHint", () => { UpdateHint(); }, true);
+            Localization.ProxyFrameworkElement.Builder(ref HintMessage, "ProfileSignatureHint", () => { UpdateHint(); }, true);
 
             ReasonInput.UpdatePreview();
             ContactInfoInput.UpdatePreview();
@@ -87,13 +87,13 @@ namespace BrewerUI
             {
                 // A null owner window can result if the page is hosted outside a MetroWindow.
                 var result = await DialogManager.ShowMessageAsync(Window.GetWindow(this) as MahApps.Metro.Controls.MetroWindow,
-                    Localize.PublicVoidProxyElements.Peek("GlobalInformation"),
-                    Localize.PublicVoidProxyElements.Peek("ProfileSignatureEncryptionDependency"),
+                    Localization.PublicVoidProxyElements.Peek("GlobalInformation"),
+                    Localization.PublicVoidProxyElements.Peek("ProfileSignatureEncryptionDependency"),
                     MessageDialogStyle.AffirmativeAndNegative,
                     new MahApps.Metro.Controls.Dialogs.MetroDialogSettings()
                     {
-                        AffirmativeButtonText = Localize.PublicVoidProxyElements.Peek("GlobalYes"),
-                        NegativeButtonText = Localize.PublicVoidProxyElements.Peek("GlobalNo")
+                        AffirmativeButtonText = Localization.PublicVoidProxyElements.Peek("GlobalYes"),
+                        NegativeButtonText = Localization.PublicVoidProxyElements.Peek("GlobalNo")
                     });
 
                 // answer: yes - switch off encryption, no - keep encryption and drop the digital signature
@@ -133,7 +133,7 @@ namespace BrewerUI
                 collection.RemoveRange(toRemove.ToArray());
             }
 
-            Localize.LocalizeConverter loc = new Localize.LocalizeConverter();
+            Localization.LocalizeConverter loc = new Localization.LocalizeConverter();
 
             // Passing the owner handle makes the system selection dialog modal to this window; the
             // title is localized through the converter, with the key passed as the value.

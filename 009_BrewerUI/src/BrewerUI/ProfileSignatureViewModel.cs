@@ -25,14 +25,14 @@ namespace BrewerUI
         private string certSubject_ = "";
         private string certIssuer_ = "";
 
-        Localize.ProxyFrameworkElement PasswordNotCorrectString;
+        Localization.ProxyFrameworkElement PasswordNotCorrectString;
 
         public ProfileSignatureViewModel(SettingsModel model)
         {
             model_ = model;
             // The callback reruns when the language changes, so the password hint follows the
             // current translation.
-            Localize.ProxyFrameworkElement.Builder(ref PasswordNotCorrectString, "ProfileSignatureWrongPassword", () => { UpdateTranslations(); }, false);
+            Localization.ProxyFrameworkElement.Builder(ref PasswordNotCorrectString, "ProfileSignatureWrongPassword", () => { UpdateTranslations(); }, false);
             UpdateTranslations();
 
             GetCertificateFile = new RelayCommand(GetCertificateFileRelay);

@@ -4,6 +4,8 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
+using BrewerUI.EditorPages;
+using BrewerUI.ProfileEditor;
 using BrewerUI.Utils;
 using MahApps.Metro.Controls;
 
@@ -14,11 +16,11 @@ namespace BrewerUI
     /// </summary>
     public partial class ProfileStamp : UserControl
     {
-        ProfileStampViewModel VM;
+        ProfileSettingsStampViewModel VM;
         UIHelper.ShowAndWaitHelper WindowHelper;
         public ProfileStamp(SettingsModel model)
         {
-            VM = new ProfileStampViewModel(model);
+            VM = new ProfileSettingsStampViewModel(model, new NavigatorHelper());
             this.DataContext = VM;
 
             InitializeComponent();
@@ -110,7 +112,7 @@ namespace BrewerUI
                     // special add item is the last item, for example 5 items put the selection at
                     // index 3.
                     StampsListBox.SelectedIndex = StampsListBox.Items.Count - 2;
-                    newStamp.DrawCanvas();
+                    newStamp.DrawThumbnail();
                 }
                 else
                 {
@@ -143,7 +145,7 @@ namespace BrewerUI
         private void ProfileStampLoaded(object sender, RoutedEventArgs e)
         {
             foreach (Stamp stamp in VM.Stamps)
-                stamp.DrawCanvas();
+                stamp.DrawThumbnail();
         }
     }
 }

@@ -1,6 +1,6 @@
 using System.Windows.Controls;
 
-using BrewerUI.Localize;
+using BrewerUI.EditorPages;
 
 namespace BrewerUI
 {
@@ -10,16 +10,16 @@ namespace BrewerUI
 		/// at creation.
 		/// </summary>
 		public ProfileTIFFCompress(SettingsModel model) {
-			VM = new ProfileTIFFCompressViewModel(model);
+			VM = new ProfileSettingsTIFFCompressionViewModel(model);
 			DataContext = VM;
 
 			InitializeComponent();
 		}
 
-		private ProfileTIFFCompressViewModel VM;
+		private ProfileSettingsTIFFCompressionViewModel VM;
 
 		void UserControl_IsVisibleChanged(object sender, System.Windows.DependencyPropertyChangedEventArgs e) {
-			var vm = DataContext as ProfileTIFFCompressViewModel;
+			var vm = DataContext as ProfileSettingsTIFFCompressionViewModel;
 			vm.SetVisibility(IsVisible);
 		}
 

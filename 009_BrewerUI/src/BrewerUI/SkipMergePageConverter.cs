@@ -3,6 +3,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Data;
+using BrewerUI.MergeSplit;
 
 namespace BrewerUI
 {
@@ -29,7 +30,7 @@ namespace BrewerUI
                             }
                             else //In merge docs mode, show only the 1st page of every doc
                             {
-                                if (PagesToMerge.First(x => x.FileID == Page.FileID) == Page)
+                                if (PagesToMerge.First(x => x.FileId == Page.FileId) == Page)
                                 {
                                     return Visibility.Visible;
                                 }

@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Text.RegularExpressions;
+using BrewerUI.EditorPages;
 
 namespace BrewerUI
 {
@@ -27,9 +28,9 @@ namespace BrewerUI
         public bool FullScreen
         {
             get { return model_.GetProperty("OpenMode").asEnum<OpenMode>() == OpenMode.FullScreen; }
-            // Unchecking full screen always stores NonFullScreen, so any other OpenMode value that
+            // Unchecking full screen always stores Standard, so any other OpenMode value that
             // was stored is replaced.
-            set { model_.SetProperty<OpenMode>("OpenMode", value ? OpenMode.FullScreen : OpenMode.NonFullScreen); }
+            set { model_.SetProperty<OpenMode>("OpenMode", value ? OpenMode.FullScreen : OpenMode.Standard); }
         }
 
         public bool DocumentTitle 

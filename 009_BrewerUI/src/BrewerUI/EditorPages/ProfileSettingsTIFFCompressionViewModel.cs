@@ -193,6 +193,17 @@ namespace BrewerUI.EditorPages
         }
 
         /// <summary>
+        /// Forwards the visibility of the old TIFF page (ProfileTIFFCompress) to the slider's text
+        /// proxies, so that the translation window lists them only while the page is shown.
+        /// </summary>
+        public void SetVisibility(bool Value)
+        {
+            foreach (var Proxy in new[] { Slider0ImageQuality, Slider0Optimized, Slider1ImageQuality, Slider1Optimized,
+                Slider2ImageQuality, Slider2Optimized, Slider3ImageQuality, Slider3Optimized })
+                Proxy.IsVisible = Value;
+        }
+
+        /// <summary>
         /// Maps any stored resolution to the stop whose midpoint range holds it. For example,
         /// boundaries 73, 123 and 175 put 150 dpi on stop 2, and 174 dpi also lands there. A value
         /// that equals a boundary matches the lower stop first. A negative resolution throws.

@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using BrewerUI.GlobalSettings;
 using MahApps.Metro.Controls;
 using MahApps.Metro.Controls.Dialogs;
 
