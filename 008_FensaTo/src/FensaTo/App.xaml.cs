@@ -2,7 +2,7 @@
  * The start of the letter client. "FensaTo.exe letter1.pdf letter2.pdf" opens the job list with
  * one job a letter; "FensaTo.exe -analysis [validate]" opens the batch analysis window instead
  * (its argument "validate" checks the _DETECTION files of a folder). Settings are read at start
- * (the saved language is applied) and written at exit.
+ * (the saved language and theme are applied) and written at exit.
  */
 using System;
 using System.Diagnostics;
@@ -10,6 +10,7 @@ using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
+using Alvavex.UI.Neo;
 using Alvavex.Wrappers;
 using FensaTo.Analysis;
 using FensaTo.UI;
@@ -22,6 +23,8 @@ namespace FensaTo
         {
             QuickLogger.LogStart("FensaTo.log");
             UI.Localization.Manager.Instance.ChangeLanguage(CultureInfo.GetCultureInfo(SettingsManager.Instance.Settings.Language.ToLower()));
+            Theme.CurrentTheme = FensaToTheme.GetTheme(SettingsManager.Instance.Settings.Theme);
+            Theme.ApplyTheme(Theme.CurrentTheme);
             string[] Args = e.Args;
             if (Args.Length > 0 && (Args[0] == "-analysis" || Args[0] == "/analysis"))
             {

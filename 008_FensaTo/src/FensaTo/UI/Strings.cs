@@ -42,7 +42,6 @@ namespace FensaTo.UI
 
         public const string Jobs = "Jobs";
         public const string CloseAction = "CloseAction";
-        public const string TrackedDescription = "TrackedDescription";
         public const string IsSingle = "IsSingle";
         public const string MainText = "MainText";
         public const string SubText = "SubText";

@@ -29,7 +29,7 @@ namespace FensaTo.UI.GridSettings
 		/// </summary>
 		[Bindable(true)]
 		public static readonly DependencyProperty CloseParentProperty = DependencyProperty.Register(
-			Strings.CloseAction,
+			nameof(CloseParent),
 			typeof(Action),
 			typeof(ActionGrid)
 		);

@@ -16,7 +16,7 @@ namespace FensaTo.UI.GridSettings
 	{
 		[Bindable(true)]
 		public static readonly DependencyProperty DescriptionProperty = DependencyProperty.Register(
-			Strings.TrackedDescription,
+			nameof(Description),
 			typeof(String),
 			typeof(DescriptionGrid)
 		);
