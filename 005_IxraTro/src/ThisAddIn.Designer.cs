@@ -1,7 +1,8 @@
 /*
  * The VSTO designer part of the Outlook add-in (written here: the first commit lacks it), in the
- * form the other add-ins of the suite use: the constructor the runtime calls, the lifecycle
- * overrides (Initialize, InitializeDataBindings, FinishInitialization, OnShutdown) and Globals.
+ * form the other add-ins of the suite use: the constructor the runtime calls, the add-in's task
+ * panes, the lifecycle overrides (Initialize, InitializeDataBindings, FinishInitialization,
+ * OnShutdown) and Globals.
  */
 namespace IxraTro
 {
@@ -10,6 +11,7 @@ namespace IxraTro
     public sealed partial class ThisAddIn : Microsoft.Office.Tools.AddInBase
     {
         internal Microsoft.Office.Interop.Outlook.Application Application;
+        internal Microsoft.Office.Tools.CustomTaskPaneCollection CustomTaskPanes;
 
         [System.Diagnostics.DebuggerNonUserCode()]
         public ThisAddIn(global::Microsoft.Office.Tools.Factory factory, global::System.IServiceProvider serviceProvider) :
@@ -25,6 +27,7 @@ namespace IxraTro
             base.Initialize();
             this.Application = this.GetHostItem<Microsoft.Office.Interop.Outlook.Application>(typeof(Microsoft.Office.Interop.Outlook.Application), "Application");
             Globals.ThisAddIn = this;
+            this.CustomTaskPanes = Globals.Factory.CreateCustomTaskPaneCollection(null, null, "CustomTaskPanes", "CustomTaskPanes", this);
         }
 
         [System.Diagnostics.DebuggerNonUserCode()]

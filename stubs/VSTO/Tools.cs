@@ -2,7 +2,8 @@
 // friends): no Office and no VSTO runtime here. A host example or a test plays the runtime: it
 // creates the add-in with a Factory and a service provider that hands out the host's Application
 // object, then drives it through IEntryPoint (Initialize, FinishInitialization, the ribbon,
-// OnShutdown). Task panes are in-memory objects that hold what is set on them.
+// OnShutdown). Task panes are in-memory objects that hold what is set on them; as in VSTO, each
+// add-in's designer part creates its own CustomTaskPanes with the Factory.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -32,13 +33,11 @@ namespace Microsoft.Office.Tools
 		protected AddInBase(Factory factory, IServiceProvider serviceProvider, string primaryCookie, string identifier)
 		{
 			ServiceProvider = serviceProvider;
-			CustomTaskPanes = (factory ?? new Factory()).CreateCustomTaskPaneCollection(null, serviceProvider, primaryCookie, identifier, this);
 		}
 
 		public event EventHandler Startup;
 		public event EventHandler Shutdown;
 
-		public CustomTaskPaneCollection CustomTaskPanes { get; protected set; }
 		public SmartTagCollection VstoSmartTags { get; } = new SmartTagCollection();
 		public CachedDataHost DataHost { get; } = new CachedDataHost();
 
@@ -54,7 +53,7 @@ namespace Microsoft.Office.Tools
 
 		public void BeginInit() { }
 		public void EndInit() { }
-		public void Dispose() => CustomTaskPanes?.Dispose();
+		public void Dispose() { }
 
 		void IEntryPoint.Initialize() => Initialize();
 		void IEntryPoint.InitializeDataBindings() => InitializeDataBindings();
@@ -127,8 +126,10 @@ namespace Microsoft.Office.Tools
 
 		public CustomTaskPane Add(UserControl control, string title) => Add(control, title, null);
 
+		/// <summary>As VSTO, a pane needs a title: a null one throws ArgumentNullException.</summary>
 		public CustomTaskPane Add(UserControl control, string title, object window)
 		{
+			if (title == null) throw new ArgumentNullException(nameof(title));
 			CustomTaskPane pane = new CustomTaskPane(control, title, window);
 			Panes.Add(pane);
 			return pane;

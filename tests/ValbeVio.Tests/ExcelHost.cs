@@ -14,8 +14,8 @@ namespace ValbeVio.Tests
 {
     /// <summary>
     /// Plays Excel and the VSTO runtime for the add-in: an Excel stand-in with a workbook that the
-    /// test wrote, the add-in created through its constructor and started, and its ribbon loaded.
-    /// (Initialize is the runtime's call that needs a display; its two assignments are made here.)
+    /// test wrote, the installed converter's files, the add-in created through its constructor, initialized (which needs a display:
+    /// see DorsaNia.Tests' Display) and started, and its ribbon loaded.
     /// </summary>
     internal sealed class ExcelHost : IDisposable
     {
@@ -28,10 +28,15 @@ namespace ValbeVio.Tests
         {
             Directory.CreateDirectory(Folder);
             Environment.SetEnvironmentVariable("APPDATA", Path.Combine(Path.GetTempPath(), "ValbeVio.Tests", "AppData"));
+            // The installed converter's files that the ribbon looks for before it loads its resources.
+            string bin = Path.Combine(Environment.GetEnvironmentVariable("APPDATA"), "Fabrikam\\BPOW", "Bin");
+            Directory.CreateDirectory(bin);
+            File.WriteAllBytes(Path.Combine(bin, "Pdf.ico"), new byte[0]);
+            File.WriteAllBytes(Path.Combine(bin, "BPOWBrewer.exe"), new byte[0]);
             AddIn = (ThisAddIn)Activator.CreateInstance(typeof(ThisAddIn), BindingFlags.Instance | BindingFlags.NonPublic, null,
                 new object[] { new Microsoft.Office.Tools.Excel.ApplicationFactory(), new Services(Application) }, null);
-            AddIn.Application = Application;
-            Globals.ThisAddIn = AddIn;
+            DorsaNia.Tests.Display.Ensure();
+            ((IEntryPoint)AddIn).Initialize();
             AddIn.BrewerSettings = new SettingsReaderQuick();
             ((IEntryPoint)AddIn).FinishInitialization();
             Ribbon = new AddinRibbon.Ribbon(CultureInfo.InvariantCulture, AddIn);

@@ -29,18 +29,18 @@ namespace ValbeVio.Tests
 
                 // Only the selection made after the button counts.
                 data.get_Range("A1:E5").Select();
-                host.Ribbon.OnExportAreaAction(new ExcelHost.Control("Ribbon_AddExportAreaControl"));
+                host.Ribbon.OnExportAreaAction(new ExcelHost.Control("Ribbon_AddExportAreaButtonClick"));
                 data.get_Range("E4:E5").Select();
 
                 ((Excel.Worksheet)workbook.Worksheets["Other"]).Activate();
                 Assert.False(excel.ExportAreaBelongsToCurrentSheet());
 
-                host.Ribbon.OnExportAreaAction(new ExcelHost.Control("Ribbon_ShowExportAreaControl"));
+                host.Ribbon.OnExportAreaAction(new ExcelHost.Control("Ribbon_ShowExportAreaButtonClick"));
                 Assert.Same(data, host.Application.ActiveSheet);
                 Assert.Equal("B2:C3,E4:E5", ((Excel.Range)host.Application.Selection).Address);
                 Assert.Equal(6, ((Excel.Range)host.Application.Selection).Count);
 
-                host.Ribbon.OnExportAreaAction(new ExcelHost.Control("Ribbon_ClearExportAreaControl"));
+                host.Ribbon.OnExportAreaAction(new ExcelHost.Control("Ribbon_ClearExportAreaButtonClick"));
                 Assert.True(excel.IsExportAreaEmpty());
                 Assert.Equal(SheetBookMenu.CurrentSheet, excel.GetSelectedSheetBookMenu());
                 Assert.Equal(1, ((Excel.Range)host.Application.Selection).Count);

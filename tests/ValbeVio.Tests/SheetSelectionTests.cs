@@ -37,7 +37,7 @@ namespace ValbeVio.Tests
                 Assert.Equal(new[] { Tuple.Create("Invoice", true), Tuple.Create("Notes", false) }, excel.GetSheetsList(excel.GetSelectedSheetBookMenu()));
 
                 ((Excel.Worksheet)workbook.Worksheets["Notes"]).Select(false);
-                host.Ribbon.OnSheetBookMenuClick(new ExcelHost.Control("Ribbon_SelectMultipleSheets"));
+                host.Ribbon.OnSheetBookMenuClick(new ExcelHost.Control("Ribbon_SelectMultipleSheetsButton"));
                 Assert.Equal(new[] { Tuple.Create("Invoice", true), Tuple.Create("Notes", false) }, excel.GetSheetsList(excel.GetSelectedSheetBookMenu()));
 
                 ((Excel.Worksheet)workbook.Worksheets["Notes"]).Activate();
@@ -59,7 +59,7 @@ namespace ValbeVio.Tests
                 Assert.False(excel.GetAdjustPageToSheetLayout());
 
                 first.Activate();
-                host.Ribbon.DetectFormulasPress(new ExcelHost.Control("Ribbon_DetectFormulasButton"), true);
+                host.Ribbon.DetectFormulasPress(new ExcelHost.Control("Ribbon_DetectFormulasButtonClick"), true);
                 Assert.True(excel.GetDetectFormulas());
                 Assert.True(excel.GetAdjustPageToSheetLayout());
 
@@ -68,7 +68,7 @@ namespace ValbeVio.Tests
                 Assert.False(excel.GetAdjustPageToSheetLayout());
 
                 first.Activate();
-                host.Ribbon.AdjustPageToSheetLayoutPress(new ExcelHost.Control("Ribbon_AdjustToSheetLayoutButton"), false);
+                host.Ribbon.AdjustPageToSheetLayoutPress(new ExcelHost.Control("Ribbon_AdjustToSheetLayoutButtonClick"), false);
                 Assert.False(excel.GetDetectFormulas());
             }
         }

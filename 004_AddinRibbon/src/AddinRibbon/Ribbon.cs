@@ -343,16 +343,16 @@ namespace AddinRibbon
 			{
 				switch (Control.Id)
 				{
-					case "Ribbon_SelectCurrentSheet":
+					case "Ribbon_SelectCurrentSheetButton":
 						Excel.SelectSheetBookMenu(SheetBookMenu.CurrentSheet);
 						break;
 					case "Ribbon_SelectWholeWorkbook":
 						Excel.SelectSheetBookMenu(SheetBookMenu.WholeWorkbook);
 						break;
-					case "Ribbon_SelectMultipleSheets":
+					case "Ribbon_SelectMultipleSheetsButton":
 						Excel.SelectSheetBookMenu(SheetBookMenu.SelectedSheets);
 						break;
-					case "Ribbon_SelectExportArea":
+					case "Ribbon_SelectExportAreaButton":
 						Excel.SelectSheetBookMenu(SheetBookMenu.SelectedExportArea);
 						break;
 					// Any id not listed falls back to the current sheet.
@@ -404,13 +404,13 @@ namespace AddinRibbon
 					case "Ribbon_SelectExportAreaControl":
 						Excel.DefineExportArea();
 						break;
-					case "Ribbon_AddExportAreaControl":
+					case "Ribbon_AddExportAreaButtonClick":
 						Excel.AddExportArea();
 						break;
-					case "Ribbon_ShowExportAreaControl":
+					case "Ribbon_ShowExportAreaButtonClick":
 						Excel.ShowExportArea();
 						break;
-					case "Ribbon_ClearExportAreaControl":
+					case "Ribbon_ClearExportAreaButtonClick":
 						Excel.ClearExportArea();
 						break;
 				}
@@ -495,7 +495,7 @@ namespace AddinRibbon
 				BrewerSettings.AddinAdjustPageToSheetLayout = Pressed;
 				// Only the handler whose own button was clicked redraws. Nested calls receive the
 				// same Control and skip it, so one click gives one InvalidateAll.
-				if (Control.Id == "Ribbon_AdjustToSheetLayoutButton")
+				if (Control.Id == "Ribbon_AdjustToSheetLayoutButtonClick")
 				{
 					InvalidateAll();
 				}
@@ -514,7 +514,7 @@ namespace AddinRibbon
 				}
 				Excel.SetDetectFormulas(Pressed);
 				BrewerSettings.AddinDetectFormulas = Pressed;
-				if (Control.Id == "Ribbon_DetectFormulasButton")
+				if (Control.Id == "Ribbon_DetectFormulasButtonClick")
 				{
 					InvalidateAll();
 				}
@@ -532,7 +532,7 @@ namespace AddinRibbon
 				}
 				Excel.SetDetectComments(Pressed);
 				BrewerSettings.AddinDetectComments = Pressed;
-				if (Control.Id == "Ribbon_DetectCommentsButton")
+				if (Control.Id == "Ribbon_DetectCommentsButtonClick")
 				{
 					InvalidateAll();
 				}

@@ -1,6 +1,7 @@
 using System;
 using System.Security.Permissions;
 
+using AddinRibbon.EInvoice;
 using AddinRibbon.Interfaces;
 using AddinRibbon.Utils;
 
@@ -52,6 +53,21 @@ namespace ValbeVio
             // The maximized state is passed so the dialog centres over Excel.
             RibbonUtils.CenterOnOwner(ErrorDlg, (IntPtr)Application.ActiveWindow.Hwnd, Application.ActiveWindow.WindowState == XlWindowState.xlMaximized);
             ErrorDlg.ShowDialog();
+        }
+
+        /// <summary>
+        /// The e-invoice pane of one Excel window (EInvoicePanes): a class, so what is set on the
+        /// helper read from the dictionary lasts.
+        /// </summary>
+        public class EInvoicePaneHelper
+        {
+            public bool InvoiceReady;
+            public bool ReportingErrors;
+            public EInvoiceFormat Format;
+            public EInvoiceWizard Wizard;
+            public CustomTaskPane Pane;
+
+            public EInvoicePaneHelper() { }
         }
 
         public class SheetPageSetup

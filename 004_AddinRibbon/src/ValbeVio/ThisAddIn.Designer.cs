@@ -1,6 +1,6 @@
 // The VSTO designer part of ThisAddIn (what Visual Studio generates beside ThisAddIn.cs): the
-// constructor the VSTO runtime calls, Globals, and the generated members that
-// ThisAddIn.6.cs's Initialize/InitializeDataBindings call.
+// constructor the VSTO runtime calls, the add-in's task panes, Globals, and the generated members
+// that ThisAddIn.6.cs's Initialize/InitializeDataBindings call.
 using System;
 
 namespace ValbeVio
@@ -8,6 +8,7 @@ namespace ValbeVio
     public sealed partial class ThisAddIn
     {
         internal Microsoft.Office.Interop.Excel.Application Application;
+        internal Microsoft.Office.Tools.CustomTaskPaneCollection CustomTaskPanes;
 
         [System.Diagnostics.DebuggerNonUserCode]
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
@@ -27,6 +28,7 @@ namespace ValbeVio
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
         private void InitializeComponents()
         {
+            CustomTaskPanes = Globals.Factory.CreateCustomTaskPaneCollection(null, null, "CustomTaskPanes", "CustomTaskPanes", this);
         }
 
         [System.Diagnostics.DebuggerNonUserCode]
@@ -36,6 +38,14 @@ namespace ValbeVio
             EndInit();
             CustomTaskPanes.EndInit();
             VstoSmartTags.EndInit();
+        }
+
+        [System.Diagnostics.DebuggerNonUserCode]
+        [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+        protected override void OnShutdown()
+        {
+            CustomTaskPanes.Dispose();
+            base.OnShutdown();
         }
     }
 

@@ -43,19 +43,6 @@ namespace ValbeVio
 	public sealed partial class ThisAddIn : IAlvavexPdfBrewerAddIn, IExcelAddIn, IEInvoiceAddIn, IExcelLayout
 	{
 
-		/// <summary>
-		/// This is a value type, so a copy read from EInvoicePanes must be stored back for changes
-		/// to last.
-		/// </summary>
-		struct EInvoicePaneHelper
-		{
-			public bool InvoiceReady;
-			public bool ReportingErrors;
-			public EInvoiceFormat Format;
-			public EInvoiceWizard Wizard;
-			public CustomTaskPane Pane;
-		}
-
 		public string GetTextExtractionRegions()
 		{
 			// Layouts are cached per Excel window handle. Without a cached layout the caller gets
@@ -378,8 +365,6 @@ namespace ValbeVio
 					if (ProgressCompleted != Helper.InvoiceReady)
 					{
 						Helper.InvoiceReady = ProgressCompleted;
-						// The helper is a struct copy, so it is written back to the dictionary
-						// before the ribbon is refreshed.
 						EInvoicePanes[Application.ActiveWindow.Hwnd] = Helper;
 						Ribbon.InvalidateEInvoiceCreationButton();
 					} else

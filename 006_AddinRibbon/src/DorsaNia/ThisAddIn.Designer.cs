@@ -1,11 +1,13 @@
 // The designer part of ThisAddIn that Visual Studio generates for a PowerPoint add-in and that
-// the first commit lacks: the fields ThisAddIn.cs uses, the constructor the runtime calls, and
+// the first commit lacks: the fields ThisAddIn.cs uses (CustomTaskPanes among them, which
+// ThisAddIn.cs creates and disposes), the constructor the runtime calls, and
 // TaskPaneHost, the add-in's Globals class (the add-in and the factory of its task panes).
 namespace DorsaNia
 {
 	public sealed partial class ThisAddIn
 	{
 		internal Microsoft.Office.Interop.PowerPoint.Application AddIn;
+		internal Microsoft.Office.Tools.CustomTaskPaneCollection CustomTaskPanes;
 
 		private AddinRibbon.Ribbon ribbon;
 		private System.Globalization.CultureInfo uiCultureInfo;

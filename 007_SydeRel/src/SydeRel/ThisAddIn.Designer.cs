@@ -1,5 +1,6 @@
 // The VSTO designer part of ThisAddIn (what Visual Studio generates beside ThisAddIn.cs): the
-// constructor the VSTO runtime calls, the host's Application, the start sequence, and Globals.
+// constructor the VSTO runtime calls, the host's Application, the add-in's task panes, the start
+// and shutdown sequence, and Globals.
 using System;
 
 namespace SydeRel
@@ -7,6 +8,7 @@ namespace SydeRel
     public sealed partial class ThisAddIn
     {
         internal Microsoft.Office.Interop.Word.Application Application;
+        internal Microsoft.Office.Tools.CustomTaskPaneCollection CustomTaskPanes;
 
         [System.Diagnostics.DebuggerNonUserCode]
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
@@ -25,6 +27,7 @@ namespace SydeRel
             Application = GetHostItem<Microsoft.Office.Interop.Word.Application>(typeof(Microsoft.Office.Interop.Word.Application), "Application");
             Globals.ThisAddIn = this;
             System.Windows.Forms.Application.EnableVisualStyles();
+            CustomTaskPanes = Globals.Factory.CreateCustomTaskPaneCollection(null, null, "CustomTaskPanes", "CustomTaskPanes", this);
         }
 
         [System.Diagnostics.DebuggerNonUserCode]
@@ -45,6 +48,15 @@ namespace SydeRel
             CustomTaskPanes.BeginInit();
             EndInit();
             CustomTaskPanes.EndInit();
+        }
+
+        [System.Diagnostics.DebuggerNonUserCode]
+        [System.CodeDom.Compiler.GeneratedCode("Microsoft.VisualStudio.Tools.Office.ProgrammingModel.dll", "15.0.0.0")]
+        [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+        protected override void OnShutdown()
+        {
+            CustomTaskPanes.Dispose();
+            base.OnShutdown();
         }
     }
 
