@@ -20,11 +20,15 @@ namespace ValbeVio.Tests
                 Excel.Worksheet data = workbook.Worksheets["Data"];
                 IExcelAddIn excel = host.AddIn;
                 Assert.True(excel.IsExportAreaEmpty());
+                ExcelHost.Control exportAreaMode = new ExcelHost.Control("Ribbon_SelectExportAreaButton");
+                // The menu's "export area" item can only be picked once there is an area.
+                Assert.False(host.Ribbon.GetButtonEnabled(exportAreaMode));
 
                 host.Ribbon.OnExportAreaAction(new ExcelHost.Control("Ribbon_SelectExportAreaControl"));
                 data.get_Range("B2:C3").Select();
                 Assert.False(excel.IsExportAreaEmpty());
                 Assert.Equal(SheetBookMenu.SelectedExportArea, excel.GetSelectedSheetBookMenu());
+                Assert.True(host.Ribbon.GetButtonEnabled(exportAreaMode));
                 Assert.True(excel.ExportAreaBelongsToCurrentSheet());
 
                 // Only the selection made after the button counts.
