@@ -17,7 +17,6 @@ namespace SydeRel.Tests
         [Fact]
         public void TheChosenFormatIsThePanesFormat()
         {
-            DorsaNia.Tests.Display.Ensure();
             using (var host = new WordTestHost())
             {
                 host.Open(body => body.Append(WordTestHost.Paragraph("Invoice")));

@@ -15,7 +15,7 @@ namespace SydeRel.Tests
     /// <summary>
     /// Plays Word and the VSTO runtime for the add-in: the Word stand-in with a document that the
     /// test wrote, the add-in created through its constructor and started, and its ribbon made and
-    /// loaded. (Initialize needs a display: its two assignments are made here.)
+    /// loaded. (Initialize needs a display: see DorsaNia.Tests' Display.)
     /// </summary>
     internal sealed class WordTestHost : IDisposable
     {
@@ -40,8 +40,8 @@ namespace SydeRel.Tests
             File.WriteAllBytes(Path.Combine(bin, "BPOWBrewer.exe"), new byte[0]);
             AddIn = (ThisAddIn)Activator.CreateInstance(typeof(ThisAddIn), BindingFlags.Instance | BindingFlags.NonPublic, null,
                 new object[] { new Microsoft.Office.Tools.Word.ApplicationFactory(), new Services(Application) }, null);
-            AddIn.Application = Application;
-            Globals.ThisAddIn = AddIn;
+            DorsaNia.Tests.Display.Ensure();
+            ((IEntryPoint)AddIn).Initialize();
             Ribbon = (AddinRibbon.Ribbon)((IEntryPoint)AddIn).CreateRibbonExtensibilityObject();
             ((IEntryPoint)AddIn).FinishInitialization();
             Ribbon.RibbonLoad(new RibbonUI());
