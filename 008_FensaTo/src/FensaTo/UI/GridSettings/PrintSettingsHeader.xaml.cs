@@ -51,7 +51,7 @@ namespace FensaTo.UI.GridSettings
             get { return InternalColor; }
             set
             {
-                // Raises no PropertyChanged; the checkbox binding already holds the value it just
+                // Raises no PropertyChanged; the print grid's binding already holds the value it just
                 // wrote.
                 InternalColor = value;
                 ExecuteChange(delegate (JobData Job)
