@@ -536,13 +536,9 @@ namespace SydeRel
                             FileName = Path.Combine(Folder, $"{Example.Item2}_{Count}.docx");
                         }
                         ServicePointManager.SecurityProtocol |= SecurityProtocolType.Tls12;
-                        using (var Client = new WebClient())
+                        using (var Client = new TimedWebClient { Timeout = 15 })
                         {
-                            if (!Client.DownloadFileTaskAsync(EInvoiceExamplesAddress + Example.Item1, FileName).Wait(TimeSpan.FromSeconds(15)))
-                            {
-                                Client.CancelAsync();
-                                throw new TimeoutException(EInvoiceExamplesAddress + Example.Item1);
-                            }
+                            Client.DownloadFile(EInvoiceExamplesAddress + Example.Item1, FileName);
                         }
                         Opened = Application.Documents.Open(FileName);
                         Success = true;
