@@ -48,7 +48,7 @@ namespace AddinRibbon.UA {
             this.InitializeComponent();
             this.DocumentTitle.Text = CurrentTitle;
             this.MainLanguageCombo.ItemsSource = this.SupportedLanguages;
-            this.MainLanguageCombo.DisplayMemberPath = "NativeName";
+            this.MainLanguageCombo.DisplayMemberPath = "Name";
             // Setting SelectedItem raises SelectionChanged, but SummaryInfo and LangToolTip are
             // still null then; Customize runs the handler again once they are loaded.
             this.MainLanguageCombo.SelectedItem = InitialLanguage;
