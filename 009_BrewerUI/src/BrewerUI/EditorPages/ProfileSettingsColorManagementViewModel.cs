@@ -380,9 +380,19 @@ namespace BrewerUI.EditorPages
                     // Constants.KeyProfileActiveColorSpace.
                     Model.SetProperty(Constants.AcrobatICCMethodProperty, (value ? ColorSpace.CMYK : ColorSpace.RGB));
                     OnPropertyChanged(Constants.KeyProfileActiveColorSpace);
+                    OnPropertyChanged(nameof(RGBActive));
                     ReviewActiveState();
                 }
             }
+        }
+
+        /// <summary>
+        /// The RGB radio button's side of CMYKActive: the colour space is one stored value.
+        /// </summary>
+        public bool RGBActive
+        {
+            get { return !CMYKActive; }
+            set { CMYKActive = !value; }
         }
 
         public ICCProfile CMYKProfile

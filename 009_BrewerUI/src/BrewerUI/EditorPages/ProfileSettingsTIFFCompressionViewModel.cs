@@ -299,8 +299,8 @@ namespace BrewerUI.EditorPages
         }
 
         /// <summary>
-        /// Changing depth changes which compressions are allowed, so the dependent flags are raised
-        /// again here.
+        /// Changing depth changes which compressions are allowed, so the dependent flags, the
+        /// compression list and the (possibly coerced) compression are raised again here.
         /// </summary>
         public TiffColorDepth SelectedColorDepthValue
         {
@@ -315,6 +315,8 @@ namespace BrewerUI.EditorPages
                 OnPropertyChanged("IsColor24");
                 OnPropertyChanged("IsColorLessThan24");
                 OnPropertyChanged("IsJPEGCompression");
+                OnPropertyChanged("CompressionValues");
+                OnPropertyChanged("SelectedCompressionValue");
             }
         }
 
