@@ -160,9 +160,15 @@ namespace BrewerUI
                 {
                     Model.SetProperty("DeepREndUser", value);
                     OnPropertyChanged("DeepERActive");
+                    OnPropertyChanged(nameof(TesseractActive));
                 }
             }
         }
+
+        /// <summary>
+        /// The Tesseract radio button's side of DeepERActive: the engine is one stored value.
+        /// </summary>
+        public bool TesseractActive { get => !DeepERActive; set => DeepERActive = !value; }
 
         /// <summary>
         /// The stored value is cast directly, so it must be a boxed bool.

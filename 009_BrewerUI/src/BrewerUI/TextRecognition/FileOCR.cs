@@ -52,6 +52,7 @@ namespace BrewerUI.TextRecognition
         /// Writes and raises DeepERSettingsEnabled only when the value actually changes.
         /// </summary>
         public bool DeepERActive { get { return Connector.getPropertyAsBool("doocr.deeper.active"); } set { if (DeepERActive != value) { Connector.setProperty("doocr.deeper.active", value); OnPropertyChanged("DeepERSettingsEnabled"); } } }
+        public bool TesseractActive { get => !DeepERActive; set => DeepERActive = !value; }
         public bool OCRDeepERVisibility { get { return Connector.getPropertyAsBool("doocr.deeper.enabled"); } }
         public bool DoxiviewVisibility { get { return Connector.getPropertyAsBool("general.doxiview.enabled"); } }
     }
