@@ -1,3 +1,4 @@
+using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using BrewerUI;
@@ -44,6 +45,22 @@ namespace PellaNor.Tests
             var Read = Model.GetPropertyArray<FileEntry>("CoverFilesList", null, new[] { "File" });
             Assert.Equal(new[] { "d.pdf" }, Read.Select(E => E.File));
             Assert.Equal(new[] { "d.pdf" }, Connector.getJobPropertyArray<FileEntry>("p", "CoverFilesList", true, "File").Select(E => E.File));
+            Connector.dispose();
+        }
+
+        [Fact]
+        public void OverwriteOptionChosenByPositionIsTheActionTheSaveWorkflowReads()
+        {
+            var Connector = new SettingsConnector("PDF Printer");
+            var Options = Connector.OverWritingOptions;
+
+            Assert.Equal(Enum.GetValues(typeof(FileExists)).Length, Options.Count);
+            for (int I = 0; I < Options.Count; I++)
+            {
+                // The save page stores the chosen position as FileExistsAction.
+                Connector.setProperty("Profiles/p/Configuration/FileExistsAction", I);
+                Assert.Equal((FileExists)Options[I].OptionValue, Connector.getJobPropertyAsEnum<FileExists>("p", "FileExistsAction"));
+            }
             Connector.dispose();
         }
 

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using SimpleJSON;
 using System.Collections.ObjectModel;
+using System.Linq;
+using BrewerUI.Localization;
 
 namespace BrewerUI
 {
@@ -348,6 +350,17 @@ namespace BrewerUI
         }
 
         /// <summary>
+        /// What the save workflow can do with an existing file, in FileExists order, so that an
+        /// option's position is the FileExistsAction value it stands for.
+        /// </summary>
+        public List<OverWritingOption> OverWritingOptions => Enum.GetValues(typeof(FileExists)).Cast<FileExists>().Select(A => new OverWritingOption(A)).ToList();
+
+        /// <summary>
+        /// The machine's printers as Utils.Printers lists them; empty when it finds none.
+        /// </summary>
+        public List<PrinterEntry> Printers => (Utils.Printers.EnumPrinters() ?? new Utils.Printers.PRINTER_INFO_2[0]).Select(P => new PrinterEntry(P.pPrinterName)).ToList();
+
+        /// <summary>
         /// Clears the array first so elements beyond the new count do not survive; then writes each
         /// key of each element in index order.
         /// </summary>
@@ -363,5 +376,36 @@ namespace BrewerUI
                 }
             }
         }
+    }
+
+    /// <summary>
+    /// One action for an existing file: its FileExistsAction value and the label the save dialog
+    /// gives it.
+    /// </summary>
+    public class OverWritingOption
+    {
+        public OverWritingOption(FileExists Action)
+        {
+            OptionValue = (int)Action;
+        }
+
+        public int OptionValue { get; }
+
+        public string OptionLabel => LocalizationManager.Instance.GetLocalizedString("FileExists" + (FileExists)OptionValue);
+    }
+
+    /// <summary>
+    /// A printer by the name that is stored and shown.
+    /// </summary>
+    public class PrinterEntry
+    {
+        public PrinterEntry(string Name)
+        {
+            NameString = Name;
+        }
+
+        public string NameString { get; }
+
+        public string DisplayNameString => NameString;
     }
 }

@@ -168,6 +168,21 @@ namespace BrewerUI.EditorPages
                 // The enum name is capitalized for display, for example "basic" becomes "Basic".
                 return StringExtensions.FirstCharToUpper(BaseString);
             }
+
+            set
+            {
+                // The combo lists the levels in ConformanceLevel order, so the chosen item's
+                // position is the level; it goes to the active version's setting.
+                int Level = new List<string>(GetConformanceLevelItems).IndexOf(value);
+                if (Zugferd1Active)
+                {
+                    Zugferd1ConformanceLevel = Level;
+                }
+                else
+                {
+                    Zugferd2ConformanceLevel = Level;
+                }
+            }
         }
 
         public int Zugferd1ConformanceLevel

@@ -34,6 +34,17 @@ namespace BrewerUI.ProfileEditor {
             set { Model.SetProperty("MailMessage", value); OnPropertyChanged(); }
         }
 
+        /// <summary>
+        /// Whether the mail is sent at once, without being shown first: the mail step reads it as
+        /// MailSendImmediate.
+        /// </summary>
+        public WorkflowMailViewModel DirectMail => this;
+
+        public bool IsChecked {
+            get { return Model.GetProperty("MailSendImmediate").asBool(); }
+            set { Model.SetProperty("MailSendImmediate", value); OnPropertyChanged(); }
+        }
+
         public override UserControl View => InternalView ?? (InternalView = new PageWorkflowMail(this));
     }
 }

@@ -1,6 +1,9 @@
 /*
  * Workflow card "Printer": on while the Print bit of the profile's OcrActions mask is set.
  */
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Controls;
 
 namespace BrewerUI.ProfileEditor {
@@ -34,6 +37,24 @@ namespace BrewerUI.ProfileEditor {
             set { Model.SetProperty("PrinterDuplex", (int)value); OnPropertyChanged(); }
         }
 
+        /// <summary>
+        /// The duplex choices in PrinterDuplexType order, each by its localized name.
+        /// </summary>
+        public List<PrinterDuplexOption> DuplexOptions => Enum.GetValues(typeof(PrinterDuplexType)).Cast<PrinterDuplexType>().Select(D => new PrinterDuplexOption(D)).ToList();
+
         public override UserControl View => InternalView ?? (InternalView = new PageWorkflowPrinter(this));
+    }
+
+    /// <summary>
+    /// One duplex choice: the type whose number PrinterDuplex stores, and its localized name.
+    /// </summary>
+    public class PrinterDuplexOption {
+        public PrinterDuplexOption(PrinterDuplexType Duplex) {
+            LocalizationDuplexNumber = Duplex;
+        }
+
+        public PrinterDuplexType LocalizationDuplexNumber { get; }
+
+        public string LocalizationDuplexString => LocalizationDuplexNumber.GetEnumDescription();
     }
 }
