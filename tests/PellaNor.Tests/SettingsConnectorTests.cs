@@ -65,6 +65,25 @@ namespace PellaNor.Tests
         }
 
         [Fact]
+        public void PrintersListTheInstalledPdfPrinterByName()
+        {
+            var Connector = new SettingsConnector("PDF Printer");
+            Assert.Empty(Connector.Printers);
+            Environment.SetEnvironmentVariable("ALVAVEX_BREWER_PRINTER", "Brewer PDF");
+            try
+            {
+                var Printer = Assert.Single(Connector.Printers);
+                Assert.Equal("Brewer PDF", Printer.NameString);
+                Assert.Equal(1, BrewerUI.Utils.Printers.BrewerPrinterCount());
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("ALVAVEX_BREWER_PRINTER", null);
+                Connector.dispose();
+            }
+        }
+
+        [Fact]
         public void ValueLongerThanTheBufferComesBackWhole()
         {
             var Connector = new SettingsConnector("PDF Printer");
