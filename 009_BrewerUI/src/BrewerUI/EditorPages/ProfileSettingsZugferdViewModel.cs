@@ -172,8 +172,14 @@ namespace BrewerUI.EditorPages
             set
             {
                 // The combo lists the levels in ConformanceLevel order, so the chosen item's
-                // position is the level; it goes to the active version's setting.
+                // position is the level; it goes to the active version's setting. A text that is
+                // not listed (the combo clears its choice when the stored name is not among the
+                // localized items) keeps the stored level.
                 int Level = new List<string>(GetConformanceLevelItems).IndexOf(value);
+                if (Level < 0)
+                {
+                    return;
+                }
                 if (Zugferd1Active)
                 {
                     Zugferd1ConformanceLevel = Level;
