@@ -353,7 +353,7 @@ namespace BrewerUI
         /// What the save workflow can do with an existing file, in FileExists order, so that an
         /// option's position is the FileExistsAction value it stands for.
         /// </summary>
-        public List<OverWritingOption> OverWritingOptions => Enum.GetValues(typeof(FileExists)).Cast<FileExists>().Select(A => new OverWritingOption(A)).ToList();
+        public List<OverWritingOption> OverWritingOptions => EnumUtils.GetObservableEnumT<FileExists>().Select(A => new OverWritingOption(A)).ToList();
 
         /// <summary>
         /// The machine's printers as Utils.Printers lists them; empty when it finds none.

@@ -1,7 +1,6 @@
 /*
  * Workflow card "Printer": on while the Print bit of the profile's OcrActions mask is set.
  */
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Controls;
@@ -40,7 +39,7 @@ namespace BrewerUI.ProfileEditor {
         /// <summary>
         /// The duplex choices in PrinterDuplexType order, each by its localized name.
         /// </summary>
-        public List<PrinterDuplexOption> DuplexOptions => Enum.GetValues(typeof(PrinterDuplexType)).Cast<PrinterDuplexType>().Select(D => new PrinterDuplexOption(D)).ToList();
+        public List<PrinterDuplexOption> DuplexOptions => EnumUtils.GetObservableEnumT<PrinterDuplexType>().Select(D => new PrinterDuplexOption(D)).ToList();
 
         public override UserControl View => InternalView ?? (InternalView = new PageWorkflowPrinter(this));
     }
