@@ -181,7 +181,7 @@ namespace BrewerUI.EditorPages
             set {
                 Model.SetProperty(Constants.Keys.Security.AskForUserPassword, value);
                 ReviewActiveState();
-                OnPropertyChanged(Constants.Keys.PropertyHandlerNames.DynamicInverseAskForUserPassword);
+                OnPropertyChanged(nameof(IsEnabledPasswordBox));
             }
         }
 
@@ -197,7 +197,7 @@ namespace BrewerUI.EditorPages
             }
             set {
                 IsEnabledPasswordBoxInternal = value;
-                OnPropertyChanged(Constants.Keys.PropertyHandlerNames.DynamicInverseAskForUserPassword);
+                OnPropertyChanged(nameof(IsEnabledPasswordBox));
             }
         }
 

@@ -237,7 +237,8 @@ namespace BrewerUI.EditorPages
                 Model.SetProperty("Resolution", SliderData[value].DPI);
                 OnPropertyChanged("SliderValue");
                 OnPropertyChanged("DPI");
-                OnPropertyChanged("CurrentDPIText");
+                OnPropertyChanged("ImageQuality");
+                OnPropertyChanged("Optimized");
             }
         }
 
