@@ -108,7 +108,7 @@ namespace OutlookConverter {
                 // Example: for a first image with src="data:image/png;base64,<data>", <data> is
                 // decoded and written to 1.data beside the settings file. It is attached at
                 // position 1 with content id cibimage1, and src becomes "cid:cibimage1".
-                while ((cidPos=body.IndexOf(imgTag, cidPos)) > 0) {
+                while ((cidPos=body.IndexOf(imgTag, cidPos)) >= 0) {
                     cidPos = body.IndexOf(srcTag, cidPos) ;
                     // An img tag with no src after it ends the scan.
                     if (cidPos <= 0) {
@@ -223,7 +223,9 @@ namespace OutlookConverter {
 
             // --sendEmail is checked first, and any further arguments are ignored.
             if (args.Length >= 2 && args[0] == "--sendEmail") {
-                sendEmail(args[1]);
+                if (!sendEmail(args[1])) {
+                    Environment.Exit(3);
+                }
                 return;
             }
 
