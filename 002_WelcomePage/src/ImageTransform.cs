@@ -37,7 +37,7 @@ namespace WelcomePage
         public Brush Foreground { get; set; } = Brushes.Black;
         public Brush Background { get; set; } = Brushes.Transparent;
         public StringFormat Format { get; set; } = new StringFormat();
-        public Font Font { get; set; } = new Font("SegoeUI", 12, GraphicsUnit.Pixel);
+        public Font Font { get; set; } = new Font("Segoe UI", 12, GraphicsUnit.Pixel);
     }
     internal class ImageOverlayGenerator
     {
@@ -56,7 +56,11 @@ namespace WelcomePage
                 var encoder = new PngBitmapEncoder();
                 encoder.Frames.Add(BitmapFrame.Create(SourceImage));
                 encoder.Save(stream);
-                bitmap = new Bitmap(stream);
+                using (var decoded = new Bitmap(stream))
+                {
+                    bitmap = new Bitmap(decoded);
+                    bitmap.SetResolution(decoded.HorizontalResolution, decoded.VerticalResolution);
+                }
             }
 
 
@@ -106,6 +110,7 @@ namespace WelcomePage
                 bi.EndInit();
                 bi.Freeze();
             }
+            bitmap.Dispose();
 
             return bi;
         }
