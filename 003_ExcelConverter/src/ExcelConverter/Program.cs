@@ -35,6 +35,9 @@ namespace ExcelConverter
                 excelApp = Activator.CreateInstance(
                     Type.GetTypeFromCLSID(new Guid("00024500-0000-0000-C000-000000000046"))
                 ) as Application;
+                // Disabling macros this way applies to workbooks opened afterwards, so this
+                // setting must come before Workbooks.Open.
+                excelApp.AutomationSecurity = MsoAutomationSecurity.msoAutomationSecurityForceDisable;
                 // Each setting is best effort. If one throws, the empty catch skips the settings
                 // after it and the conversion goes on.
                 try
@@ -43,9 +46,6 @@ namespace ExcelConverter
                     excelApp.Visible = false;
                     excelApp.WindowState = XlWindowState.xlMinimized;
                     excelApp.ScreenUpdating = false;
-                    // Disabling macros this way applies to workbooks opened afterwards, so this
-                    // setting must come before Workbooks.Open.
-                    excelApp.AutomationSecurity = MsoAutomationSecurity.msoAutomationSecurityForceDisable;
                 } catch { }
 
                 // Load the workbook.
@@ -102,7 +102,11 @@ namespace ExcelConverter
                 {
                     // The workbook is closed without saving, so the source file is left as it was.
                     // Releasing the wrapper drops this process's reference to the workbook.
-                    excelWorkbook.Close(SaveChanges: false);
+                    try
+                    {
+                        excelWorkbook.Close(SaveChanges: false);
+                    }
+                    catch { }
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(excelWorkbook);
                 }
 
