@@ -53,7 +53,7 @@ namespace AddinRibbon.BrewerSettings
 
             // If either name is missing, both are reset to their defaults, so a custom application
             // name never appears with a default tab name or the other way round.
-            if (!FoundSettings.Contains(Resources.Settings_ApplicationName) || !FoundSettings.Contains(Resources.Settings_ApplicationNameTab))
+            if (!FoundSettings.Contains(Resources.Settings_ApplicationName.ToLower()) || !FoundSettings.Contains(Resources.Settings_ApplicationNameTab.ToLower()))
             {
                 ApplicationName = Resources.ApplicationName_Default;
                 TabName = Resources.ApplicationName_Tab_Default;
