@@ -152,6 +152,7 @@ namespace AddinRibbon.BrewerSettings
                     AddinOptions.Add(Resources.Settings_AddinFormfieldDropdownBackColor, new JSONNumber(BrewerSettings.FormfieldDropdownBackColor));
                     AddinOptions.Add(Resources.Settings_AddinFormfieldUseDropdownBorder, new JSONBool(BrewerSettings.FormfieldUseDropdownBorder));
                     AddinOptions.Add(Resources.Settings_AddinFormfieldDropdownBorderColor, new JSONNumber(BrewerSettings.FormfieldDropdownBorderColor));
+                    AddinOptions.Add(Resources.Settings_AddinPDFUA, new JSONNumber(BrewerSettings.PdfUaVersion));
                 }
                 else if (isPpt)
                 {
@@ -180,8 +181,9 @@ namespace AddinRibbon.BrewerSettings
                 Node.Add(Resources.Settings_AddinOptions, AddinOptions);
             }
 
-            // The settings folder is not created in this method. It has to exist already, for
-            // example from SaveOutlookSettings, or the write throws.
+            // The folder is created first, because this can be the first save on a machine with no
+            // settings folder yet.
+            Directory.CreateDirectory(Path.GetDirectoryName(UserSettingsPath));
             File.WriteAllText(UserSettingsPath, Node.ToString(Resources.SettingWriter_Indent));
         }
 
@@ -245,7 +247,7 @@ namespace AddinRibbon.BrewerSettings
                 return;
             }
 
-            // This writes back to the same file that was read. Like SaveAllSettings, it does not
+            // This writes back to the same file that was read. Unlike SaveAllSettings, it does not
             // create the folder.
             File.WriteAllText(UserSettingsPath, Node.ToString(Resources.SettingWriter_Indent));
         }
