@@ -81,10 +81,8 @@ namespace AddinRibbon.Dialogs
             TimeSpan timeSpan = DateTime.Now - StartTime;
             if (timeSpan.TotalMilliseconds < MinDisplayTimeMillis)
             {
-                // Runs on the thread that raised RunWorkerCompleted, normally the UI thread when
-                // the worker was started from Loaded, so this sleep blocks the dialog. Example: a
-                // worker that finishes in 400 ms leaves the window up another 1100 ms.
-                Thread.Sleep(MinDisplayTimeMillis - (int)Math.Round(timeSpan.TotalMilliseconds));
+                // Example: a worker that finishes in 400 ms leaves the window up another 1100 ms.
+                HoldOnScreen(MinDisplayTimeMillis - (int)Math.Round(timeSpan.TotalMilliseconds));
             }
             // With no HadSuccess delegate, or a null message for the outcome, the window closes
             // without showing any result.
@@ -135,7 +133,28 @@ namespace AddinRibbon.Dialogs
             });
             // Holds the result mark and message on screen for another 1500 ms before the caller
             // goes on to close the window.
-            Thread.Sleep(MinDisplayTimeMillis);
+            HoldOnScreen(MinDisplayTimeMillis);
+        }
+
+        /// <summary>
+        /// On the dialog's thread (where RunWorkerCompleted is raised when the worker was started
+        /// from Loaded) this waits in a nested frame, so the window goes on rendering; elsewhere it
+        /// sleeps.
+        /// </summary>
+        private void HoldOnScreen(int Millis)
+        {
+            if (!Dispatcher.CheckAccess())
+            {
+                Thread.Sleep(Millis);
+                return;
+            }
+            System.Windows.Threading.DispatcherFrame frame = new System.Windows.Threading.DispatcherFrame();
+            new System.Windows.Threading.DispatcherTimer(TimeSpan.FromMilliseconds(Millis), System.Windows.Threading.DispatcherPriority.Normal, (s, a) =>
+            {
+                ((System.Windows.Threading.DispatcherTimer)s).Stop();
+                frame.Continue = false;
+            }, Dispatcher);
+            System.Windows.Threading.Dispatcher.PushFrame(frame);
         }
 
         private void ButtonCancelClick(object sender, RoutedEventArgs e)
