@@ -128,7 +128,8 @@ namespace AddinRibbon.EInvoice
 
             WindowFollower.DoWork += (object s, DoWorkEventArgs e) =>
             {
-                while (!WindowFollower.CancellationPending)
+                BackgroundWorker Worker = (BackgroundWorker)s;
+                while (!Worker.CancellationPending)
                     PositionWindow(false);
             };
 
