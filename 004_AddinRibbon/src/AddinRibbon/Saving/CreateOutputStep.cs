@@ -501,6 +501,7 @@ namespace AddinRibbon.Saving
 
             // Waits for pdftk before the final job reads the merged file.
             mergeProcess.WaitForExit();
+            mergeProcess.Dispose();
         }
 
         /// <summary>
