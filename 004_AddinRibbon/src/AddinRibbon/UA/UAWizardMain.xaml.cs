@@ -72,7 +72,11 @@ namespace AddinRibbon.UA
                 }
 
                 // Skipped pages are stepped over by recursion; if every earlier page is skipped,
-                // the index still moves down until it would go below 0 and stays there.
+                // the index and the shown page stay as they are.
+                if (this.Pages.Take(this.PageIndex).All(P => P.Skip)) {
+                    return;
+                }
+
                 if (this.Pages[this.PageIndex - 1].Skip) {
                     --this.PageIndex;
                     this.GoPrevious();
