@@ -35,14 +35,15 @@ namespace AddinRibbon.Utils
 
                     if (ChildrenCount > 0)
                     {
-                        IAccessible[] RawChildren = new IAccessible[
+                        object[] RawChildren = new object[
                           ChildrenCount];
                         AccessibleChildren(RawNode, 0, ChildrenCount,
                           RawChildren, out _);
 
-                        foreach (IAccessible RawChild in RawChildren)
-                            ChildrenInternal.Add(new AccessibleNode(RawChild,
-                              this));
+                        foreach (object RawChild in RawChildren)
+                            if (RawChild is IAccessible)
+                                ChildrenInternal.Add(new AccessibleNode(
+                                  (IAccessible)RawChild, this));
                     }
                 }
 
