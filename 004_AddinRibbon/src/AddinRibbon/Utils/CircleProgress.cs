@@ -66,7 +66,7 @@ namespace AddinRibbon.Utils
 
         /// <summary>
         /// Builds a new bitmap on each call and assigns it to the picture box; the previous image
-        /// is not disposed here.
+        /// is disposed once replaced.
         /// </summary>
         private void UpdateProgressBitmap()
         {
@@ -112,6 +112,7 @@ namespace AddinRibbon.Utils
                 // The percentage is truncated, not rounded, so 2 of 3 shows 66.
                 string pctString = string.Format(qq.DC(), (int)(percent*100));
                 Font pctFont = new Font(qq.Dc(), 16);
+                SolidBrush pctBrush = new SolidBrush(this.ForeColor);
 
                 SizeF pctSzF = g.MeasureString(pctString, pctFont);
 
@@ -120,9 +121,11 @@ namespace AddinRibbon.Utils
                 g.DrawString(
                     pctString, 
                     pctFont, 
-                    new SolidBrush(this.ForeColor), 
+                    pctBrush, 
                     Convert.ToInt32((width / 2) - (pctSzF.Width / 2)),
                     Convert.ToInt32((height / 2) - (pctSzF.Height * .75)));
+                pctBrush.Dispose();
+                pctFont.Dispose();
                 
                 string stepString = string.Format(qq.DD(), this.CurrentStep, this.TotalSteps);
                 Font stepFont = new Font(qq.bd(), 12, FontStyle.Regular);
@@ -135,9 +138,15 @@ namespace AddinRibbon.Utils
                     Brushes.Gray,
                     Convert.ToInt32((width / 2) - (stepSzF.Width / 2)),
                     Convert.ToInt32((height * 3 / 4) - (stepSzF.Height * .9)));
+                stepFont.Dispose();
             }
 
+            Image oldImage = this.ProgressCircle.Image;
             this.ProgressCircle.Image = b;
+            if (oldImage != null)
+            {
+                oldImage.Dispose();
+            }
         }
     }
 }
