@@ -176,9 +176,8 @@ namespace AddinRibbon.Utils
                 var sinA = Math.Sin(Hue * Math.PI / 180);
 
                 var _0_3333 = 1 / 3d;
-                // 1 / 3 is integer division and gives 0, so this term is always 0 and the sin
-                // parts have no effect.
-                var sqrt_of_third = Math.Sqrt(1 / 3);
+                // Square root of one third, the weight of the sin parts.
+                var sqrt_of_third = Math.Sqrt(1 / 3d);
 
                 double _0 = cosA + (1 - cosA) * _0_3333;
                 double _1 = (_0_3333) * (1 - cosA) - sqrt_of_third * sinA;
@@ -194,9 +193,8 @@ namespace AddinRibbon.Utils
                 int outG = (int)Math.Round(r * _2 + g * _0 + b * _1) & 0xFF;
                 int outB = (int)Math.Round(r * _1 + g * _2 + b * _0) & 0xFF;
 
-                // The result is packed as red, blue, green, which differs from the order the input
-                // is read in.
-                return (int)(0xFF000000 | (outR << 16) | (outB << 8) | (outG));
+                // The result is packed as red, green, blue, the same order the input is read in.
+                return (int)(0xFF000000 | (outR << 16) | (outG << 8) | (outB));
             }
 
         }
@@ -315,13 +313,16 @@ namespace AddinRibbon.Utils
         {
             try
             {
-                var K = Registry.CurrentUser
-                    .OpenSubKey(qq.DP(), false).GetValue(qq.Dp());
-
-                if (K != null && K is int)
+                using (var Key = Registry.CurrentUser
+                    .OpenSubKey(qq.DP(), false))
                 {
-                    int V = (int)K;
-                    return V == 1;
+                    var K = Key?.GetValue(qq.Dp());
+
+                    if (K != null && K is int)
+                    {
+                        int V = (int)K;
+                        return V == 1;
+                    }
                 }
             }
             catch { }
