@@ -31,9 +31,9 @@ namespace AddinRibbon.WPF
         public void CurrentThemeChange()
         {
             Theme = ThemeUtils.GetActiveTheme(AppVersion);
-            // The property name is the Notifier object's string form, so bindings that also bind
+            // The property name is Notifier, so bindings that also bind
             // to Notifier re-run Convert when the theme changes.
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs($"{Notifier}"));
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Notifier)));
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
