@@ -20,8 +20,9 @@ namespace AddinRibbon.WPF
         {
             try
             {
-                var Key = Registry.CurrentUser.OpenSubKey(@"Control Panel\Desktop\WindowMetrics", false);
-                var Response = (int?)Key.GetValue("AppliedDPI", null);
+                int? Response;
+                using (var Key = Registry.CurrentUser.OpenSubKey(@"Control Panel\Desktop\WindowMetrics", false))
+                    Response = (int?)Key.GetValue("AppliedDPI", null);
                 // A missing value or a missing key falls back to 1; an exception is logged and
                 // also returns 1.
                 if (Response is int Value)
@@ -54,7 +55,7 @@ namespace AddinRibbon.WPF
             ScaleFactor = GetScaleFactor();
             // Same Notifier trick as the theme converter: bindings that include Notifier are
             // refreshed.
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs($"{Notifier}"));
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Notifier)));
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
