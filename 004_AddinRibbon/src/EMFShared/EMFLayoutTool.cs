@@ -255,7 +255,9 @@ namespace EMFShared {
 
             // The rightmost column header is put at index 0 of the row list. It counts toward
             // RowHeaders.Count(), so it is part of the count used in every row number calculation.
-            DetectedRowHeadersList.Insert(0, DetectedColHeadersList.First());
+            if (DetectedColHeadersList.Any()) {
+                DetectedRowHeadersList.Insert(0, DetectedColHeadersList.First());
+            }
 
             EMFRecordMetadata prevRecord = null;
             // Each row header after the first gets a height equal to the distance from its own Top
@@ -305,14 +307,14 @@ namespace EMFShared {
                 // TakeWhile counts only a leading run, so the skipped lists must be in ascending
                 // order.
                 int headersBefore_FromRow = SkippedHeaderHelper.SkippedRowHeaders.TakeWhile(r => r < fromRowFixed).Count();
-                // Skipped rows inside the range are counted inclusively, while skipped columns
-                // inside it are counted with strict bounds.
+                // Skipped rows and skipped columns inside the range are both counted
+                // inclusively.
                 int headersInside_Range = SkippedHeaderHelper.SkippedRowHeaders.Where(r => r >= fromRowFixed && r <= toRowFixed).Count();
                 fromRow = fromRow - (uint)headersBefore_FromRow;
                 toRow = toRow - (uint)(headersInside_Range + headersBefore_FromRow);
 
                 int headersBefore_FromCol = SkippedHeaderHelper.SkippedColumnHeaders.TakeWhile(c => c < fromColFixed).Count();
-                int headersInside_Columns = SkippedHeaderHelper.SkippedColumnHeaders.Where(c => fromColFixed < c && c < toColFixed).Count();
+                int headersInside_Columns = SkippedHeaderHelper.SkippedColumnHeaders.Where(c => c >= fromColFixed && c <= toColFixed).Count();
                 fromCol = fromCol - (uint)headersBefore_FromCol;
                 toCol = toCol - (uint)(headersInside_Columns + headersBefore_FromCol);
             }
@@ -535,7 +537,7 @@ namespace EMFShared {
                 }
                 
                 EMFHeaders aux_headers;
-                if (DetectedHeaders.TryGetValue(page, out aux_headers) && aux_headers.RowHeaders.Any()) {
+                if (DetectedHeaders.TryGetValue(page, out aux_headers) && aux_headers.ColHeaders.Any()) {
                     // Index 0 is the column header placed there by DetectHeaders. Its left and
                     // right edges bound the overflow box horizontally, while the lowest row bottom
                     // bounds it vertically from y 0.
