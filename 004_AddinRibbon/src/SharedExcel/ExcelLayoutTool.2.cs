@@ -139,7 +139,7 @@ namespace SharedExcel
                 {
                     // Relationship URIs are percent-encoded, so they are decoded before the file
                     // check.
-                    var extRelVal = WebUtility.UrlDecode(extRel.Uri.OriginalString);
+                    var extRelVal = Uri.UnescapeDataString(extRel.Uri.OriginalString);
                     if (extRelVal.StartsWith(@"\"))
                     {
                         if (!File.Exists(Path.GetPathRoot(docFolderPath) + extRelVal.Substring(1, extRelVal.Length - 1)))
@@ -207,7 +207,7 @@ namespace SharedExcel
                 // Convert value in pixels to Characters, round it to lesswidth unit 8 pixels (8 pixels 1 less width unit)
                 // Translate pixels to Big points (bp) that are devided 20 times smaller to Typographical points 1440 
                 //      || 1 Typographical point is 1/72 of inch
-                length = 8 * Convert.ToInt32(Math.Ceiling(abc.abcfB / 8)) * 1440 / 20 / PixelsPerInchX();
+                length = 8 * Convert.ToInt32(Math.Ceiling(abc.abcfB / 8)) * 1440 / 20f / PixelsPerInchX();
             }
             else {
                 // When the glyph cannot be measured, 9 is used as the width.
@@ -434,16 +434,22 @@ namespace SharedExcel
                         // Anchors whose end marker sits on the sheet's row or column limit are
                         // pulled back to the content boundary. This has to happen before the
                         // extend pass, so those anchors do not stretch the area out to the limit.
-                        if (twoCA.ToMarker != null)
+                        try
                         {
-                            if (uint.Parse(twoCA.ToMarker.RowId.Text) == excelRowLimit)
+                            if (twoCA.ToMarker != null)
                             {
-                                twoCA.ToMarker.RowId.Text = boundaries.row.ToString();
+                                if (uint.Parse(twoCA.ToMarker.RowId.Text) == excelRowLimit)
+                                {
+                                    twoCA.ToMarker.RowId.Text = boundaries.row.ToString();
+                                }
+                                if (uint.Parse(twoCA.ToMarker.ColumnId.Text) == excelColumnLimit)
+                                {
+                                    twoCA.ToMarker.ColumnId.Text = boundaries.column.ToString();
+                                }
                             }
-                            if (uint.Parse(twoCA.ToMarker.ColumnId.Text) == excelColumnLimit)
-                            {
-                                twoCA.ToMarker.ColumnId.Text = boundaries.column.ToString();
-                            }
+                        }
+                        catch (Exception)
+                        {
                         }
                     }
 
@@ -451,9 +457,15 @@ namespace SharedExcel
                     {
                         // Only anchors ending short of both limits can widen the area. Their end
                         // row and end column may each push the boundary out on their own.
-                        if (twoCA.ToMarker != null && uint.Parse(twoCA.ToMarker.RowId.Text) != excelRowLimit && uint.Parse(twoCA.ToMarker.ColumnId.Text) != excelColumnLimit)
+                        try
                         {
-                            ExtendBottomRightBoundaries(ref boundaries, uint.Parse(twoCA.ToMarker.RowId.Text), uint.Parse(twoCA.ToMarker.ColumnId.Text));
+                            if (twoCA.ToMarker != null && uint.Parse(twoCA.ToMarker.RowId.Text) != excelRowLimit && uint.Parse(twoCA.ToMarker.ColumnId.Text) != excelColumnLimit)
+                            {
+                                ExtendBottomRightBoundaries(ref boundaries, uint.Parse(twoCA.ToMarker.RowId.Text), uint.Parse(twoCA.ToMarker.ColumnId.Text));
+                            }
+                        }
+                        catch (Exception)
+                        {
                         }
                     }
                 }
@@ -579,7 +591,7 @@ namespace SharedExcel
                 var commentTextUnsplitted = Comment.CommentText.InnerText;
                 // A leading "Author: " prefix in the text is removed, without regard to case. Text
                 // without the prefix is kept as is.
-                var authorTitle = @"^" + authorElement.InnerText + @": (?<comment>.*)$";
+                var authorTitle = @"^" + Regex.Escape(authorElement.InnerText) + @": (?<comment>.*)$";
 
                 //Drop the continueing mentioning of the author of the comment if it is unjustified in more than one line mention and the author label for Reviews
                 var authorComment = Regex.Match(commentTextUnsplitted, authorTitle, RegexOptions.IgnoreCase);
