@@ -132,8 +132,9 @@ namespace SharedExcel
             int coordRowDiff = (int)(Coords.row - absAddressCoords.row);
 
             // Matches are grouped by their full text so each distinct reference is handled once.
-            // Replace then rewrites every occurrence of that text in one go.
+            // The new text is recorded per reference and applied to every occurrence in a single pass at the end.
             var matches = Regex.Matches(SharedFormulaHelper.masterFormula, Strings.PatternExcelReferenceCell).OfType<Match>().GroupBy(m => m.Groups[0].Value);
+            var translatedReferences = new Dictionary<string, string>();
             foreach (var match in matches)
             {
                 try
@@ -163,7 +164,7 @@ namespace SharedExcel
                     int newRow = isAbsoluteRow ? rowValue : rowValue + coordRowDiff;
                     int newCol = isAbsoluteCol ? colValue : colValue + coordColDiff;
 
-                    formulaTranslated = formulaTranslated.Replace(matchAux.Value, CoordinatesUtils.GetCellReference((uint)newRow, (uint)newCol));
+                    translatedReferences[matchAux.Value] = CoordinatesUtils.GetCellReference((uint)newRow, (uint)newCol);
                 }
                 catch (FormatException)
                 {
@@ -173,6 +174,8 @@ namespace SharedExcel
                 }
             }
 
+            formulaTranslated = Regex.Replace(SharedFormulaHelper.masterFormula, Strings.PatternExcelReferenceCell,
+                m => translatedReferences.ContainsKey(m.Value) ? translatedReferences[m.Value] : m.Value);
             return formulaTranslated;
         }
         //Returns the cells referenced by a formula in a list, maintaining the sequence of which the cell references appear in the formula
@@ -359,6 +362,14 @@ namespace SharedExcel
 
                 foreach (Column col in ws.Descendants<Column>())
                 {
+                    if (col.Max < fromCol)
+                    {
+                        continue;
+                    }
+                    if (col.Min > toCol)
+                    {
+                        break;
+                    }
                     // This is a gap between column definitions, so those columns have default
                     // width.
                     if (currentColumnIndex < col.Min)
@@ -382,7 +393,7 @@ namespace SharedExcel
                         // the layout bounds.
                         if (col.Min <= fromCol && fromCol <= col.Max)
                         {
-                            ProcessColumnHeaders(ws, row, fromCol, col.Max, col.Width, currentColumn, fromCol, sharedStringTableIndex, 
+                            ProcessColumnHeaders(ws, row, fromCol, Math.Min(col.Max.Value, toCol - 1), col.Width, currentColumn, fromCol, sharedStringTableIndex, 
                             styleIndex, SkippedHeaderHelper);
                         }
                         else if (fromCol < col.Min && col.Max < toCol)
@@ -390,7 +401,7 @@ namespace SharedExcel
                             ProcessColumnHeaders(ws, row, col.Min, col.Max, col.Width, currentColumn, fromCol, sharedStringTableIndex, 
                             styleIndex, SkippedHeaderHelper);
                         }
-                        else if (col.Min <= toCol && toCol < col.Max)
+                        else if (col.Min <= toCol && toCol <= col.Max)
                         {
                             ProcessColumnHeaders(ws, row, col.Min, toCol - 1, col.Width, currentColumn, fromCol, sharedStringTableIndex, 
                             styleIndex, SkippedHeaderHelper);
