@@ -325,7 +325,7 @@ namespace SharedExcel
             if (curPos <= to)
             {
                 if (rowMeasures != null)
-                    for (uint i = curPos; i < to; i++)
+                    for (uint i = curPos; i <= to; i++)
                     {
                         CellHeightTop cellHeightTop = new CellHeightTop
                         {
