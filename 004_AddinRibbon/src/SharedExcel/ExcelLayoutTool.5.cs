@@ -136,12 +136,12 @@ namespace SharedExcel
                         // calculate the width of the content on the horizontal axis
                         // and compare it with the total width of the cells taken in on the left
                         // if is too wide, i.e. horizontally overflow
-                        double computeContentWidth = rowCellsWidth != 8.88671875 ? rowCellsWidth * defContentWidth / 8.88671875 : defContentWidth;
+                        double computeContentWidth = rowCellsWidth * defContentWidth;
                         using (Drawing.Font font = new Drawing.Font(fontName, fontSize, fontStyle))
                         {
                             // Column widths are scaled to pixels with the "0" width. For example,
-                            // two default columns give 17.7734375, which is twice defContentWidth;
-                            // if "0" measures 7 px, that is 14 px. The text overflows only when
+                            // two default columns give 17.7734375 widths of "0";
+                            // if "0" measures 7 px, that is about 124 px. The text overflows only when
                             // its measured width goes past that by more than rowContentLength.
                             if ((TextRenderer.MeasureText(cellValue, font).Width - computeContentWidth) > rowContentLength)
                             {
@@ -153,6 +153,7 @@ namespace SharedExcel
                     }
                 }
             }
+            wbDefaultFont.Dispose();
             return overflown;
         }
 
@@ -165,13 +166,14 @@ namespace SharedExcel
             WorkbookStylesPart styleDefPart = WbPart.WorkbookStylesPart;
             // BuiltinId 0 is the built-in "Normal" cell style, whose format carries the workbook
             // default font.
-            CellStyle normalStyleRecord = styleDefPart.Stylesheet.CellStyles.Descendants<CellStyle>().Where(cs => cs.BuiltinId != null && cs.BuiltinId == 0).First();
+            CellStyle normalStyleRecord = styleDefPart.Stylesheet.CellStyles.Descendants<CellStyle>().Where(cs => cs.BuiltinId != null && cs.BuiltinId == 0).FirstOrDefault();
             if (normalStyleRecord == null) { return defaultFont; }
             CellFormat cellStyleFormat = styleDefPart.Stylesheet.CellStyleFormats.Descendants<CellFormat>().ElementAt((int)normalStyleRecord.FormatId.Value);
             if (cellStyleFormat == null) { return defaultFont; }
             DocumentFormat.OpenXml.Spreadsheet.Font fontProperty = styleDefPart.Stylesheet.Fonts.Descendants<DocumentFormat.OpenXml.Spreadsheet.Font>().ElementAt((int)cellStyleFormat.FontId.Value);
             if (fontProperty == null) { return defaultFont; }
             // Bold and italic are ignored for the default font; only its name and size are used.
+            defaultFont.Dispose();
             return new Drawing.Font((string)fontProperty.FontName.Val,
                 (float)fontProperty.FontSize.Val, Drawing.FontStyle.Regular);
         }
@@ -346,6 +348,7 @@ namespace SharedExcel
         private void SetPrintArea(WorkbookPart workbookPart, string sheetName, uint fromRow, uint fromCol, uint toRow, uint toCol)
         {
             var definedNames = workbookPart.Workbook.DefinedNames;
+            if (definedNames == null) { definedNames = new DefinedNames(); workbookPart.Workbook.DefinedNames = definedNames; }
             // setup xml elements first
             var newDefinedPri = new DefinedName { Name = "_xlnm.Print_Area" };
             // The result reads like 'Sheet1'!$A$1:$H$40. The quotes let names with spaces work,
@@ -419,10 +422,15 @@ namespace SharedExcel
                     Hidden = true
                 };
                 // Rows left after the last existing row in the range are placed after it, which
-                // keeps the order. When the range has no rows at all, they are appended to the end
-                // of sheetData.
+                // keeps the order. When the range has no rows at all, they are placed before the
+                // first row after the range, or appended to the end of sheetData if there is none.
                 if (hiddenRowsBefore.Any()) { hiddenRowsBefore.Last().InsertAfterSelf(unHiddenRow); }
-                else { ws.GetFirstChild<SheetData>().Append(unHiddenRow); }
+                else
+                {
+                    var nextRow = ws.Descendants<Row>().FirstOrDefault((r) => r.RowIndex >= to);
+                    if (nextRow != null) { nextRow.InsertBeforeSelf(unHiddenRow); }
+                    else { ws.GetFirstChild<SheetData>().Append(unHiddenRow); }
+                }
             }
         }
     }
