@@ -49,6 +49,7 @@ namespace SharedExcel
                     index = x.Min.Value;
                 }
 
+                index = x.Max.Value + 1;
                 if (x.Hidden == null ||  (x.Hidden != null && !x.Hidden))
                 {
                     if ((x.Min.Value <= to && to <= x.Max.Value))
@@ -156,11 +157,24 @@ namespace SharedExcel
                 if (cLX.Min.Value < colIndex && colIndex <= cLX.Max.Value)
                 {
                     Column newColumn = new Column() { Min = colIndex, Max = colIndex, Width = 10, CustomWidth = true, Hidden = false };
+                    if (colIndex < cLX.Max.Value)
+                    {
+                        var rest = cLX.CloneNode(false) as Column;
+                        rest.Min = colIndex + 1;
+                        cLX.InsertAfterSelf(rest);
+                    }
                     cLX.Max = (uint)(colIndex -1);
                     cLX.InsertAfterSelf(newColumn);
                 }
                 else
                 {
+                    if (colIndex < cLX.Max.Value)
+                    {
+                        var rest = cLX.CloneNode(false) as Column;
+                        rest.Min = colIndex + 1;
+                        cLX.Max = colIndex;
+                        cLX.InsertAfterSelf(rest);
+                    }
                     //unhide
                     cLX.Hidden = false;
                     cLX.Width = 10;
