@@ -471,9 +471,9 @@ namespace SharedExcel
                 {
                     totalColsHiddenBefore = totalColsHiddenBefore + (hiddenCol.Max - hiddenCol.Min) + 1U;
                 }
-                else if (hiddenCol.Min < FromCellCoordinates.column && FromCellCoordinates.column < hiddenCol.Max)
+                else if (hiddenCol.Min < FromCellCoordinates.column && FromCellCoordinates.column <= hiddenCol.Max)
                 {
-                    totalColsHiddenBefore = totalColsHiddenBefore + FromCellCoordinates.column - hiddenCol.Min + 1U;
+                    totalColsHiddenBefore = totalColsHiddenBefore + FromCellCoordinates.column - hiddenCol.Min;
                     break;
                 }
             }
@@ -525,7 +525,7 @@ namespace SharedExcel
             {
                 // The run-boundary tests here differ slightly from those in GetRelativeRange, so
                 // the same hidden column can count differently in the two methods.
-                if (hiddenCol.Min <= fromCol && fromCol < hiddenCol.Max)
+                if (hiddenCol.Min <= fromCol && fromCol <= hiddenCol.Max)
                 {
                     ColsHiddenBefore = (hiddenCol.Max - fromCol) + 1U;
                 }
