@@ -154,10 +154,15 @@ namespace SharedExcel
                     // The part is first added to a throwaway in-memory package and then added
                     // back, so the workbook receives a deep copy of the worksheet with its own
                     // relationship id rather than a second reference to the same part.
-                    WorksheetPart copiedWorksheetPart = SpreadsheetDocument.Create(new System.IO.MemoryStream(), tempDocument.DocumentType).AddWorkbookPart().AddPart(activeWorksheetPart);
-                    WorksheetPart originalPart = workbookPart.AddPart(copiedWorksheetPart);
+                    WorksheetPart originalPart;
+                    using (System.IO.MemoryStream tempStream = new System.IO.MemoryStream())
+                    using (SpreadsheetDocument tempPackage = SpreadsheetDocument.Create(tempStream, tempDocument.DocumentType, false))
+                    {
+                        WorksheetPart copiedWorksheetPart = tempPackage.AddWorkbookPart().AddPart(activeWorksheetPart);
+                        originalPart = workbookPart.AddPart(copiedWorksheetPart);
+                    }
                     //Prevent table id duplication
-                    int tableParts = workbookPart.GetPartsOfType<TableDefinitionPart>().Count();
+                    int tableParts = workbookPart.WorksheetParts.Sum(wp => wp.TableDefinitionParts.Count());
                     if (tableParts != 0)
                     {
                         FixupTableParts(originalPart, tableParts);
@@ -259,12 +264,12 @@ namespace SharedExcel
                             currentWorksheetPart.DeleteParts(currentWorksheetPart.WorksheetThreadedCommentsParts);
                         }
 
-                        // These queries are lazy and run each time they are enumerated. They
-                        // capture previousRow and bkRow, which change later in the loop, so
-                        // anything that keeps them sees the values current when it enumerates.
+                        // These queries are evaluated at once into lists, so anything that keeps
+                        // them sees this page's rows and columns even after previousRow and
+                        // previousCol change later in the loop.
                         SheetHiddenRows = currentWorksheetPart.Worksheet.Descendants<Row>().Where(r =>
                         (r.Hidden != null && r.Hidden) &&
-                        (previousRow <= r.RowIndex && !(r.RowIndex > bkRow)));
+                        (previousRow <= r.RowIndex && !(r.RowIndex > bkRow))).ToList();
 
                         SheetHiddenColumns = currentWorksheetPart.Worksheet.Descendants<Column>().Where(c =>
                         {
@@ -279,7 +284,7 @@ namespace SharedExcel
                                 return true;
                             }
                             return false;
-                        });
+                        }).ToList();
                         SheetsRelativeLayoutInfo[sheetNames[count]].HiddenRows = SheetHiddenRows;
                         SheetsRelativeLayoutInfo[sheetNames[count]].HiddenColumns = SheetHiddenColumns;
 
@@ -429,9 +434,9 @@ namespace SharedExcel
                     Header = 0,
                     Footer = 0
                 };
-                // PageMargins must follow SheetData in schema order; inserting it elsewhere yields
-                // a file Excel reports as corrupt.
-                worksheetPart.Worksheet.GetFirstChild<SheetData>().InsertAfterSelf(pageMargins);
+                // PageMargins must follow SheetData and the elements the schema places between
+                // them; inserting it elsewhere yields a file Excel reports as corrupt.
+                LastElementBeforePageMargins(worksheetPart.Worksheet).InsertAfterSelf(pageMargins);
             }
 
             PageSetup pageSetup = worksheetPart.Worksheet.GetFirstChild<PageSetup>();
@@ -457,6 +462,12 @@ namespace SharedExcel
                 pageMargins.InsertAfterSelf(pageSetup);
             }
             worksheetPart.Worksheet.Save();
+        }
+
+        private static OpenXmlElement LastElementBeforePageMargins(Worksheet worksheet)
+        {
+            Type[] precedingTypes = { typeof(SheetData), typeof(SheetCalculationProperties), typeof(SheetProtection), typeof(ProtectedRanges), typeof(Scenarios), typeof(AutoFilter), typeof(SortState), typeof(DataConsolidate), typeof(CustomSheetViews), typeof(MergeCells), typeof(PhoneticProperties), typeof(ConditionalFormatting), typeof(DataValidations), typeof(Hyperlinks), typeof(PrintOptions) };
+            return worksheet.ChildElements.Last(e => precedingTypes.Contains(e.GetType()));
         }
 
         private void DefineBoundaries(WorksheetPart worksheetPart, DefinedName currentPrintArea, List<CellRange> mergedCells, List<uint> listColBreaks, List<uint> listRowBreaks, out CellCoordinates startPrintAreaBoundary, out CellCoordinates realBoundaries)
