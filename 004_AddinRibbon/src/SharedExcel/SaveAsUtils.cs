@@ -1,7 +1,7 @@
 /*
  * Writes an Open XML copy of the active workbook to disk so its styles can be edited with the Open
  * XML SDK, and returns the copy's full path through the ref parameter by appending the right
- * extension to the name passed in. A workbook whose FullName is not an absolute URI is first saved
+ * extension to the name passed in. A workbook whose FullName is not an absolute file URI is first saved
  * by the user to a chosen path, after a confirmation that raises CancelException on Cancel. Open
  * XML and binary workbooks are copied with SaveCopyAs; any other format goes through SaveAs, which
  * rebinds Excel to the new file, so the copy is then closed and the original reopened and
@@ -35,7 +35,7 @@ namespace SharedExcel
             string fullWorkbookFileName = Application.ActiveWorkbook.FullName;
             // A never-saved workbook has a bare FullName such as Book1, which does not parse as an
             // absolute URI and so takes this branch.
-            bool isFileLocal = Uri.TryCreate(fullWorkbookFileName, UriKind.Absolute, out Uri uri);
+            bool isFileLocal = Uri.TryCreate(fullWorkbookFileName, UriKind.Absolute, out Uri uri) && uri.IsFile;
             if (!isFileLocal)
             {
                 string questionMessage = Manager.GetString("msgChangeCloudURI");
