@@ -43,6 +43,7 @@ namespace ValbeVio
             ErrorMsg.Text = msg;
             var image = manager.GetObject(Constant.WarningGif) as System.Drawing.Bitmap;
             image.Save(gifStream, ImageFormat.Gif);
+            gifStream.Position = 0;
 
             BitmapImage bit = new BitmapImage();
             bit.BeginInit();
