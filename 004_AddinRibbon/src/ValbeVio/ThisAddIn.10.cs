@@ -85,7 +85,16 @@ namespace ValbeVio
 
             taskPane.VisibleChanged += (sender, args) =>
             {
-                if (!taskPane.Visible)
+                if (taskPane.Visible)
+                {
+                    ThemeUtils.WatchThemeChanges((s, e) =>
+                    {
+                        EInvoiceWizard.RefreshTheme(ThemeUtils.GetActiveTheme(Globals.ThisAddIn.Application.Version));
+
+                        Ribbon.InvalidateAll();
+                    });
+                }
+                else if (!EInvoicePaneCache.Values.Any(h => h.Pane.Visible))
                     ThemeUtils.StopWatchingThemeChanges();
             };
 
