@@ -83,7 +83,11 @@ namespace ValbeVio
                 Dispatcher.Invoke(() =>
                 {
                     CustomizedErrorMsgBox customMessageBox = new CustomizedErrorMsgBox(Ribbon.ResourceManager.GetString(MessageIdPane.Error));
-                    RibbonUtils.CenterOnOwner(customMessageBox, (IntPtr)Application.ActiveWindow.Hwnd, Application.ActiveWindow.WindowState == XlWindowState.xlMaximized);
+                    var activeWindow = Application.ActiveWindow;
+                    if (activeWindow != null)
+                    {
+                        RibbonUtils.CenterOnOwner(customMessageBox, (IntPtr)activeWindow.Hwnd, activeWindow.WindowState == XlWindowState.xlMaximized);
+                    }
                     customMessageBox.ShowDialog();
                 }
                 );
@@ -105,9 +109,10 @@ namespace ValbeVio
                     }
                     break;
                 case SheetBookMenu.SelectedSheets:
-                    foreach (Worksheet sheet in Application.ActiveWindow.SelectedSheets)
+                    foreach (object item in Application.ActiveWindow.SelectedSheets)
                     {
-                        ubii.Add(new Tuple<string, bool>(sheet.Name, sheet.Name == selectedSheetName));
+                        if (item is Worksheet sheet)
+                            ubii.Add(new Tuple<string, bool>(sheet.Name, sheet.Name == selectedSheetName));
                     }
                     break;
                 default:
