@@ -97,7 +97,7 @@ namespace ValbeVio
 				{
 					this.Owner.CancelSelectionEvent?.Invoke();
 					DocEvents_SelectionChangeEventHandler selectionEvent = this.Owner.SelectionEvent;
-					this.Owner.Application.ActiveSheet.SelectionChange += selectionEvent;
+					this.Owner.Application.ActiveSheet.SelectionChange -= selectionEvent;
 				}
 				((WorkbookEvents_Event)this.Owner.Application.ActiveWorkbook).SheetSelectionChange -= this.Owner.AbortPaintingWhenChangeSheet;
 			}
@@ -137,6 +137,7 @@ namespace ValbeVio
 				CustomTaskPane customTaskPane;
 				if ((customTaskPane = (s as CustomTaskPane)) != null && this.Owner.Application.ActiveWindow.Hwnd != this.ActiveWindowHandle)
 				{
+					this.Owner.EInvoicePaneCache.Remove(this.ActiveWindowHandle);
 					customTaskPane.Dispose();
 					QuickLogger.LogWarning(new string[]
 					{
