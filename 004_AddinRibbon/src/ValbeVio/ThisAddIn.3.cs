@@ -260,10 +260,16 @@ namespace ValbeVio
                 // block the export, and the user's setting is put back straight afterwards.
                 bool DisplayAlerts = Application.DisplayAlerts;
                 Application.DisplayAlerts = false;
-                // Opens the layout copy read-only with repair enabled. The copy is then found by
-                // file name, so its name must differ from every other open workbook.
-                Application.Workbooks.Open(workbookcopyfilename, false, true, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, false, Type.Missing, Type.Missing, Type.Missing, Type.Missing, XlCorruptLoad.xlRepairFile);
-                Application.DisplayAlerts = DisplayAlerts;
+                try
+                {
+                    // Opens the layout copy read-only with repair enabled. The copy is then found by
+                    // file name, so its name must differ from every other open workbook.
+                    Application.Workbooks.Open(workbookcopyfilename, false, true, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, false, Type.Missing, Type.Missing, Type.Missing, Type.Missing, XlCorruptLoad.xlRepairFile);
+                }
+                finally
+                {
+                    Application.DisplayAlerts = DisplayAlerts;
+                }
 
                 foreach (Excel.Workbook wk in Application.Workbooks)
                 {
@@ -300,6 +306,7 @@ namespace ValbeVio
             catch (Exception ex)
             {
                 QuickLogger.LogError("Recreate converstion: " + ex.Message);
+                CloseWorkbookCopy(workbookcopyfilename);
                 // A cancel is passed up to the caller. Any other failure falls back to a plain
                 // export of the same sheet to the same file.
                 if (ex is CancelException)
@@ -313,11 +320,34 @@ namespace ValbeVio
             }
         }
 
+        private void CloseWorkbookCopy(string workbookcopyfilename)
+        {
+            try
+            {
+                if (string.IsNullOrEmpty(workbookcopyfilename)) return;
+                string copyName = Path.GetFileName(workbookcopyfilename);
+                foreach (Excel.Workbook wk in Application.Workbooks)
+                {
+                    if (wk.Name.Equals(copyName))
+                    {
+                        wk.Close(false);
+                        break;
+                    }
+                }
+                if (File.Exists(workbookcopyfilename)) File.Delete(workbookcopyfilename);
+            }
+            catch (Exception ex)
+            {
+                QuickLogger.LogWarning("Workbook copy cleanup: " + ex.Message);
+            }
+        }
+
         private void ExcelDefaultPDFConversion(string FileName, string sheetName, SheetBookMenu selectionToConvert = SheetBookMenu.CurrentSheet)
         {
             // Every sheet is centred on the page for export. The original settings are put back
             // after the export.
-            SetValuesBeforeExporting(new List<string> { sheetName });
+            var sheetsToExport = string.IsNullOrEmpty(sheetName) ? new List<string>() : new List<string> { sheetName };
+            SetValuesBeforeExporting(sheetsToExport);
             try
             {
                 if (selectionToConvert == SheetBookMenu.SelectedExportArea)
@@ -358,7 +388,10 @@ namespace ValbeVio
                 // from going on as if a PDF had been written.
                 throw new System.InvalidOperationException(Ribbon.ResourceManager.GetString("MsgClipboard"));
             }
-            ReSetPreviousValues(new List<string> { sheetName });
+            finally
+            {
+                ReSetPreviousValues(sheetsToExport);
+            }
 
         }
   
