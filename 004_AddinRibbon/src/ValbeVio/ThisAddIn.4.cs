@@ -63,7 +63,7 @@ namespace ValbeVio
                 // With no stored area, only a multi-cell range selection is acted on.
                 if (Application.Selection is Excel.Range selection && selection.Count > 1)
                 {
-                    Application.Selection.Name.Select();
+                    selection.Select();
                 }
             }
         }
