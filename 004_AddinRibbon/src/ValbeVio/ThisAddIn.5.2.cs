@@ -31,12 +31,15 @@ namespace ValbeVio
                                 double SubColor = Shape.TextFrame.Characters(Index, Sub.Length).Font.Color;
                                 if (SubColor >= 0 && (int)SubColor != (int)TextColor)
                                 {
-                                    MapProcessColorHex((int) TextColor);
+                                    if ((int)TextColor >= 0 && (int)TextColor <= 0x00FFFFFF)
+                                        MapProcessColorHex((int) TextColor);
                                     TextColor = (XlRgbColor)(int)SubColor;
                                 }
                             }
-                            Position += Sub.Length;
+                            Position = Index - 1 + Sub.Length;
                         }
+                        if ((int)TextColor >= 0 && (int)TextColor <= 0x00FFFFFF)
+                            MapProcessColorHex((int) TextColor);
                     }
                     else
                         MapProcessColorHex(Shape.TextFrame.Characters().Font.Color);
