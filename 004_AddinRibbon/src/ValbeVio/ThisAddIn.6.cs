@@ -74,7 +74,11 @@ namespace ValbeVio
                 Dispatcher.Invoke(new Action(() =>
                 {
                     CustomizedErrorMsgBox errMessageBox = new CustomizedErrorMsgBox(Ribbon.ResourceManager.GetString("FileComponentUnavailable"));
-                    RibbonUtils.CenterOnOwner(errMessageBox, (IntPtr)Application.ActiveWindow.Hwnd, Application.ActiveWindow.WindowState == XlWindowState.xlMaximized);
+                    var activeWindow = Application.ActiveWindow;
+                    if (activeWindow != null)
+                    {
+                        RibbonUtils.CenterOnOwner(errMessageBox, (IntPtr)activeWindow.Hwnd, activeWindow.WindowState == XlWindowState.xlMaximized);
+                    }
                     errMessageBox.ShowDialog();
                 }));
                 QuickLogger.LogError("The File ComponentProperty is not decodable");
@@ -99,10 +103,10 @@ namespace ValbeVio
             }
             else if (SheetSelection == SheetBookMenu.SelectedSheets)
             {
-                foreach (Worksheet sheet in Application.ActiveWindow.SelectedSheets)
+                foreach (object item in Application.ActiveWindow.SelectedSheets)
                 {
                     //process all visible sheets
-                    if (sheet.Visible == XlSheetVisibility.xlSheetVisible)
+                    if (item is Worksheet sheet && sheet.Visible == XlSheetVisibility.xlSheetVisible)
                     {
                         list.Add(new Tuple<string, bool>(sheet.Name, sheet.Name == activeName));
                     }
