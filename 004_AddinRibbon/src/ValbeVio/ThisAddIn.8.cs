@@ -200,6 +200,12 @@ namespace ValbeVio
             {
                 worker.RunWorkerCompleted += (s, e) =>
                 {
+                    if (e.Error != null)
+                    {
+                        QuickLogger.LogWarning(string.Format("Failed to launch Excel layout: {0}", e.Error));
+                        return;
+                    }
+
                     //processes the layout of the workbook
                     ProcessEMFLayout(workbook, ConversionParameters);
                 };
