@@ -318,6 +318,7 @@ namespace ValbeVio
 					// of and not reused.
 					if (Application.ActiveWindow.Hwnd != WindowHwnd)
 					{
+						EInvoicePanes.Remove(WindowHwnd);
 						SenderPane.Dispose();
 						QuickLogger.LogWarning(Localization.ExcelEInvoiceInvalidWindow);
 					}
@@ -356,16 +357,17 @@ namespace ValbeVio
 
 		private EInvoiceWizard CreateWizard(Tuple<EInvoiceFormat, Action<Dictionary<int, EInvoiceItem>>> WizardSetup)
 		{
-			return new EInvoiceWizard((IntPtr)Application.ActiveWindow.Hwnd, ThemeUtils.OfficeApplication.Excel, Ribbon.ResourceManager, Culture, PaintItem, (bool ProgressCompleted) =>
+			int WindowHwnd = Application.ActiveWindow.Hwnd;
+			return new EInvoiceWizard((IntPtr)WindowHwnd, ThemeUtils.OfficeApplication.Excel, Ribbon.ResourceManager, Culture, PaintItem, (bool ProgressCompleted) =>
 			{
-				// The lookup uses whichever window is active when the wizard reports progress, not
-				// the window the wizard was created for.
-				if (EInvoicePanes.TryGetValue(Application.ActiveWindow.Hwnd, out EInvoicePaneHelper Helper))
+				// The lookup uses the window the wizard was created for, not whichever window is
+				// active when the wizard reports progress.
+				if (EInvoicePanes.TryGetValue(WindowHwnd, out EInvoicePaneHelper Helper))
 				{
 					if (ProgressCompleted != Helper.InvoiceReady)
 					{
 						Helper.InvoiceReady = ProgressCompleted;
-						EInvoicePanes[Application.ActiveWindow.Hwnd] = Helper;
+						EInvoicePanes[WindowHwnd] = Helper;
 						Ribbon.InvalidateEInvoiceCreationButton();
 					} else
 					{
