@@ -98,7 +98,7 @@ namespace IxraTro
                         if (line.Contains("charset="))
                         {
                             int encodingIndex = line.IndexOf("charset=") + 8;
-                            line = line.Substring(encodingIndex);
+                            line = line.Substring(encodingIndex).TrimStart('"');
                             int nextIndex = line.IndexOf("\"");
                             // With no closing quote on that line, the search gives up and Encoding
                             // stays null.
@@ -249,7 +249,7 @@ namespace IxraTro
                         Last.Attributes["style"].Value.Contains("%;")) continue;
                     // The first and last cells get a fixed 200px width. The middle cell keeps its
                     // own width.
-                    First.Attributes["style"].Value += $"width: {200}px;";
+                    First.Attributes["style"].Value += $";width: {200}px;";
                     Last.Attributes["style"].Value += $";width: {200}px";
                     var Second = Columns.Skip(1).First();
                     // A middle cell holding only whitespace, such as &nbsp; text, is emptied.
