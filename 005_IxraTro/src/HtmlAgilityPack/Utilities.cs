@@ -25,7 +25,7 @@ namespace HtmlAgilityPack
        /// </summary>
        internal static object To(this object @this, Type type) 
         { 
-            if (@this is null) 
+            if (@this is null || @this == DBNull.Value) 
                 return null; 
             var t = type; 
             if (@this.GetType() == t) 
