@@ -5,6 +5,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Media.Animation;
+using System.Windows.Threading;
 using AddinRibbon.Native;
 using AddinRibbon.Utils;
 using App.Strings;
@@ -158,6 +159,9 @@ namespace AddinRibbon.Dialogs
                 }
             }));
 
+            // Lets the dispatcher process layout and render work so the message is drawn before
+            // the thread is held.
+            Dispatcher.Invoke(DispatcherPriority.Background, new Action(() => { }));
             Thread.Sleep(MinimumShowMilliSeconds);
         }
 
