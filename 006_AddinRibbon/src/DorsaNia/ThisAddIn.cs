@@ -339,10 +339,17 @@ namespace DorsaNia
             xPathNav.MoveToRoot();
 
             //Get the OPC relationship (shape to OPC)
-            foreach (XPathNavigator node in xPathNav.Select(StringTable.GetString912() + shapeName + StringTable.GetString913()))
+            try
             {
-                node.MoveToFirstChild();
-                PluginPath = node.GetAttribute(StringTable.GetString914(), StringTable.Text1());
+                foreach (XPathNavigator node in xPathNav.Select(StringTable.GetString912() + shapeName + StringTable.GetString913()))
+                {
+                    node.MoveToFirstChild();
+                    PluginPath = node.GetAttribute(StringTable.GetString914(), StringTable.Text1());
+                }
+            }
+            catch (XPathException)
+            {
+                PluginPath = StringTable.Text1();
             }
 
             if (string.IsNullOrEmpty(PluginPath))
