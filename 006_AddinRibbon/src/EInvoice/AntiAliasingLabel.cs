@@ -14,7 +14,8 @@ namespace AddinRibbon.EInvoice
         {
             e.Graphics.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
             e.Graphics.CompositingQuality = CompositingQuality.HighQuality;
-            e.Graphics.DrawString(Text, Font, new SolidBrush(ForeColor), 0, 0);
+            using (var brush = new SolidBrush(ForeColor))
+                e.Graphics.DrawString(Text, Font, brush, 0, 0);
         }
     }
 }
