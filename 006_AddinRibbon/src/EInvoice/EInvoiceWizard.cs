@@ -123,6 +123,7 @@ namespace AddinRibbon.EInvoice
         FileName = Environment.GetFolderPath(Environment.SpecialFolder.Windows) + @"\System32\cmd.exe",
         Arguments = @"/u /c chcp 65001 >nul & EInvoiceAddin.exe -crawl",
         RedirectStandardOutput = true,
+        StandardOutputEncoding = System.Text.Encoding.UTF8,
         UseShellExecute = false
       });
       String output = process.StandardOutput.ReadToEnd();
@@ -155,7 +156,9 @@ namespace AddinRibbon.EInvoice
       completedFeedback(false);
       _hit.Controls.Add(progress, 0, 1);
 
-      if (wizardSetup != null)
+      if (e.Error != null || crawlerData == null)
+        QuickLogger.LogError(@"Crawler failed: " + e.Error?.Message);
+      else if (wizardSetup != null)
         ChangeEInvoice(wizardSetup.Item1, wizardSetup.Item2);
     }
 
@@ -289,6 +292,8 @@ namespace AddinRibbon.EInvoice
     private void BuildEInvoicePanel(Panel Host,
                                     List<EInvoiceItemGroup> Groups)
     {
+      for (int i = Host.Controls.Count - 1; i >= 0; i--)
+        Host.Controls[i].Dispose();
       Host.Controls.Clear();
       Host.SuspendLayout();
       foreach (EInvoiceItemGroup group in Groups)
@@ -833,8 +838,8 @@ namespace AddinRibbon.EInvoice
                                   // The bubble is placed to the right of the group's item panel,
                                   // level with the item's title.
                                   Control parent = element.Control, panel = element.Group.Control;
-                                  Point parentstart = parent.PointToScreen(parent.Location),
-                                        panelstart = panel.PointToScreen(panel.Location);
+                                  Point parentstart = parent.PointToScreen(Point.Empty),
+                                        panelstart = panel.PointToScreen(Point.Empty);
 
                                   // ReSharper disable once UnusedVariable
                                   Size parentsize = parent.Size, panelsize = panel.Size;
@@ -1161,7 +1166,7 @@ namespace AddinRibbon.EInvoice
       _free.Name = "_free";
       _free.Size = new Size(17, 25);
       _free.TabIndex = 1;
-      _free.Text = @"\uD800\uDF3A";
+      _free.Text = "\uD800\uDF3A";
       // 
       // _more
       // 
