@@ -81,14 +81,15 @@ namespace AddinRibbon.Native
 				children = new List<AccessibleNode>() /* Empty always works */;
 				if (ChildCount() > 0)
 				{
-					Accessibility.IAccessible[] children = new Accessibility.IAccessible[ChildCount()];
-					// The HRESULT and the returned count are ignored; slots the call does not fill
-					// stay null and are still wrapped as children.
-					AccessibleChildren(accessible, 0, ChildCount(), children, out _);
+					object[] children = new object[ChildCount()];
+					// Only the returned slots are read, and only entries that are accessible objects
+					// are wrapped; simple child ids and empty slots are skipped.
+					AccessibleChildren(accessible, 0, ChildCount(), children, out int returned);
 
-					foreach (Accessibility.IAccessible child in children)
+					for (int i = 0; i < returned; i++)
 					{
-						this.children.Add(new AccessibleNode(child, this));
+						if (children[i] is Accessibility.IAccessible child)
+							this.children.Add(new AccessibleNode(child, this));
 					}
 				}
 			}
