@@ -447,8 +447,8 @@ namespace AddinRibbon.Native
 				File.Move(file, newPath);
 			}
 
-			// The replacement acts on the full path, not only on the file name.
-			var outputName = pattern.Replace(result.GetPdfPath(), StringTable.Text348());
+			// The replacement acts on the file name only, not on the directory part.
+			var outputName = pattern.Replace(Path.GetFileName(result.GetPdfPath()), StringTable.Text348());
 			result.SetPdfPath(Path.Combine(Path.GetDirectoryName(result.GetPdfPath()), outputName));
 
 			ProcessStartInfo startInfo = new ProcessStartInfo
@@ -460,7 +460,11 @@ namespace AddinRibbon.Native
 			};
 			// Waiting keeps the worker, and so the progress dialog, open until the tool has
 			// finished with the renamed files.
-			Process.Start(startInfo).WaitForExit();
+			using (var process = Process.Start(startInfo))
+			{
+				process.StandardOutput.ReadToEnd();
+				process.WaitForExit();
+			}
 		}
 
 		/// <summary>
