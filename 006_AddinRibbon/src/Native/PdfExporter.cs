@@ -131,7 +131,7 @@ namespace AddinRibbon.Native {
         if (string.IsNullOrEmpty(result.GetPdfPath())) {
           result.SetPdfPath(options.GetBrewerAddIn().GetPDF(
               result.GetTempFolder(),
-              options.GetHasInputFile()
+              options.GetHasInputFile() && options.GetInputFiles().Count > 0
                   ? options.GetInputFiles().First().Item1
                   : StringTable.Text1()));
         }
@@ -213,7 +213,7 @@ namespace AddinRibbon.Native {
       // the temp folder.
       result.SetExtraText(options.GetBrewerAddIn().GetPDF(
           result.GetTempFolder(),
-          options.GetHasInputFile()
+          options.GetHasInputFile() && options.GetInputFiles().Count > 0
               ? options.GetInputFiles().First().Item1
               : StringTable.Text1()));
       result.SetPdfPath(Path.Combine(result.GetTempFolder(), result.GetFileName() + StringTable.Text360()));
