@@ -78,7 +78,7 @@ namespace AddinRibbon
         {
             try
             {
-                Path.GetDirectoryName(addIn.GetName(StringTable.Text1())).EndsWith(StringTable.GetString524());
+                return Path.GetDirectoryName(addIn.GetName(StringTable.Text1())).EndsWith(StringTable.GetString524());
             }
             catch
             {
@@ -875,6 +875,9 @@ namespace AddinRibbon
                         case EInvoiceFormat.XRechnung231:
                             selected = Control.Id == StringTable.GetString595() || Control.Id == StringTable.GetString589();
                             break;
+                        case EInvoiceFormat.XRechnung302:
+                            selected = Control.Id == StringTable.GetString595() || Control.Id == StringTable.GetString587();
+                            break;
                         case EInvoiceFormat.FacturXBasic:
                             selected = Control.Id == StringTable.GetString596() || Control.Id == StringTable.GetString590();
                             break;
@@ -912,11 +915,13 @@ namespace AddinRibbon
             ribbonUi.InvalidateControl(StringTable.GetString594());
             ribbonUi.InvalidateControl(StringTable.GetString582());
             ribbonUi.InvalidateControl(StringTable.GetString584());
+            ribbonUi.InvalidateControl(StringTable.GetString585());
             ribbonUi.InvalidateControl(StringTable.GetString595());
             ribbonUi.InvalidateControl(StringTable.GetString586());
             ribbonUi.InvalidateControl(StringTable.GetString598());
             ribbonUi.InvalidateControl(StringTable.GetString588());
             ribbonUi.InvalidateControl(StringTable.GetString589());
+            ribbonUi.InvalidateControl(StringTable.GetString587());
             ribbonUi.InvalidateControl(StringTable.GetString599());
             ribbonUi.InvalidateControl(StringTable.GetString596());
             ribbonUi.InvalidateControl(StringTable.GetString590());
