@@ -147,6 +147,7 @@ namespace AddinRibbon.Utils
         {
             // Creates a bitmap and gets it's graphics context
             var bmp = new Bitmap(picProgress.Width, picProgress.Height);
+            var oldImage = picProgress.Image;
             using (Graphics graph = Graphics.FromImage(bmp))
             {
                 // Sets various properties that affect graphic quality
@@ -158,7 +159,7 @@ namespace AddinRibbon.Utils
                 graph.TextRenderingHint = TextRenderingHint.AntiAliasGridFit;
 
                 // Fraction of the steps that are done
-                float aux = (float)this.CurrentStep / this.TotalSteps;
+                float aux = this.TotalSteps == 0 ? 0f : (float)this.CurrentStep / this.TotalSteps;
 
                 int width; // set width to the img width (square aspect ratio)
                 // Uses the smaller side so that the ring stays circular.
@@ -184,18 +185,22 @@ namespace AddinRibbon.Utils
 
                 // This part writes the percentage and the step counters
                 string Percentage = string.Format("{0}%", (int)(aux * 100));
-                var fontPercentage = new Font("Microsoft JhengHei UI", 16);
-
-                var orgPercentage = graph.MeasureString(Percentage, fontPercentage);
-                graph.DrawString(Percentage, fontPercentage, new SolidBrush(this.ForeColor), Convert.ToInt32((width / 2) - (orgPercentage.Width / 2)), Convert.ToInt32((height / 2) - (orgPercentage.Height * 0.75)));
+                using (var fontPercentage = new Font("Microsoft JhengHei UI", 16))
+                using (var brushPercentage = new SolidBrush(this.ForeColor))
+                {
+                    var orgPercentage = graph.MeasureString(Percentage, fontPercentage);
+                    graph.DrawString(Percentage, fontPercentage, brushPercentage, Convert.ToInt32((width / 2) - (orgPercentage.Width / 2)), Convert.ToInt32((height / 2) - (orgPercentage.Height * 0.75)));
+                }
                 string Counters = string.Format("Procesado {0}/{1}", this.CurrentStep, this.TotalSteps);
-                var fontCounters = new Font("Microsoft JhengHei UI", 12, FontStyle.Regular);
-
-                var orgCounters = graph.MeasureString(Counters, fontCounters);
-                graph.DrawString(Counters, fontCounters, Brushes.Gray, Convert.ToInt32((width / 2) - (orgCounters.Width / 2)), Convert.ToInt32(((height * 3 / 4) - (orgCounters.Height * 0.9))));
+                using (var fontCounters = new Font("Microsoft JhengHei UI", 12, FontStyle.Regular))
+                {
+                    var orgCounters = graph.MeasureString(Counters, fontCounters);
+                    graph.DrawString(Counters, fontCounters, Brushes.Gray, Convert.ToInt32((width / 2) - (orgCounters.Width / 2)), Convert.ToInt32(((height * 3 / 4) - (orgCounters.Height * 0.9))));
+                }
             }
             // APPLYING
             picProgress.Image = bmp;
+            oldImage?.Dispose();
         }
 
         protected override void Dispose(bool disposing)
