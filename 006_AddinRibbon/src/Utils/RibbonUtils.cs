@@ -96,7 +96,10 @@ namespace AddinRibbon.Utils
 				var TempBitmap = new Bitmap( ActiveBitmap.Width, ActiveBitmap.Height );
 				using( Graphics g = Graphics.FromImage( TempBitmap ) )
 				{
-					g.FillEllipse( new SolidBrush( System.Drawing.ColorTranslator.FromHtml( BacktroundEllipseColor ) ), 0, 0, ActiveBitmap.Width, ActiveBitmap.Height );
+					using( var EllipseBrush = new SolidBrush( System.Drawing.ColorTranslator.FromHtml( BacktroundEllipseColor ) ) )
+					{
+						g.FillEllipse( EllipseBrush, 0, 0, ActiveBitmap.Width, ActiveBitmap.Height );
+					}
 					g.DrawImage( ActiveBitmap, new System.Drawing.Rectangle( 0, 0, ActiveBitmap.Width, ActiveBitmap.Height ) );
 				}
 
