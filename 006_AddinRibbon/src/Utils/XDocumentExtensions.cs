@@ -29,7 +29,7 @@ namespace AddinRibbon.Utils
 		{
 			// Each node of B is compared against every element of A, with recursion, so cost grows
 			// with both tree sizes.
-			foreach( XElement ElementBDescendant in ElementB.DescendantNodes() )
+			foreach( XElement ElementBDescendant in ElementB.DescendantNodes().OfType<XElement>() )
 			{
 				bool MatchFound = false;
 				foreach( var ElementADescendant in ElementA.Descendants() )
