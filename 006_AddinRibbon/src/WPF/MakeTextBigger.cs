@@ -87,9 +87,12 @@ namespace AddinRibbon.WPF
         {
             try
             {
-                RegistryKey regKey = Registry.CurrentUser.OpenSubKey(StringTable.Text24(), false);
-                // A missing key throws on regKey and lands in the catch, which returns 1.
-                int? scaleFactor = (int?)regKey.GetValue(StringTable.Text25(), null);
+                int? scaleFactor;
+                using (RegistryKey regKey = Registry.CurrentUser.OpenSubKey(StringTable.Text24(), false))
+                {
+                    // A missing key throws on regKey and lands in the catch, which returns 1.
+                    scaleFactor = (int?)regKey.GetValue(StringTable.Text25(), null);
+                }
                 if (scaleFactor.HasValue)
                 {
                     double ret = scaleFactor.Value / 100.0;
@@ -161,9 +164,9 @@ namespace AddinRibbon.WPF
         /// </summary>
         public object Convert(object Value, Type TargetType, object Parameter, CultureInfo Culture)
         {
-            // Parsing uses the current culture, so a decimal separator in the parameter depends on
-            // the user's locale.
-            if (Parameter is string P && double.TryParse(P, out double val))
+            // Parsing uses the invariant culture, so a decimal separator in the parameter is always
+            // a dot, whatever the user's locale.
+            if (Parameter is string P && double.TryParse(P, NumberStyles.Float, CultureInfo.InvariantCulture, out double val))
             {
                 return val * ScaleFactor;
             }
