@@ -89,14 +89,18 @@ namespace AddinRibbon {
                 // The percentage sits slightly above the centre and the step count near three
                 // quarters of the height, so the two lines stack inside the ring.
                 G.DrawString(progressText, progressTextFont, Brushes.Black, Convert.ToInt32(Width / 2 - progressSize.Width / 2), Convert.ToInt32(Height / 2 - progressSize.Height * 0.75));
+                progressTextFont.Dispose();
 
                 var stepText = $"{CurrentStep}/{TotalSteps}";
                 var stepTextFont = new Font("Segoe UI", 12, FontStyle.Regular);
                 var stepSize = G.MeasureString(stepText, stepTextFont);
                 G.DrawString(stepText, stepTextFont, Brushes.Gray, Convert.ToInt32(Width / 2 - stepSize.Width / 2), Convert.ToInt32(Height * 3 / 4 - stepSize.Height * 0.9));
+                stepTextFont.Dispose();
             }
             // Each update replaces the image with a newly created bitmap.
+            var OldImage = ProgressCircle.Image;
             ProgressCircle.Image = Bitmap;
+            OldImage?.Dispose();
         }
 	}
 }
