@@ -61,16 +61,16 @@ namespace AddinRibbon {
             g.FillRectangle(Brushes.White, e.Bounds);
             // The border rectangle is one pixel smaller so that its right and bottom edges fall
             // inside the bounds.
-            g.DrawRectangle(new Pen(Brushes.LightGray, 1f), new Rectangle(e.Bounds.X, e.Bounds.Y, e.Bounds.Width - 1, e.Bounds.Height - 1));
+            g.DrawRectangle(Pens.LightGray, new Rectangle(e.Bounds.X, e.Bounds.Y, e.Bounds.Width - 1, e.Bounds.Height - 1));
 
             var Origin = new PointF(e.Bounds.X + TitleMarging, e.Bounds.Y + TitleMarging);
             var Area = new RectangleF(Origin, TitleSize);
-            g.DrawString(Title, TitleFont, Brushes.DimGray, Area);
+            TextRenderer.DrawText(g, Title, TitleFont, Rectangle.Round(Area), Color.DimGray, TextFormatFlags.WordBreak);
 
             // The body starts one margin below the bottom of the title area.
             var BodyOrigin = new PointF(e.Bounds.X + BodyMarging, Area.Y + Area.Height + BodyMarging);
             var BodyArea = new RectangleF(BodyOrigin, BodySize);
-            g.DrawString(Body, BodyFont, Brushes.DimGray, BodyArea);
+            TextRenderer.DrawText(g, Body, BodyFont, Rectangle.Round(BodyArea), Color.DimGray, TextFormatFlags.WordBreak);
         }
 
         /// <summary>
