@@ -183,7 +183,7 @@ namespace AddinRibbon
 
             //TranslateCache
             ErrorTypeTranslationCache.Add(EInvoiceErrorType.InvalidDate, Manager.GetString("ZUGFeRDErrorINVALID_DATE"));
-            ErrorTypeTranslationCache.Add(EInvoiceErrorType.InvalidMoney, Manager.GetString("ZUGFeRDErrorINVALID_BIC"));
+            ErrorTypeTranslationCache.Add(EInvoiceErrorType.InvalidMoney, Manager.GetString("ZUGFeRDErrorINVALID_MONEY"));
             ErrorTypeTranslationCache.Add(EInvoiceErrorType.InvalidTaxPercent, Manager.GetString("ZUGFeRDErrorINVALID_TAX_PERCENT"));
             ErrorTypeTranslationCache.Add(EInvoiceErrorType.InvalidPostCode, Manager.GetString("ZUGFeRDErrorINVALID_POSTCODE"));
             ErrorTypeTranslationCache.Add(EInvoiceErrorType.InvalidCountry, Manager.GetString("ZUGFeRDErrorINVALID_COUNTRY"));
