@@ -14,7 +14,7 @@ namespace AddinRibbon {
     public class EInvoiceErrorManager {
         public event EventHandler Finish = (e, a) => { };
         /// <summary>
-        /// This is the index of the error currently shown. Start does not reset it.
+        /// This is the index of the error currently shown. Start resets it to the first error.
         /// </summary>
         private int Pointer = 0;
         private List<EInvoiceError> Errors;
@@ -84,6 +84,7 @@ namespace AddinRibbon {
 
             // Sorting happens here, so errors added in any order are shown by Order.
             Errors.Sort();
+            Pointer = 0;
 
             var Error = Errors[Pointer];
             Error.SelectHostPanel();
