@@ -35,9 +35,16 @@ namespace AddinRibbon
 
         public static void LogShutdown()
         {
-            // Only clears the file name so RawLog returns before writing; the open writer stays
-            // open.
-            LogFile = null;
+            // Clears the file name so RawLog returns before writing, and closes the open writer.
+            lock (Mutex)
+            {
+                LogFile = null;
+                if (Writer != null)
+                {
+                    Writer.Dispose();
+                    Writer = null;
+                }
+            }
         }
 
         public static void LogInfo(params string[] Message)
@@ -132,6 +139,7 @@ namespace AddinRibbon
         /// </summary>
         public static void TrimLogFile(int Size = MaxLogSize)
         {
+            lock (Mutex)
             try
             {
                 Writer.Dispose();
