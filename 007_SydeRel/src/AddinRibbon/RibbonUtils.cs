@@ -42,7 +42,10 @@ namespace AddinRibbon
 				ShadedImage = new Bitmap(bitmap.Width, bitmap.Height);
 				using (Graphics g = Graphics.FromImage(ShadedImage))
 				{
-					g.FillEllipse(new SolidBrush(ColorTranslator.FromHtml(BacktroundEllipseColor)), 0, 0, bitmap.Width, bitmap.Height);
+					using (SolidBrush brush = new SolidBrush(ColorTranslator.FromHtml(BacktroundEllipseColor)))
+					{
+						g.FillEllipse(brush, 0, 0, bitmap.Width, bitmap.Height);
+					}
 					g.DrawImage(bitmap, new Rectangle(0, 0, bitmap.Width, bitmap.Height));
 				}
 			}
