@@ -21,7 +21,7 @@ namespace SydeRel
 
         public override void Hide()
         {
-            // Floating check boxes get no mask here, so Hide and Show do nothing for them.
+            // Floating check boxes get no mask here, so Hide and Show leave them to the base class.
             if (Inlined)
             {
                 // Overriding Hide bypasses the base closure, so inlined check boxes are masked
@@ -35,6 +35,10 @@ namespace SydeRel
                 HideMask.Width = CheckSideLength;
                 HideMask.Height = LineHeight;
             }
+            else
+            {
+                base.Hide();
+            }
         }
 
         public override void Show()
@@ -42,6 +46,10 @@ namespace SydeRel
             if (Inlined)
             {
                 HideMask?.Delete();
+            }
+            else
+            {
+                base.Show();
             }
         }
 
