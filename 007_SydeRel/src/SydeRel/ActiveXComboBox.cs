@@ -14,9 +14,9 @@ namespace SydeRel
 
         public ActiveXComboBox(Word.OLEFormat OLE, bool Inlined) : base(OLE, Inlined)
         {
-            if ((OLE.Object as dynamic).TextColumn != -1)
+            if ((OLE.Object as dynamic).TextColumn > 0)
             {
-                TextColumn = (OLE.Object as dynamic).TextColumn;
+                TextColumn = (OLE.Object as dynamic).TextColumn - 1;
             }
         }
 
