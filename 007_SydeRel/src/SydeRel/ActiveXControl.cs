@@ -129,7 +129,7 @@ namespace SydeRel
             Control.PageWidth = Document.PageSetup.PageWidth;
             // Floating shapes are hidden by toggling visibility rather than masked.
             Control.CustomHide = () => { Shape.Visible = Office.MsoTriState.msoFalse; };
-            Control.CustomShow = () => { Shape.Visible = Office.MsoTriState.msoCTrue; };
+            Control.CustomShow = () => { Shape.Visible = Office.MsoTriState.msoTrue; };
 
             return Control;
         }
