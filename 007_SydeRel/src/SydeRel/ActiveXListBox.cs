@@ -16,9 +16,9 @@ namespace SydeRel
         public ActiveXListBox(OLEFormat OLE, bool Inlined) : base(OLE, Inlined)
         {
             // Get the items
-            if (OLE.Object.TextColumn != -1)
+            if (OLE.Object.TextColumn > 0)
             {
-                TextColumn = OLE.Object.TextColumn;
+                TextColumn = OLE.Object.TextColumn - 1;
             }
 
             // With ListCount 0 the option list stays empty.
