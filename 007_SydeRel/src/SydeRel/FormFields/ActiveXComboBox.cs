@@ -12,10 +12,10 @@ namespace SydeRel.FormFields
     public ActiveXComboBox(OLEFormat OLE, Boolean Inlined) :
       base(OLE, Inlined)
     {
-      // TextColumn stays 0 unless the control reports a column other than -1, so choices then come
+      // TextColumn stays 0 unless the control reports a one-based column above 0, so choices then come
       // from the first column.
-      if (OLEObj.textColumn != -1)
-        TextColumn = OLEObj.textColumn;
+      if (OLEObj.textColumn > 0)
+        TextColumn = OLEObj.textColumn - 1;
     }
 
     public override List<JSONObject> GetPDFRepresentation()
