@@ -87,7 +87,7 @@ namespace SydeRel.FormFields
 			if (isMulitline)
 				flags.Add (Mtf.sa.lZ ());
 			
-			if (!string.IsNullOrEmpty (OLEObj.AutoSize))
+			if (OLEObj.AutoSize == true)
 				flags.Add (Mtf.sa.MA ());
 
 			JSONObject field = new JSONObject ();
