@@ -157,11 +157,11 @@ namespace SydeRel.FormFields
                     {
                         float PageWidth = Document.PageSetup.PageWidth;
 
-                        // Margin alignment only adds the margin when the shape was originally
-                        // anchored to the page; otherwise it is taken as the page edge.
+                        // Margin alignment only adds the margin when the shape was not originally
+                        // anchored to the page; page-anchored shapes align to the page edge.
                         if (Left == -999998) // Screen.LeftMargin
                         {
-                            if (OldRelativeHorizontalPosition == WdRelativeHorizontalPosition.wdRelativeHorizontalPositionPage)
+                            if (OldRelativeHorizontalPosition != WdRelativeHorizontalPosition.wdRelativeHorizontalPositionPage)
                             {
                                 Left = Document.PageSetup.LeftMargin;
                             }
@@ -178,7 +178,7 @@ namespace SydeRel.FormFields
                         }
                         else if (Left == -999996) // Screen.RightMargin
                         {
-                            if (OldRelativeHorizontalPosition == WdRelativeHorizontalPosition.wdRelativeHorizontalPositionPage)
+                            if (OldRelativeHorizontalPosition != WdRelativeHorizontalPosition.wdRelativeHorizontalPositionPage)
                             {
                                 // Right margin: 612pt page, 100pt shape, 72pt margin gives 612 -
                                 // 100 - 72 = 440.
@@ -202,7 +202,7 @@ namespace SydeRel.FormFields
 
                         if (Top == -999999) // Screen.TopMargin
                         {
-                            if (OldRelativeVerticalPosition == WdRelativeVerticalPosition.wdRelativeVerticalPositionPage)
+                            if (OldRelativeVerticalPosition != WdRelativeVerticalPosition.wdRelativeVerticalPositionPage)
                             {
                                 Top = Document.PageSetup.TopMargin;
                             }
@@ -217,7 +217,7 @@ namespace SydeRel.FormFields
                         }
                         else if (Top == -999997) // Screen.BottomMargin
                         {
-                            if (OldRelativeVerticalPosition == WdRelativeVerticalPosition.wdRelativeVerticalPositionPage)
+                            if (OldRelativeVerticalPosition != WdRelativeVerticalPosition.wdRelativeVerticalPositionPage)
                             {
                                 Top = PageHeight - Shape.Height - Document.PageSetup.BottomMargin;
                             }
