@@ -4,6 +4,7 @@ using SydeRel.Utils;
 using DocumentFormat.OpenXml.Wordprocessing;
 using Microsoft.Office.Interop.Word;
 using System;
+using System.Collections.Generic;
 
 namespace SydeRel.FormFields
 {
@@ -19,22 +20,29 @@ namespace SydeRel.FormFields
             // and temporarily moves shapes.
             App.ScreenUpdating = false;
 
-            bool HideFieldCodesEnabled = Window.View.ShowFieldCodes;
-            // Field codes are hidden during collection so positions are measured on the displayed
-            // field results, then restored.
-            if(HideFieldCodesEnabled)
+            bool HideFieldCodesEnabled = false;
+            List<FormControl> Controls;
+            try
             {
-                Window.View.ShowFieldCodes = false;
+                HideFieldCodesEnabled = Window.View.ShowFieldCodes;
+                // Field codes are hidden during collection so positions are measured on the
+                // displayed field results, then restored, also when collecting fails.
+                if(HideFieldCodesEnabled)
+                {
+                    Window.View.ShowFieldCodes = false;
+                }
+
+                Controls = FormControl.CollectControls(Window.Document, CheckBoxStyle, DocumentUtils.IsRTFOrCompatibilityMode(App, Window.Document));
             }
-
-            var Controls = FormControl.CollectControls(Window.Document, CheckBoxStyle, DocumentUtils.IsRTFOrCompatibilityMode(App, Window.Document));
-
-            if(HideFieldCodesEnabled)
+            finally
             {
-                Window.View.ShowFieldCodes = true;
-            }
+                if(HideFieldCodesEnabled)
+                {
+                    Window.View.ShowFieldCodes = true;
+                }
 
-            App.ScreenUpdating = true;
+                App.ScreenUpdating = true;
+            }
 
             SimpleJSON.JSONNode Form = new SimpleJSON.JSONObject();
             var Redact = new SimpleJSON.JSONArray();
