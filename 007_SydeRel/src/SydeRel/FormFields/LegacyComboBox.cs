@@ -37,10 +37,16 @@ namespace SydeRel.FormFields
             };
 
             JSONArray Opt = new JSONArray();
+            int SelectedIndex = DropDown.Value;
+            string Selected = "";
             // Options are kept in Word's list-entry order.
             foreach (Microsoft.Office.Interop.Word.ListEntry Entry in DropDown.ListEntries)
             {
                 Opt.Add(Entry.Name);
+                if (Entry.Index == SelectedIndex)
+                {
+                    Selected = Entry.Name;
+                }
             }
 
             JSONObject Widget = new JSONObject
@@ -50,6 +56,7 @@ namespace SydeRel.FormFields
                 ["T"] = Name,
                 ["Ff"] = Ff,
                 ["Opt"] = Opt,
+                ["V"] = Selected,
                 ["Kids"] = new JSONArray { Annot }
             };
 
