@@ -76,7 +76,7 @@ namespace SydeRel
 					CheckEnd = Int32.MaxValue;
 				}
 
-				if (CheckStart < 0 || CheckStart > End)
+				if (CheckStart < 1 || CheckStart > End)
 				{
 					CheckStart = 1;
 					this.FromText.Text = "1";
