@@ -87,7 +87,8 @@ namespace SydeRel
             // arrives here.
             if(PageIndex + 1 == PageIndexMax)
             {
-                CurrentControl.ExecuteAction();
+                if (CurrentControl != null)
+                    CurrentControl.ExecuteAction();
                 Finished = true;
                 Close();
                 return;
