@@ -28,11 +28,13 @@ namespace SydeRel.UA.ObjectInspector
 		{
 			this.Hyperlink = Hyperlink;
 
-			// The text box is not filled from this value, so it opens empty. Ready stays false
-			// until the user types non-blank text.
+			// The text box is filled from this value, so it opens with the current text. Ready stays
+			// false while the text is blank.
 			OriginalTextToDisplay = Hyperlink.TextToDisplay;
 
 			InitializeComponent();
+
+			HyperlinkTextToDisplay.Text = OriginalTextToDisplay;
 		}
 
 		public override void Customize(CustomResourceManager ResourceManager)
