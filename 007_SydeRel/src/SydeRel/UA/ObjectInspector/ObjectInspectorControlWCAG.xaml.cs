@@ -375,6 +375,7 @@ namespace SydeRel.UA.ObjectInspector
             {
                 try
                 {
+                    BrewerProcess.WaitForExit();
                     TCS.SetResult(CollectedResult.ToString());
                 }
                 finally
@@ -428,6 +429,7 @@ namespace SydeRel.UA.ObjectInspector
                 // Remove generated temporal document when done.
                 try
                 {
+                    BrewerProcess.WaitForExit();
                     TCS.SetResult(CollectedResult.ToString());
                 }
                 finally
@@ -653,6 +655,10 @@ namespace SydeRel.UA.ObjectInspector
                 while (Curr != null)
                 {
                     var Next = Curr.Next(Word.WdUnits.wdParagraph);
+                    if (Next == null)
+                    {
+                        break;
+                    }
 
                     var HorPos = (int)Next.Information[Word.WdInformation.wdHorizontalPositionRelativeToPage];
                     var VerPos = (int)Next.Information[Word.WdInformation.wdVerticalPositionRelativeToPage];
