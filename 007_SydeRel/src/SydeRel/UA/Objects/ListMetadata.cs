@@ -82,7 +82,7 @@ namespace SydeRel.UA.Objects
                     }
                     else
                     {
-                        NewSymbols.Add(Symbol.Item1, Symbol.Item2);
+                        NewSymbols.Add(Symbol.Item1, new List<string>(Symbol.Item2));
                     }
                 }
             }
