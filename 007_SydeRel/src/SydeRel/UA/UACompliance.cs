@@ -266,15 +266,24 @@ namespace SydeRel.UA
                     {
                         foreach (var Run in Runs)
                         {
-                            if (Run.RunProperties.Languages.Val != null)
+                            try
                             {
-                                // Val takes precedence. The East Asian language is used only for
-                                // runs that have no Val, and the HashSet keeps each culture once.
-                                Result.Add(CultureInfo.GetCultureInfo(Run.RunProperties.Languages.Val.ToString()));
+                                if (Run.RunProperties.Languages.Val != null)
+                                {
+                                    // Val takes precedence. The East Asian language is used only
+                                    // for runs that have no Val, and the HashSet keeps each culture
+                                    // once.
+                                    Result.Add(CultureInfo.GetCultureInfo(Run.RunProperties.Languages.Val.ToString()));
+                                }
+                                else if (Run.RunProperties.Languages.EastAsia != null)
+                                {
+                                    Result.Add(CultureInfo.GetCultureInfo(Run.RunProperties.Languages.EastAsia.ToString()));
+                                }
                             }
-                            else if (Run.RunProperties.Languages.EastAsia != null)
+                            catch (CultureNotFoundException)
                             {
-                                Result.Add(CultureInfo.GetCultureInfo(Run.RunProperties.Languages.EastAsia.ToString()));
+                                // A language tag that names no culture is left out; the other
+                                // runs are still read.
                             }
                         }
                     }
@@ -358,11 +367,11 @@ namespace SydeRel.UA
                             {
                                 foreach (InlineShape InlineShape in Shape.TextFrame.TextRange.InlineShapes)
                                 {
-                                    if (InlineShape.Type == WdInlineShapeType.wdInlineShapePicture && !PInvokeInterop.GetDecorative(InlineShape) && string.IsNullOrWhiteSpace(InlineShape.AlternativeText))
+                                    if (InlineShape.Type == WdInlineShapeType.wdInlineShapePicture && !GetDecorativeOrFalse(InlineShape) && string.IsNullOrWhiteSpace(InlineShape.AlternativeText))
                                     {
                                         Dispatcher.Invoke(new Action(() =>
                                         {
-                                            Pages.Add(new SydeRel.UA.ObjectInspector.ObjectInspectorControlChart(InlineShape));
+                                            Pages.Add(new SydeRel.UA.ObjectInspector.ObjectInspectorControlImage(InlineShape));
                                         }));
                                     }
                                 }
@@ -376,6 +385,18 @@ namespace SydeRel.UA
                             break;
                         }
                 }
+            }
+        }
+
+        private static bool GetDecorativeOrFalse(InlineShape InlineShape)
+        {
+            try
+            {
+                return PInvokeInterop.GetDecorative(InlineShape);
+            }
+            catch
+            {
+                return false;
             }
         }
 
@@ -467,7 +488,9 @@ namespace SydeRel.UA
                     }
                 }
 
-                level_before = currentOutlineLevel;
+                // Body text does not change the level the next heading is compared with.
+                if (currentOutlineLevel != (int)WdOutlineLevel.wdOutlineLevelBodyText)
+                    level_before = currentOutlineLevel;
             }
             while ((headerFind = headerFind.GoTo(Microsoft.Office.Interop.Word.WdGoToItem.wdGoToHeading, Microsoft.Office.Interop.Word.WdGoToDirection.wdGoToNext)).Start != firstHeaderStart);
             return Pages;
@@ -515,7 +538,9 @@ namespace SydeRel.UA
                     }
                 }
 
-                level_before = currentOutlineLevel;
+                // Body text does not change the level the next heading is compared with.
+                if (currentOutlineLevel != (int)WdOutlineLevel.wdOutlineLevelBodyText)
+                    level_before = currentOutlineLevel;
             }
             // Reached only when neither scan saw a paragraph with an outline level other than body
             // text.
