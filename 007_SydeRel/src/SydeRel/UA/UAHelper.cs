@@ -25,10 +25,9 @@ namespace SydeRel.UA
         {
             public int Compare(Point A, Point B)
             {
-                // Ordering is by Y only when A is above B. Otherwise X decides, so this is not a
-                // strict total order across lines.
+                // Ordering is by Y first, and X decides between points with the same Y.
                 if (A == B) return 0;
-                else if (A.Y < B.Y) return -1;
+                else if (A.Y != B.Y) return A.Y.CompareTo(B.Y);
                 else return A.X.CompareTo(B.X);
             }
         }
@@ -393,7 +392,8 @@ namespace SydeRel.UA
                         }
 
                         // When the following paragraph is not a list item, the current group is
-                        // closed before this entry is added, so this entry begins the next group.
+                        // closed after this entry is added, so the next entry begins a new group.
+                        Metadata.AddEntry(ParagraphPageIndex, Text);
                         Word.Range Next = Range.Next(Word.WdUnits.wdParagraph);
                         if (Next == null)
                         {
@@ -405,8 +405,6 @@ namespace SydeRel.UA
                             Result.Add(Metadata);
                             Metadata = new ListMetadata();
                         }
-
-                        Metadata.AddEntry(ParagraphPageIndex, Text);
                     }
 
                     // Adds the final group, which is never closed inside the loop.
@@ -877,8 +875,8 @@ namespace SydeRel.UA
                 Result.Add(new FootnoteAddinRecord
                 {
                     Kind = typeof(Word.Footnote),
-                    FootnotePage = F.Reference.Information[Word.WdInformation.wdActiveEndPageNumber],
-                    ReferencePage = Target.Information[Word.WdInformation.wdActiveEndPageNumber],
+                    FootnotePage = Target.Information[Word.WdInformation.wdActiveEndPageNumber],
+                    ReferencePage = F.Reference.Information[Word.WdInformation.wdActiveEndPageNumber],
                     Reference = new Point(Convert.ToDouble(F.Reference.Information[Word.WdInformation.wdHorizontalPositionRelativeToPage]) + 1, Convert.ToDouble(F.Reference.Information[Word.WdInformation.wdVerticalPositionRelativeToPage]) + 1),
                     Footnote = new Point(Convert.ToDouble(Target.Information[Word.WdInformation.wdHorizontalPositionRelativeToPage]) + 1, Convert.ToDouble(Target.Information[Word.WdInformation.wdVerticalPositionRelativeToPage]) + 1)
                 });
