@@ -152,7 +152,7 @@ namespace SydeRel
                         }
                         return false;
                     }
-                    else
+                    else if (newLevel != 10)
                     {
                         // Going back up to a higher level, for example H3 to H1, is allowed and
                         // resets the baseline.
