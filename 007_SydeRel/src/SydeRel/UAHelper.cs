@@ -32,7 +32,7 @@ namespace SydeRel
                     // Collapsed ranges are used so that the page reported is that of the exact
                     // start point, not the end of the whole paragraph.
                     dynamic firstPart = Document.Range(paragraph.Range.Start, paragraph.Range.Start);
-                    dynamic secondPart = SafeEnd(Document, paragraph.Range);
+                    dynamic secondPart = SafeEnd(Document, Document.Range(paragraph.Range.Start, paragraph.Range.End - 1));
                     int firstPartStartPageNumber = firstPart.Information[WdInformation.wdActiveEndPageNumber];
                     int secondPartEndPageNumber = secondPart.Information[WdInformation.wdActiveEndPageNumber];
                     if (firstPartStartPageNumber != secondPartEndPageNumber)
