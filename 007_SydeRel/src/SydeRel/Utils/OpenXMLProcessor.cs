@@ -16,7 +16,7 @@ namespace SydeRel.Utils
 
         /// <summary>
         /// Converts an Open XML measurement string to points. A value with a recognised unit suffix
-        /// is scaled by that unit's divisor. A value with no recognised unit is taken as twentieths
+        /// is scaled by that unit's factor. A value with no recognised unit is taken as twentieths
         /// of a point, so "1440" gives 72.
         /// </summary>
         private static float ValueToPoints(string Value)
@@ -37,15 +37,15 @@ namespace SydeRel.Utils
                         break;
 
                     case Units.CM:
-                        parsedValue /= 182.88f;
+                        parsedValue *= 72f / 2.54f;
                         break;
 
                     case Units.IN:
-                        parsedValue /= 72f;
+                        parsedValue *= 72f;
                         break;
 
                     case Units.MM:
-                        parsedValue /= 1828.8f;
+                        parsedValue *= 72f / 25.4f;
                         break;
                 }
             }
