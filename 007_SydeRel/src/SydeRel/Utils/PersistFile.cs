@@ -46,9 +46,8 @@ namespace SydeRel.Utils
                     ).SelectedItems.Item(1);
 
                     Application.ActiveDocument.SaveAs2(fullFileName);
-                    // File.Copy without overwrite throws if the output file already exists, and
-                    // that exception is not caught here.
-                    File.Copy(fullFileName, outputFilename);
+                    // File.Copy with overwrite replaces the output file if it already exists.
+                    File.Copy(fullFileName, outputFilename, true);
                 }
                 else
                 {
