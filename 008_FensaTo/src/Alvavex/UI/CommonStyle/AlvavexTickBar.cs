@@ -13,10 +13,10 @@ namespace Alvavex.UI.CommonStyle
         protected override void OnRender(DrawingContext dc)
         {
             int range = (int)(Maximum - Minimum);
-            // The count rounds up when the range is not a multiple of the step, the loop includes
+            // The count is the number of whole steps in the range, the loop includes
             // count, and spacing is cut to whole pixels. With Minimum 0, Maximum 10, TickFrequency
             // 2 and width 200, count is 5 and spacing is 40, giving six dots at 0, 40, …, 200.
-            int count = range % TickFrequency == 0 ? (int)(range / TickFrequency) : (int)(range / TickFrequency) + 1;
+            int count = (int)(range / TickFrequency);
             int spacing = (int)(ActualWidth * TickFrequency / range);
             Brush brush = Fill;
             Pen pen = new Pen(brush, 0.5);
