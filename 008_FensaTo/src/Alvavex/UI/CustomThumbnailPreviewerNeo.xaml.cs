@@ -413,7 +413,11 @@ namespace Alvavex.UI
             tPreview.OnPropertyChanged("CustomPageCountProvider");
 
             // Removing before adding keeps the handler from being attached twice when the callback
-            // runs again for the same collection. A replaced collection keeps its old handler.
+            // runs again for the same collection. A replaced collection has its handler removed.
+            if (e.Property == AppendPagesProperty && e.OldValue is ObservableCollection<string> oldPages)
+            {
+                oldPages.CollectionChanged -= tPreview.AppendPagesCollectionChanged;
+            }
             if (tPreview.AppendPages != null)
             {
                 tPreview.AppendPages.CollectionChanged -= tPreview.AppendPagesCollectionChanged;
@@ -601,7 +605,7 @@ namespace Alvavex.UI
         {
             // Builds the argument from the displayed directory and file name, the same parts
             // OpenFileMouseDown joins.
-            Process.Start("explorer.exe", @"\" + PathDirectory + @"\" + PathFilename + @"\");
+            Process.Start("explorer.exe", "/select,\"" + PathDirectory + @"\" + PathFilename + "\"");
         }
 
         private void OpenFileMouseDown(object sender, MouseButtonEventArgs e)
@@ -625,9 +629,10 @@ namespace Alvavex.UI
             {
                 return;
             }
+            AlvavexPdfToolbox2Job CountJob = null;
             try
             {
-                AlvavexPdfToolbox2Job CountJob = new AlvavexPdfToolbox2Job();
+                CountJob = new AlvavexPdfToolbox2Job();
                 // Appended files are joined to the main file as one comma-separated input, each
                 // one escaped on its own.
                 string Input = AlvavexPdfToolbox2.EscapeInputFilename(this.FilePath);
@@ -655,14 +660,17 @@ namespace Alvavex.UI
                 }
                 CountJob.Execute();
 
-                // Defaults to 1 if the job reports no count. If Execute throws, Dispose is skipped
-                // and the catch also sets 1.
+                // Defaults to 1 if the job reports no count. If Execute throws, the catch also
+                // sets 1.
                 PageCount = CountJob.GetPropertyAsLong(AlvavexProperty.PageCount, 1);
-                CountJob.Dispose();
             }
             catch
             {
                 PageCount = 1;
+            }
+            finally
+            {
+                CountJob?.Dispose();
             }
             OnPropertyChanged("PageCount");
         }
