@@ -150,7 +150,7 @@ namespace Alvavex.UI.Neo
             WhiteColor = FromHTML("#FFFFFF"), // White
             LightGreyColor = FromHTML("#707070"), // Old Gray
             MiddleLightGreyColor = FromHTML("#d3d3d3"),
-            MiddleDarkGreyColor = FromHTML("#cccccc"),
+            MiddleDarkGreyColor = FromHTML("#333333"),
             DarkGreyColor = FromHTML("#e0e0e0"),
 
             IsDark = false
@@ -241,8 +241,9 @@ namespace Alvavex.UI.Neo
         {
             try
             {
-                var appsUseLightTheme = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Themes\Personalize", false);
-                var value = appsUseLightTheme.GetValue("AppsUseLightTheme");
+                object value;
+                using (var appsUseLightTheme = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Themes\Personalize", false))
+                    value = appsUseLightTheme.GetValue("AppsUseLightTheme");
                 // The value is a DWORD, which the registry API returns as int; 1 means light, and
                 // 0 or any other value means dark.
                 if (value != null && value is int)
@@ -267,7 +268,8 @@ namespace Alvavex.UI.Neo
             {
                 // A missing key or value makes the cast or call throw, and the fixed accent colour
                 // below is returned instead.
-                return ColorUtils.GetColorFromRegDWord((int)Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\DWM", false).GetValue("AccentColor"));
+                using (var dwmKey = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\DWM", false))
+                    return ColorUtils.GetColorFromRegDWord((int)dwmKey.GetValue("AccentColor"));
             }
             catch
             {
