@@ -63,6 +63,7 @@ namespace Alvavex.UI.Neo
         IInputElement CachedFocusedElement;
         CornerRadius LastWindowCornerRadius;
         bool WasMaximized;
+        int OverlayCount;
 
         static WindowNeo()
         {
@@ -191,11 +192,14 @@ namespace Alvavex.UI.Neo
                 Child.Loaded += OpeningAnimation;
                 PART_WindowBody.Children.Add(Child);
 
-                // Only one set of cached values exists; stacking two overlays overwrites the first
-                // cache, so removing them restores the second overlay's state.
-                CachedTabNavigation = KeyboardNavigation.GetTabNavigation(PART_WindowContentPresenter);
-                CachedDirNavigation = KeyboardNavigation.GetDirectionalNavigation(PART_WindowContentPresenter);
-                CachedFocusedElement = Keyboard.FocusedElement;
+                // Only one set of cached values exists; it is captured by the first overlay and
+                // restored when the last overlay is removed.
+                if (OverlayCount++ == 0)
+                {
+                    CachedTabNavigation = KeyboardNavigation.GetTabNavigation(PART_WindowContentPresenter);
+                    CachedDirNavigation = KeyboardNavigation.GetDirectionalNavigation(PART_WindowContentPresenter);
+                    CachedFocusedElement = Keyboard.FocusedElement;
+                }
                 // Disabling navigation on the content presenter keeps Tab and arrow keys from
                 // reaching controls behind the overlay.
                 KeyboardNavigation.SetTabNavigation(PART_WindowContentPresenter, KeyboardNavigationMode.None);
@@ -216,9 +220,12 @@ namespace Alvavex.UI.Neo
                 FadeOut.Completed += (s, e) => { PART_WindowBody.Children.Remove(Child); };
                 Child.BeginAnimation(OpacityProperty, FadeOut);
 
-                KeyboardNavigation.SetTabNavigation(PART_WindowContentPresenter, CachedTabNavigation);
-                KeyboardNavigation.SetDirectionalNavigation(PART_WindowContentPresenter, CachedDirNavigation);
-                Keyboard.Focus(CachedFocusedElement);
+                if (--OverlayCount == 0)
+                {
+                    KeyboardNavigation.SetTabNavigation(PART_WindowContentPresenter, CachedTabNavigation);
+                    KeyboardNavigation.SetDirectionalNavigation(PART_WindowContentPresenter, CachedDirNavigation);
+                    Keyboard.Focus(CachedFocusedElement);
+                }
             }
         }
 
@@ -554,12 +561,15 @@ namespace Alvavex.UI.Neo
             try
             {
                 CDS_lpData = Marshal.StringToHGlobalAnsi(Message);
+                int ByteCount = 0;
+                while (Marshal.ReadByte(CDS_lpData, ByteCount) != 0)
+                    ByteCount++;
 
                 var CDS_Data = new User32.COPYDATASTRUCT
                 {
                     dwData = Tag,
                     lpData = CDS_lpData,
-                    cbData = Message.Length + 1
+                    cbData = ByteCount + 1
                 };
 
                 CDS_ptrData = User32.StructAlloc(CDS_Data);
