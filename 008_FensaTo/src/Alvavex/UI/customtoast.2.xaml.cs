@@ -38,6 +38,10 @@ namespace Alvavex.UI
             {
                 ExitCross.Visibility = Visibility.Collapsed;
             }
+            else
+            {
+                ExitCross.Visibility = Visibility.Visible;
+            }
 
             ToastText.Text = Text;
             // Setting Visible is what starts the timer, through UserControlVisibilityChanged. If
@@ -54,6 +58,10 @@ namespace Alvavex.UI
             if (!ShowExit)
             {
                 ExitCross.Visibility = Visibility.Collapsed;
+            }
+            else
+            {
+                ExitCross.Visibility = Visibility.Visible;
             }
 
             ToastText.Text = Text;
