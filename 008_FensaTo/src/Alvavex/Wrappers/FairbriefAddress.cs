@@ -19,10 +19,23 @@ namespace Alvavex.Wrappers
         /// </summary>
         public bool IsEmpty { get { return string.IsNullOrWhiteSpace(FirstName) && string.IsNullOrWhiteSpace(LastName) && string.IsNullOrWhiteSpace(StreetName) && string.IsNullOrWhiteSpace(StreetNumber) && string.IsNullOrWhiteSpace(PostalCode) && string.IsNullOrWhiteSpace(City) && string.IsNullOrWhiteSpace(Country); } }
         /// <summary>
-        /// Values are concatenated between quotes without escaping; a null field becomes an empty
+        /// Values are escaped and concatenated between quotes; a null field becomes an empty
         /// string.
         /// </summary>
-        public string GetJSONString(){ return "{" + "\"FIRSTNAME\":\"" + FirstName + "\"," + "\"LASTNAME\":\"" + LastName + "\"," + "\"STREETNAME\":\"" + StreetName + "\"," + "\"STREETNR\":\"" + StreetNumber + "\"," + "\"POSTALCODE\":\"" + PostalCode + "\"," + "\"CITY\":\"" + City + "\"," + "\"COUNTRY\":\"" + Country + "\"}"; }
+        public string GetJSONString(){ return "{" + "\"FIRSTNAME\":\"" + Esc(FirstName) + "\"," + "\"LASTNAME\":\"" + Esc(LastName) + "\"," + "\"STREETNAME\":\"" + Esc(StreetName) + "\"," + "\"STREETNR\":\"" + Esc(StreetNumber) + "\"," + "\"POSTALCODE\":\"" + Esc(PostalCode) + "\"," + "\"CITY\":\"" + Esc(City) + "\"," + "\"COUNTRY\":\"" + Esc(Country) + "\"}"; }
+
+        private static string Esc(string s)
+        {
+            if (s == null) return "";
+            var sb = new System.Text.StringBuilder(s.Length);
+            foreach (char c in s)
+            {
+                if (c == '"' || c == '\\') sb.Append('\\').Append(c);
+                else if (c < ' ') sb.Append("\\u").Append(((int)c).ToString("x4"));
+                else sb.Append(c);
+            }
+            return sb.ToString();
+        }
 
         public override string ToString()
         {
