@@ -34,8 +34,8 @@ namespace Alvavex.Wrappers
 
             List<VellatixPrinterSettings.Envelope> Enabled = new List<VellatixPrinterSettings.Envelope>();
 
-            // Weight is per sheet: duplex halves the page count before the limit checks.
-            double PaperWeight = VellatixPrinterSettings.GetPaperWeight(PaperGrammage) * PageCount / (Duplex ? 2 : 1);
+            // Weight is per sheet: duplex halves the page count, rounded up to whole sheets, before the limit checks.
+            double PaperWeight = VellatixPrinterSettings.GetPaperWeight(PaperGrammage) * (Duplex ? (PageCount + 1) / 2 : PageCount);
             // Anything up to the C6 limit plus a 0.01 margin can go in C6 or C4; C5 and DL are
             // never offered.
             if (PaperWeight <= VellatixPrinterSettings.GetEnvelopeContentMaxWeigth(VellatixPrinterSettings.Envelope.C6) + 0.01)
