@@ -80,7 +80,7 @@ namespace Alvavex.Wrappers
             List<VellatixPrinterSettings.Envelope> Enabled = new List<VellatixPrinterSettings.Envelope>();
 
             // Duplex halves the sheet count, e.g. 4 pages duplex weigh as 2 sheets.
-            double PaperWeight = VellatixPrinterSettings.GetPaperWeight(PaperGrammage) * PageCount / (Duplex ? 2 : 1);
+            double PaperWeight = VellatixPrinterSettings.GetPaperWeight(PaperGrammage) * (Duplex ? (PageCount + 1) / 2 : PageCount);
             // SEALED applies only to exactly two pages; the 0.01 margin keeps rounding from
             // pushing a weight just over a limit.
             if ((PaperWeight <= VellatixPrinterSettings.GetEnvelopeContentMaxWeigth(VellatixPrinterSettings.Envelope.SEALED) + 0.01) && (PageCount == 2))
