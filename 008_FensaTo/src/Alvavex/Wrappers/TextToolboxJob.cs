@@ -32,11 +32,18 @@ namespace Alvavex.Wrappers
         }
 
         /// <summary>
-        /// Runs Dispose from the finalizer, so a failing free would throw on the finalizer thread.
+        /// Runs Dispose from the finalizer; a failing free is ignored there, as an exception on the
+        /// finalizer thread would end the process.
         /// </summary>
         ~TextToolboxJob()
         {
-            Dispose();
+            try
+            {
+                Dispose();
+            }
+            catch (Exception)
+            {
+            }
         }
 
         public void Dispose()
