@@ -88,7 +88,13 @@ namespace Alvavex.Wrappers
         {
             // Runs only when Dispose never succeeded, because a successful Dispose suppresses
             // finalization.
-            Dispose();
+            try
+            {
+                Dispose();
+            }
+            catch (Exception)
+            {
+            }
         }
 
         public void Dispose()
@@ -126,15 +132,16 @@ namespace Alvavex.Wrappers
         }
 
         /// <summary>
-        /// Any nonzero code becomes an exception whose message holds the name, the value and the
-        /// code.
+        /// Any nonzero code becomes an exception whose message holds the name, the value (masked
+        /// for passwords) and the code.
         /// </summary>
         public void SetProperty(string Name, string Value)
         {
             uint Result = Library.SetProperty(Handle, Name, Value);
             if(Result != 0)
             {
-                throw new Exception(String.Format("Cannot set property {0} with value {1}, error: {2}", Name, Value, Result));
+                string Shown = (Name == VellatixProperties.Password || Name == VellatixProperties.ProxyPassword) ? "***" : Value;
+                throw new Exception(String.Format("Cannot set property {0} with value {1}, error: {2}", Name, Shown, Result));
             }
         }
 
