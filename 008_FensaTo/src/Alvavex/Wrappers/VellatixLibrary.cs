@@ -109,8 +109,12 @@ namespace Alvavex.Wrappers
         ~VellatixLibrary()
         {
             // The static LibraryInstance keeps this object reachable, so this runs at the earliest
-            // when the application domain shuts down.
-            FreeLibrary(LibraryHandle);
+            // when the application domain shuts down. During shutdown the DLL stays loaded, since
+            // job finalizers may still call its exports; the process exit releases it.
+            if (!Environment.HasShutdownStarted)
+            {
+                FreeLibrary(LibraryHandle);
+            }
         }
 
         public void SetMaxThreads(int threads)
