@@ -130,9 +130,10 @@ namespace FensaTo.AddressExtraction
                 }
             };
 
-            // The request blocks on the result, and the HTTP status is not checked before parsing
-            // the body.
+            // The request blocks on the result, and a non-success HTTP status throws before the body
+            // is parsed.
             HttpResponseMessage Response = Client.SendAsync(request).Result;
+            Response.EnsureSuccessStatusCode();
             string EnhancedHOCR = Response.Content.ReadAsStringAsync().Result;
             return ParseResult(EnhancedHOCR);
         }
@@ -155,8 +156,10 @@ namespace FensaTo.AddressExtraction
                             Addresses.Recipient = new AddressInfo();
                             InspectChildren(AARChildren, ref Addresses.Sender, ref Addresses.Recipient); // Looks for the desired objects recursively
                             // The left margin is the smaller left edge of the two boxes. An
-                            // address that was never found adds a left edge of 0.
-                            Addresses.SuggestedLeftMargin = Math.Min(Addresses.Sender.BoundingBox.Left, Addresses.Recipient.BoundingBox.Left);
+                            // address that was never found is not taken into account.
+                            Addresses.SuggestedLeftMargin = Addresses.Sender.Address == null ? Addresses.Recipient.BoundingBox.Left
+                                : Addresses.Recipient.Address == null ? Addresses.Sender.BoundingBox.Left
+                                : Math.Min(Addresses.Sender.BoundingBox.Left, Addresses.Recipient.BoundingBox.Left);
                             QuickLogger.LogInfo(String.Format("Sender AI address: {0}", Addresses.Sender));
                             QuickLogger.LogInfo(String.Format("Recipient AI address: {0}", Addresses.Recipient));
                         }
@@ -205,19 +208,18 @@ namespace FensaTo.AddressExtraction
 
         private static void SetAddressInfo(ref AddressInfo AddressInfo, JSONObject Child, string Text)
         {
-            // A word starts a new line when adding it grows the box height. Otherwise it joins the
-            // current line with a space, so words on the same line must not be taller than the
-            // box.
+            // A word starts a new line when its vertical centre lies below the current box. Otherwise
+            // it joins the current line with a space.
             char LineFeed = ' ';
             int x = Child[Strings.X].AsInt;
             int y = Child[Strings.Y].AsInt;
             int w = Child[Strings.WIDTH].AsInt;
             int h = Child[Strings.HEIGHT].AsInt;
 
-            int PreviousHeight = AddressInfo.BoundingBox.Height;
+            int PreviousBottom = AddressInfo.BoundingBox.Bottom;
             AddressInfo.ExtendBoundingBox(Rectangle.FromLTRB(x, y, x + w, y + h));
 
-            if (AddressInfo.BoundingBox.Height > PreviousHeight)
+            if (y + h / 2 > PreviousBottom)
             {
                 LineFeed = '\n';
             }
