@@ -65,7 +65,8 @@ namespace FensaTo.AddressExtraction
         private void FillStreet(FairbriefAddress TokenizedAddress, string Line1)
         {
             MatchCollection allZipMatches = new Regex(@"\d+").Matches(Line1);   // digits
-            var no = Line1.ToLower().IndexOf("no");
+            var noMatch = Regex.Match(Line1, @"\bno(?!\p{L})", RegexOptions.IgnoreCase);
+            var no = noMatch.Success ? noMatch.Index : -1;
             if (allZipMatches.Count > 0 && no == -1)
             {
                 TokenizedAddress.StreetNumber = allZipMatches[0].Value;
