@@ -20,6 +20,7 @@ namespace FensaTo.Analysis
         public int LastCount = 0;
         public DateTime LastUpdate = DateTime.UtcNow;
         public double SecondsUpdate = 5;
+        private volatile bool WindowClosed = false;
 
         public AnalysisWindow(string Arg)
         {
@@ -37,15 +38,16 @@ namespace FensaTo.Analysis
                     Validate(fb.ResultPath);
                 else
                 {
-                    // Background loop that never ends; it reads Documents from another thread
-                    // while FillUp may still be adding to it.
+                    // Background loop that runs until the window closes; it reads Documents from
+                    // another thread, under a lock, while FillUp may still be adding to it.
+                    Closed += (s, e) => WindowClosed = true;
                     Task.Factory.StartNew(() =>
                     {
                         do
                         {
                             System.Threading.Thread.Sleep(1000);
                             UpdateInformation();
-                        } while (true);
+                        } while (!WindowClosed);
                     });
                     // Runs on the UI thread inside the constructor, so the window is not shown
                     // until every file has been wrapped in a Document.
@@ -65,6 +67,8 @@ namespace FensaTo.Analysis
             // seconds have passed, so the rate is measured over at least that window.
             if (diff.TotalSeconds > SecondsUpdate)
             {
+                lock (Documents)
+                {
                 int TotalDocumentsCount = Documents.Count;
                 int TotalCompleted = Documents.Where(D => D.Completed).Count();
                 // With no documents the divisor is zero, so the double division yields NaN and the
@@ -110,6 +114,7 @@ namespace FensaTo.Analysis
                 // AddressInvalidRecSenTt.
                 int InvalidAddressRecSen = InvalidAddressSender + InvalidAddressRecipient;
                 AddressInvalidRecSen = $"Dirección inválida Rec/Sen {InvalidAddressRecSen} ({Math.Round((100.0 * InvalidAddressRecSen) / TotalDocumentsCount, 2)})%";
+                }
 
                 // A null property name tells bindings that every property changed, so all text
                 // blocks refresh from one event.
@@ -155,7 +160,8 @@ namespace FensaTo.Analysis
             // extensions on Windows.
             foreach (FileInfo FI in Folder.GetFiles("*.tif"))
             {
-                Documents.Add(new Document(FI.FullName));
+                lock (Documents)
+                    Documents.Add(new Document(FI.FullName));
             }
         }
 
