@@ -245,15 +245,16 @@ namespace FensaTo.Analysis
                                 FormEditorAddLinesJSON.Add("add-linear-shapes", ShapeAreas);
 
                                 string TempFolder = FileUtils.GetVellatixTempFolder();
-                                string TempFile = TempFolder + @"_TEMP.pdf";
+                                string RunId = Guid.NewGuid().ToString("N");
+                                string TempFile = TempFolder + RunId + @"_TEMP.pdf";
 
-                                FilePathAfter = TempFolder + @"_TEMP_AFTER.pdf";
+                                FilePathAfter = TempFolder + RunId + @"_TEMP_AFTER.pdf";
 
                                 using (AlvavexPdfToolbox2Job Job2 = new AlvavexPdfToolbox2Job())
                                 {
                                     Job2.SetProperty(AlvavexProperty.LicenseCompany, SettingsManager.LC);
                                     Job2.SetProperty(AlvavexProperty.LicenseKey, SettingsManager.LK);
-                                    Job2.SetProperty(AlvavexProperty.InputFilename, FilePath);
+                                    Job2.SetProperty(AlvavexProperty.InputFilename, AlvavexPdfToolbox2.EscapeInputFilename(FilePath));
                                     Job2.SetProperty(AlvavexProperty.OutputFilename, TempFile);
                                     Job2.SetProperty(AlvavexProperty.Redact, "true");
                                     Job2.SetSubProperty(AlvavexProperty.Redact, AlvavexProperty.Configuration, RedactConfiguration.ToString());
@@ -465,7 +466,7 @@ namespace FensaTo.Analysis
                     {
                         // The second number is the byte count, not the character count, because
                         // UTF-8 can use several bytes per character.
-                        Job3.SetProperty(TextToolboxProperty.InputFilename, string.Format("--incoming-buffer=0x{0},{1}", (IntPtr)UnmanagedData, Buffer.Count()));
+                        Job3.SetProperty(TextToolboxProperty.InputFilename, string.Format("--incoming-buffer=0x{0},{1}", ((IntPtr)UnmanagedData).ToString("X"), Buffer.Count()));
                         Job3.SetProperty(TextToolboxProperty.AddressRecognition, "true");
                         uint Result = Job3.ExecuteNoThrow();
 
