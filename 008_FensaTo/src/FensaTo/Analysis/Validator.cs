@@ -145,7 +145,7 @@ namespace FensaTo.Analysis
                     // ROB flag is set.
                     if (!Root[FensaTo.UI.Constants.SETTINGS_USE_ALL_CHECKMASK_RULES].AsBool && !Root[FensaTo.UI.Constants.SETTINGS_APPLY_ROB_RULE].AsBool)
                     {
-                        throw new Exception(ErrorMessages.ERR_JSON_CHECKMASK_RULE_EMPTY_MANDATORY);
+                        throw new Exception(ErrorMessages.ERR_JSON_CHECKMASK_RULE_EMPTY_FORBIDDEN);
                     }
                 }
 
