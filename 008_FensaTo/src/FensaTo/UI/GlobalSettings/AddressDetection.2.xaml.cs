@@ -73,14 +73,15 @@ namespace FensaTo.UI.GlobalSettings
 
         private int GetCurrentHash()
         {
-            // The value is the sum of the members' hash codes. CheckMask is dereferenced, so a
-            // null mask from the settings throws both here and in the constructor.
+            // The value is the mask's hash code plus a distinct bit for each option that is set.
+            // CheckMask is dereferenced, so a null mask from the settings throws both here and in
+            // the constructor.
             return this.CheckMask.GetHashCode()
-                    + this.AutoPositionAddresses.GetHashCode()
-                    + this.UseOCRAsFallback.GetHashCode()
-                    + this.AutoDetectLeftMargin.GetHashCode()
-                    + this.UseOriginalFontFamily.GetHashCode()
-                    + this.UseAIAddressRecognition.GetHashCode();
+                    + (this.AutoPositionAddresses ? 1 : 0)
+                    + (this.UseOCRAsFallback ? 2 : 0)
+                    + (this.AutoDetectLeftMargin ? 4 : 0)
+                    + (this.UseOriginalFontFamily ? 8 : 0)
+                    + (this.UseAIAddressRecognition ? 16 : 0);
         }
     }
 }
