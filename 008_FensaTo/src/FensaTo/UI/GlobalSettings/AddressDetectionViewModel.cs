@@ -40,12 +40,14 @@ namespace FensaTo.UI.GlobalSettings
         {
             // The comparison with the features' default mask ignores case, so a mask that differs
             // only in letter case counts as the default.
-            bool IsUsingDefaultCheckmask = string.Compare(CheckMask, Manager.Settings.Features.CheckMask, StringComparison.OrdinalIgnoreCase) == 0;
+            // A mask still shown empty while manual printing was forced keeps the stored mask.
+            string SavedCheckMask = (Manager.Settings.ForceManualPrint && string.IsNullOrEmpty(CheckMask)) ? Manager.Settings.CheckMask : CheckMask;
+            bool IsUsingDefaultCheckmask = string.Compare(SavedCheckMask, Manager.Settings.Features.CheckMask, StringComparison.OrdinalIgnoreCase) == 0;
             // Manual printing is forced only when automatic positioning is on and the mask is not
             // the default; reopening the page then shows an empty mask.
             Manager.Settings.ForceManualPrint = (AutoPositionAddresses && !IsUsingDefaultCheckmask);
             Manager.Settings.AutoPrint = AutoPositionAddresses;
-            Manager.Settings.CheckMask = CheckMask;
+            Manager.Settings.CheckMask = SavedCheckMask;
             Manager.Settings.ManualCheckmask = ManualCheckmask;
             Manager.Settings.UseOCRAsFallback = UseOCRAsFallback;
             Manager.Settings.AutoDetectLeftMargin = AutoDetectLeftMargin;
@@ -53,18 +55,14 @@ namespace FensaTo.UI.GlobalSettings
             Manager.Settings.UseAIAddressDetection = UseAIAddressDetection;
         }
         /// <summary>
-        /// Sum of every option's hash; Save does not retake it, so Changed keeps comparing against
-        /// the values loaded when the view model was built.
+        /// Position-weighted hash of every option, so two switched options do not cancel out; Save
+        /// does not retake it, so Changed keeps comparing against the values loaded when the view
+        /// model was built.
         /// </summary>
         private int GetCurrentHash()
         {
-            return AutoPositionAddresses.GetHashCode()
-                + CheckMask.GetHashCode()
-                + ManualCheckmask.GetHashCode()
-                + UseOCRAsFallback.GetHashCode()
-                + AutoDetectLeftMargin.GetHashCode()
-                + UseOriginalFontFamily.GetHashCode()
-                + UseAIAddressDetection.GetHashCode();
+            return (AutoPositionAddresses, CheckMask, ManualCheckmask, UseOCRAsFallback,
+                AutoDetectLeftMargin, UseOriginalFontFamily, UseAIAddressDetection).GetHashCode();
         }
     }
 }
