@@ -8,6 +8,7 @@
  * window.
  */
 using FensaTo.UI.Localization;
+using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -19,12 +20,14 @@ namespace FensaTo.UI.GlobalSettings
     public partial class CustomerData : UserControl
     {
         private CustomerDataViewModel VM;
+        private PropertyChangedEventHandler languageChangedHandler;
         public CustomerData()
         {
             VM = new CustomerDataViewModel();
 
             Unloaded += (a, b) =>
             {
+                Localization.Manager.Instance.PropertyChanged -= languageChangedHandler;
                 if (VM.Changed())
                 {
                     VM.Save();
@@ -39,7 +42,16 @@ namespace FensaTo.UI.GlobalSettings
             // can only be copied into it here.
             this.PasswordField.Password = this.VM.Password;
 
-            Localization.Manager.Instance.PropertyChanged += (a, b) => {
+            // The handler is attached while the page is shown; a language chosen meanwhile on
+            // another page is applied when this one is shown again.
+            Loaded += (a, b) =>
+            {
+                Localization.Manager.Instance.PropertyChanged -= languageChangedHandler;
+                Localization.Manager.Instance.PropertyChanged += languageChangedHandler;
+                languageChangedHandler(null, null);
+            };
+
+            languageChangedHandler = (a, b) => {
                 // The handler ignores its arguments, so it can be called with nulls just to
                 // rebuild the label text in the new language.
                 UserDescriptionTextChanged(null, null);
