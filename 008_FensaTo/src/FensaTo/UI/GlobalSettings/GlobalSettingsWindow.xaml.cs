@@ -64,6 +64,7 @@ namespace FensaTo.UI.GlobalSettings
                 || (Manager.Settings.LoginOptions == LoginMode.Both && IsSSOLogged()))
             {
                 CustomerSettings.Visibility = Visibility.Collapsed;
+                option = PrintSettings;
             }
 
             // An active SSO session opens the window on print settings instead of the account
