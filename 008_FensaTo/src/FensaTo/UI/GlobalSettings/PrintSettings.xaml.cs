@@ -55,12 +55,19 @@ namespace FensaTo.UI.GlobalSettings
         public PrintSettings()
         {
             VM = new PrintSettingsViewModel();
-            Unloaded += (a, b) => { if (VM.Changed()) VM.Save(); };
+            Unloaded += (a, b) => { Localization.Manager.Instance.PropertyChanged -= PrintSettingsLanguageChanged; if (VM.Changed()) VM.Save(); };
             InitializeComponent();
             DataContext = VM;
             // The Spanish services block is shown only when the features provider is Spain.
             SpanishServices.Visibility = Manager.Settings.Features.Provider == FeaturesProvider.Spain ? Visibility.Visible : Visibility.Collapsed;
-            Localization.Manager.Instance.PropertyChanged += PrintSettingsLanguageChanged;
+            // The handler is attached while the page is shown; a language chosen meanwhile on
+            // another page is applied when this one is shown again.
+            Loaded += (a, b) =>
+            {
+                Localization.Manager.Instance.PropertyChanged -= PrintSettingsLanguageChanged;
+                Localization.Manager.Instance.PropertyChanged += PrintSettingsLanguageChanged;
+                PrintSettingsLanguageChanged(null, null);
+            };
         }
 
         ~PrintSettings()
