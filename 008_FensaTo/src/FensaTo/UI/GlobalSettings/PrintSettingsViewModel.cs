@@ -4,7 +4,7 @@
  * option lists are built once per instance from the feature flags in Manager.Settings.Features.
  * Certified, Urgent, AR and TwoAttempts are coupled: choosing a certified type rewrites priority,
  * receipt notification and delivery attempts, and the three booleans are computed views over those
- * stored values. A summed hash of every saved value is taken after loading and again after each
+ * stored values. A combined hash of every saved value is taken after loading and again after each
  * save, and Changed compares the current values against it.
  */
 using System;
@@ -376,22 +376,26 @@ namespace FensaTo.UI.GlobalSettings
         }
 
         /// <summary>
-        /// Sum of the hash codes of the values Save writes; DateSelection and the derived booleans
-        /// are not included.
+        /// Position-weighted combination of the hash codes of the values Save writes; DateSelection
+        /// and the derived booleans are not included.
         /// </summary>
         private int GetCurrentHash()
         {
-            return
-                Envelope.GetHashCode()
-                + Grammage.GetHashCode()
-                + Duplex.GetHashCode()
-                + Color.GetHashCode()
-                + UseBrewerPrintSettings.GetHashCode()
-                + Certified.GetHashCode()
-                + ReceiptNotification.GetHashCode()
-                + DeliveryAttempts.GetHashCode()
-                + Priority.GetHashCode()
-                + PrintDate.GetHashCode();
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + Envelope.GetHashCode();
+                hash = hash * 31 + Grammage.GetHashCode();
+                hash = hash * 31 + Duplex.GetHashCode();
+                hash = hash * 31 + Color.GetHashCode();
+                hash = hash * 31 + UseBrewerPrintSettings.GetHashCode();
+                hash = hash * 31 + Certified.GetHashCode();
+                hash = hash * 31 + ReceiptNotification.GetHashCode();
+                hash = hash * 31 + DeliveryAttempts.GetHashCode();
+                hash = hash * 31 + Priority.GetHashCode();
+                hash = hash * 31 + PrintDate.GetHashCode();
+                return hash;
+            }
         }
     }
 }
