@@ -38,7 +38,7 @@ namespace FensaTo.UI.GlobalSettings
             if (e.DataObject.GetDataPresent(typeof(string)))
             {
                 string string2Test = (string)e.DataObject.GetData(typeof(string));
-                if (!OnlyNumbers.IsMatch(string2Test))
+                if (OnlyNumbers.IsMatch(string2Test))
                 {
                     return;
                 }
@@ -48,7 +48,7 @@ namespace FensaTo.UI.GlobalSettings
 
         private void TextBoxPortPreviewTextInput(object sender, TextCompositionEventArgs e)
         {
-            e.Handled = OnlyNumbers.IsMatch(e.Text);
+            e.Handled = !OnlyNumbers.IsMatch(e.Text);
         }
     }
 }
