@@ -142,12 +142,12 @@ namespace FensaTo.UI.GridSettings
                 if (InternalReceiptNotification == ReceiptNotification.PAPER)
                 {
                     DeliveryAttempts = 1;
+                    PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(DeliveryAttempts)));
                 }
                 ExecuteChange(Job =>
                 {
-                    // The jobs receive the requested value, which can differ from the local value
-                    // forced above.
-                    Job.ReceiptNotification = value;
+                    // The jobs receive the same value that is kept locally.
+                    Job.ReceiptNotification = InternalReceiptNotification;
                 });
             }
         }
@@ -161,8 +161,7 @@ namespace FensaTo.UI.GridSettings
             }
             set
             {
-                // STANDARD always keeps 2 attempts locally; the jobs still receive the requested
-                // value.
+                // STANDARD always keeps 2 attempts, locally and in the jobs.
                 if (Certified == Certified.STANDARD)
                 {
                     InternalDeliveryAttempts = 2;
@@ -173,7 +172,7 @@ namespace FensaTo.UI.GridSettings
                 }
                 ExecuteChange(Job =>
                 {
-                    Job.DeliveryAttempts = value;
+                    Job.DeliveryAttempts = InternalDeliveryAttempts;
                 });
             }
         }
