@@ -51,8 +51,18 @@ namespace FensaTo.UI.News
         {
             if (VM.CurrentPage is IMoreInfoLink)
             {
-                // Each page can supply its own link; pages without one open the default site.
-                System.Diagnostics.Process.Start(((IMoreInfoLink)VM.CurrentPage).GetLink());
+                // Each page can supply its own link; null and "n/a" take no action, and "" closes
+                // the news and stops them as the "stop news" box does.
+                string link = ((IMoreInfoLink)VM.CurrentPage).GetLink();
+                if (link == "")
+                {
+                    StopNews.IsChecked = true;
+                    Close();
+                }
+                else if (link != null && link != "n/a")
+                {
+                    System.Diagnostics.Process.Start(link);
+                }
             }
             else
             {
