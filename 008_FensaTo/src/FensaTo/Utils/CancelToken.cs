@@ -48,6 +48,11 @@ namespace FensaTo.Utils
 
 		public Task Delay()
 		{
+			if (CancellationToken == null)
+			{
+				return Task.Delay(0);
+			}
+
 			return Task.Delay(timeout, CancellationToken.Token);
 		}
 
