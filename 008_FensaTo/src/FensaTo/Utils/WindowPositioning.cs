@@ -89,11 +89,15 @@ namespace FensaTo.Utils
 				return;
 			}
 
-			// WPF Width and Height are in 1/96-inch units, while GetWindowRect gives pixels, so
-			// they are scaled by the owner's DPI: at 144 DPI a 400-wide window becomes 600 pixels.
-			double scale = User32Utils.GetDpiForWindow(ownerHandle) / 96.0;
-			int Width = (int)Math.Round(Window.Width * scale);
-			int Height = (int)Math.Round(Window.Height * scale);
+			// The window's own rectangle gives its size in pixels, as for the owner; WPF's Width is
+			// NaN when unset and ActualWidth is still 0 when the source is initialised.
+			if (!User32Utils.GetWindowRect(windowHandle, out User32Utils.RECT WindowRect))
+			{
+				return;
+			}
+
+			int Width = WindowRect.Right - WindowRect.Left;
+			int Height = WindowRect.Bottom - WindowRect.Top;
 
 			int x = OwnerRect.Left + ((OwnerRect.Right - OwnerRect.Left - Width) / 2);
 			int y = OwnerRect.Top + ((OwnerRect.Bottom - OwnerRect.Top - Height) / 2);
