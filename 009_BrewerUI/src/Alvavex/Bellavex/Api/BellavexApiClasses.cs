@@ -147,9 +147,10 @@ namespace Alvavex.Bellavex.Api
             file.Description = json["description"].Value;
             file.Version = json["version"].Value;
             file.Type = json["type"].Value;
-            // Size is read with AsInt, so values above the int range do not come back as the full
-            // long.
-            file.Size = json["size"].AsInt;
+            // Size is read as a long, so values above the int range come back in full.
+            long size;
+            long.TryParse(json["size"].Value, out size);
+            file.Size = size;
 
             return file;
         }
@@ -167,13 +168,16 @@ namespace Alvavex.Bellavex.Api
             var info = new BellavexChangeInfo();
             var json = node.AsObject;
 
-            // Both dates are parsed unconditionally, so LastModificationDate is never left null by
-            // this method.
+            // The creation date is parsed unconditionally; LastModificationDate is left null when
+            // the response has no value for it.
             info.CreationDate = DateTime.Parse(json["creationDate"].Value);
             // AsInt always yields a number, so both nullable IDs always end up holding a value.
             info.CreatedBy = json["createdBy"].AsInt;
             info.ModifiedBy = json["lastModifiedBy"].AsInt;
-            info.LastModificationDate = DateTime.Parse(json["lastModificationDate"].Value);
+            var modified = json["lastModificationDate"].Value;
+            info.LastModificationDate = string.IsNullOrEmpty(modified) || modified == "null"
+                ? (DateTime?)null
+                : DateTime.Parse(modified);
 
             return info;
         }
@@ -210,8 +214,10 @@ namespace Alvavex.Bellavex.Api
             result.FolderId = node["folderId"].Value;
             result.ViewUser = node["viewUser"].Value;
             result.ManageUser = node["manageUser"].Value;
-            // The share ID is read with AsInt although the property is a long.
-            result.ShareId = node["shareId"].AsInt;
+            // The share ID is read as a long to match the property.
+            long shareId;
+            long.TryParse(node["shareId"].Value, out shareId);
+            result.ShareId = shareId;
 
             return result;
         }
