@@ -98,9 +98,9 @@ namespace Alvavex.Bellavex.Api
                 LoginToBellavex();
             }
             ret.FileIDs = FetchFileIDs(doxiResult.ShareId);
-            // The mail template is fetched only when generateMailTemplate is false; with the
-            // default true, MailBody and MailSubject stay unset.
-            if (!generateMailTemplate)
+            // The mail template is fetched only when generateMailTemplate is true; otherwise
+            // MailBody and MailSubject stay unset.
+            if (generateMailTemplate)
             {
                 BellavexMessageInfo dmi = GetMailTemplate(doxiResult.ShareId);
                 ret.MailBody = dmi.Body;
@@ -416,9 +416,11 @@ namespace Alvavex.Bellavex.Api
         {
             string mimeType = "application/unknown";
             string ext = System.IO.Path.GetExtension(fileName).ToLower();
-            Microsoft.Win32.RegistryKey regKey = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(ext);
-            if (regKey != null && regKey.GetValue("Content Type") != null)
-                mimeType = regKey.GetValue("Content Type").ToString();
+            using (Microsoft.Win32.RegistryKey regKey = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(ext))
+            {
+                if (regKey != null && regKey.GetValue("Content Type") != null)
+                    mimeType = regKey.GetValue("Content Type").ToString();
+            }
             return mimeType;
         }
 
@@ -449,12 +451,16 @@ namespace Alvavex.Bellavex.Api
                 // progress(-1, -1) signals the end of the transfer whatever the status; progress
                 // must not be null here.
                 progress(-1, -1);
-                // The body is parsed as JSON and LastSyncID is set before the status check, so a
-                // failed response still overwrites LastSyncID.
-                JSONObject actualobj = JSON.Parse(response.Content.ReadAsStringAsync().Result).AsObject;
-                LastSyncID = actualobj["id"];
+                // The body is parsed as JSON and LastSyncID is set only for a successful response.
                 if (response.StatusCode == HttpStatusCode.OK)
                 {
+                    JSONNode parsed = JSON.Parse(response.Content.ReadAsStringAsync().Result);
+                    JSONObject actualobj = parsed?.AsObject;
+                    if (actualobj == null)
+                    {
+                        return false;
+                    }
+                    LastSyncID = actualobj["id"];
                     return true;
                 }
                 else
