@@ -77,9 +77,10 @@ namespace Alvavex.Bellavex.Api
 
         public override void CancelExecutor()
         {
-            if (CancelToken != null)
+            CancellationTokenSource Token = CancelToken;
+            if (Token != null)
             {
-                CancelToken.Cancel();
+                Token.Cancel();
             }
         }
 
@@ -124,7 +125,7 @@ namespace Alvavex.Bellavex.Api
         {
             // Gives a whole-number percentage, so 512 of 2048 yields 25. Once 100 is reached, the
             // job switches to indeterminate progress while the server finishes.
-            LastKnownProgress = (int)(((float)Sent / (float)Total) * 100d);
+            LastKnownProgress = Total == 0 ? 100 : (int)(((float)Sent / (float)Total) * 100d);
 
             if (LastKnownProgress == 100)
             {
