@@ -30,7 +30,7 @@ namespace Alvavex.UI
             {1034, "Información general" },
             {1041, "一般リード情報" },
             {2052, "常见问题" },
-            {2070, "Informations générales" }
+            {1036, "Informations générales" }
         };
 
         private static Dictionary<int, string> GlobalErrorDict = new Dictionary<int, string>
@@ -40,7 +40,7 @@ namespace Alvavex.UI
             {1041, "アクセスが拒否されました。" },
             { 1049, "Отказано в доступе" },
             {2052, "访问被拒绝" },
-            {2070, "Accès refusé" }
+            {1036, "Accès refusé" }
         };
         private static Dictionary<int, string> GlobalWarningDict = new Dictionary<int, string>
         {
@@ -48,7 +48,7 @@ namespace Alvavex.UI
             {1034, "Mejorar la contraseña" },
             {1041, "パスワードの改善" },
             {2052, "提高密码" },
-            {2070, "Améliorer le mot de passe" }
+            {1036, "Améliorer le mot de passe" }
         };
 
         #endregion
