@@ -53,7 +53,9 @@ namespace Alvavex.UI.CommonStyle
         {
             try
             {
-                double ScaleFactor = (int?)Registry.CurrentUser.OpenSubKey(ala.bat.yo(), false).GetValue(ala.bat.yP(), null) / 100D ?? 1D;
+                double ScaleFactor;
+                using (RegistryKey Key = Registry.CurrentUser.OpenSubKey(ala.bat.yo(), false))
+                    ScaleFactor = (int?)Key.GetValue(ala.bat.yP(), null) / 100D ?? 1D;
                 if (ScaleFactor < 1D)
                     ScaleFactor = 1D;
                 else if (ScaleFactor > 2.25D)
