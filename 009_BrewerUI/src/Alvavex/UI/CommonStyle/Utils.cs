@@ -6,6 +6,7 @@ using System;
 using System.Linq;
 using System.Windows.Controls;
 using System.Threading.Tasks;
+using System.Runtime.InteropServices;
 
 namespace Alvavex.UI.CommonStyle
 {
@@ -111,22 +112,28 @@ namespace Alvavex.UI.CommonStyle
         }
 
         /// <summary>
-        /// A new PasswordChanged handler is attached on every change of HandleUtilsVisibility,
-        /// including a change back to false. The utilities are shown only while the password is not
+        /// The PasswordChanged handler is attached while HandleUtilsVisibility is true and detached
+        /// when it turns false. The utilities are shown only while the password is not
         /// empty.
         /// </summary>
         public static void PropertyChangedCallback(DependencyObject DepObj, DependencyPropertyChangedEventArgs Args)
         {
             if (DepObj is PasswordBox PB)
             {
-                PB.PasswordChanged += delegate (object a, RoutedEventArgs b)
-                {
-                    SetUtilsVisibility(PB, PB.SecurePassword.Length > 0 ? Visibility.Visible : Visibility.Hidden);
-                };
+                PB.PasswordChanged -= OnPasswordChanged;
+                if (!(bool)Args.NewValue)
+                    return;
+                PB.PasswordChanged += OnPasswordChanged;
                 // This sets the initial state, because PasswordChanged does not fire for a
                 // password that is already in the box.
                 SetUtilsVisibility(PB, PB.SecurePassword.Length > 0 ? Visibility.Visible : Visibility.Hidden);
             }
+        }
+
+        private static void OnPasswordChanged(object a, RoutedEventArgs b)
+        {
+            if (a is PasswordBox PB)
+                SetUtilsVisibility(PB, PB.SecurePassword.Length > 0 ? Visibility.Visible : Visibility.Hidden);
         }
 
         public static void SetUtilsVisibility(UIElement Element, Visibility Value)
@@ -239,7 +246,14 @@ namespace Alvavex.UI.CommonStyle
         {
             if (Param is PasswordBox PB && !string.IsNullOrEmpty(PB.Password))
             {
-                Clipboard.SetText(PB.Password);
+                try
+                {
+                    Clipboard.SetText(PB.Password);
+                }
+                catch (COMException)
+                {
+                    return;
+                }
 
                 if (!string.IsNullOrEmpty(GetCopyPopupContent(PB) as string))
                 {
@@ -300,6 +314,9 @@ namespace Alvavex.UI.CommonStyle
             "PreviewIsUsed", typeof(bool), typeof(ComboBoxExtensions),
             new PropertyMetadata(false, PropertyChangedCallback));
 
+        private static readonly DependencyProperty PreviewHandlersProperty = DependencyProperty.RegisterAttached(
+            "PreviewHandlers", typeof(Action), typeof(ComboBoxExtensions), new PropertyMetadata(null));
+
         /// <summary>
         /// A ComboBoxItem is copied into a new item that carries only its Content. A UI element can
         /// have only one visual parent, so the original item cannot also be shown as the preview.
@@ -331,7 +348,7 @@ namespace Alvavex.UI.CommonStyle
         }
 
         /// <summary>
-        /// Handlers are attached on every change of PreviewIsUsed. While the dropdown is open, the
+        /// Handlers are attached while PreviewIsUsed is true. While the dropdown is open, the
         /// preview follows the hovered item, and it goes back to the selection once the pointer
         /// leaves the items or the dropdown closes.
         /// </summary>
@@ -339,7 +356,12 @@ namespace Alvavex.UI.CommonStyle
         {
             if (DepObj is ComboBox Combo)
             {
-                Combo.SelectionChanged += (_, e) =>
+                (Combo.GetValue(PreviewHandlersProperty) as Action)?.Invoke();
+                Combo.ClearValue(PreviewHandlersProperty);
+                if (!(bool)Args.NewValue)
+                    return;
+
+                SelectionChangedEventHandler Selected = (_, e) =>
                 {
                     if (e.AddedItems.Count > 0)
                         ComboBoxExtensions.SetPreview(Combo, e.AddedItems[0]);
@@ -364,13 +386,23 @@ namespace Alvavex.UI.CommonStyle
 
                 // MouseMove is only handled while the dropdown is open and is detached on close,
                 // so hovering the closed box does not change the preview.
-                Combo.DropDownOpened += (a, b) => Combo.MouseMove += MouseMoved;
-                Combo.DropDownClosed += (a, b) =>
+                EventHandler Opened = (a, b) => Combo.MouseMove += MouseMoved;
+                EventHandler Closed = (a, b) =>
                 {
                     Combo.MouseMove -= MouseMoved;
                     if (GetPreview(Combo) != Combo.SelectedItem)
                         ComboBoxExtensions.SetPreview(Combo, Combo.SelectedItem);
                 };
+                Combo.SelectionChanged += Selected;
+                Combo.DropDownOpened += Opened;
+                Combo.DropDownClosed += Closed;
+                Combo.SetValue(PreviewHandlersProperty, (Action)(() =>
+                {
+                    Combo.SelectionChanged -= Selected;
+                    Combo.DropDownOpened -= Opened;
+                    Combo.DropDownClosed -= Closed;
+                    Combo.MouseMove -= MouseMoved;
+                }));
             }
         }
     }
@@ -401,6 +433,10 @@ namespace Alvavex.UI.CommonStyle
             DependencyProperty.RegisterAttached("EnableHorizontalScrollWithWheel", typeof(bool),
                 typeof(ScrollViewerExtensions), new PropertyMetadata(false, EnableHorizontalScrollWithWheelChangedCallback));
 
+        private static readonly DependencyProperty HorizontalWheelHandlerProperty =
+            DependencyProperty.RegisterAttached("HorizontalWheelHandler", typeof(MouseWheelEventHandler),
+                typeof(ScrollViewerExtensions), new PropertyMetadata(null));
+
         public static void SetHorizontalScrollWithShift(UIElement Element, bool Value)
         {
             Element.SetValue(HorizontalScrollWithShiftProperty, Value);
@@ -422,8 +458,8 @@ namespace Alvavex.UI.CommonStyle
         }
 
         /// <summary>
-        /// A new PreviewMouseWheel handler is attached on every change of the property, including a
-        /// change to false.
+        /// The PreviewMouseWheel handler is attached while the property is true and detached when it
+        /// changes to false.
         /// </summary>
         private static void EnableHorizontalScrollWithWheelChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -432,7 +468,13 @@ namespace Alvavex.UI.CommonStyle
                 if (!(d is UIElement element))
                     return;
 
-                element.PreviewMouseWheel +=
+                if (element.GetValue(HorizontalWheelHandlerProperty) is MouseWheelEventHandler Previous)
+                    element.PreviewMouseWheel -= Previous;
+                element.ClearValue(HorizontalWheelHandlerProperty);
+                if (!(bool)e.NewValue)
+                    return;
+
+                MouseWheelEventHandler Handler =
                     (s, a) =>
                     {
                         // When HorizontalScrollWithShift is set, only Shift by itself turns the
@@ -454,6 +496,8 @@ namespace Alvavex.UI.CommonStyle
 
                         a.Handled = true;
                     };
+                element.SetValue(HorizontalWheelHandlerProperty, Handler);
+                element.PreviewMouseWheel += Handler;
             }
         }
     }
