@@ -247,6 +247,11 @@ namespace Alvavex.UI
                     //push back to main thread
                     Self.Dispatcher.Invoke(() =>
                     {
+                        // An evaluation for text that has since changed is discarded.
+                        if (!string.Equals(TextToEvaluate, Self.GeneratorText, StringComparison.Ordinal))
+                        {
+                            return;
+                        }
                         // zxcvbn scores run from 0 to 4, so the bar gets 0, 25, 50, 75 or 100; a
                         // score of 3 gives 300 / 4 = 75. Multiplying before dividing matters:
                         // dividing first would give 3 / 4 = 0 in integer arithmetic.
