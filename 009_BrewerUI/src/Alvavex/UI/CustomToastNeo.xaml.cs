@@ -34,10 +34,8 @@ namespace Alvavex.UI
         public void ShowToast(ToastType Type, string Text, bool ShowExit = true)
         {
             VM.SetType(Type);
-            // Once the cross has been collapsed, nothing here makes it visible again, so a later
-            // call with ShowExit true still shows no cross.
-            if (!ShowExit)
-                ExitCross.Visibility = Visibility.Collapsed;
+            // The cross is shown or collapsed on every call, following ShowExit.
+            ExitCross.Visibility = ShowExit ? Visibility.Visible : Visibility.Collapsed;
 
             ToastText.IsEnabled = true;
             this.Toast.Visibility = Visibility.Visible;
@@ -47,7 +45,8 @@ namespace Alvavex.UI
 
             // Focus moves to the toast so that Escape reaches ToastPreviewKeyDown; the element
             // focused before is kept and restored in CloseToast.
-            FocusCache = Keyboard.FocusedElement;
+            if (!(Keyboard.FocusedElement is Visual v && this.Toast.IsAncestorOf(v)))
+                FocusCache = Keyboard.FocusedElement;
             this.Toast.Focus();
         }
 
