@@ -63,12 +63,12 @@ namespace Alvavex.UI
 
         private static Dictionary<int, string> ToastCloseLocalizationDict = new Dictionary<int, string>()
         {
-            {1031, "fermer"},
+            {1036, "fermer"},
             {1034, "Cerrar"},
-            {1041, "Kapat"},
+            {1055, "Kapat"},
             {1049, "Закрыть"},
             {2052, "关闭"},
-            {2070, "閉じる"},
+            {1041, "閉じる"},
         };
 
         /// <summary>
@@ -90,12 +90,12 @@ namespace Alvavex.UI
 
         private static Dictionary<int, string> ToastMessageLocalizationDict = new Dictionary<int, string>()
         {
-            {1031, "Message par default"},
+            {1036, "Message par default"},
             {1034, "Mensaje por defecto"},
-            {1041, "Varsayılan Mesaj"},
+            {1055, "Varsayılan Mesaj"},
             {1049, "Сообщение по умолчанию"},
             {2052, "默认讯息"},
-            {2070, "デフォルトメッセージ"}
+            {1041, "デフォルトメッセージ"}
         };
 
 
