@@ -29,9 +29,9 @@ namespace Alvavex.UI.Neo
         }
 
         /// <summary>
-        /// Always reports exactly one child, and GetVisualChild accepts only index 0.
+        /// Reports exactly one child, or none in the designer, and GetVisualChild accepts only index 0.
         /// </summary>
-        protected override int VisualChildrenCount => 1;
+        protected override int VisualChildrenCount => Visuals == null ? 0 : 1;
         protected override Visual GetVisualChild(int Index)
         {
             if (Index != 0)
@@ -41,12 +41,16 @@ namespace Alvavex.UI.Neo
 
         protected override Size MeasureOverride(Size Constraint)
         {
+            if (Content == null)
+                return new Size();
             Content.Measure(Constraint);
             return Content.DesiredSize;
         }
 
         protected override Size ArrangeOverride(Size FinalSize)
         {
+            if (Content == null)
+                return FinalSize;
             Content.Arrange(new Rect(new Point(0d, 0d), FinalSize));
             // Returns the content's size after this Arrange, which can differ from FinalSize if
             // the content limits its own size.
