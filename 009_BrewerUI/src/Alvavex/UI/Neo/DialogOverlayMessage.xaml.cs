@@ -37,7 +37,7 @@ namespace Alvavex.UI.Neo
 			{ 1034, "No mostrarlo de nuevo." },
 			{ 1041, "二度と表示しない。" },
 			{ 1049, "Больше не показывать это сообщение." }, 
-			{ 2052, "Não mostrar novamente." },
+			{ 1046, "Não mostrar novamente." },
 			{ 2070, "Não mostrar novamente." }
 		};
 
