@@ -17,6 +17,6 @@ namespace Alvavex.UI.Neo
 		/// The pack URI takes the assembly name at run time, so the dictionary resolves inside
 		/// whichever assembly holds this class.
 		/// </summary>
-		public override Object ProvideValue(IServiceProvider serviceProvider) => new Uri("/" + Assembly.GetExecutingAssembly().GetName().Name + ";component/Controls_UI/Neo/WindowNeo_Override.xaml");
+		public override Object ProvideValue(IServiceProvider serviceProvider) => new Uri("/" + Assembly.GetExecutingAssembly().GetName().Name + ";component/Controls_UI/Neo/WindowNeo_Override.xaml", UriKind.Relative);
 	}
 }
