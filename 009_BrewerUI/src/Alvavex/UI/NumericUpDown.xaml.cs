@@ -166,6 +166,7 @@ namespace Alvavex.UI
             if (int.TryParse(ValueTextBox.Text, out int newValue))
             {
                 Value = System.Math.Max(Minimum, System.Math.Min(Maximum, newValue));
+                ValueTextBox.Text = Value.ToString();
             }
             else
             {
