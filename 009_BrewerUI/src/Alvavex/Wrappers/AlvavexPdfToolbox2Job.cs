@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 
 using System.Windows;
 
@@ -13,6 +14,13 @@ namespace Alvavex.Wrappers
         /// Library singleton, shared by every job in the process.
         /// </summary>
         private AlvavexPdfToolbox2Library lib_ = null;
+
+        /// <summary>
+        /// Number of job objects sharing the same native handle.
+        /// </summary>
+        private sealed class HandleCount { public int Count = 1; }
+
+        private HandleCount count_ = new HandleCount();
 
         /// <summary>
         /// Creates a new ALVAVEX PdfToolbox Job.
@@ -45,15 +53,15 @@ namespace Alvavex.Wrappers
         /// <param name="Job"></param>
         public AlvavexPdfToolbox2Job(AlvavexPdfToolbox2Job Job)
         {
-            // Both objects now hold the same handle, and disposing either frees it; after that the
-            // other keeps a stale handle and its own disposed flag is still false.
+            // Both objects now hold the same handle; it is freed when the last of them is disposed.
             lib_ = Job.lib_;
             handle_ = Job.handle_;
+            count_ = Job.count_;
+            Interlocked.Increment(ref count_.Count);
         }
 
         /// <summary>
-        /// The finalizer only clears fields and never frees the native job, so a job that is not
-        /// disposed explicitly leaks its native handle.
+        /// The finalizer frees the native job when it is not disposed explicitly.
         /// </summary>
         ~AlvavexPdfToolbox2Job()
         {
@@ -80,7 +88,7 @@ namespace Alvavex.Wrappers
             // they dispose inside a using block.
             if (disposed_) return;
 
-            if (explicitCall)
+            if (handle_ != IntPtr.Zero && Interlocked.Decrement(ref count_.Count) == 0)
             {
                 // Alvavex_PDFToolbox_Job_Free(&jobHandle)
                 lib_.freeJob(ref handle_);
