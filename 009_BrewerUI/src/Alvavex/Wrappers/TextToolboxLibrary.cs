@@ -31,11 +31,12 @@ namespace Alvavex.Wrappers
 		}
 
 		/// <summary>
-		/// The finalizer calls Dispose, so a failed free throws on the finalizer thread.
+		/// The finalizer frees a nonzero handle directly and ignores the status, so it never throws.
 		/// </summary>
 		~TextToolboxJob()
 		{
-			Dispose();
+			if ((!Disposed) && (Library != null) && (Handle != IntPtr.Zero))
+				Library.FreeJob(ref Handle);
 		}
 
 		public void Dispose()
