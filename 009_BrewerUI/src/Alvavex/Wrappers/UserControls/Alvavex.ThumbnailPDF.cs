@@ -244,6 +244,11 @@ DependencyProperty.Register("AppendPages", typeof(ObservableCollection<string>),
                             // is replaced. The memory files are disposed before new ones are
                             // loaded.
                             BitmapCache.Clear();
+                            if (Job != null)
+                            {
+                                Job.Dispose();
+                                Job = null;
+                            }
                             foreach (MemoryWrapper.MemoryFile x in JobFileMemory)
                             {
                                 x.Dispose();
@@ -368,8 +373,9 @@ DependencyProperty.Register("AppendPages", typeof(ObservableCollection<string>),
                     }
                 }
 
+                System.Windows.Media.Imaging.BitmapSource Bitmap = BitmapCache[Key];
                 Dispatcher.BeginInvoke(DispatcherPriority.Normal,
-                    new ThreadStart(() => { ThumbnailImage.Source = BitmapCache[Key]; }));
+                    new ThreadStart(() => { ThumbnailImage.Source = Bitmap; }));
             }
             catch (Exception)
             {
