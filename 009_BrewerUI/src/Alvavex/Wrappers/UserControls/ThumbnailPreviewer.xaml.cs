@@ -327,6 +327,9 @@ namespace Alvavex.Wrappers.UserControls {
             PreviewControl.OnPropertyChanged( "AppendPages" );
             // Unsubscribing before subscribing keeps repeated callbacks for the same collection
             // from attaching the handler twice.
+            var OldAppendPages = e.OldValue as ObservableCollection<string>;
+            if ( e.Property == AppendPagesProperty && OldAppendPages != null )
+                OldAppendPages.CollectionChanged -= PreviewControl.AppendPagesCollectionChanged;
             if ( PreviewControl.AppendPages != null ) {
                 PreviewControl.AppendPages.CollectionChanged -= PreviewControl.AppendPagesCollectionChanged;
                 PreviewControl.AppendPages.CollectionChanged += PreviewControl.AppendPagesCollectionChanged;
@@ -422,8 +425,9 @@ namespace Alvavex.Wrappers.UserControls {
         /// </summary>
         private void GetPageCount() {
             if ( String.IsNullOrWhiteSpace( FilePath ) ) return;
+            PdfModuleJob JobPageCount = null;
             try {
-                PdfModuleJob JobPageCount = new PdfModuleJob();
+                JobPageCount = new PdfModuleJob();
                 string InputString = PdfModule.EscapeInputFilename( FilePath );
                 if ( AppendPages != null && AppendPages.Count > 0 ) {
                     foreach ( var Page in AppendPages ) {
@@ -445,9 +449,10 @@ namespace Alvavex.Wrappers.UserControls {
                 }
                 JobPageCount.Execute();
                 PageCount = JobPageCount.GetPropertyAsLong( AlvavexProperty.PageCount, 1 );
-                JobPageCount.Dispose();
             } catch {
                 PageCount = 1;
+            } finally {
+                if ( JobPageCount != null ) JobPageCount.Dispose();
             }
             // Raised on both success and failure, because PageCount has no notification of its
             // own.
