@@ -31,6 +31,11 @@ namespace BrewerUI.BatchProgress
         /// </summary>
         private static SemaphoreSlim JobCheckSemaphore = new SemaphoreSlim(1, 1);
 
+        /// <summary>
+        /// Context of the thread that created the model, where Jobs is read and changed.
+        /// </summary>
+        private readonly SynchronizationContext JobContext = SynchronizationContext.Current;
+
         public BatchProgressViewModel()
         {
             Jobs.CollectionChanged += JobsCollectionChanged;
@@ -118,6 +123,12 @@ namespace BrewerUI.BatchProgress
 
         public async void JobCheck()
         {
+            // Checks raised on other threads run on the model's own context, where Jobs is changed.
+            if (JobContext != null && SynchronizationContext.Current != JobContext)
+            {
+                JobContext.Post((State) => JobCheck(), null);
+                return;
+            }
             // The semaphore is held while a started job runs on the thread pool, so checks raised
             // during that run wait and then pick the next waiting job once it ends.
             await JobCheckSemaphore.WaitAsync();
