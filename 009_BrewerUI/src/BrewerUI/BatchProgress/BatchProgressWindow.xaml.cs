@@ -71,9 +71,14 @@ namespace BrewerUI.BatchProgress
             Icon = new Alvavex.UI.ImageColorSchemeConverter().Convert(null, null, R.ProductIcon, null) as ImageSource;
             // The icon is rebuilt on every theme change, and Dispatcher.Invoke runs the assignment
             // on the window's thread.
-            Neo.Theme.ThemeChanged += (a, b) => { Dispatcher.Invoke(() => Icon = new Alvavex.UI.ImageColorSchemeConverter().Convert(null, null, R.ProductIcon, null) as ImageSource); };
+            Neo.Theme.ThemeChanged += ThemeChangedIcon;
             // Measured only once, so a later taskbar or resolution change is not picked up.
             this.InitTaskBarQuery();
+        }
+
+        private void ThemeChangedIcon(object a, EventArgs b)
+        {
+            Dispatcher.Invoke(() => Icon = new Alvavex.UI.ImageColorSchemeConverter().Convert(null, null, R.ProductIcon, null) as ImageSource);
         }
 
         /// <summary>
@@ -170,12 +175,12 @@ namespace BrewerUI.BatchProgress
             if (Model.JobsCount == 0)
             {
                 Close();
+                return;
             }
             // Only a batch with no errors closes itself; otherwise the window stays until the user
             // closes it.
             if (Model.JobsError == 0)
             {
-                CompletedAutomaticClose = true;
                 if (AutoCloseDelay == 0)
                 {
                     CloseWindow();
@@ -293,6 +298,7 @@ namespace BrewerUI.BatchProgress
         {
             // Blocks the UI thread until the cancellation tasks collected from removed jobs have
             // completed.
+            Neo.Theme.ThemeChanged -= ThemeChangedIcon;
             Task.WaitAll(Model.PendingTasks.ToArray());
         }
     }
