@@ -428,6 +428,7 @@ namespace BrewerUI.Bellavex
                 // has been dismissed.
                 worker.RunWorkerCompleted += (ss, ee) => { SendClicked = false; };
 
+                UploadProgressBar.IsIndeterminate = false;
                 UploadProgressBar.Visibility = Visibility.Visible;
                 // The bar is made visible before the worker starts, so the first progress call has
                 // a visible target.
