@@ -94,11 +94,11 @@ namespace BrewerUI
             // unchanged.
             if (result != true) return;
             this.DocumentFilename = saveDialog.FileName;
-            // DefaultExt keeps the leading dot, so appending works directly. For example,
-            // "report.docx" gives ".docx", and a typed "draft" becomes "draft.docx".
-            if (Path.GetExtension(this.DocumentFilename) == "")
+            // DefaultExt drops the leading dot, so the dot is added when appending. For example,
+            // "report.docx" gives "docx", and a typed "draft" becomes "draft.docx".
+            if (Path.GetExtension(this.DocumentFilename) == "" && !string.IsNullOrEmpty(saveDialog.DefaultExt))
             {
-                this.DocumentFilename += saveDialog.DefaultExt;
+                this.DocumentFilename += "." + saveDialog.DefaultExt;
             }
             this.DialogResult = true;
             Action = SaveBeforeExitAction.SaveAsDocument;
