@@ -109,10 +109,9 @@ namespace BrewerUI.Compression
                 return 0;
             }
 
-            // This is TotalObjects divided by CurrentObject. For example, 50 of 200 gives 400, so
-            // results are not limited to 0–100. A CurrentObject of 0 gives infinity, and the int
-            // cast of that value is undefined.
-            return (int)Math.Ceiling((double.Parse(TotalObjects) / double.Parse(CurrentObjects)) * 100);
+            // This is CurrentObject divided by TotalObjects. For example, 50 of 200 gives 25, so
+            // results stay within 0–100 while work advances. A CurrentObject of 0 gives 0.
+            return (int)Math.Ceiling((double.Parse(CurrentObjects) / double.Parse(TotalObjects)) * 100);
         }
 
         public override void ItemAction()
@@ -123,7 +122,7 @@ namespace BrewerUI.Compression
             // selecting the file.
             if (FinalFileName != null)
             {
-                Process.Start("explorer.exe", "/select," + Path.Combine(Location, FinalFileName) + "\"");
+                Process.Start("explorer.exe", "/select,\"" + Path.Combine(Location, FinalFileName) + "\"");
             }
             else
             {
