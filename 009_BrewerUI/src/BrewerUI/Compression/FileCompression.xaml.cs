@@ -45,7 +45,7 @@ namespace BrewerUI.Compression
         /// </summary>
         public void UpdateTitle()
         {
-            Title = Connector.getProperty("pdfprocess_ProductName") + "general_deviders_windowtitle" + WindowTitleHandler.Content;
+            Title = Connector.getProperty("pdfprocess_ProductName") + (String)PublicVoidProxyElements.Peek("general_deviders_windowtitle") + WindowTitleHandler.Content;
         }
 
         /// <summary>
