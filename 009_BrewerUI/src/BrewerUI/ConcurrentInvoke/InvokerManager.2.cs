@@ -620,9 +620,9 @@ namespace BrewerUI.ConcurrentInvoke
                                 foreach (KeyValuePair<string, JSONNode> Child in Member.AsObject)
                                 {
                                     if (Child.Value == null) continue;
-                                    // Array members become "Path[i]/Key" and scalars stay "Path".
+                                    // Array members become "Path/JSON[i]/Key" and scalars stay "Path".
                                     // Index i counts non-object members too, so gaps are possible.
-                                    Out.Add(new KeyValuePair<string, string>(Path + "[" + I + "]/" + Child.Key, Child.Value.Value));
+                                    Out.Add(new KeyValuePair<string, string>(Path + "/JSON[" + I + "]/" + Child.Key, Child.Value.Value));
                                 }
                             }
                             I++;
