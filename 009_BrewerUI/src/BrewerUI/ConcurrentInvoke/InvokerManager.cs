@@ -328,7 +328,7 @@ namespace BrewerUI.ConcurrentInvoke
 			
 			// Drag-and-drop jobs are added only after running processes finish, once the page list
 			// has settled.
-			return MergeHelper.WaitRunningProcesses().ContinueWith(a => SyncDnD());
+			return MergeHelper.WaitRunningProcesses().ContinueWith(a => { lock (MasterLock) { SyncDnD(); } });
 		}
 
 		private void SyncDnD()
