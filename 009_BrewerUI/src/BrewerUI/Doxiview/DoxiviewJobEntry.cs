@@ -76,7 +76,6 @@ namespace BrewerUI.Doxiview
                     fileToUploadContent.Headers.ContentType = MediaTypeHeaderValue.Parse("application/octet-stream");
                     var formDataContent = new MultipartFormDataContent();
                     formDataContent.Headers.ContentType.CharSet = "utf-8";
-                    formDataContent.Headers.Add("Content-Type", "utf-8");
                     formDataContent.Add(fileToUploadContent);
                     
                     CancelToken = new CancellationTokenSource();
@@ -89,7 +88,7 @@ namespace BrewerUI.Doxiview
                         // failures arrive wrapped in AggregateException.
                         response = httpClient.PostAsync(this.DoxiviewServer + "/members/api_2_0_0/upload.asp?ext=pdf", progressableStreamContent, CancelToken.Token).Result;
                     }
-                    catch (AggregateException)
+                    catch (AggregateException) when (!CancelToken.IsCancellationRequested)
                     {
                         // Only the primary host value triggers the switch, so the rerun can switch
                         // at most once; a failure on any other host is rethrown to the outer
@@ -98,7 +97,10 @@ namespace BrewerUI.Doxiview
                         {
                             UseFallback = true;
                             DoxiviewServer = "fallback-upload.example";
-                            Executor();
+                            if (!Executor())
+                            {
+                                return false;
+                            }
                         }
                         else
                         {
@@ -112,6 +114,7 @@ namespace BrewerUI.Doxiview
                     // the link, so this level skips both.
                     if (!UseFallback)
                     {
+                        response.EnsureSuccessStatusCode();
                         ResultGUID = response.Content.ReadAsStringAsync().Result;
 
                         VisitLink();
