@@ -404,8 +404,12 @@ namespace BrewerUI.EditorPages
             }
             set
             {
-                // This also runs when the binding writes false, and it still selects this angle.
-                Stamp.Orientation = StampOrientation.Right;
+                // Ignoring false lets the radio button that is being cleared leave the newly
+                // chosen angle alone.
+                if (value)
+                {
+                    Stamp.Orientation = StampOrientation.Right;
+                }
             }
         }
 
@@ -417,7 +421,10 @@ namespace BrewerUI.EditorPages
             }
             set
             {
-                Stamp.Orientation = StampOrientation.BottomRight;
+                if (value)
+                {
+                    Stamp.Orientation = StampOrientation.BottomRight;
+                }
             }
         }
 
@@ -429,7 +436,10 @@ namespace BrewerUI.EditorPages
             }
             set
             {
-                Stamp.Orientation = StampOrientation.Bottom;
+                if (value)
+                {
+                    Stamp.Orientation = StampOrientation.Bottom;
+                }
             }
         }
 
@@ -441,7 +451,10 @@ namespace BrewerUI.EditorPages
             }
             set
             {
-                Stamp.Orientation = StampOrientation.BottomLeft;
+                if (value)
+                {
+                    Stamp.Orientation = StampOrientation.BottomLeft;
+                }
             }
         }
 
@@ -453,7 +466,10 @@ namespace BrewerUI.EditorPages
             }
             set
             {
-                Stamp.Orientation = StampOrientation.Left;
+                if (value)
+                {
+                    Stamp.Orientation = StampOrientation.Left;
+                }
             }
         }
 
@@ -465,7 +481,10 @@ namespace BrewerUI.EditorPages
             }
             set
             {
-                Stamp.Orientation = StampOrientation.TopLeft;
+                if (value)
+                {
+                    Stamp.Orientation = StampOrientation.TopLeft;
+                }
             }
         }
 
@@ -477,7 +496,10 @@ namespace BrewerUI.EditorPages
             }
             set
             {
-                Stamp.Orientation = StampOrientation.Top;
+                if (value)
+                {
+                    Stamp.Orientation = StampOrientation.Top;
+                }
             }
         }
 
@@ -489,7 +511,10 @@ namespace BrewerUI.EditorPages
             }
             set
             {
-                Stamp.Orientation = StampOrientation.TopRight;
+                if (value)
+                {
+                    Stamp.Orientation = StampOrientation.TopRight;
+                }
             }
         }
 
