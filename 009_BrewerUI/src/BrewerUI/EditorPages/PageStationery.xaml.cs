@@ -170,9 +170,12 @@ namespace BrewerUI.EditorPages
             {
                 int idx = VM.Stationeries.Count;
                 AddFiles((string[])e.Data.GetData(System.Windows.DataFormats.FileDrop));
-                VM.SelectedStationery = VM.Stationeries[idx - 1];
-                StationeryListBox.UnselectAll();
-                StationeryListBox.SelectedIndex = idx - 1;
+                if (VM.Stationeries.Count > idx)
+                {
+                    VM.SelectedStationery = VM.Stationeries[idx];
+                    StationeryListBox.UnselectAll();
+                    StationeryListBox.SelectedIndex = idx;
+                }
             }
             // Runs after every drop, file list or not, to undo the highlight from GridDragOver.
             StationeryListBox.Background = Brushes.Transparent;
