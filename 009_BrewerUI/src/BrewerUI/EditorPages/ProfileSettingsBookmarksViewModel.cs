@@ -138,7 +138,7 @@ namespace BrewerUI.EditorPages
                         index += 6;
                         index1 += 1;
                         index2 += 1;
-                        index3 += 5;
+                        index3 += 15;
                         index4 += 1;
                         index5 += 1;
                         // The name runs from just after "Level=" up to the next ';'. The level is
@@ -158,37 +158,37 @@ namespace BrewerUI.EditorPages
                         if (index5 != -1)
                         {
                             fontStyle |= FontStyle.Bold;
-                            expression = expression.Substring(index5 + 5);
+                            expression = expression.Substring(index5 + 20);
                         }
                         index5 = expression.IndexOf("HeaderFontBold=False;");
                         if (index5 != -1)
                         {
-                            fontStyle |= FontStyle.Bold;
-                            expression = expression.Substring(index5 + 4);
+                            fontStyle &= ~FontStyle.Bold;
+                            expression = expression.Substring(index5 + 21);
                         }
                         index5 = expression.IndexOf("HeaderFontItalic=True;");
                         if (index5 != -1)
                         {
                             fontStyle |= FontStyle.Italic;
-                            expression = expression.Substring(index5 + 7);
+                            expression = expression.Substring(index5 + 22);
                         }
                         index5 = expression.IndexOf("HeaderFontItalic=False;");
                         if (index5 != -1)
                         {
-                            fontStyle |= FontStyle.Italic;
-                            expression = expression.Substring(index5 + 6);
+                            fontStyle &= ~FontStyle.Italic;
+                            expression = expression.Substring(index5 + 23);
                         }
                         index5 = expression.IndexOf("HeaderFontUnderline=True;");
                         if (index5 != -1)
                         {
                             fontStyle |= FontStyle.Underline;
-                            expression = expression.Substring(index5 + 10);
+                            expression = expression.Substring(index5 + 25);
                         }
                         index5 = expression.IndexOf("HeaderFontUnderline=False;");
                         if (index5 != -1)
                         {
-                            fontStyle |= FontStyle.Underline;
-                            expression = expression.Substring(index5 + 9);
+                            fontStyle &= ~FontStyle.Underline;
+                            expression = expression.Substring(index5 + 26);
                         }
                         index5 = expression.IndexOf('}');
                         if (index5 != -1)
@@ -327,7 +327,7 @@ namespace BrewerUI.EditorPages
                     {
                         bookmarks += ";";
                     }
-                    bookmarks += "Level=" + h.Level + ";" + h.Level;
+                    bookmarks += h.Name + ";" + h.Level;
                 }
                 if (!string.IsNullOrEmpty(formats))
                 {
@@ -335,7 +335,7 @@ namespace BrewerUI.EditorPages
                 }
                 // The size uses the invariant culture to match how parseOutlineDescription reads
                 // it back.
-                formats += "{0;Level=" + h.Level + ";" + h.Level + "HeaderFontName=" + h.Font.Family.Name + ";" + h.Font.Size.ToString(CultureInfo.InvariantCulture) + ";";
+                formats += "{0;Level=" + h.Name + ";" + h.Level + ";HeaderFontName=" + h.Font.Family.Name + ";" + h.Font.Size.ToString(CultureInfo.InvariantCulture) + ";";
                 if (h.Font.Style.IsBold())
                 {
                     formats += "HeaderFontBold=True;";
@@ -452,7 +452,7 @@ namespace BrewerUI.EditorPages
                     // Theme colours whose averages are exactly equal would clash as dictionary
                     // keys. Only the first is kept and later ones are skipped.
                     try {
-                        averages.Add(average / Headers.Count, c);
+                        averages.Add(Headers.Count == 0 ? 0.0 : average / Headers.Count, c);
                     } catch { }
                 }
                 double best = 0.0;
