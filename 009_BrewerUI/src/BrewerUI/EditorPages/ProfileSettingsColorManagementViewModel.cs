@@ -492,9 +492,9 @@ namespace BrewerUI.EditorPages
                     var item = RGBProfiles.Where(pc => pc.Name == iCCProfileDesc);
                     if (!item.Any())
                     {
-                        // A new RGB entry is named by its file name, while a new CMYK entry uses
-                        // the converter's description.
-                        RGBProfile = new ICCProfile() { Name = Path.GetFileName(FilePath), Path = FilePath, ColorSpace = ColorSpace.RGB };
+                        // A new RGB entry, like a new CMYK entry, uses the converter's
+                        // description.
+                        RGBProfile = new ICCProfile() { Name = iCCProfileDesc, Path = FilePath, ColorSpace = ColorSpace.RGB };
                         RGBProfiles.Add(RGBProfile);
                     }
                     else
