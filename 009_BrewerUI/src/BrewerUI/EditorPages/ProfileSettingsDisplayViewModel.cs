@@ -182,11 +182,13 @@ namespace BrewerUI.EditorPages
         }
 
         /// <summary>
-        /// Cases without a match, such as SinglePage, return the raw layout key with no separator.
+        /// Cases without a match return the raw layout key with no separator.
         /// </summary>
         private string GetOpenLayoutLocalizedDescription()
         {
             switch (Model.GetProperty(Constants.Keys.Presentation.Layout).asEnum<DisplaySettings.OpenLayout>()) {
+                case DisplaySettings.OpenLayout.SinglePage:
+                    return $"{Localization.LocalizationManager.Dictionary.Peek(Constants.Localization.Keys.SinglePageTip)}{Constants.Temp.DescriptionSeparator}";
                 case DisplaySettings.OpenLayout.OneColumn:
                     return $"{Localization.LocalizationManager.Dictionary.Peek(Constants.Localization.Keys.DisplaySettingsPageDescColumn)}{Constants.Temp.DescriptionSeparator}";
                 case DisplaySettings.OpenLayout.TwoColumnLeft:
