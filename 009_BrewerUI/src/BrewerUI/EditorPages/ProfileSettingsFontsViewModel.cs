@@ -69,7 +69,7 @@ namespace BrewerUI.EditorPages
             //list with both embedded and nonembedded fontnames
             String[] fontMixList = Model.GetProperty("SelectedFonts").asString().Split(';');
             //saves all installed fonts on system to installedFonts
-            InstalledFontCollection ifc = new InstalledFontCollection();
+            using (InstalledFontCollection ifc = new InstalledFontCollection())
             foreach (var v in ifc.Families)
             {
                 if (!String.IsNullOrWhiteSpace(v.Name))
@@ -205,6 +205,7 @@ namespace BrewerUI.EditorPages
                 Model.SetProperty("EmbedSelected", true);
                 Model.SetProperty("SelectedFonts", String.Join(";", embed));
             }
+            OnPropertyChanged(nameof(FontsToEmbed));
             OnPropertyChanged(nameof(FontsToNotEmbed));
             OnPropertyChanged(nameof(EmbedSelected));
         }
@@ -246,6 +247,7 @@ namespace BrewerUI.EditorPages
                 {
                     // Turning off always stores All, whatever mode was selected before.
                     this.Model.SetProperty(BrewerUIConstants.FONT_EMBEDDING, FontEmbedding.All);
+                    OnPropertyChanged(nameof(Setting));
                 }
             }
         }
@@ -264,7 +266,7 @@ namespace BrewerUI.EditorPages
             // output format.
             if (Model.GetPropertyFullPath("Profile").asBool())
             {
-                UnhandledFormat = Translations.NotPreferentialProfile;
+                UnhandledFormat = Localization.Localization.Get(Translations.NotPreferentialProfile);
                 IsEnabled = false;
                 return false;
             }
