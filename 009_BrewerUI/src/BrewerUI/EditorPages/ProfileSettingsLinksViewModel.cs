@@ -76,7 +76,7 @@ namespace BrewerUI.EditorPages
             // Not PDF settings
             if (Model.GetPropertyFullPath(ProfileSettingsParameters.RemainIdentical).asBool())
             {
-                UnhandledFormat = "ZUGFeRDMainSource";
+                UnhandledFormat = (string)PublicVoidProxyElements.Peek("ZUGFeRDMainSource");
                 IsEnabled = false;
                 return false;
             }
