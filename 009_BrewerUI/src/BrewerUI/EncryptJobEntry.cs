@@ -110,7 +110,7 @@ namespace BrewerUI
                 
             // Values are rounded up, e.g. step 1 of 3 gives ceil(33.3) = 34, so any started step
             // shows progress.
-            var ProgressInfo = JSON.Parse(Connector.getProperty("progress:compress")).AsObject;
+            var ProgressInfo = JSON.Parse(Connector.getProperty("progress:encrypt")).AsObject;
 
             string amountSteps = ProgressInfo["AmountSteps"].Value;
             string currentStep = ProgressInfo["CurrentStep"].Value;
