@@ -96,10 +96,11 @@ namespace BrewerUI.Encryption
 
         public override int GetProgress()
         {
-            // The first check reads the encryption progress property, while the values are parsed
-            // from the general completed property.
-            if (JSON.Parse(Connector.getProperty(R.Crypt.JobEntryProgressEncryptionJsonCompleted)) == null) return 0;
-            JSONObject RetrievedJson = JSON.Parse(Connector.getProperty(R.Crypt.JobEntryProgressJsonCompleted)).AsObject;
+            // The check and the values both read the encryption progress property.
+            JSONNode ParsedJson = JSON.Parse(Connector.getProperty(R.Crypt.JobEntryProgressEncryptionJsonCompleted));
+            if (ParsedJson == null) return 0;
+            JSONObject RetrievedJson = ParsedJson.AsObject;
+            if (RetrievedJson == null) return 0;
 
             String Executed = RetrievedJson[R.Crypt.OperationExecuted].Value;
             String Completed = RetrievedJson[R.Crypt.OperationCompleted].Value;
