@@ -159,7 +159,11 @@ namespace BrewerUI
             {
                 return;
             }
-            int NewValue = int.Parse(Font.Text);
+            int NewValue;
+            if (!int.TryParse(Font.Text, out NewValue))
+            {
+                return;
+            }
             FontEditorViewModel MyContext = (FontEditorViewModel)DataContext;
             MyContext.Sizes.Add(NewValue);
             Font.SelectedItem = NewValue;
