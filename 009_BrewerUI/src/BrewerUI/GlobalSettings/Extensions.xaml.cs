@@ -165,7 +165,10 @@ namespace BrewerUI.GlobalSettings
         {
             // The add-in counts as registered when this HKLM key exists. OpenSubKey returns null
             // for a missing key.
-            return Registry.LocalMachine.OpenSubKey(Str.REGISTRY_INPROCSERVER32) != null;
+            using (var key = Registry.LocalMachine.OpenSubKey(Str.REGISTRY_INPROCSERVER32))
+            {
+                return key != null;
+            }
         }
 
         private void WebAddinChecked(object sender, RoutedEventArgs e)
@@ -197,7 +200,8 @@ namespace BrewerUI.GlobalSettings
                     Verb = Str.runas
                 };
 
-                var p = Process.Start(startInfo);
+                using (var p = Process.Start(startInfo))
+                {
                 p.WaitForExit();
 
                 // A non-zero exit code becomes an exception, so it takes the same
@@ -205,6 +209,7 @@ namespace BrewerUI.GlobalSettings
                 if (p.ExitCode != 0)
                 {
                     throw new Exception(String.Format(Str.ErrorLoadAddinFormat, p.ExitCode));
+                }
                 }
 
                 SettingsExtensionWebAddin.IsChecked = Status;
