@@ -132,13 +132,15 @@ namespace BrewerUI.GlobalSettings
             Info.FileName = Model.Connector.getProperty(bat.tZ()) + bat.tz() + Extension + bat.UA();
             Info.Arguments = bat.Ua() + (Register ? bat.bV() : bat.cU());
             Info.Verb = bat.UB();
-            Process Proc = Process.Start(Info);
-            Proc.WaitForExit();
-
-            if (Proc.ExitCode != 0)
+            using (Process Proc = Process.Start(Info))
             {
-                FailureReason = (string)BrewerUI.Localization.PublicVoidProxyElements.Peek(bat.Ub());
-                return false;
+                Proc.WaitForExit();
+
+                if (Proc.ExitCode != 0)
+                {
+                    FailureReason = (string)BrewerUI.Localization.PublicVoidProxyElements.Peek(bat.Ub());
+                    return false;
+                }
             }
             return true;
         }
@@ -198,13 +200,15 @@ namespace BrewerUI.GlobalSettings
                 Info.Arguments += bat.aEd() + Extension + bat.aEE();
                 Info.UseShellExecute = true;
                 Info.Verb = bat.UB();
-                Process Proc = Process.Start(Info);
-                Proc.WaitForExit();
+                using (Process Proc = Process.Start(Info))
+                {
+                    Proc.WaitForExit();
 
-                // A nonzero exit becomes an exception so that the catch below resets the box and
-                // reports the code.
-                if (Proc.ExitCode != 0)
-                    throw new Exception(string.Format(bat.aEe(), Proc.ExitCode));
+                    // A nonzero exit becomes an exception so that the catch below resets the box and
+                    // reports the code.
+                    if (Proc.ExitCode != 0)
+                        throw new Exception(string.Format(bat.aEe(), Proc.ExitCode));
+                }
 
                 SettingsExplorerPdfThumbs.IsChecked = Status;
             }
