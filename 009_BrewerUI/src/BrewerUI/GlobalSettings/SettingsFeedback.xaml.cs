@@ -117,7 +117,7 @@ namespace BrewerUI.GlobalSettings
                 }
 
                 // Reached only when neither return above was taken.
-                await DialogOverlay.ShowInformationMessage(Window.GetWindow(this) as WindowNeo, PublicVoidProxyElements.Peek("SettingsFeedbackSuccessMessage"), PublicVoidProxyElements.Peek("GlobalError"));
+                await DialogOverlay.ShowInformationMessage(Window.GetWindow(this) as WindowNeo, PublicVoidProxyElements.Peek("SettingsFeedbackSuccessMessage"), PublicVoidProxyElements.Peek("GlobalOk"));
             }
         }
 
