@@ -135,10 +135,12 @@ namespace BrewerUI.GlobalSettings
                 // was chosen from Status.
                 processStartInfo.Arguments = Argument + ala.bat.at() + OpP;
                 processStartInfo.Verb = ala.bat.UB();
-                Process process = Process.Start(processStartInfo);
-                // WaitForExit blocks the UI thread until the helper ends, so the registry read
-                // below runs after the helper has finished.
-                process.WaitForExit();
+                using (Process process = Process.Start(processStartInfo))
+                {
+                    // WaitForExit blocks the UI thread until the helper ends, so the registry read
+                    // below runs after the helper has finished.
+                    process.WaitForExit();
+                }
 
             }
             catch
