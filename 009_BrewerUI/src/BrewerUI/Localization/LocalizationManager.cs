@@ -172,7 +172,7 @@ namespace BrewerUI.Localization
         {
           // When leaving custom mode, the current text is copied into CustomLanguage first, so
           // unsaved edits survive a later return to custom.
-          if (WasUsingCustomLanguage)
+          if (WasUsingCustomLanguage && LocalizedStrings[entry.Key].Modified)
           {
             CustomLanguage[entry.Key] = LocalizedStrings[entry.Key].LocalizedText;
           }
@@ -518,12 +518,12 @@ namespace BrewerUI.Localization
         }
         else
         {
-          // Every call replaces the context, and the backend overloads pass null, which clears a
-          // link set earlier from XAML.
-          LocalizedStrings[Key].Context = Element;
-
+          // A call with an element replaces the context, while the backend overloads pass null and
+          // keep a link set earlier from XAML.
           if (Element != null)
           {
+            LocalizedStrings[Key].Context = Element;
+
             Element.IsVisibleChanged += FrameworkElementIsVisibleChanged;
           }
         }
@@ -545,6 +545,7 @@ namespace BrewerUI.Localization
         {
           Element = new MetaComboBoxWrapper()
           {
+            Name = Combo.Name,
             ComboBox = Combo,
             Type = Metadata
           };
