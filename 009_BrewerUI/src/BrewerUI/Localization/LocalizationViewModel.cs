@@ -73,9 +73,9 @@ namespace BrewerUI.Localization
 
       if (Item != null)
       {
-        // If the stored item has not changed since its last set, the incoming text is ignored. The
-        // argument is usually the same instance as Item.
-        if (Item.PreviousText == Item.LocalizedText)
+        // If the argument is the stored item itself and it has not changed since its last set, there
+        // is nothing to update. The argument is usually the same instance as Item.
+        if (ReferenceEquals(Item, Localized) && Item.PreviousText == Item.LocalizedText)
         {
           return;
         }
