@@ -414,8 +414,9 @@ namespace BrewerUI.Localize
 				}
 				else
 				{
-					// This rebinding replaces any earlier control for the key, and can also clear
-					// it when the element is null.
+					// This rebinding replaces any earlier control for the key. A null element
+					// leaves the stored control in place.
+					if (Element != null)
 					LocalizedStrings[Key].Context = Element;							
 					if (Element != null)
 					{
