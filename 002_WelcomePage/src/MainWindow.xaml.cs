@@ -75,7 +75,7 @@ namespace WelcomePage
 
             var contextmenu = ImageOverlayGenerator.Create(System.IO.Path.Combine("Resources", "ctxmenu.png"),
                 new List<OverlayText>() {
-                    new OverlayText(){ Text = Properties.Resources.ContextOpen, Format=TextCentered, Font=new System.Drawing.Font("SegoeUI", 12, System.Drawing. FontStyle.Bold, System.Drawing.GraphicsUnit.Pixel), BoundingBox = new System.Drawing.RectangleF(36, 5, 224, 22)},
+                    new OverlayText(){ Text = Properties.Resources.ContextOpen, Format=TextCentered, Font=new System.Drawing.Font("Segoe UI", 12, System.Drawing. FontStyle.Bold, System.Drawing.GraphicsUnit.Pixel), BoundingBox = new System.Drawing.RectangleF(36, 5, 224, 22)},
                     new OverlayText(){ Text = Properties.Resources.ContextPrint, Format=TextCentered, BoundingBox=new System.Drawing.RectangleF(36, 26, 224, 22) },
                     new OverlayText(){ Text = Properties.Resources.ContextEdit, Format=TextCentered, BoundingBox=new System.Drawing.RectangleF(36, 48, 224, 22) },
                     new OverlayText(){ Text = Properties.Resources.ContextTools, Format=TextCentered, BoundingBox=new System.Drawing.RectangleF(36, 75, 224, 22) },
