@@ -142,7 +142,10 @@ namespace OutlookConverter.Tests
         [Fact]
         public void SendEmailWithBrokenSettingsSendsNothing()
         {
-            Assert.Null(SendEmail(@"{ ""MailSendImmediate"": true, ""MailText"": ""unclosed"));
+            var settings = WriteFile("mail.json", @"{ ""MailSettings"": { ""MailSendImmediate"": true, ""MailText"": ""unclosed }");
+
+            Assert.Equal(3, Run("--sendEmail", settings));
+            Assert.False(Directory.Exists(Outbox) && Directory.GetFiles(Outbox).Length > 0);
         }
     }
 }
