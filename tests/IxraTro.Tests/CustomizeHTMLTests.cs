@@ -46,7 +46,7 @@ public class CustomizeHTMLTests
         Assert.Contains("Ann Lee &lt;<a href=\"mailto:ann@example.com\">ann@example.com</a>&gt;, Bob Ray &lt;", Result);
         Assert.Contains("Cy Dee &lt;<a href=\"mailto:cy@example.com\">cy@example.com</a>&gt;", Result);
         Assert.Contains("style=\"border:none;mso-cellspacing:0\"", Result);
-        Assert.Contains("<td style=\"width:40.0%width: 200px;\">left</td><td style=\"width:20.0%\"></td><td style=\"width:40.0%;width: 200px\">right</td>", Result);
+        Assert.Contains("<td style=\"width:40.0%;width: 200px;\">left</td><td style=\"width:20.0%\"></td><td style=\"width:40.0%;width: 200px\">right</td>", Result);
         Assert.Contains("mso-page-orientation:landscape;'></body>", Result);
     }
 
