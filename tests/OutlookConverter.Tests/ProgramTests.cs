@@ -140,6 +140,17 @@ namespace OutlookConverter.Tests
         }
 
         [Fact]
+        public void SendEmailEmbedsImageAtTheStartOfTheBody()
+        {
+            var mail = SendEmail(@"{ ""HTMLMail"": true, ""MailSendImmediate"": true,
+                ""MailText"": ""<img src=\""data:image/png;base64," + Base64("PNG") + @"\""> text"" }");
+
+            Assert.NotNull(mail);
+            Assert.Contains("<img src=\"cid:cibimage1\"> text", mail);
+            Assert.Contains("Content-ID: <cibimage1>", mail);
+        }
+
+        [Fact]
         public void SendEmailWithBrokenSettingsSendsNothing()
         {
             var settings = WriteFile("mail.json", @"{ ""MailSettings"": { ""MailSendImmediate"": true, ""MailText"": ""unclosed }");
