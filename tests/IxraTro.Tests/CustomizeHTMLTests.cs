@@ -51,6 +51,16 @@ public class CustomizeHTMLTests
     }
 
     [Fact]
+    public void FixHtml_ReadsQuotedMetaCharset()
+    {
+        string Path = WriteFile("<html><head><meta charset=\"iso-8859-1\"></head><body><p>Grüße</p></body></html>", Encoding.GetEncoding("iso-8859-1"));
+
+        CustomizeHTML.FixHtml(Path, null, new List<MailAddress>());
+
+        Assert.Contains("<p>Grüße</p>", File.ReadAllText(Path, new UTF8Encoding(false, true)));
+    }
+
+    [Fact]
     public void FixHtml_KeepsRecipientSpan_WhenOneNameIsMissing()
     {
         string Path = WriteFile("<html><body><span>Ann Lee</span></body></html>", Encoding.UTF8);
