@@ -251,9 +251,8 @@ namespace ValbeVio
                             foreach (var TextWord in TextWords)
                             {
                                 // IndexOf is zero-based, but Characters(Start, Length) starts at
-                                // 1, hence the +1. Pos moves forward only by the word length, not
-                                // the skipped separators, so the next search starts a little early
-                                // but still never goes backwards.
+                                // 1, hence the +1. Pos moves past the word just found, so a repeated
+                                // word is not found again at an earlier place.
                                 Index = Shape.TextFrame.Characters().Text.IndexOf(TextWord, Pos) + 1;
 
                                 // A range whose characters differ in colour returns DBNull here,
@@ -264,8 +263,7 @@ namespace ValbeVio
 
                                     // When the word's colour differs from the tracked colour, the
                                     // previous colour is recorded and the tracked colour moves on.
-                                    // The colour of the last run is never passed to
-                                    // MapProcessColorHex in this loop.
+                                    // The colour of the last run is recorded after the loop.
                                     if (PF >= 0 && (int)PF != (int)FontColor)
                                     {
                                         MapProcessColorHex((int)FontColor);
@@ -273,8 +271,9 @@ namespace ValbeVio
                                     }
                                 }
 
-                                Pos += TextWord.Length;
+                                Pos = Index - 1 + TextWord.Length;
                             }
+                            MapProcessColorHex((int)FontColor);
                         }
                         else
                         {
