@@ -4,6 +4,8 @@ using AddinRibbon.EInvoice;
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Spreadsheet;
 using Xunit;
+using A = DocumentFormat.OpenXml.Drawing;
+using Xdr = DocumentFormat.OpenXml.Drawing.Spreadsheet;
 using Excel = Microsoft.Office.Interop.Excel;
 
 // The engine stand-in is reached through one process-wide kernel32 shim: the tests take turns.
@@ -52,6 +54,30 @@ namespace ValbeVio.Tests
                 Assert.True(green.Completed);
                 Assert.True(blue.Completed);
                 Assert.False(red.Completed);
+            }
+        }
+
+        [Fact]
+        public void ColorMatcher_CompletesTheFieldOfTheLastColourInAMixedTextBox()
+        {
+            using (ExcelHost host = new ExcelHost())
+            {
+                Excel.Workbook workbook = host.Open(part =>
+                {
+                    WorksheetPart sheet = ExcelHost.AddSheet(part, "Invoice", new[] { new object[] { "Total" } });
+                    DrawingsPart drawing = sheet.AddNewPart<DrawingsPart>();
+                    drawing.WorksheetDrawing = new Xdr.WorksheetDrawing(new Xdr.TwoCellAnchor(new Xdr.Shape(
+                        new Xdr.NonVisualShapeProperties(new Xdr.NonVisualDrawingProperties { Id = 2, Name = "Box" }, new Xdr.NonVisualShapeDrawingProperties()),
+                        new Xdr.ShapeProperties(),
+                        new Xdr.TextBody(new A.BodyProperties(), new A.Paragraph(
+                            new A.Run(new A.RunProperties(new A.SolidFill(new A.RgbColorModelHex { Val = "000000" })), new A.Text("Due: ")),
+                            new A.Run(new A.RunProperties(new A.SolidFill(new A.RgbColorModelHex { Val = "0000FF" })), new A.Text("42")))))));
+                });
+                EInvoiceItem blue = Item("Total", System.Drawing.Color.FromArgb(0, 0, 255));
+
+                host.AddIn.ColorMatcher(workbook, workbook.ActiveSheet, new Dictionary<int, EInvoiceItem> { [blue.BGR24] = blue });
+
+                Assert.True(blue.Completed);
             }
         }
     }
