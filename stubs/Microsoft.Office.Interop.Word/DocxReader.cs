@@ -195,6 +195,8 @@ namespace Microsoft.Office.Interop.Word
 				{
 					Field.Type = WdFieldType.wdFieldFormDropDown;
 					foreach (var Entry in DropDown.Elements<W.ListEntryFormField>()) Field.DropDown.ListEntries.Add(Entry.Val?.Value);
+					// Value is the 1-based index of the shown entry; w:result holds it 0-based (the first by default).
+					if (Field.DropDown.ListEntries.Count > 0) Field.DropDown.Value = (DropDown.GetFirstChild<W.DropDownListSelection>()?.Val?.Value ?? 0) + 1;
 				}
 				else
 				{

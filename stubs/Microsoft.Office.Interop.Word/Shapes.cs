@@ -409,14 +409,17 @@ namespace Microsoft.Office.Interop.Word
 
 	public class ListEntry
 	{
+		internal ListEntries Owner;
 		public string Name { get; set; }
+		/// <summary>The 1-based position of the entry in its list.</summary>
+		public int Index => Owner.Items.IndexOf(this) + 1;
 	}
 
 	public class ListEntries : IEnumerable
 	{
 		public List<ListEntry> Items { get; } = new List<ListEntry>();
 		public int Count => Items.Count;
-		public ListEntry Add(string Name, object Index = null) { var E = new ListEntry { Name = Name }; Items.Add(E); return E; }
+		public ListEntry Add(string Name, object Index = null) { var E = new ListEntry { Name = Name, Owner = this }; Items.Add(E); return E; }
 		public IEnumerator GetEnumerator() => Items.GetEnumerator();
 	}
 
