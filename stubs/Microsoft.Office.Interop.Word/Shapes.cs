@@ -177,7 +177,7 @@ namespace Microsoft.Office.Interop.Word
 		public bool ReadOnly { get => readOnly; set => readOnly = value; }
 		public bool readOnly { get; set; }
 		public bool Multiline { get; set; }
-		public string AutoSize { get; set; } = "";
+		public bool AutoSize { get; set; }
 		public int VerticalAlignment { get; set; } = 1;
 		public int HorizontalAlignment { get; set; } = 1;
 		public int BackStyle { get; set; } = 1;
