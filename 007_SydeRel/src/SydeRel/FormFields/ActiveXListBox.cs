@@ -11,11 +11,11 @@ namespace SydeRel.FormFields
         private int TextColumn;
         public ActiveXListBox(OLEFormat OLE, bool Inlined) : base(OLE, Inlined)
         {
-            // A TextColumn of -1 leaves the field at 0, so the first column supplies each item's
-            // text.
-            if (OLEObj.TextColumn != -1)
+            // TextColumn is one-based (-1 and 0 name no column) and List is zero-based, so the
+            // field stays 0, the first column, unless the control names a column above 0.
+            if (OLEObj.TextColumn > 0)
             {
-                TextColumn = OLEObj.TextColumn;
+                TextColumn = OLEObj.TextColumn - 1;
             }
 
             // get the items from the list, taking the text column of each row
