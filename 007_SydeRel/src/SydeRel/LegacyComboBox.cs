@@ -36,16 +36,21 @@ namespace SydeRel
             {"Combo", "Sort"};
 
             var options = new JSONArray();
+            var value = "";
             // Options keep the drop-down's entry order; an empty list yields an empty Options
-            // array.
+            // array. Value is the entry shown, whose 1-based index the drop-down's Value holds.
             foreach (Word.ListEntry entry in this.DropDown.ListEntries)
+            {
                 options.Add(entry.Name);
+                if (entry.Index == this.DropDown.Value) value = entry.Name;
+            }
 
             var An = new JSONObject();
             An["Type"] = "Choice";
             An["Name"] = this.Name;
             An["Flags"] = flags;
             An["Options"] = options;
+            An["Value"] = value;
             An["Annotation"] = new JSONArray { n };
 
             annotations.Add(An);
