@@ -35,12 +35,19 @@ namespace SydeRel
                 HideMask.Width = CheckSideLength;
                 HideMask.Height = LineHeight;
             }
+            else
+            {
+                // Floating buttons are hidden by the base class, as the other floating controls.
+                base.Hide();
+            }
         }
 
         public override void Show()
         {
             if (Inlined)
                 HideMask?.Delete();
+            else
+                base.Show();
         }
 
         public override List<JSONObject> GetPDFRepresentation()
