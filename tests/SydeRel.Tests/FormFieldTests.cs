@@ -121,5 +121,23 @@ namespace SydeRel.Tests
                 Assert.Equal(Word.WdRelativeHorizontalPosition.wdRelativeHorizontalPositionMargin, shape.RelativeHorizontalPosition);
             }
         }
+
+        [Fact]
+        public void AFloatingShapeAlignedToTheMarginsStartsAtTheMargins()
+        {
+            using (var host = new WordTestHost())
+            {
+                Word.Document document = Letter(host);
+                // Word's codes for "left" and "top" alignment, taken relative to the margins.
+                Word.Shape shape = document.Shapes.AddTextbox(Microsoft.Office.Core.MsoTextOrientation.msoTextOrientationHorizontal, -999998, -999999, 100, 40);
+                shape.RelativeHorizontalPosition = Word.WdRelativeHorizontalPosition.wdRelativeHorizontalPositionMargin;
+                shape.RelativeVerticalPosition = Word.WdRelativeVerticalPosition.wdRelativeVerticalPositionMargin;
+
+                FormControl.GetShapeTopLeft(document, shape, out float top, out float left);
+
+                Assert.Equal(document.PageSetup.LeftMargin, left);
+                Assert.Equal(document.PageSetup.TopMargin, top);
+            }
+        }
     }
 }
