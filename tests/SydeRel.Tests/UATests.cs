@@ -87,6 +87,24 @@ namespace SydeRel.Tests
         }
 
         [Fact]
+        public void AListInterruptedByBodyTextIsReadAsTwoListsOfTheirOwnItems()
+        {
+            using (var host = new WordTestHost())
+            {
+                W.Paragraph Item(string text) => new W.Paragraph(
+                    new W.ParagraphProperties(new W.NumberingProperties(new W.NumberingLevelReference { Val = 0 }, new W.NumberingId { Val = 1 })),
+                    new W.Run(new W.Text(text)));
+                Word.Document document = host.Open(body => body.Append(
+                    Item("One"), Item("Two"), WordTestHost.Paragraph("Between"), Item("Three"), Item("Four")));
+
+                var listings = UAHelper.ProcessListings(document);
+
+                // Each run of items is one list, its last item included.
+                Assert.Equal(new[] { 2, 2 }, listings.Select(l => l.Symbols[1].Count));
+            }
+        }
+
+        [Fact]
         public void OnlyFormControlsWithoutAltTextAreReportedForReview()
         {
             using (var host = new WordTestHost())
