@@ -1,5 +1,5 @@
 /*
- * Holds the account fields copied from the settings. Two separate mechanisms track edits. A summed
+ * Holds the account fields copied from the settings. Two separate mechanisms track edits. A combined
  * hash over all five fields drives Changed and saving. The original user name and password, kept
  * apart, drive LoginChanged, so editing only Remember or the description never triggers a new
  * login check. Save writes every field back, except the mandatory-description flag when a feature
@@ -67,13 +67,9 @@ namespace FensaTo.UI.GlobalSettings
 
         private int GetCurrentHash()
         {
-            // Username, Password and Description are dereferenced, so a null value for any of them
-            // from the settings throws.
-            return this.Username.GetHashCode() 
-                    + this.Password.GetHashCode() 
-                    + this.Remember.GetHashCode() 
-                    + this.Description.GetHashCode() 
-                    + this.MandatoryDescription.GetHashCode();
+            // Position-weighted, so switching Remember on and the mandatory description off does
+            // not cancel out.
+            return (this.Username, this.Password, this.Remember, this.Description, this.MandatoryDescription).GetHashCode();
         }
     }
 }
