@@ -1,6 +1,6 @@
 /*
  * Holds the proxy type, host, port and user copied from Manager.Settings. Changed compares a
- * summed hash with the snapshot taken in the constructor, and Save writes the four values back.
+ * combined hash with the snapshot taken in the constructor, and Save writes the four values back.
  * The password is not part of this model.
  */
 using System;
@@ -48,7 +48,7 @@ namespace FensaTo.UI.GlobalSettings
         }
         private int GetCurrentHash()
         {
-            return SelectedProxy.GetHashCode() + Host.GetHashCode() + Port.GetHashCode() + User.GetHashCode();
+            return (SelectedProxy, Host, Port, User).GetHashCode();
         }
     }
 }
