@@ -80,7 +80,13 @@ namespace Alvavex.Wrappers
 
         ~TextToolboxLibrary()
         {
-            FreeLibrary(LibraryHandle);
+            // The static LibraryInstance keeps this object reachable, so this runs at the earliest
+            // when the application domain shuts down. During shutdown the DLL stays loaded, since
+            // job finalizers may still call its exports; the process exit releases it.
+            if (!Environment.HasShutdownStarted)
+            {
+                FreeLibrary(LibraryHandle);
+            }
         }
 
         [UnmanagedFunctionPointer(CallingConvention.StdCall)]
