@@ -306,11 +306,12 @@ namespace Alvavex.Wrappers
 
         /// <summary>
         /// Releases the module only if loading succeeded; any delegate made from its addresses must
-        /// not be used after this runs.
+        /// not be used after this runs. During shutdown it stays loaded, since job finalizers may
+        /// still call its exports; the process exit releases it.
         /// </summary>
         ~AlvavexPdfToolbox2Library()
         {
-            if (dllHandle_ != IntPtr.Zero)
+            if (dllHandle_ != IntPtr.Zero && !Environment.HasShutdownStarted)
             {
                 FreeLibrary(dllHandle_);
             }
