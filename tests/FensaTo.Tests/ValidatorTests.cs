@@ -32,7 +32,7 @@ namespace FensaTo.Tests
             Assert.Equal(ErrorMessages.ERR_JSON_DETECTION_FILE_DOESNT_EXIST, Check("none.tif", null));
             Assert.Equal("Missing field 'version'", Check("noversion.tif", Valid.Replace("\"version\"", "\"release\"")));
             Assert.Equal(ErrorMessages.ERR_JSON_FIELD_TYPE_ERROR, Check("type.tif", Valid.Replace("\"applyROBRule\": true", "\"applyROBRule\": \"yes\"")));
-            Assert.Equal(ErrorMessages.ERR_JSON_CHECKMASK_RULE_EMPTY_MANDATORY, Check("forbidden.tif", Valid.Replace("\"applyROBRule\": true", "\"applyROBRule\": false")));
+            Assert.Equal(ErrorMessages.ERR_JSON_CHECKMASK_RULE_EMPTY_FORBIDDEN, Check("forbidden.tif", Valid.Replace("\"applyROBRule\": true", "\"applyROBRule\": false")));
             Assert.Equal(ErrorMessages.ERR_JSON_RECIPIENT_MISSING, Check("type2.tif", Valid.Replace("_FULL_ADDRESS_TYPE_", "_NO_ADDRESSES_TYPE_")));
             Assert.Equal(ErrorMessages.ERR_JSON_OUTPUT_ADDRESS_INVALID_COLS, Check("cols.tif", Valid.Replace("[20, 70, 105, 90]", "[105, 70, 20, 90]")));
             Assert.Equal(ErrorMessages.ERR_JSON_INPUT_ADDRESS_INVALID, Check("count.tif", Valid.Replace("[20, 48, 105, 53]", "[20, 48, 105]")));
