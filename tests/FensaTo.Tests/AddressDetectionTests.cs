@@ -129,6 +129,14 @@ namespace FensaTo.Tests
             Assert.Equal("no", new SpainRecipientTokenizer().Tokenize("A B\nCALLE SIN NO\n28013 MADRID\nMADRID", AddressType.Recipient).StreetNumber);
         }
 
+        [Fact]
+        public void SpainRecipientTokenizer_KeepsTheNumberOfAStreetWhoseNameHoldsNo()
+        {
+            FairbriefAddress Address = new SpainRecipientTokenizer().Tokenize("GARCIA LOPEZ JUAN\nCALLE NOGAL 5\n28013 MADRID\nMADRID", AddressType.Recipient);
+            Assert.Equal("CALLE NOGAL", Address.StreetName);
+            Assert.Equal("5", Address.StreetNumber);
+        }
+
         [Theory]
         [InlineData("Erika\n54321 Berlin\ndeutschland", true, "Erika\n54321 Berlin\nDeutschland")]
         [InlineData("Erika\n1000 Dhaka\nBangladesh", true, "Erika\n1000 Dhaka\nBangladesch")]
