@@ -72,6 +72,15 @@ namespace FensaTo.Tests
         }
 
         [Fact]
+        public void PrintSettingsPage_NoticesDuplexAndColourSwitchedTogether()
+        {
+            Settings.Duplex = true;
+            Settings.Color = false;
+            var Page = new PrintSettingsViewModel { Duplex = false, Color = true };
+            Assert.True(Page.Changed());
+        }
+
+        [Fact]
         public void SuitableEnvelopes_FollowTheLetterWeight()
         {
             IFeatures Germany = new FeaturesGermany();
