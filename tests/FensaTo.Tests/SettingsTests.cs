@@ -81,6 +81,21 @@ namespace FensaTo.Tests
         }
 
         [Fact]
+        public void AddressDetectionPage_KeepsTheStoredMaskWhileManualPrintIsForced()
+        {
+            Settings.Provider = FeaturesProvider.Germany;
+            Settings.AutoPrint = true;
+            Settings.ForceManualPrint = true;
+            Settings.CheckMask = "[First;Mandatory;1mm;1mm;2mm;2mm;sender]";
+
+            new AddressDetectionViewModel().Save();
+
+            Assert.Equal("[First;Mandatory;1mm;1mm;2mm;2mm;sender]", Settings.CheckMask);
+            Settings.ForceManualPrint = false;
+            Settings.CheckMask = Settings.Features.CheckMask;
+        }
+
+        [Fact]
         public void SuitableEnvelopes_FollowTheLetterWeight()
         {
             IFeatures Germany = new FeaturesGermany();
