@@ -106,5 +106,13 @@ namespace FensaTo.Tests
             Assert.Equal(new[] { VellatixPrinterSettings.Envelope.None }, Germany.GetSuitableEnvelopes(VellatixPrinterSettings.Grammage.Normal, 200, false).ToArray());
             Assert.Contains(VellatixPrinterSettings.Envelope.SEALED, new FeaturesSpain().GetSuitableEnvelopes(VellatixPrinterSettings.Grammage.Normal, 2, false));
         }
+
+        [Fact]
+        public void SuitableEnvelopes_WeighTheLastDuplexSheetWhole()
+        {
+            // 7 pages duplex are 4 sheets of 90 g/m2, 22.5 g: over the 20 g of DL and C6.
+            Assert.Equal(new[] { VellatixPrinterSettings.Envelope.Automatic, VellatixPrinterSettings.Envelope.C4, VellatixPrinterSettings.Envelope.C5 },
+                new FeaturesSpain().GetSuitableEnvelopes(VellatixPrinterSettings.Grammage.Heavy, 7, true).ToArray());
+        }
     }
 }
