@@ -268,7 +268,9 @@ namespace Alvavex.UI.Neo
 			{
 				// A missing key makes OpenSubKey return null and the chained call throw; that is
 				// caught and the method falls back to light.
-				Object rTheme = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Themes\\Personalize", false).GetValue("AppsUseLightTheme");
+				Object rTheme;
+				using (RegistryKey Key = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Themes\\Personalize", false))
+					rTheme = Key.GetValue("AppsUseLightTheme");
 				// Only a DWORD of exactly 1 means light; any other integer reads as dark.
 				if (rTheme != null && rTheme is int iTheme)
 					return iTheme == 1;
@@ -284,7 +286,8 @@ namespace Alvavex.UI.Neo
 			{
 				// Any failure (missing key, missing value, cast) falls through to the fixed
 				// default accent.
-				return ColorUtils.GetColorFromRegDWord((Int32) Registry.CurrentUser.OpenSubKey("Software\\Microsoft\\Windows\\DWM", false).GetValue("AccentColor"));
+				using (RegistryKey Key = Registry.CurrentUser.OpenSubKey("Software\\Microsoft\\Windows\\DWM", false))
+					return ColorUtils.GetColorFromRegDWord((Int32) Key.GetValue("AccentColor"));
 			}
 			catch { }
 
