@@ -1,3 +1,4 @@
+using Alvavex.Bellavex.Api;
 using BrewerUI;
 using BrewerUI.Compression;
 using BrewerUI.Feedback;
@@ -54,6 +55,14 @@ namespace PellaNor.Tests
             Assert.False(EmailUtils.IsValidEmail("anna@example"));
             Assert.False(EmailUtils.IsValidEmail("Anna <anna@example.com>"));
             Assert.False(EmailUtils.IsValidEmail(""));
+        }
+
+        [Fact]
+        public void BellavexUploadResultKeepsAShareIdBeyondTheIntRange()
+        {
+            // The share's files and mail are fetched by this id after the upload.
+            var Result = BellavexUploadResult.fromJson(@"{ ""folderId"": ""F1"", ""viewUser"": ""V1"", ""manageUser"": ""M1"", ""shareId"": 3000000001 }");
+            Assert.Equal(3000000001L, Result.ShareId);
         }
     }
 }
