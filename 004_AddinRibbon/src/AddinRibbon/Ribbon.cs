@@ -100,7 +100,7 @@ namespace AddinRibbon
 			{
 				try
 				{
-					Path.GetDirectoryName(AddIn.GetName("")).EndsWith("hyb");
+					return Path.GetDirectoryName(AddIn.GetName("")).EndsWith("hyb");
 				}
 				catch
 				{
@@ -924,6 +924,13 @@ namespace AddinRibbon
 								return ResourceManager.GetBitmap("GreenButtonDot");
 							}
 							break;
+						case EInvoiceFormat.XRechnung302:
+							if (Control.Id == "Ribbon_EInvoiceTabMenu2" ||
+								Control.Id == "Ribbon_EInvoiceFormatButtonXRechnung302Click")
+							{
+								return ResourceManager.GetBitmap("GreenButtonDot");
+							}
+							break;
 						case EInvoiceFormat.FacturXBasic:
 							if (Control.Id == "Ribbon_EInvoiceTabMenu3" ||
 								Control.Id == "Ribbon_EInvoiceFormatButtonFacturXBasicClick")
@@ -973,11 +980,13 @@ namespace AddinRibbon
 			RibbonUI.InvalidateControl("Ribbon_EInvoiceTabMenu1");
 			RibbonUI.InvalidateControl("Ribbon_EInvoiceFormatButtonZUGFeRD23BasicClick");
 			RibbonUI.InvalidateControl("Ribbon_EInvoiceFormatButtonZUGFeRD23ComfortClick");
+			RibbonUI.InvalidateControl("Ribbon_EInvoiceFormatButtonZUGFeRD23ExtendedClick");
 			RibbonUI.InvalidateControl("Ribbon_EInvoiceTabMenu2");
 			RibbonUI.InvalidateControl("Ribbon_EInvoiceFormatButtonXRechnung200Click");
 			RibbonUI.InvalidateControl("Ribbon_EInvoiceFormatButtonXRechnungClick");
 			RibbonUI.InvalidateControl("Ribbon_EInvoiceFormatButtonXRechnung220Click");
 			RibbonUI.InvalidateControl("Ribbon_EInvoiceFormatButtonXRechnung231Click");
+			RibbonUI.InvalidateControl("Ribbon_EInvoiceFormatButtonXRechnung302Click");
 			RibbonUI.InvalidateControl("Ribbon_EInvoiceFormatButtonXRechnungLatestClick");
 			RibbonUI.InvalidateControl("Ribbon_EInvoiceTabMenu3");
 			RibbonUI.InvalidateControl("Ribbon_EInvoiceFormatButtonFacturXBasicClick");
