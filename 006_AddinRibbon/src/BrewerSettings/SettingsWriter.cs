@@ -164,8 +164,6 @@ namespace AddinRibbon.BrewerSettings
                     else if (isWord)
                     {
                         SaveWordSettings(addinSection, BrewerSettings);
-                        // The PDF/UA version is written only on the Word path of an existing
-                        // section.
                         addinSection.Add(KeyPdfUaVersion, new JSONNumber(BrewerSettings.PdfUaVersion));
                     }
                     else if (isPpt)
@@ -195,8 +193,7 @@ namespace AddinRibbon.BrewerSettings
             }
             else
             {
-                // This branch builds a fresh section. It does not check isOutlook and does not
-                // write the PDF/UA version.
+                // This branch builds a fresh section. It does not check isOutlook.
                 JSONObject addinSection = new JSONObject();
 
                 if (isExcel)
@@ -206,6 +203,7 @@ namespace AddinRibbon.BrewerSettings
                 else if (isWord)
                 {
                     SaveWordSettings(addinSection, BrewerSettings);
+                    addinSection.Add(KeyPdfUaVersion, new JSONNumber(BrewerSettings.PdfUaVersion));
                 }
                 else if (isPpt)
                 {
@@ -230,7 +228,9 @@ namespace AddinRibbon.BrewerSettings
             }
 
             // The whole document is rewritten with the indentation taken from the string table.
-            // Top-level keys other than the section are kept.
+            // Top-level keys other than the section are kept. The folder is created first, because
+            // this can be the first save on a machine with no settings folder yet.
+            Directory.CreateDirectory(Path.GetDirectoryName(ConfigPath));
             File.WriteAllText(ConfigPath, jsonFile.ToString(IndentFormat));
         }
 
