@@ -31,6 +31,8 @@ namespace SydeRel.Tests
                     // The writer indents with a pool text, which is taken out again to read the JSON.
                     JSONNode section = JSON.Parse(File.ReadAllText(settings).Replace(Writer("IndentFormat"), ""))[Writer("AddinSection")];
                     Assert.True(section[Writer("KeyShowPdfuaTab")].AsBool);
+                    // With no settings file yet, the fresh section holds the PDF/UA version too.
+                    Assert.True(section[Writer("KeyPdfUaVersion")].IsNumber);
                 }
                 finally
                 {
