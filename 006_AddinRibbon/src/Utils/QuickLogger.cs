@@ -49,9 +49,16 @@ namespace AddinRibbon.Utils
 		/// </summary>
 		public static void LogShutdown()
 		{
-			// Only clears the name, so later calls return early; the writer opened earlier stays
-			// open.
-			_LogFileName = null;
+			// Clears the name, so later calls return early, and closes the writer opened earlier.
+			lock ( _LockObject )
+			{
+				_LogFileName = null;
+				if( _LogWriter != null )
+				{
+					_LogWriter.Dispose();
+					_LogWriter = null;
+				}
+			}
 		}
 
 
@@ -220,6 +227,7 @@ namespace AddinRibbon.Utils
 		///<param name="Size">The number of bytes to keep from the end of the file, so you can pass in 1024 * 1024 to keep the last megabyte of the file. Default is 10mb</param>
 		public static void TrimLogFile( int Size = _1MB )
 		{
+			lock ( _LockObject )
 			try
 			{
 				// The writer is closed first so the file can be opened again for trimming.
