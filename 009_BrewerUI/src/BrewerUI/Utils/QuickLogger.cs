@@ -19,8 +19,8 @@ namespace BrewerUI.Utils
         private const int MaxLogSize = 1024 * 1024 * 10; //10MB
 
         /// <summary>
-        /// Logging stays off until a file name is set here; LogShutdown clears the name again, but
-        /// the open writer is kept.
+        /// Logging stays off until a file name is set here; LogShutdown clears the name again and
+        /// closes the open writer.
         /// </summary>
         public static void LogStart(String LogFile)
         {
@@ -30,7 +30,15 @@ namespace BrewerUI.Utils
 
         public static void LogShutdown()
         {
-            LogFile = null;
+            lock (Mutex)
+            {
+                LogFile = null;
+                if (Writer != null)
+                {
+                    Writer.Dispose();
+                    Writer = null;
+                }
+            }
         }
 
         /// <summary>
@@ -169,6 +177,7 @@ namespace BrewerUI.Utils
         /// </summary>
         public static void TrimLogFile(int Size = MaxLogSize)
         {
+            lock (Mutex)
             try
             {
                 // The writer is closed first so the file can be opened exclusively for the
