@@ -80,6 +80,7 @@ namespace Alvavex.UI.Neo
         private KeyboardNavigationMode CachedTabNavigation;
         private KeyboardNavigationMode CachedDirNavigation;
         private IInputElement CachedFocusedElement;
+        private int OverlayCount;
 
         /// <summary>
         /// Corner radius to restore when leaving the maximized state, since maximizing forces
@@ -285,11 +286,14 @@ namespace Alvavex.UI.Neo
 
                 PART_WindowBody.Children.Add(Child);
 
-                CachedTabNavigation = KeyboardNavigation.GetTabNavigation(PART_WindowContentPresenter);
-                CachedDirNavigation = KeyboardNavigation.GetDirectionalNavigation(PART_WindowContentPresenter);
-                // Navigation modes and focus are cached for one overlay only; nesting overlays
-                // overwrites the cache and the first removal restores the inner state.
-                CachedFocusedElement = Keyboard.FocusedElement;
+                // Navigation modes and focus are cached by the first overlay and restored when the
+                // last overlay is removed.
+                if (OverlayCount++ == 0)
+                {
+                    CachedTabNavigation = KeyboardNavigation.GetTabNavigation(PART_WindowContentPresenter);
+                    CachedDirNavigation = KeyboardNavigation.GetDirectionalNavigation(PART_WindowContentPresenter);
+                    CachedFocusedElement = Keyboard.FocusedElement;
+                }
 
                 KeyboardNavigation.SetTabNavigation(PART_WindowContentPresenter, KeyboardNavigationMode.None);
                 KeyboardNavigation.SetDirectionalNavigation(PART_WindowContentPresenter, KeyboardNavigationMode.None);
@@ -318,9 +322,12 @@ namespace Alvavex.UI.Neo
                 Child.BeginAnimation(OpacityProperty, DoubleAnimation); 
                 #endregion
 
-                KeyboardNavigation.SetTabNavigation(PART_WindowContentPresenter, CachedTabNavigation);
-                KeyboardNavigation.SetDirectionalNavigation(PART_WindowContentPresenter, CachedDirNavigation);
-                Keyboard.Focus(CachedFocusedElement);
+                if (--OverlayCount == 0)
+                {
+                    KeyboardNavigation.SetTabNavigation(PART_WindowContentPresenter, CachedTabNavigation);
+                    KeyboardNavigation.SetDirectionalNavigation(PART_WindowContentPresenter, CachedDirNavigation);
+                    Keyboard.Focus(CachedFocusedElement);
+                }
             }
         }
         #endregion
