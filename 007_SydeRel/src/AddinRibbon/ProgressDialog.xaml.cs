@@ -122,6 +122,9 @@ namespace AddinRibbon
                     WindowsUtils.SetWindowPos(mywih.Handle, 0, Xpos, Ypos, 0, 0, flags);
                 }
             }));
+            // Lets the dispatcher process layout and render work so the message is drawn before
+            // the thread is held.
+            Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Background, new Action(() => { }));
             System.Threading.Thread.Sleep(MinDisplayTimeSeconds * 1000);
         }
 
