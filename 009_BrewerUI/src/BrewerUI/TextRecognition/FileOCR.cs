@@ -211,7 +211,7 @@ namespace BrewerUI.TextRecognition
         public String Result { get { return MacroBlock.Text; } }
         public void UpdateTitle()
         {
-            Title = Connector.getProperty("pdfprocess_ProductName") + "general_deviders_windowtitle" + WindowTitleHandler.Content;
+            Title = Connector.getProperty("pdfprocess_ProductName") + (String)PublicVoidProxyElements.Peek("general_deviders_windowtitle") + WindowTitleHandler.Content;
         }
         /// <summary>
         /// Stays true unless the click reaches the batch stage, which lets the caller tell a Cancel
