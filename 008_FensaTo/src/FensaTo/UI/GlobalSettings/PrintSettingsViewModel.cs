@@ -381,21 +381,8 @@ namespace FensaTo.UI.GlobalSettings
         /// </summary>
         private int GetCurrentHash()
         {
-            unchecked
-            {
-                int hash = 17;
-                hash = hash * 31 + Envelope.GetHashCode();
-                hash = hash * 31 + Grammage.GetHashCode();
-                hash = hash * 31 + Duplex.GetHashCode();
-                hash = hash * 31 + Color.GetHashCode();
-                hash = hash * 31 + UseBrewerPrintSettings.GetHashCode();
-                hash = hash * 31 + Certified.GetHashCode();
-                hash = hash * 31 + ReceiptNotification.GetHashCode();
-                hash = hash * 31 + DeliveryAttempts.GetHashCode();
-                hash = hash * 31 + Priority.GetHashCode();
-                hash = hash * 31 + PrintDate.GetHashCode();
-                return hash;
-            }
+            return (Envelope, Grammage, Duplex, Color, UseBrewerPrintSettings, Certified,
+                ReceiptNotification, DeliveryAttempts, Priority, PrintDate).GetHashCode();
         }
     }
 }
