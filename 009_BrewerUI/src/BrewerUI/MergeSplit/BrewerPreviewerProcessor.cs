@@ -106,9 +106,11 @@ namespace BrewerUI.MergeSplit
                         if (Info.TrackProcessing)
                         {
                             // The track file sits beside the output folders, not inside TempPath.
-                            // The tracker deletes its containing folder, which is the Subfolder
-                            // level.
-                            string TrackFile = Path.Combine(Path.GetTempPath(), "ALVAVEX", Subfolder, Guid.NewGuid().ToString());
+                            // The tracker deletes its containing folder, which is a GUID folder
+                            // of its own.
+                            string TrackFolder = Path.Combine(Path.GetTempPath(), "ALVAVEX", Subfolder, Guid.NewGuid().ToString());
+                            Directory.CreateDirectory(TrackFolder);
+                            string TrackFile = Path.Combine(TrackFolder, Guid.NewGuid().ToString());
                             Job.setProperty(AlvavexProperty.TrackFile, TrackFile);
                             Worker = LaunchTracker(TrackFile);
                         }
