@@ -200,9 +200,16 @@ namespace BrewerUI.MergeSplit
                 // them from the connector.
                 Connector.execute(Actions.MERGE_FILES);
             };
-            // The window closes when the worker ends, whether or not the merge succeeded.
+            // The window closes when the worker ends successfully; on an error it shows a toast
+            // and stays open.
             Worker.RunWorkerCompleted += (WorkSender, WorkArgs) => Application.Current.Dispatcher.Invoke(() =>
              {
+                 if (WorkArgs.Error != null)
+                 {
+                     MainGrid.IsEnabled = true;
+                     ShowErrorToast(WorkArgs.Error.Message);
+                     return;
+                 }
                  Close();
              }
             );
