@@ -43,7 +43,7 @@ namespace BrewerUI.MergeSplit
         /// <summary>
         /// Reuses a filled collection and puts all its FileIds in the ignore set, so later
         /// additions of pages from those files create no undo record. The items already in the list
-        /// are not hooked here; Subscribe attaches their undo notifications.
+        /// get their property-change hook here; Subscribe attaches their undo notifications.
         /// </summary>
         public FileMergingViewModel(SettingsConnector Connector, ShowErrorToastDel ShowErrorToast, RangeObservableCollection<PageToMerge> ExistingCollection)
         {
@@ -51,6 +51,8 @@ namespace BrewerUI.MergeSplit
             this.ShowErrorToast = ShowErrorToast;
             IgnoreAdditionsOfIds(ExistingCollection.Select(P => P.FileId).Distinct());
             PagesToMerge = ExistingCollection;
+            foreach (var P in PagesToMerge)
+                (P as INotifyPropertyChanged).PropertyChanged += PagesItemPropertyChanged;
             PagesToMerge.CollectionChanged += PagesCollectionChanged;
             this.SaveSelectionCommand = new RelayCommand(SaveSelectionCommandFn);
         }
