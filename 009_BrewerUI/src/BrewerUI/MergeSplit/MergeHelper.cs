@@ -15,12 +15,14 @@ namespace BrewerUI.MergeSplit
     public class MergeHelper
     {
         /// <summary>
-        /// Guards LiveProcesses; the static cancel source is shared by every job and is never
-        /// replaced, so once killed, later jobs start already cancelled.
+        /// Guards LiveProcesses; the static cancel source is shared by the jobs started before a
+        /// kill and is replaced on each kill, so later jobs start with a fresh source.
         /// </summary>
         private static object MergeLock = new object();
         private static List<Task> LiveProcesses = new List<Task>();
         private static CancellationTokenSource CancelToken = new CancellationTokenSource();
+        private static object MessageLock = new object();
+        private static int ActiveJobs = 0;
 
         private static TaskFactory TaskFactory = BrewerUI.Utils.ConcurrentTaskFactory.GetInstance(4);
 
@@ -65,15 +67,22 @@ namespace BrewerUI.MergeSplit
 
         public static void KillRunningProcesses()
         {
-            CancelToken.Cancel();
+            lock (MergeLock)
+            {
+                CancelToken.Cancel();
+                CancelToken = new CancellationTokenSource();
+            }
         }
 
         public static int ProcessPercentage()
         {
-            // Reads the list without the lock; the value is approximate and drops as completed
+            // Reads the list under the lock; the value is approximate and drops as completed
             // tasks are pruned elsewhere.
-            if (LiveProcesses.Count == 0) return 100;
-            else return 100 * LiveProcesses.Count(T => T.IsCompleted) / LiveProcesses.Count;
+            lock (MergeLock)
+            {
+                if (LiveProcesses.Count == 0) return 100;
+                else return 100 * LiveProcesses.Count(T => T.IsCompleted) / LiveProcesses.Count;
+            }
         }
 
         private static void AddLiveProcess(Task T)
@@ -88,6 +97,7 @@ namespace BrewerUI.MergeSplit
         {
             lock (MergeLock)
             {
+                CancellationTokenSource Cts = CancelToken;
                 foreach (string File in Files)
                 {
                     PageToMerge Placeholder = Info.Factory.Build(File, null, Guid.NewGuid());
@@ -110,15 +120,21 @@ namespace BrewerUI.MergeSplit
                         }
                     }));
 
+                    bool Started = false;
                     // Unwrap makes T1 track the async body rather than just its start; the
                     // continuation releases the locker even on failure or cancellation.
                     Task T1 = TaskFactory.StartNew(async () => 
                       {
-                          AcceptsMessages = true;
+                          lock (MessageLock)
+                          {
+                              Started = true;
+                              ActiveJobs++;
+                              AcceptsMessages = true;
+                          }
                           IPreviewerProcessor Factory = MergeSplit.PreviewerProcessor.Create(File, Info, Placeholder, AddLiveProcess);
-                          await Factory.Process(CancelToken);
+                          await Factory.Process(Cts);
                       }, 
-                      CancelToken.Token)
+                      Cts.Token)
                       .Unwrap()
                       .ContinueWith( _ => 
                       {
@@ -127,7 +143,11 @@ namespace BrewerUI.MergeSplit
                                   Info.UndoRedoManager?.LockerLeave(Placeholder.FileId, ala.bat.@add());
                               }));
 
-                          AcceptsMessages = false;
+                          lock (MessageLock)
+                          {
+                              if (Started) ActiveJobs--;
+                              AcceptsMessages = ActiveJobs > 0;
+                          }
                       });
 
                     LiveProcesses.Add(T1);
