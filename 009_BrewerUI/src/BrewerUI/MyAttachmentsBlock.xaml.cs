@@ -55,11 +55,11 @@ namespace BrewerUI {
         }
 
         /// <summary>
-        /// Expects Attachments to be set; shows the grid for one or more entries and the framed
-        /// drop zone for none.
+        /// Shows the grid for one or more entries and the framed drop zone for none, including
+        /// while Attachments is not set.
         /// </summary>
         public void UpdateVisibility() {
-            if (Enumerable.Count(this.Attachments) > 0) {
+            if (this.Attachments != null && Enumerable.Count(this.Attachments) > 0) {
                 this.AttachmentsDataGrid.Visibility = Visibility.Visible;
                 this.DragAndDropGrid.Visibility = Visibility.Hidden;
                 this.DragAndDropBorder.BorderThickness = new Thickness(0);
