@@ -130,9 +130,10 @@ namespace BrewerUI
                     HintBoxCount = int.Parse(count);
                 }
 
-                // Only the slot is written here and "HintBoxCount" stays unchanged, so
+                // The slot is written and "HintBoxCount" is raised past it, since
                 // ConnectionChanged only scans slots below the stored count.
                 Connector.setProperty(string.Format("ClosedHintBox[{0}]", HintBoxCount), ID);
+                Connector.setProperty("HintBoxCount", (HintBoxCount + 1).ToString());
             }
         }
 
