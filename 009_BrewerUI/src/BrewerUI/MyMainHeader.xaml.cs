@@ -32,7 +32,7 @@ namespace BrewerUI
         protected override List<AutomationPeer> GetChildrenCore()
         {
             List<AutomationPeer> children = new List<AutomationPeer>();
-            foreach (AutomationPeer peer in base.GetChildrenCore())
+            foreach (AutomationPeer peer in base.GetChildrenCore() ?? new List<AutomationPeer>())
             {
                 if (peer is ButtonAutomationPeer)
                 {
