@@ -113,7 +113,7 @@ namespace BrewerUI
             // The download runs through the connector on a pool thread, so the UI thread stays
             // responsive during a long transfer.
             Task<bool> UpdateDownloadTask = Task.Factory.StartNew(() => Connector.execute("updatedownload"));
-            Task UpdateProgress = Task.Factory.StartNew(() => UpdateProgressAsync(UpdateDownloadTask, UpdateControl, Connector));
+            Task UpdateProgress = Task.Run(() => UpdateProgressAsync(UpdateDownloadTask, UpdateControl, Connector));
 
             await Task.WhenAll(new Task[] { UpdateDownloadTask, UpdateProgress });
         }
