@@ -102,6 +102,7 @@ namespace BrewerUI
             {
                 // stop the download
                 connector_.execute("stopdownload");
+                DownloadingUpdate = false;
                 // and skip to next option
                 workflow_.stateAccomplished();
             }
@@ -128,6 +129,9 @@ namespace BrewerUI
             ButtonSkip.Visibility = Visibility.Hidden;
 
             await PostOptionUpdate.StartDownload((UserControl)this.viewModel_.OptionContent as PostOptionUpdate, this.connector_);
+
+            if (!this.DownloadingUpdate)
+                return;
 
             ButtonCancel.Visibility = Visibility.Hidden;
 
