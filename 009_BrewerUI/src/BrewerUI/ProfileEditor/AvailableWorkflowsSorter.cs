@@ -14,7 +14,7 @@ namespace BrewerUI.ProfileEditor {
             if (labelX is Setting labelY) {
                 if (y is Setting labelZ) {
                     if (labelY.TitleKey == @"TopWorkflowKey1") {
-                        if (labelZ.TitleKey != @"TopWorkflowKey2") {
+                        if (labelZ.TitleKey != @"TopWorkflowKey2" && labelZ.TitleKey != @"TopWorkflowKey1") {
                             return -1;
                         }
                         else {
@@ -23,7 +23,7 @@ namespace BrewerUI.ProfileEditor {
                     }
 
                     if (labelY.TitleKey == @"TopWorkflowKey2") {
-                        if (labelZ.TitleKey != @"TopWorkflowKey1") {
+                        if (labelZ.TitleKey != @"TopWorkflowKey1" && labelZ.TitleKey != @"TopWorkflowKey2") {
                             return -1;
                         }
                         else {
