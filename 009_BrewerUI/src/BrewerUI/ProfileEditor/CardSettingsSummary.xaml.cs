@@ -24,6 +24,8 @@ namespace BrewerUI.ProfileEditor
             InitializeComponent();
         }
 
+        private NotifyCollectionChangedEventHandler CardsChangedHandler;
+
         [System.ComponentModel.Bindable(true)]
         public static readonly DependencyProperty CardsProperty = DependencyProperty.Register(Proxy.n, typeof(ObservableCollection<Setting>), typeof(CardSettingsSummary),
             new PropertyMetadata(null, new PropertyChangedCallback(CardSettingsSummaryCallback)));
@@ -43,11 +45,16 @@ namespace BrewerUI.ProfileEditor
             var Source = DepObj as CardSettingsSummary;
             if (Source != null)
             {
+                if (Args.OldValue is ObservableCollection<Setting> OldSettings && Source.CardsChangedHandler != null)
+                {
+                    OldSettings.CollectionChanged -= Source.CardsChangedHandler;
+                }
                 if (Args.NewValue != null)
                 {
                     if (Args.NewValue is ObservableCollection<Setting> Settings)
                     {
-                        Settings.CollectionChanged += (sender, e) => OnCardCollectionChanged(sender, e, Source);
+                        Source.CardsChangedHandler = (sender, e) => OnCardCollectionChanged(sender, e, Source);
+                        Settings.CollectionChanged += Source.CardsChangedHandler;
                     }
                 }
             }
