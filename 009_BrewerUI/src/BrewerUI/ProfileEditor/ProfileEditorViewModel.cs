@@ -231,8 +231,8 @@ namespace BrewerUI.ProfileEditor
             PopulateProfileSettings();
             // In PDF/UA mode only StandardPDF and ArchivingPDF are offered. Setting StandardPDF
             // also resets the sub-format to PDF20, which the next check then replaces with PDF17.
-            // Any sub-format other than FormatStandardPDF.PDF17 is replaced, whichever of the two
-            // formats stays selected.
+            // With StandardPDF selected, any sub-format other than FormatStandardPDF.PDF17 is
+            // replaced; an archiving sub-format is kept.
             if (PDFUAMode)
             {
                 ProfileFormats = new ObservableCollection<ProfileFormat> { ProfileFormat.StandardPDF, ProfileFormat.ArchivingPDF };
@@ -241,11 +241,12 @@ namespace BrewerUI.ProfileEditor
                 {
                     SelectedProfileFormat = ProfileFormat.StandardPDF;
                 }
-                if (!(SelectedProfileSubFormat is FormatStandardPDF StandardSubFormat && StandardSubFormat == FormatStandardPDF.PDF17))
+                if (SelectedProfileFormat == ProfileFormat.StandardPDF && !(SelectedProfileSubFormat is FormatStandardPDF StandardSubFormat && StandardSubFormat == FormatStandardPDF.PDF17))
                 {
                     SelectedProfileSubFormat = FormatStandardPDF.PDF17;
                 }
                 ProfileFormatsConverter.Instance.PDFUAMode = true;
+                PopulateProfileSettings();
             }
         }
 
