@@ -59,16 +59,36 @@ namespace BrewerUI.ProfileEditor
             }
         }
 
-        public event PropertyChangedEventHandler PropertyChanged;
+        private PropertyChangedEventHandler PropertyChangedHandlers;
+
+        public event PropertyChangedEventHandler PropertyChanged
+        {
+            add
+            {
+                bool First = PropertyChangedHandlers == null;
+                PropertyChangedHandlers += value;
+                if (First && PropertyChangedHandlers != null) Theme.ThemeChanged += OnThemeChanged;
+            }
+            remove
+            {
+                bool Had = PropertyChangedHandlers != null;
+                PropertyChangedHandlers -= value;
+                if (Had && PropertyChangedHandlers == null) Theme.ThemeChanged -= OnThemeChanged;
+            }
+        }
+
+        private void OnThemeChanged(object a, object b)
+        {
+            PropertyChangedHandlers?.Invoke(this, new PropertyChangedEventArgs(Proxy.W));
+        }
 
         public void RaiseChanged(object sender, PropertyChangedEventArgs e)
         {
-            PropertyChanged?.Invoke(sender, e);
+            PropertyChangedHandlers?.Invoke(sender, e);
         }
 
         private Setting()
         {
-            Theme.ThemeChanged += (a, b) => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(Proxy.W));
         }
 
         public Setting(string TitleKey, string DescriptionKey, char Glyph, bool LiteralKey = false, bool LiteralDescription = false, Brush CustomGlyphFontBrush = null) : this()
