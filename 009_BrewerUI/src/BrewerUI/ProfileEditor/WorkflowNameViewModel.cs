@@ -31,8 +31,8 @@ namespace BrewerUI.ProfileEditor {
                 Macros.Add(Macro);
             }
 
-            // Endings are tested on a lower-cased copy, while Replace works on the stored name
-            // itself.
+            // Endings are tested on a lower-cased copy, while the ending is swapped on the stored
+            // name itself.
             String fileName = this.FileName.ToLower();
 
             // With ForcePDF on, an ExtBrewer ending becomes ExtPdf. Otherwise an ExtOther or
@@ -40,16 +40,16 @@ namespace BrewerUI.ProfileEditor {
             // most one rewrite happens.
             if (((Boolean)Model.GetProperty(Settings.Default.ForcePDF).asBool())) {
                 if (fileName.EndsWith(Settings.Default.ExtBrewer)) {
-                    this.FileName = this.FileName.Replace(Settings.Default.ExtBrewer, Settings.Default.ExtPdf);
+                    this.FileName = this.FileName.Substring(0, this.FileName.Length - Settings.Default.ExtBrewer.Length) + Settings.Default.ExtPdf;
                 }
             } else {
                 if (fileName.EndsWith(Settings.Default.ExtOther)) {
-                    this.FileName = this.FileName.Replace(Settings.Default.ExtOther, Settings.Default.ExtBrewer);
+                    this.FileName = this.FileName.Substring(0, this.FileName.Length - Settings.Default.ExtOther.Length) + Settings.Default.ExtBrewer;
                     return;
                 }
 
                 if (fileName.EndsWith(Settings.Default.ExtPdf)) {
-                    this.FileName = this.FileName.Replace(Settings.Default.ExtPdf, Settings.Default.ExtBrewer);
+                    this.FileName = this.FileName.Substring(0, this.FileName.Length - Settings.Default.ExtPdf.Length) + Settings.Default.ExtBrewer;
                     return;
                 }
             }
