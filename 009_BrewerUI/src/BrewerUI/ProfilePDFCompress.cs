@@ -411,6 +411,9 @@ namespace BrewerUI {
 			}
 			set {
 				model_.SetProperty( "CompressionFineTune", value );
+				OnPropertyChanged( "SelectedCustomColorDPI" );
+				OnPropertyChanged( "SelectedCustomGrayDPI" );
+				OnPropertyChanged( "SelectedCustomMonochromeDPI" );
 			}
 		}
 
