@@ -146,7 +146,7 @@ namespace BrewerUI
                 if (value)
                     Model.SetProperty(Localization.Localization.TriggerActionMask, (int)Model.GetProperty(Localization.Localization.TriggerActionMask).asEnum<ProfileEditor.ActionMask>() | (int)ProfileEditor.ActionMask.AskIfOCRIncorrect);
                 Model.SetProperty("OCRCorrectionAllowed", value); 
-                OnPropertyChanged("IsActive");
+                OnPropertyChanged("LaunchDoXiviewToCorrectOCR");
             }
         }
 
