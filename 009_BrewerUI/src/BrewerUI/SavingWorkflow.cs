@@ -593,6 +593,11 @@ namespace BrewerUI
                 if (!this.mainWindow_.IsVisible)
                 {
                     this.successfull_ = manager_.Connector.execute("conversion");                    
+                    if (!this.successfull_)
+                    {
+                        this.mainWindow_.Close();
+                        return;
+                    }
                 } else
                 {
                     bw_ = new BackgroundWorker();
@@ -601,10 +606,10 @@ namespace BrewerUI
                     bw_.ProgressChanged += Bw_ProgressChanged;
                     bw_.WorkerReportsProgress = true;
                     LibraryInterface.GetBrewerUi().BackgroundWorker = bw_;
-                    bw_.RunWorkerAsync();
                     this.successfull_ = true;
+                    bw_.RunWorkerAsync();
+                    return;
                 }
-                return;
             }
             if (savingState_ < SavingState.ShowActions)
             {
@@ -648,20 +653,27 @@ namespace BrewerUI
         }
 
         /// <summary>
-        /// Runs on the UI thread. Even after a failure it still raises SavingStateFinished and
-        /// continues the chain.
+        /// Runs on the UI thread. Even after a failure it still raises SavingStateFinished, but it
+        /// continues the chain only on success.
         /// </summary>
         private void Bw__RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             LibraryInterface.GetBrewerUi().BackgroundWorker = null;
             this.bw_ = null;
+            if (e.Error != null)
+            {
+                successfull_ = false;
+            }
             if (!successfull_)
             {
                 this.mainWindow_.DialogResult = false;
                 this.mainWindow_.Close();
             }            
             SavingStateFinished?.Invoke(this, e);
-            this.goToNextState();
+            if (successfull_)
+            {
+                this.goToNextState();
+            }
         }
 
         private void Bw_ProgressChanged(object sender, ProgressChangedEventArgs e)
