@@ -245,9 +245,8 @@ namespace BrewerUI
 
         public bool setProperty(string[] path, float value)
         {
-            // Formats with the current culture, so the decimal separator may be ',' on some
-            // systems.
-            return setProperty(path, value.ToString());
+            // Formats with the invariant culture, so the decimal separator is always '.'.
+            return setProperty(path, value.ToString(System.Globalization.CultureInfo.InvariantCulture));
         }
 
         /// <summary>
