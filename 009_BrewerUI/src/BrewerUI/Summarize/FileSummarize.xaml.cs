@@ -83,7 +83,7 @@ public partial class FileSummarize : WindowNeo
         Job.Execute();
         var IsDigitalBorn = SimpleJSON.JSON.Parse(Job.GetProperty(AlvavexProperty.IsDigitalBorn));
         if (IsDigitalBorn.IsObject && IsDigitalBorn["isDigitalBorn"] != null && IsDigitalBorn["isDigitalBorn"].IsBoolean &&
-            IsDigitalBorn["inError"] != null && IsDigitalBorn["inError"].IsBoolean && IsDigitalBorn["isDigitalBorn"].AsBool && !IsDigitalBorn["inError"].AsBool)
+            IsDigitalBorn["inError"] != null && IsDigitalBorn["inError"].IsBoolean && !IsDigitalBorn["isDigitalBorn"].AsBool && !IsDigitalBorn["inError"].AsBool)
         {
             var ContinueOCR = await DialogOverlay.ShowMessage(this, Strings.PdfNotDigitallyBorn, Strings.ThisLooksLikeAScannedDocument,
                                                               Strings.Yes, Strings.No);
@@ -119,8 +119,8 @@ public partial class FileSummarize : WindowNeo
                 OCRProcess.StartInfo.FileName               = AlvavexPdfBrewerApiLibrary.GetConverterExePath();
                 OCRProcess.StartInfo.Arguments              = string.Format(Strings.ConvertInputToItemWithProfileAndWait, Hwnd, InputFile);
                 OCRProcess.Start();
-                OCRProcess.WaitForExit();
                 OCRdFile = OCRProcess.StandardOutput.ReadToEnd().Trim();
+                OCRProcess.WaitForExit();
             });
         }
         catch (Exception e)
@@ -209,7 +209,10 @@ public partial class FileSummarize : WindowNeo
             }
 
             var Results = new Results(Markdown, Html);
-            Cache.Add(CacheKey, Results);
+            if (!HadError)
+            {
+                Cache.Add(CacheKey, Results);
+            }
             return Results;
         }
         finally
@@ -283,10 +286,14 @@ public partial class FileSummarize : WindowNeo
         if (SaveDialog.ShowDialog() != System.Windows.Forms.DialogResult.OK) return;
 
         var ProgressOverlay = DialogOverlay.ShowIndeterminateProgress(this, Strings.GeneratingPdf);
+        try
+        {
         await Task.Run(() =>
                        {
                            string tempFolder = Path.Combine(Path.GetTempPath(), BrewerPaths.Name, Guid.NewGuid().ToString());
                            Directory.CreateDirectory(tempFolder);
+                           try
+                           {
                            string tempHtmlFilePath = Path.Combine(tempFolder, Path.GetFileNameWithoutExtension(VM.File) + Strings.DotHtml);
                            File.WriteAllText(tempHtmlFilePath, CurrentResult.Html);
                            using (var AlvavexPdfBrewerApiJob = new Alvavex.Wrappers.BrewerApi.AlvavexPdfbrewerApiJob(0))
@@ -308,9 +315,21 @@ public partial class FileSummarize : WindowNeo
                                AlvavexPdfBrewerApiJob.start();
                                AlvavexPdfBrewerApiJob.print();
                            }
-                           Directory.Delete(tempFolder, true);
+                           }
+                           finally
+                           {
+                               if (Directory.Exists(tempFolder)) Directory.Delete(tempFolder, true);
+                           }
                        });
-        await ProgressOverlay.StopAsync();
+        }
+        catch (Exception ex)
+        {
+            QuickLogger.LogError(ex.ToString());
+        }
+        finally
+        {
+            await ProgressOverlay.StopAsync();
+        }
     }
 
     private static string BuildHtmlClipboardFormat(string html)
@@ -371,7 +390,11 @@ public partial class FileSummarize : WindowNeo
         if (!e.Uri.StartsWith(Strings.DataText, StringComparison.OrdinalIgnoreCase))
         {
             e.Cancel = true;
-            Process.Start(new ProcessStartInfo {FileName = e.Uri, UseShellExecute = true});
+            if (Uri.TryCreate(e.Uri, UriKind.Absolute, out var LinkUri) &&
+                (LinkUri.Scheme == Uri.UriSchemeHttp || LinkUri.Scheme == Uri.UriSchemeHttps || LinkUri.Scheme == Uri.UriSchemeMailto))
+            {
+                Process.Start(new ProcessStartInfo {FileName = LinkUri.AbsoluteUri, UseShellExecute = true});
+            }
         }
     }
 
