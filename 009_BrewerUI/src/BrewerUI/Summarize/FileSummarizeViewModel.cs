@@ -92,6 +92,8 @@ namespace BrewerUI.Summarize
 
                 InternalFile = value;
                 OnPropertyChanged(nameof(File));
+                OnPropertyChanged(nameof(FileName));
+                OnPropertyChanged(nameof(FileTooltip));
                 OnPropertyChanged(nameof(GetSettings));
             }
         }
