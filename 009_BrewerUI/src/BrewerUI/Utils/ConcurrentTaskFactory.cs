@@ -10,17 +10,21 @@ namespace BrewerUI.Utils
     public static class ConcurrentTaskFactory
     {
         private static TaskFactory Factory;
+        private static readonly Object FactoryLock = new Object();
         /// <summary>
         /// ConcurrencyLevel takes effect only on the first call; later calls return the existing
         /// factory whatever value they pass.
         /// </summary>
         public static TaskFactory GetInstance(Int32 ConcurrencyLevel = 4)
         {
-            if (Factory == null)
+            lock (FactoryLock)
             {
-                Factory = new TaskFactory(new LimitedConcurrencyTaskScheduler(ConcurrencyLevel));
+                if (Factory == null)
+                {
+                    Factory = new TaskFactory(new LimitedConcurrencyTaskScheduler(ConcurrencyLevel));
+                }
+                return Factory;
             }
-            return Factory;
         }
     }
 }
