@@ -1,7 +1,9 @@
+using System.Diagnostics;
 using System.IO;
 using BrewerUI;
 using BrewerUI.BatchProgress;
 using BrewerUI.Encryption;
+using BrewerUI.Utils;
 using Xunit;
 
 namespace PellaNor.Tests
@@ -40,6 +42,21 @@ namespace PellaNor.Tests
             Canceled.Execute();
             Assert.Equal(BatchJobStatus.Canceled, Canceled.Status);
             Connector.dispose();
+        }
+
+        [Fact]
+        public void RemovingAConversionWhoseConverterHasEndedDropsItsTrackFile()
+        {
+            var Converter = Process.Start(new ProcessStartInfo("true") { UseShellExecute = false });
+            Converter.WaitForExit();
+            string TrackFile = Path.Combine(Folder, "report.track");
+            File.WriteAllText(TrackFile, "{\"CurrentStep\": 2, \"AmountSteps\": 4, \"PID\": " + Converter.Id + "}");
+            var Job = new ConversionJobEntry(TrackFile, Path.Combine(Folder, "report.pdf"), Path.Combine(Folder, "report.result"));
+            Assert.Equal(50, Job.GetProgress());
+
+            new BatchProgressViewModel().RemoveCommand.Execute(Job);
+
+            Assert.False(File.Exists(TrackFile));
         }
     }
 }

@@ -116,7 +116,10 @@ namespace BrewerUI.Utils
 				try
 				{ resultOutput = File.ReadAllText(resultFilename_); }
 				catch
-				{ }
+				{
+					Application.Current.Dispatcher.Invoke(() => JobErrorMessage = (string)BrewerUI.Localization.PublicVoidProxyElements.Peek("ConversionErrorGeneratingDocument"));
+					return false;
+				}
 			}
 			var FileJson = JSON.Parse(resultOutput).AsObject;
 			// The result file is removed after reading so a later job does not pick it up.
@@ -174,7 +177,10 @@ namespace BrewerUI.Utils
 			}
 			else
 			{
-				Process.GetProcessById(PID).Kill();
+				try
+				{ Process.GetProcessById(PID).Kill(); }
+				catch
+				{ }
 				File.Delete(TrackFile);
 			}
 		}
