@@ -192,7 +192,7 @@ namespace BrewerUI.Utils
 
             if (!BestSet.Contains(TargetVersion))
             {
-                RecommendedVersion = GetBestVersion(BestSet, CurrentVersion);
+                RecommendedVersion = BestSet.Count > 0 ? GetBestVersion(BestSet, CurrentVersion) : CurrentVersion;
                 return false;
             }
 
