@@ -94,6 +94,8 @@ namespace BrewerUI.Utils
                 if (LastError == ERROR_INSUFFICIENT_BUFFER)
                 {
                     IntPtr PrinterInfo = Marshal.AllocHGlobal((Int32)BufferSize);
+                    try
+                    {
                     if (EnumPrinters(Flags, null, 2, PrinterInfo, BufferSize, ref BufferSize, ref NumPrinters))
                     {
                         var ar = new PRINTER_INFO_2[NumPrinters];
@@ -109,12 +111,16 @@ namespace BrewerUI.Utils
                             ar[i] = (PRINTER_INFO_2)Marshal.PtrToStructure(new IntPtr(offset), type);
                             offset += increment;
                         }
-                        Marshal.FreeHGlobal(PrinterInfo);
                         return ar;
                     }
                     else
                     {
                         LastError = Marshal.GetLastWin32Error();
+                    }
+                    }
+                    finally
+                    {
+                        Marshal.FreeHGlobal(PrinterInfo);
                     }
                 }
                 throw new Win32Exception(LastError);
