@@ -42,6 +42,7 @@ namespace BrewerUI.Windows.MergeSplit
 
             // Allow merging again once a dialog is closed
             MahApps.Metro.Controls.Dialogs.DialogManager.DialogClosed += DialogManagerDialogClosed;
+            Closed += (s, e) => MahApps.Metro.Controls.Dialogs.DialogManager.DialogClosed -= DialogManagerDialogClosed;
 
             // The view model and title handler are created before InitializeComponent, so bindings
             // find a DataContext as soon as the controls exist.
@@ -129,14 +130,14 @@ namespace BrewerUI.Windows.MergeSplit
                 return;
             }
 
-            // Index 0 assumes at least one page is loaded; with an empty list this throws before
-            // the save dialog opens.
+            // Index 0 needs at least one page loaded; with an empty list nothing is done.
+            if (VM.PagesToMerge.Count == 0) return;
             string File = UIHelper.SavePDFAs((string)PublicVoidProxyElements.Peek("FileMergingDifferentPagesFileName"), VM.PagesToMerge[0].Directory);
 
             if (string.IsNullOrWhiteSpace(File)) return;
 
-            // The whole grid stays disabled until the worker finishes, and then the window closes
-            // instead of enabling it again.
+            // The whole grid stays disabled until the worker finishes. On success the window
+            // closes; on error the grid is enabled again.
             MainGrid.IsEnabled = false;
 
             var Worker = new BackgroundWorker();
@@ -175,6 +176,12 @@ namespace BrewerUI.Windows.MergeSplit
                 // makes sure Close runs on the UI dispatcher either way.
                 Application.Current.Dispatcher.Invoke(() =>
                 {
+                    if (e2.Error != null)
+                    {
+                        MainGrid.IsEnabled = true;
+                        this.ShowMessageAsync((string)PublicVoidProxyElements.Peek("GlobalWarning"), e2.Error.Message);
+                        return;
+                    }
                     Close();
                 });
             };
@@ -382,13 +389,13 @@ namespace BrewerUI.Windows.MergeSplit
             {
                 if (fileId == Item.FileID)
                 {
-                    CurrentPage++;
+                    if (Item.Page != ++CurrentPage) return false;
                 }
                 else
                 {
                     // A new file starts before the previous one reached its page count, so it is
-                    // incomplete or out of order. Pages that go backwards or skip within a file
-                    // are still only counted, not compared.
+                    // incomplete or out of order. Pages within a file must follow one another in
+                    // page order.
                     if (CurrentPage != TotalPages) return false;
 
                     fileId = Item.FileID;
