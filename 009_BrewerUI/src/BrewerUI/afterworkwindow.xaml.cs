@@ -2,8 +2,7 @@
  * Shows the post-edit choice for an edited file that belongs to a PDF; the window binds to its own
  * string properties, and each button handler ends the dialog. Only saving into the PDF returns a
  * true DialogResult, while copying beside the PDF, copying to a chosen path, copy failures and
- * skipping all return false. Both copy paths share the same delete-then-copy step and error
- * message.
+ * skipping all return false. Both copy paths share the same copy step and error message.
  */
 using System.IO;
 using System.Windows;
@@ -58,17 +57,16 @@ namespace BrewerUI
             try
             {
                 string dest = getDefaultExportPath();
-                // File.Copy without the overwrite flag throws when the target exists, so an
-                // existing file is removed first.
-                if (File.Exists(dest))
+                // An existing target is overwritten; when the edited file already is the target,
+                // there is nothing to copy.
+                if (!string.Equals(Path.GetFullPath(dest), Path.GetFullPath(filename_), System.StringComparison.OrdinalIgnoreCase))
                 {
-                    File.Delete(dest);
+                    File.Copy(filename_, dest, true);
                 }
-                File.Copy(filename_, dest);
             }
             catch
             {
-                // Any failure in delete or copy lands here; the dialog still closes with false.
+                // Any failure in the copy lands here; the dialog still closes with false.
                 MessageBox.Show("Error copying file!", "ALVAVEX pdf brewer - Error", MessageBoxButton.OK, MessageBoxImage.Hand);
             }
             DialogResult = false;
@@ -115,11 +113,10 @@ namespace BrewerUI
                 try
                 {
                     string dest = saveFileDialog.FileName;
-                    if (File.Exists(dest))
+                    if (!string.Equals(Path.GetFullPath(dest), Path.GetFullPath(filename_), System.StringComparison.OrdinalIgnoreCase))
                     {
-                        File.Delete(dest);
+                        File.Copy(filename_, dest, true);
                     }
-                    File.Copy(filename_, dest);
                 }
                 catch
                 {
