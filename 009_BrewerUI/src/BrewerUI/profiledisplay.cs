@@ -109,6 +109,7 @@ namespace BrewerUI
                 // OpenLayout is stored as a raw number here; the six radio buttons write 0 to 5,
                 // and each getter compares against an OpenLayout member, so those numbers must
                 // keep matching the enum's values.
+                if (!value) return;
                 model_.SetProperty("OpenLayout", 0);
                 // Every layout getter reads the same OpenLayout value, so all of them are
                 // refreshed to uncheck the button that was previously selected.
@@ -120,6 +121,7 @@ namespace BrewerUI
             get { return model_.GetProperty("OpenLayout").asEnum<OpenLayout>() == OpenLayout.OneColumn; }
             set
             {
+                if (!value) return;
                 model_.SetProperty("OpenLayout", 1);
                 NotifyAllPropertiesHaveChanged();
             }
@@ -129,6 +131,7 @@ namespace BrewerUI
             get { return model_.GetProperty("OpenLayout").asEnum<OpenLayout>() == OpenLayout.TwoPageLeft; }
             set 
             { 
+                if (!value) return;
                 model_.SetProperty("OpenLayout", 4);
                 NotifyAllPropertiesHaveChanged();
             }
@@ -138,6 +141,7 @@ namespace BrewerUI
             get { return model_.GetProperty("OpenLayout").asEnum<OpenLayout>() == OpenLayout.TwoPageRight; }
             set 
             { 
+                if (!value) return;
                 model_.SetProperty("OpenLayout", 5);
                 NotifyAllPropertiesHaveChanged();
             }
@@ -147,6 +151,7 @@ namespace BrewerUI
             get { return model_.GetProperty("OpenLayout").asEnum<OpenLayout>() == OpenLayout.TwoColumnLeft; }
             set 
             { 
+                if (!value) return;
                 model_.SetProperty("OpenLayout", 2);
                 NotifyAllPropertiesHaveChanged();
             }
@@ -156,6 +161,7 @@ namespace BrewerUI
             get { return model_.GetProperty("OpenLayout").asEnum<OpenLayout>() == OpenLayout.TwoColumnRight; }
             set 
             { 
+                if (!value) return;
                 model_.SetProperty("OpenLayout", 3);
                 NotifyAllPropertiesHaveChanged();
             }
