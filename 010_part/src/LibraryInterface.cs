@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Windows;
 using System.IO;
@@ -20,6 +21,7 @@ internal class LibraryInterface
 
     // see https://stackoverflow.com/questions/35291484/c-sharp-assemblyresolve-called-for-corlib
     string AssemblyDir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+    var loadedAssemblies = new Dictionary<string, Assembly>(StringComparer.OrdinalIgnoreCase);
     // This handler is registered once, in the static constructor, and runs before any companion
     // library type below is used, because touching any member of this class runs the static
     // constructor first.
@@ -28,9 +30,19 @@ internal class LibraryInterface
       var assemblyNameParts = e.Name.Split(',');
       var nameToLoad = Path.Combine(AssemblyDir, assemblyNameParts[0] + ".dll");
       // Loading from bytes leaves the file unlocked on disk, but the result lands in no load
-      // context, so a second resolve of the same name loads a separate copy with distinct types.
+      // context, so each loaded copy is kept here and returned again for a repeated resolve.
       // Returning null lets the CLR carry on and raise its usual load failure.
-      return File.Exists(nameToLoad) ? Assembly.Load(File.ReadAllBytes(nameToLoad)) : null;
+      lock (loadedAssemblies)
+      {
+        Assembly loaded;
+        if (loadedAssemblies.TryGetValue(nameToLoad, out loaded))
+          return loaded;
+        if (!File.Exists(nameToLoad))
+          return null;
+        loaded = Assembly.Load(File.ReadAllBytes(nameToLoad));
+        loadedAssemblies[nameToLoad] = loaded;
+        return loaded;
+      }
     };
   }
 
