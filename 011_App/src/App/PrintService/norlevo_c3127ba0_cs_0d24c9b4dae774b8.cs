@@ -433,6 +433,8 @@ namespace App.PrintService { class PrintHandler : IListenerHandler { public stri
 
 		PrintRequest request = PrintRequest.FromRecord(JsonValue.Parse(body).AsRecord());
 		List<TempFile> files = new List<TempFile>();
+		try
+		{
 		using(var job = new Alvavex.Wrappers.BrewerApi.AlvavexPdfbrewerApiJob(0))
 		{
 			job.setProperty(Alvavex.Wrappers.BrewerApi.AlvavexProperty.LicenseCompany, LicenseProvider.LicenseCompany());
@@ -467,6 +469,10 @@ namespace App.PrintService { class PrintHandler : IListenerHandler { public stri
 		}
 
 		Alvavex.Wrappers.BrewerApi.AlvavexPdfbrewerApiJob.WaitForAllPrints();
+		}
+		finally
+		{
 		files.ForEach(file => file.Dispose());
+		}
 	}
 }}
