@@ -115,10 +115,11 @@ namespace BrewerUI.TextRecognition
                 {
                     // On success this property carries the output path; on failure it carries the
                     // result code read below.
-                    OutputFileName = Connector.getProperty("scop.context._context.data91");
+                    String Output = Connector.getProperty("scop.context._context.data91");
 
-                    if (File.Exists(OutputFileName))
+                    if (File.Exists(Output))
                     {
+                        OutputFileName = Output;
                         if (this.RunAsUtility)
                         {
                             // In utility mode each result path is written to standard output.
@@ -188,7 +189,7 @@ namespace BrewerUI.TextRecognition
             {
                 // With a known result, Explorer opens with that file selected. Otherwise only the
                 // source folder opens.
-                Process.Start("explorer.exe", @"/select," + Path.Combine(Directory, OutputFileName) + @"");
+                Process.Start("explorer.exe", @"/select,""" + Path.Combine(Directory, OutputFileName) + @"""");
             }
             else
             {
@@ -236,8 +237,7 @@ namespace BrewerUI.TextRecognition
             {
                 // For one file, the extension becomes _<localized dialog title>.pdf, so scan.tiff
                 // becomes scan_<title>.pdf. Non-PDF inputs therefore also get a PDF name.
-                String Extension = Path.GetExtension(this.Files[0]);
-                MacroBlock.Text = Path.GetFileName(this.Files[0]).Replace(Extension, "_" + (String)PublicVoidProxyElements.Peek("ProfileOCRDialogTitle") + ".pdf");
+                MacroBlock.Text = Path.GetFileNameWithoutExtension(this.Files[0]) + "_" + (String)PublicVoidProxyElements.Peek("ProfileOCRDialogTitle") + ".pdf";
             }
             // With the badge link off, the logo loses its hand cursor and its click handler.
             if (!Connector.getPropertyAsBool("badge_link_enabled"))
