@@ -58,10 +58,9 @@ namespace BrewerUI
             }
             else
             {
-                // Only the first ".pdf" occurrence matters to the user, but Replace changes every
-                // occurrence, e.g. "a.pdf" becomes "a.decrypted.pdf" if the localized word is
-                // "decrypted".
-                MacroBlock.Text = Path.GetFileName(this.Files[0]).Replace(".pdf", "." + (string) Localize.PublicVoidProxyElements.Peek("MyMacroBlockDecrypted") + ".pdf");
+                // Only the extension is replaced, e.g. "a.pdf" becomes "a.decrypted.pdf" if the
+                // localized word is "decrypted".
+                MacroBlock.Text = Path.GetFileNameWithoutExtension(this.Files[0]) + "." + (string) Localize.PublicVoidProxyElements.Peek("MyMacroBlockDecrypted") + ".pdf";
             }
             
         }                                                            

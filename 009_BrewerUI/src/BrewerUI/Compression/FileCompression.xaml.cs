@@ -74,9 +74,9 @@ namespace BrewerUI.Compression
             }
             else
             {
-                // For one file, report.pdf becomes report_<localized title>.pdf. Only the exact
-                // lowercase text .pdf is replaced.
-                MacroBlock.Text = Path.GetFileName(this.Files[0]).Replace(".pdf", "_" + (String)PublicVoidProxyElements.Peek("ProfilePDFCompressTitle") + ".pdf");
+                // For one file, report.pdf becomes report_<localized title>.pdf. Only the
+                // extension is replaced.
+                MacroBlock.Text = Path.GetFileNameWithoutExtension(this.Files[0]) + "_" + (String)PublicVoidProxyElements.Peek("ProfilePDFCompressTitle") + ".pdf";
             }
             // With the badge link off, the logo loses its hand cursor and its click handler, so it
             // no longer opens a web page.

@@ -71,7 +71,7 @@ namespace BrewerUI.Encryption
             }
             else
             {
-                this.MacroBlock.Text = Path.GetFileName(this.Files[0]).Replace(".pdf", "_" + (string)PublicVoidProxyElements.Peek("0717") + ".pdf");
+                this.MacroBlock.Text = Path.GetFileNameWithoutExtension(this.Files[0]) + "_" + (string)PublicVoidProxyElements.Peek("0717") + ".pdf";
             }
         }
 

@@ -84,7 +84,7 @@ namespace BrewerUI.Encryption
             }
             else
             {
-                this.MacroBlock.Text = Path.GetFileName(this.Files[0]).Replace(".pdf", "_" + (string)PublicVoidProxyElements.Peek("0377")+ ".pdf");
+                this.MacroBlock.Text = Path.GetFileNameWithoutExtension(this.Files[0]) + "_" + (string)PublicVoidProxyElements.Peek("0377")+ ".pdf";
             }
 
             // When the website link setting is off, the logo loses its hand cursor and its click
