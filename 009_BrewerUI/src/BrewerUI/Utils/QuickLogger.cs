@@ -182,7 +182,8 @@ namespace BrewerUI.Utils
             {
                 // The writer is closed first so the file can be opened exclusively for the
                 // rewrite.
-                Writer.Dispose();
+                Writer?.Dispose();
+                Writer = null;
                 using (FileStream stream = File.Open(LogPath + @"\" + LogFile, FileMode.Open))
                 {
                     if (stream.Length > Size)
