@@ -231,7 +231,8 @@ namespace AddinRibbon.Utils
 			try
 			{
 				// The writer is closed first so the file can be opened again for trimming.
-				_LogWriter.Dispose();
+				_LogWriter?.Dispose();
+				_LogWriter = null;
 
 				using( var BigLogFile = File.Open(_LogDirectory + "\\" + _LogFileName, FileMode.Open))
 				{

@@ -134,15 +134,16 @@ namespace AddinRibbon
         /// Keeps only the newest Size bytes: closes the writer, reads the last Size bytes, shrinks
         /// the file to Size, writes those bytes at the start and reopens for appending. Example: a
         /// 15 MiB file with the default cap keeps its last 10 MiB. Files at or under Size are left
-        /// as they are. Any exception, including a null Writer before the first log, ends the trim
-        /// silently.
+        /// as they are. Any exception ends the trim silently, and the next log opens the writer
+        /// again.
         /// </summary>
         public static void TrimLogFile(int Size = MaxLogSize)
         {
             lock (Mutex)
             try
             {
-                Writer.Dispose();
+                Writer?.Dispose();
+                Writer = null;
 
                 using (FileStream fs = File.Open(LogPath + @"\" + LogFile, FileMode.Open))
                 {
