@@ -156,7 +156,8 @@ namespace BrewerUI.MergeSplit
 
         /// <summary>
         /// Needs at least one page that is not removed: CalcSuggestedMergeName calls First on those
-        /// pages, and the save dialog reads the directory of PagesToMerge[0].
+        /// pages, and the save dialog reads the directory of PagesToMerge[0]. Without one, nothing
+        /// is done.
         /// </summary>
         private async void MergeClick(object sender, RoutedEventArgs e)
         {
@@ -172,6 +173,7 @@ namespace BrewerUI.MergeSplit
                 return;
             }
 
+            if (!VM.PagesToMerge.Any(P => !P.Removed)) return;
             var Name = CalcSuggestedMergeName();
             string File = UIHelper.SavePDFAs(Name, VM.PagesToMerge[0].Directory);
             // An empty result means the save dialog was cancelled.
