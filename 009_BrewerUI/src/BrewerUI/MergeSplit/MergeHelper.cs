@@ -21,12 +21,11 @@ namespace BrewerUI.MergeSplit
         private static object MergeLock = new object();
         private static List<Task> LiveProcesses = new List<Task>();
         private static CancellationTokenSource CancelToken = new CancellationTokenSource();
-        private static object MessageLock = new object();
         private static int ActiveJobs = 0;
 
         private static TaskFactory TaskFactory = BrewerUI.Utils.ConcurrentTaskFactory.GetInstance(4);
 
-        public static Boolean AcceptsMessages { get; private set; } = false;
+        public static Boolean AcceptsMessages => ActiveJobs > 0;
 
         public static bool IsProcessing()
         {
@@ -125,12 +124,8 @@ namespace BrewerUI.MergeSplit
                     // continuation releases the locker even on failure or cancellation.
                     Task T1 = TaskFactory.StartNew(async () => 
                       {
-                          lock (MessageLock)
-                          {
-                              Started = true;
-                              ActiveJobs++;
-                              AcceptsMessages = true;
-                          }
+                          Started = true;
+                          Interlocked.Increment(ref ActiveJobs);
                           IPreviewerProcessor Factory = MergeSplit.PreviewerProcessor.Create(File, Info, Placeholder, AddLiveProcess);
                           await Factory.Process(Cts);
                       }, 
@@ -143,11 +138,7 @@ namespace BrewerUI.MergeSplit
                                   Info.UndoRedoManager?.LockerLeave(Placeholder.FileId, ala.bat.@add());
                               }));
 
-                          lock (MessageLock)
-                          {
-                              if (Started) ActiveJobs--;
-                              AcceptsMessages = ActiveJobs > 0;
-                          }
+                          if (Started) Interlocked.Decrement(ref ActiveJobs);
                       });
 
                     LiveProcesses.Add(T1);
