@@ -52,17 +52,23 @@ namespace BrewerUI
             return Path.Combine(Path.GetDirectoryName(pdfFilename_), Path.GetFileName(filename_));
         }
 
+        /// <summary>
+        /// An existing target is overwritten; when the edited file already is the target, there is
+        /// nothing to copy.
+        /// </summary>
+        private void copyEditedFileTo(string dest)
+        {
+            if (!string.Equals(Path.GetFullPath(dest), Path.GetFullPath(filename_), System.StringComparison.OrdinalIgnoreCase))
+            {
+                File.Copy(filename_, dest, true);
+            }
+        }
+
         private void onButtonClickSaveAsExportInSameDir(object sender, RoutedEventArgs e)
         {
             try
             {
-                string dest = getDefaultExportPath();
-                // An existing target is overwritten; when the edited file already is the target,
-                // there is nothing to copy.
-                if (!string.Equals(Path.GetFullPath(dest), Path.GetFullPath(filename_), System.StringComparison.OrdinalIgnoreCase))
-                {
-                    File.Copy(filename_, dest, true);
-                }
+                copyEditedFileTo(getDefaultExportPath());
             }
             catch
             {
@@ -112,11 +118,7 @@ namespace BrewerUI
 
                 try
                 {
-                    string dest = saveFileDialog.FileName;
-                    if (!string.Equals(Path.GetFullPath(dest), Path.GetFullPath(filename_), System.StringComparison.OrdinalIgnoreCase))
-                    {
-                        File.Copy(filename_, dest, true);
-                    }
+                    copyEditedFileTo(saveFileDialog.FileName);
                 }
                 catch
                 {
