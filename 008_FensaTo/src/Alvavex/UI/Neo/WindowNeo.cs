@@ -561,15 +561,12 @@ namespace Alvavex.UI.Neo
             try
             {
                 CDS_lpData = Marshal.StringToHGlobalAnsi(Message);
-                int ByteCount = 0;
-                while (Marshal.ReadByte(CDS_lpData, ByteCount) != 0)
-                    ByteCount++;
 
                 var CDS_Data = new User32.COPYDATASTRUCT
                 {
                     dwData = Tag,
                     lpData = CDS_lpData,
-                    cbData = ByteCount + 1
+                    cbData = System.Text.Encoding.Default.GetByteCount(Message) + 1
                 };
 
                 CDS_ptrData = User32.StructAlloc(CDS_Data);
