@@ -1,6 +1,6 @@
 // The VSTO designer part of ThisAddIn (what Visual Studio generates beside ThisAddIn.cs): the
 // constructor the VSTO runtime calls, the add-in's task panes, Globals, and the generated members
-// that ThisAddIn.6.cs's Initialize/InitializeDataBindings call.
+// that ThisAddIn.SheetsAndState.cs's Initialize/InitializeDataBindings call.
 using System;
 
 namespace ValbeVio
