@@ -1,157 +1,161 @@
+/*
+ * Shows a coloured notification strip that fades out on its own. ShowToast picks an icon and one
+ * brush for each ToastType, sets the text and makes the control visible. That change of visibility
+ * starts a fade whose delay comes from the stored ToastDuration. When the fade ends, opacity goes
+ * back to 1 and the control is hidden, ready for the next call. The cross hides the toast at once
+ * after cancelling any running fade.
+ */
 using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Runtime.CompilerServices;
-using System.Threading;
 using System.Windows;
 using System.Windows.Media;
+using System.Windows.Media.Animation;
+using System.Windows.Media.Imaging;
+using System.Windows.Input;
 
 namespace Alvavex.UI
 {
-    /// <summary>
-    /// Holds a toast's text, icon and colour. Colours come through the delegate so brushes are
-    /// resolved from the owner's resources.
-    /// </summary>
-    public class CustomToastNeoViewModel : INotifyPropertyChanged
+    public partial class CustomToast
     {
-        private string ToastMessageInternal = Strings.Main.Localization.Dictionary["ToastGenericMessage"];
-        private string ToastIconInternal = IconNeo.FILE;
-        private Func<string, SolidColorBrush> GetInfoColor;
-
-        public CustomToastNeoViewModel(Func<string, SolidColorBrush> GetInfoColor)
-        {
-            this.GetInfoColor = GetInfoColor;
-        }
-
-        public string ToastMessage
-        {
-            get => ToastMessageInternal; private set
-            {
-                ToastMessageInternal = value;
-                OnPropertyChanged("ToastMessage");
-            }
-        }
-
-        private SolidColorBrush ToastInfoColorInternal;
-        public SolidColorBrush ToastInfoColor
-        {
-            get => ToastInfoColorInternal; private set
-            {
-                ToastInfoColorInternal = value;
-                OnPropertyChanged("ToastInfoColor");
-            }
-        }
-
-        public string ToastIcon
-        {
-            get => ToastIconInternal; private set
-            {
-                ToastIconInternal = value;
-                OnPropertyChanged("ToastIcon");
-            }
-        }
-
+        #region Fields
+        private delegate void UpdateDelegate();
         /// <summary>
-        /// Chosen by the LCID of the current thread's culture; cultures missing from the table fall
-        /// back to the general "Close" text.
+        /// Read when the toast becomes visible. Only the four-argument ShowToast changes it, so the
+        /// shorter overload uses whichever duration was set last, which is Normal until then.
         /// </summary>
-        public string ToastCloseLocalization
+        private ToastDuration Duration = ToastDuration.Normal;
+        #endregion
+
+        public CustomToast()
         {
-            get
+            InitializeComponent(); 
+        }
+
+        public void ShowToast(ToastType Type, string Text, bool ShowExit = true)
+        {
+            SetType(Type);
+
+            if (!ShowExit)
             {
-                if (ToastCloseLocalizationDict.TryGetValue(Thread.CurrentThread.CurrentCulture.LCID, out string buttonText))
-                {
-                    return buttonText;
-                }
-
-                return Strings.Main.Localization.Dictionary["Close"];
+                ExitCross.Visibility = Visibility.Collapsed;
             }
-        }
-
-        public string ToastMessageLocalization
-        {
-            get
+            else
             {
-                if (ToastMessageLocalizationDict.TryGetValue(Thread.CurrentThread.CurrentCulture.LCID, out string toastText))
-                {
-                    return toastText;
-                }
-
-                return Strings.Main.Localization.Dictionary["ToastLocalizationNotFound"];
+                ExitCross.Visibility = Visibility.Visible;
             }
+
+            ToastText.Text = Text;
+            // Setting Visible is what starts the timer, through UserControlVisibilityChanged. If
+            // the toast is already visible, no change event fires and the running fade keeps its
+            // old timing.
+            Toast.Visibility = Visibility.Visible;
         }
 
-        public void UpdateToastValues(string Message)
+        public void ShowToast(ToastType Type, ToastDuration Duration, string Text, bool ShowExit = true)
         {
-            ToastMessage = Message;
+            this.Duration = Duration;
+            SetType(Type);
+
+            if (!ShowExit)
+            {
+                ExitCross.Visibility = Visibility.Collapsed;
+            }
+            else
+            {
+                ExitCross.Visibility = Visibility.Visible;
+            }
+
+            ToastText.Text = Text;
+            Toast.Visibility = Visibility.Visible;
         }
 
-        /// <summary>
-        /// An unknown type leaves the icon and colour unchanged, and ToastInfoColor stays null
-        /// until SetType is first called.
-        /// </summary>
-        public void SetType(ToastType Type)
+        private void SetType(ToastType Type)
         {
-            switch (Type)
+            // A value outside the four cases leaves the icon and colours from the previous call.
+            switch(Type)
             {
                 case ToastType.Success:
-                    ToastIcon = IconNeo.CHECK;
-                    ToastInfoColor = GetInfoColor("alvavexViewerGreenColor");
+                    ImageIcon.Source = new BitmapImage(new System.Uri("Resources/success.png", System.UriKind.Relative));
+                    SetToastColor((SolidColorBrush)new BrushConverter().ConvertFrom("#FF50A06E"));
                     break;
+
                 case ToastType.Information:
-                    ToastIcon = IconNeo.INFORMATION;
-                    // Information reuses the red brush, the same accent the previewer uses for its
-                    // page label.
-                    ToastInfoColor = GetInfoColor("alvavexViewerRedColor");
+                    ImageIcon.Source = new BitmapImage(new System.Uri("Resources/information.png", System.UriKind.Relative));
+                    SetToastColor((SolidColorBrush)new BrushConverter().ConvertFrom("#FF00558C"));
                     break;
+
                 case ToastType.Warning:
-                    ToastIcon = IconNeo.WARNING;
-                    ToastInfoColor = GetInfoColor("alvavexViewerYellowColor");
+                    ImageIcon.Source = new BitmapImage(new System.Uri("Resources/warning.png", System.UriKind.Relative));
+                    SetToastColor((SolidColorBrush)new BrushConverter().ConvertFrom("#FFF0C32D"));
                     break;
+
                 case ToastType.Error:
-                    ToastIcon = IconNeo.CLOSE;
-                    ToastInfoColor = GetInfoColor("alvavexViewerDarkRedColor");
-                    break;
-                default: 
+                    ImageIcon.Source = new BitmapImage(new System.Uri("Resources/error.png", System.UriKind.Relative));
+                    SetToastColor((SolidColorBrush)new BrushConverter().ConvertFrom("#FF961E29"));
                     break;
             }
         }
 
-        internal virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
+        private void SetToastColor(SolidColorBrush Color)
         {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            // One brush colours the border, both cross lines and the text.
+            Border.BorderBrush = Color;
+            Cross1.Stroke = Color;
+            Cross2.Stroke = Color;
+            ToastText.Foreground = Color;
         }
 
-        public event PropertyChangedEventHandler PropertyChanged;
+        private void ExitClick(object sender, MouseButtonEventArgs e)
+        {        
+            // Applying an animation with a null BeginTime to Opacity stops the running fade and
+            // lets the local opacity show again. Hiding afterwards raises the visibility handler
+            // with IsVisible false, which starts nothing.
+            BeginAnimation(OpacityProperty, new DoubleAnimation { BeginTime = null });
+            this.Visibility = Visibility.Hidden;
+        }
 
-        #region Localizations
-
-        /* The localization tags are from microsoft learn: https://learn.microsoft.com/en-us/openspecs/office_standards/ms-oe376/6c085406-a698-4e12-9d4d-c3b0ee3dbc4a
-         */
-        private static Dictionary<int, string> ToastCloseLocalizationDict = new Dictionary<int, string>
+        private void UserControlVisibilityChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            {1031, Strings.Main.Localization.Dictionary["ToastClose_1031"]},
-            {1034, Strings.Main.Localization.Dictionary["ToastClose_1034"]},
-            {1041, Strings.Main.Localization.Dictionary["ToastClose_1041"]},
-            {1049, Strings.Main.Localization.Dictionary["ToastClose_1049"]},
-            {2052, Strings.Main.Localization.Dictionary["ToastClose_2052"]},
-            {2070, Strings.Main.Localization.Dictionary["ToastClose_2070"]},
-        };
+            // Hiding also raises this event, so only the change to visible starts a fade.
+            if (Toast.IsVisible == true)
+            {
+                // Normal or any unknown value waits 5 s, Quick waits 1 s and Long waits 10 s, and
+                // then the fade lasts 0.2 s. A Long toast is therefore gone about 10.2 s after it
+                // appears.
+                int Seconds = 5;
 
-        /// <summary>
-        /// Keyed by LCID like the close texts; both tables must list the same cultures or the
-        /// button and message differ in language.
-        /// </summary>
-        private static Dictionary<int, string> ToastMessageLocalizationDict = new Dictionary<int, string>
-        {
-            {1031, Strings.Main.Localization.Dictionary["ToastMessage_1031"]},
-            {1034, Strings.Main.Localization.Dictionary["ToastMessage_1034"]},
-            {1041, Strings.Main.Localization.Dictionary["ToastMessage_1041"]},
-            {1049, Strings.Main.Localization.Dictionary["ToastMessage_1049"]},
-            {2052, Strings.Main.Localization.Dictionary["ToastMessage_2052"]},
-            {2070, Strings.Main.Localization.Dictionary["ToastMessage_2070"]},
-        };
+                switch(Duration)
+                {
+                    case ToastDuration.Quick:
+                        Seconds = 1;
+                        break;
 
-        #endregion Localizations
+                    case ToastDuration.Long:
+                        Seconds = 10;
+                        break;
+
+                    case ToastDuration.Normal:
+                    default:
+                        break;
+                }
+                
+                // FillBehavior.Stop drops the animated 0 once the fade ends. The Completed handler
+                // also sets Opacity to 1 before hiding, so the next ShowToast starts fully opaque.
+                var fadeOutAnimation = new DoubleAnimation()
+                {
+                    To = 0,
+                    BeginTime = TimeSpan.FromSeconds(Seconds),
+                    Duration = TimeSpan.FromSeconds(0.200),
+                    FillBehavior = FillBehavior.Stop
+                };
+
+                // A fresh animation and handler are made each time the toast shows, so handlers do
+                // not pile up on one animation.
+                fadeOutAnimation.Completed += (s, _) => {
+                    this.Opacity = 1;
+                    this.Visibility = Visibility.Hidden;
+                };
+                this.BeginAnimation(UIElement.OpacityProperty, fadeOutAnimation);
+            }
+        }       
     }
 }
