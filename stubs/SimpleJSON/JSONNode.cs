@@ -1,5 +1,5 @@
 /*
- * Completes the outside SimpleJSON library, of which the first commit holds only JSONObject/JSON
+ * Completes the outside SimpleJSON library, of which this repository holds only JSONObject/JSON
  * (001), JSONArray (004) and JSONNodeType (009); NuGet does not serve it. JSONNode is the common
  * base: kind tests, indexers, add/remove, the As* readings, the implicit conversions, null-like
  * equality, text output and the text parser. Written from what the callers use.

@@ -1,5 +1,5 @@
-// Hidden string pool ma.Constant_Strings / ma.Constant_FileNames: their text is not part of the
-// first commit. Placeholder per shared/PLAN.md "Hidden strings": each called member holds its own name.
+// Hidden string pool ma.Constant_Strings / ma.Constant_FileNames: their text is not in this
+// repository. Placeholder: each called member holds its own name.
 namespace ma
 {
     public static class Constant_Strings

@@ -1,5 +1,5 @@
-// Hidden string pool ma.sa: its byte pool is not part of the first commit. Placeholder per
-// shared/PLAN.md "Hidden strings": each called accessor returns its own name; no text is decoded.
+// Hidden string pool ma.sa: its byte pool is not in this repository. Placeholder:
+// each called accessor returns its own name; no text is decoded.
 namespace ma
 {
     public static class sa

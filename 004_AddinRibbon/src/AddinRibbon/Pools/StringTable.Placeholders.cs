@@ -1,7 +1,7 @@
-// Placeholder for the hidden string pool App.Strings.StringTable (shared/PLAN.md, "Hidden
-// strings"). The pool bytes (EncodedData) are not in the first commit and are not decoded: at start
+// Placeholder for the hidden string pool App.Strings.StringTable. The pool
+// bytes (EncodedData) are not in this repository and are not decoded: at start
 // every cache slot holds the name of the accessor that reads it (slot 194 of Text194() holds
-// "Text194"), and each called accessor the first commit lacks returns its own name. These names
+// "Text194"), and each called accessor the pool lacks returns its own name. These names
 // are not the hidden text.
 using System.Reflection;
 using System.Text.RegularExpressions;

@@ -1,6 +1,6 @@
-// Placeholder for the hidden string pool kt.qq (shared/PLAN.md, "Hidden strings"). The pool
-// bytes (ake/akf store) are not in the first commit and are not decoded: at start every cache slot
-// holds the name of the accessor that reads it, and each called accessor the first commit lacks
+// Placeholder for the hidden string pool kt.qq. The pool
+// bytes (ake/akf store) are not in this repository and are not decoded: at start every cache slot
+// holds the name of the accessor that reads it, and each called accessor the pool lacks
 // returns its own name. These names are not the hidden text.
 namespace kt
 {

@@ -1,5 +1,5 @@
 // Accessors of the hidden pool App.Strings.StringTable that the PowerPoint add-in's ThisAddIn
-// calls and the first commit lacks (shared/PLAN.md, "Hidden strings"): each returns its own name,
+// calls and the pool lacks: each returns its own name,
 // never the hidden text. The pool is built in the AddinRibbon library; the add-in reads it there.
 namespace App.Strings
 {

@@ -1,5 +1,5 @@
-// Hidden string pool read by OpenXMLProcessor (Strings): its text is not part of the first commit.
-// Placeholder per shared/PLAN.md "Hidden strings": each called member returns its own name.
+// Hidden string pool read by OpenXMLProcessor (Strings): its text is not in this repository.
+// Placeholder: each called member returns its own name.
 namespace SydeRel.Utils
 {
     internal static class Strings

@@ -1,5 +1,5 @@
-// Hidden string pool read by LegacyTextBox (SydeRel.WordControl.Strings): its text is not part of
-// the first commit. Placeholder per shared/PLAN.md "Hidden strings": each called accessor returns its own name.
+// Hidden string pool read by LegacyTextBox (SydeRel.WordControl.Strings): its text is not in
+// this repository. Placeholder: each called accessor returns its own name.
 namespace SydeRel.WordControl
 {
     internal static class Strings

@@ -1,6 +1,6 @@
 /*
- * Placeholder of the hidden string pool ala.bat, which the first commit calls but lacks (its text
- * is not in the code and is not decoded here). Per the project's placeholder rule, each called
+ * Placeholder of the hidden string pool ala.bat, which the kit calls but does not hold (its text
+ * is not in the code and is not decoded here). Each called
  * accessor returns its own name, so the names stay distinct and usable as keys; they are never
  * the hidden text. Only the accessors that the kit's own files call are here.
  */

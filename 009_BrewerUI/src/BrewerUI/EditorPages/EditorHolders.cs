@@ -1,8 +1,8 @@
 /*
  * Holders of the names that the profile-editor cards and pages read: localization keys, profile
  * property names and a few literal texts, each member holding the plain value its name and use
- * imply. I, M and LocalizationProvider.Provider are hidden pools whose byte pools the
- * first commit lacks: each member returns its own name (see PLAN "Hidden strings").
+ * imply. I, M and LocalizationProvider.Provider are hidden pools whose byte pools are
+ * not in this repository: each member returns its own name.
  */
 namespace BrewerUI
 {

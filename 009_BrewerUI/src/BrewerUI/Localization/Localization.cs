@@ -2,8 +2,8 @@
  * Localization.Get(key): the localized text of a key, as the profile-editor cards read it; the
  * other members are the keys, profile paths and addresses those cards name through Localization.
  * Translations holds the keys that the cards name through it, each the key itself. Proxy and
- * Texts are hidden pools whose byte pools the first commit lacks: each member returns its own name
- * and Texts.Pub the key it is given (see PLAN "Hidden strings").
+ * Texts are hidden pools whose byte pools are not in this repository: each member returns its own
+ * name and Texts.Pub the key it is given.
  */
 namespace BrewerUI.Localization
 {

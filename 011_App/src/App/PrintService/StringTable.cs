@@ -1,6 +1,6 @@
 /*
  * Placeholder for the service's hidden string pool (Resources.StringTable). Its byte pool is not in
- * the first commit, so each called accessor returns its own name ("GetText194" for GetText194()),
+ * this repository, so each called accessor returns its own name ("GetText194" for GetText194()),
  * never the hidden text; nothing here decodes anything. The names are distinct and safe in paths,
  * keys and URLs, so the code around them keeps working.
  */
