@@ -155,15 +155,15 @@ namespace SydeRel.Utils
                         bool isHeaderRow = false;
                         List<CellMetadata> rowMetadata;
 
-                        IEnumerable<TableRowProperties> rowPropertyCollectionA = tableRow.Elements<TableRowProperties>();
-                        if (rowPropertyCollectionA != null && rowPropertyCollectionA.FirstOrDefault() != null)
+                        IEnumerable<TableRowProperties> rowProperties = tableRow.Elements<TableRowProperties>();
+                        if (rowProperties != null && rowProperties.FirstOrDefault() != null)
                         {
-                            IEnumerable<ConditionalFormatStyle> rowPropertyCollectionB = rowPropertyCollectionA.First().Elements<ConditionalFormatStyle>();
-                            if (rowPropertyCollectionB != null && rowPropertyCollectionB.FirstOrDefault() != null)
+                            IEnumerable<ConditionalFormatStyle> conditionalFormatStyles = rowProperties.First().Elements<ConditionalFormatStyle>();
+                            if (conditionalFormatStyles != null && conditionalFormatStyles.FirstOrDefault() != null)
                             {
                                 // FirstRow on the conditional-format element marks the row as a
                                 // header row. Only the first row-properties element is consulted.
-                                isHeaderRow = (bool)rowPropertyCollectionB.First().FirstRow;
+                                isHeaderRow = (bool)conditionalFormatStyles.First().FirstRow;
                             }
                         }
 
@@ -179,13 +179,13 @@ namespace SydeRel.Utils
                             // element is used.
                             if (tableCellOrSdt is SdtCell sdtCell)
                             {
-                                IEnumerable<SdtContentCell> tableCellCollectionA = sdtCell.Elements<SdtContentCell>();
-                                if (tableCellCollectionA != null && tableCellCollectionA.Any())
+                                IEnumerable<SdtContentCell> sdtContentCells = sdtCell.Elements<SdtContentCell>();
+                                if (sdtContentCells != null && sdtContentCells.Any())
                                 {
-                                    IEnumerable<TableCell> tableCellCollectionB = tableCellCollectionA.First().Elements<TableCell>();
-                                    if (tableCellCollectionB != null && tableCellCollectionB.Any())
+                                    IEnumerable<TableCell> innerTableCells = sdtContentCells.First().Elements<TableCell>();
+                                    if (innerTableCells != null && innerTableCells.Any())
                                     {
-                                        tableCell = tableCellCollectionB.First();
+                                        tableCell = innerTableCells.First();
                                     }
                                 }
                             }
