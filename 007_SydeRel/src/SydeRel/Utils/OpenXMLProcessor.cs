@@ -318,9 +318,9 @@ namespace SydeRel.Utils
                     && (table.Parent is Body || table.Parent is TableCell))
                 {
                     // Only the first matching row control records a behaviour for the table.
-                    foreach (var scanContorller in table.Descendants<SdtRow>())
+                    foreach (var sdtRow in table.Descendants<SdtRow>())
                     {
-                        if (FindTableBehaviorRecord(scanContorller, ref result))
+                        if (FindTableBehaviorRecord(sdtRow, ref result))
                         {
                             break;
                         }
