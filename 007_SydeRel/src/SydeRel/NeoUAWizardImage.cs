@@ -103,8 +103,8 @@ namespace SydeRel
 
             try
             {
-                dynamic heinz = Item.EnhMetaFileBits;
-                byte[] bytes = heinz;
+                dynamic MetaFileBits = Item.EnhMetaFileBits;
+                byte[] bytes = MetaFileBits;
                 META = new Metafile(new MemoryStream(bytes));
                 // Width keeps the metafile's aspect ratio with integer division, e.g. a 400 by 300
                 // metafile gives w = 150 * 400 / 300 = 200.
