@@ -96,8 +96,8 @@ namespace SydeRel
         private Bitmap GetBitmapOfRange(Range Item)
         {
             Bitmap BmpTemp = null;
-            Bitmap BmpTemp2 = null;
-            Bitmap BmpTemp3 = null;
+            Bitmap BmpOnMagenta = null;
+            Bitmap BmpUnfilled = null;
             Metafile META = null;
             Bitmap Result = null;
 
@@ -113,8 +113,8 @@ namespace SydeRel
                 BmpTemp = new Bitmap(new MemoryStream(bytes));
 
                 // get bitmap with alpha channel
-                BmpTemp2 = new Bitmap(w, h);
-                using (var gfx = Graphics.FromImage(BmpTemp2))
+                BmpOnMagenta = new Bitmap(w, h);
+                using (var gfx = Graphics.FromImage(BmpOnMagenta))
                 {
                     // Magenta is painted first so any pixel the picture leaves untouched can be
                     // recognised as empty border below.
@@ -123,9 +123,9 @@ namespace SydeRel
                 }
 
                 // detect empty borders
-                var data = BmpTemp2.LockBits(
-                    new Rectangle(0, 0, BmpTemp2.Width, BmpTemp2.Height),
-                    ImageLockMode.ReadOnly, BmpTemp2.PixelFormat);
+                var data = BmpOnMagenta.LockBits(
+                    new Rectangle(0, 0, BmpOnMagenta.Width, BmpOnMagenta.Height),
+                    ImageLockMode.ReadOnly, BmpOnMagenta.PixelFormat);
                 var LeftBorder = 0;
                 var RightBorder = w;
                 var TopBorder = 0;
@@ -205,12 +205,12 @@ namespace SydeRel
                         else RightBorder--;
                     }
 
-                    BmpTemp2.UnlockBits(data);
+                    BmpOnMagenta.UnlockBits(data);
 
                     // A second copy is drawn without the magenta fill, so the cropped result keeps
                     // the picture's own transparency.
-                    BmpTemp3 = new Bitmap(w, h);
-                    using (var gfx = Graphics.FromImage(BmpTemp3))
+                    BmpUnfilled = new Bitmap(w, h);
+                    using (var gfx = Graphics.FromImage(BmpUnfilled))
                     {
                         gfx.DrawImage(BmpTemp, new RectangleF(0, 0, w, h));
                     }
@@ -242,7 +242,7 @@ namespace SydeRel
                         Result = new Bitmap(RightBorder - LeftBorder, BottomBorder - TopBorder);
                         using (var gfx = Graphics.FromImage(Result))
                         {
-                            gfx.DrawImage(BmpTemp3, -LeftBorder, -TopBorder);
+                            gfx.DrawImage(BmpUnfilled, -LeftBorder, -TopBorder);
                         }
                     }
                 }
@@ -253,8 +253,8 @@ namespace SydeRel
                 // Result outlives the call.
                 META.Dispose();
                 BmpTemp.Dispose();
-                BmpTemp2.Dispose();
-                BmpTemp3.Dispose();
+                BmpOnMagenta.Dispose();
+                BmpUnfilled.Dispose();
             }
             return Result;
         }
