@@ -77,8 +77,8 @@ namespace SydeRel.UA
                 }
                 // Table.Tables is read as object and cast with as, so a missing or non-Tables
                 // value skips the recursion instead of throwing.
-                object foo = Table.Tables;
-                var Tables = foo as Tables;
+                object NestedTablesValue = Table.Tables;
+                var Tables = NestedTablesValue as Tables;
                 if (Tables != null)
                     foreach (Table Nested in Tables)
                     {
