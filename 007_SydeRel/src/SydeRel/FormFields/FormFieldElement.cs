@@ -163,8 +163,8 @@ namespace SydeRel.FormFields
             Control.AlternativeText = Shape.AlternativeText ?? "";
             Control.Top = Top;
             Control.Left = Left;
-            Control.Width = (float)Shape.Width;
-            Control.Height = (float)Shape.Height;
+            Control.Width = Shape.Width;
+            Control.Height = Shape.Height;
             // The page is taken from the anchor, not from the shape's drawn position.
             Control.Page = Shape.Anchor.Information[WdInformation.wdActiveEndPageNumber];
 

@@ -398,13 +398,13 @@ namespace SydeRel.UA.ObjectInspector
                         // was on and the user unchecks it without checking No header; the flag is
                         // set to false and the tag removed, so on reopening no header box is
                         // checked.
-                        var UseHeaderRowChecked = (bool)(UseHeaderRow.IsChecked ?? false);
+                        var UseHeaderRowChecked = UseHeaderRow.IsChecked ?? false;
                         if (UseHeaderRowChecked != OriginalStyleHeadingRows)
                         {
                             Table.ApplyStyleHeadingRows = UseHeaderRowChecked;
                         }
 
-                        var UseHeaderColumnChecked = (bool)(UseHeaderColumn.IsChecked ?? false);
+                        var UseHeaderColumnChecked = UseHeaderColumn.IsChecked ?? false;
                         if (UseHeaderColumnChecked != OriginalStyleFirstColumn)
                         {
                             Table.ApplyStyleFirstColumn = UseHeaderColumnChecked;
