@@ -66,12 +66,12 @@ namespace SydeRel.FormFields
 			var result = new List <JSONObject> ();
 
 			// Some additional rectangle with borders just to show that it's Inlined
-			JSONObject si = new JSONObject ();
-			si.Add (Mtf.sa.CN (), Page);
-			si.Add (Mtf.sa.ko (), Mtf.sa.dT ());
+			JSONObject additionalRectangle = new JSONObject ();
+			additionalRectangle.Add (Mtf.sa.CN (), Page);
+			additionalRectangle.Add (Mtf.sa.ko (), Mtf.sa.dT ());
 			// The inner rectangle is inset by one point on each side, so it sits 2 points inside
 			// the control box and 4 points inside the inlined Rect box.
-			si.Add (Mtf.sa.fI (), new JSONArray () {Left + 1, Top + 1, Width - 2, Height - 2});
+			additionalRectangle.Add (Mtf.sa.fI (), new JSONArray () {Left + 1, Top + 1, Width - 2, Height - 2});
 			// End of some AdditionalRectangle
 			
 			bool isMulitline = OLEObj.Multiline;
@@ -122,7 +122,7 @@ namespace SydeRel.FormFields
 			}
 			field.Add (Mtf.sa.jN (), OLEObj.PasswordChar);
 
-			field.Add (Mtf.sa.GF (), new JSONArray () { si });
+			field.Add (Mtf.sa.GF (), new JSONArray () { additionalRectangle });
 			// A MaxLength of 0 adds no length entry.
 			if (OLEObj.MaxLength != 0)
 				field.Add (Mtf.sa.Mh (), OLEObj.MaxLength);
