@@ -65,13 +65,13 @@ namespace SydeRel.FormFields
                     // Centres a fixed 10-point box vertically; inlined buttons shift by LineHeight
                     // minus Height. Example: Top 100, Height 16, LineHeight 20 inlined gives
                     // 100+3+4=107.
-                    float myTop = button.Top + ((button.Height - 10) / 2f) + (button.Inlined ? button.LineHeight - button.Height : 0);
+                    float myTop = button.Top + ((button.Height - ActiveXRadioButton.CheckSideLength) / 2f) + (button.Inlined ? button.LineHeight - button.Height : 0);
                     kid.Add(Names.Rect, new JSONArray()
                     {
                         button.Left,
                         myTop,
-                        10,
-                        10
+                        ActiveXRadioButton.CheckSideLength,
+                        ActiveXRadioButton.CheckSideLength
                     });
                     kids.Add(kid);
                     fg.Add(button.OLEObj.Caption);
