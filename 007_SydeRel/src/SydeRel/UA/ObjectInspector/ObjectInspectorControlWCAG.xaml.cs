@@ -541,10 +541,10 @@ namespace SydeRel.UA.ObjectInspector
 
                     // Both found matches and paragraph fallbacks are cached, so a second click on
                     // an item never searches again.
-                    if (CachedResults.TryGetValue(CCV, out FindMatch FM1))
+                    if (CachedResults.TryGetValue(CCV, out FindMatch CachedMatch))
                     {
                         // Cached.
-                        NavigateToMatch(FM1);
+                        NavigateToMatch(CachedMatch);
                         return;
                     }
 
