@@ -83,7 +83,7 @@ namespace SydeRel
         /// <summary>
         /// Any non-empty text, including whitespace only, marks the page as completed.
         /// </summary>
-        void HyperlinkTextChanged(object sender, EventArgs e)
+        void ImageAltTextChanged(object sender, EventArgs e)
         {
             Completed = (ImageAltTextBox.Text.Length > 0);
             NotifyWizard();
@@ -343,7 +343,7 @@ namespace SydeRel
             this.ImageAltTextBox.Name = "ImageAltTextBox";
             this.ImageAltTextBox.Size = new System.Drawing.Size(245, 30);
             this.ImageAltTextBox.TabIndex = 0;
-            this.ImageAltTextBox.TextChanged += new System.EventHandler(this.HyperlinkTextChanged);
+            this.ImageAltTextBox.TextChanged += new System.EventHandler(this.ImageAltTextChanged);
             // 
             // TheBitmap
             // 
