@@ -133,7 +133,7 @@ namespace SydeRel
                 var bgColor = Color.Magenta;
                 // Bytes per pixel come from the locked format; each pixel is read as blue, green,
                 // red at offsets 0, 1 and 2.
-                var ppPix = Image.GetPixelFormatSize(data.PixelFormat);
+                var bitsPerPixel = Image.GetPixelFormatSize(data.PixelFormat);
 
                 unsafe
                 {
@@ -145,7 +145,7 @@ namespace SydeRel
                         bool IsBreak = false;
                         for (int i = 0; i < data.Width; ++i)
                         {
-                            byte* pPixel = scan0 + j * data.Stride + i * (ppPix / 8);
+                            byte* pPixel = scan0 + j * data.Stride + i * (bitsPerPixel / 8);
                             if (pPixel[0] != bgColor.B || pPixel[1] != bgColor.G || pPixel[2] != bgColor.R)
                             {
                                 IsBreak = true;
@@ -161,7 +161,7 @@ namespace SydeRel
                         bool IsBreak = false;
                         for (int i = 0; i < data.Width; ++i)
                         {
-                            byte* pPixel = scan0 + j * data.Stride + i * (ppPix / 8);
+                            byte* pPixel = scan0 + j * data.Stride + i * (bitsPerPixel / 8);
                             if (pPixel[0] != bgColor.B || pPixel[1] != bgColor.G || pPixel[2] != bgColor.R)
                             {
                                 IsBreak = true;
@@ -178,7 +178,7 @@ namespace SydeRel
                         bool IsBreak = false;
                         for (int j = 0; j < data.Height; ++j)
                         {
-                            byte* pPixel = scan0 + j * data.Stride + i * (ppPix / 8);
+                            byte* pPixel = scan0 + j * data.Stride + i * (bitsPerPixel / 8);
                             if (pPixel[0] != bgColor.B || pPixel[1] != bgColor.G || pPixel[2] != bgColor.R)
                             {
                                 IsBreak = true;
@@ -194,7 +194,7 @@ namespace SydeRel
                         bool IsBreak = false;
                         for (int j = 0; j < data.Height; ++j)
                         {
-                            byte* pPixel = scan0 + j * data.Stride + i * (ppPix / 8);
+                            byte* pPixel = scan0 + j * data.Stride + i * (bitsPerPixel / 8);
                             if (pPixel[0] != bgColor.B || pPixel[1] != bgColor.G || pPixel[2] != bgColor.R)
                             {
                                 IsBreak = true;
