@@ -116,8 +116,8 @@ namespace SydeRel.UA.Objects
                             // Previous and Next take their arguments by ref as objects;
                             // Type.Missing leaves the count at its default of one paragraph.
                             object Unit = Word.WdUnits.wdParagraph;
-                            object Nulo = Type.Missing;
-                            return R.Previous(ref Unit, ref Nulo);
+                            object Count = Type.Missing;
+                            return R.Previous(ref Unit, ref Count);
                         });
                         if (CaptionPage.HasValue)
                         {
@@ -129,8 +129,8 @@ namespace SydeRel.UA.Objects
                         int? CaptionPage = this.CaptionPage(Anchor, R =>
                         {
                             object Unit = Word.WdUnits.wdParagraph;
-                            object Nulo = Type.Missing;
-                            return R.Next(ref Unit, ref Nulo);
+                            object Count = Type.Missing;
+                            return R.Next(ref Unit, ref Count);
                         });
                         if (CaptionPage.HasValue)
                         {
