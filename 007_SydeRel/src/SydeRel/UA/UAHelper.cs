@@ -214,12 +214,12 @@ namespace SydeRel.UA
 
                 int PageFound = Result.Information[Word.WdInformation.wdActiveEndPageNumber];
 
-                JSONObject j =  new JSONObject { {"captionPosition", Position.ToString() } };
+                JSONObject Caption =  new JSONObject { {"captionPosition", Position.ToString() } };
                 // The flag is written only when the caption lands on a page outside the range's
                 // pages, and its value is always false.
-                if (NotInPage(PageFound)) j.Add("captionDetachedFromRange", false);
+                if (NotInPage(PageFound)) Caption.Add("captionDetachedFromRange", false);
 
-                return j;
+                return Caption;
             }
 
             return null;
