@@ -27,7 +27,7 @@ namespace FensaTo.AddressExtraction
             byte[] cred = Encoding.ASCII.GetBytes(
                 /* This can be different on other providers tan VellaTix */ Constants.AI_USERNAME.Trim() +
                 /* Max buffer size in MB */ ":" + ((int)Constants.MAX_BUFFER_SIZE / (1024 * 1024)) +
-                /* Log level [ERROR | WARNING | INFO | DEBUG | TRACE] */ ":" + (int)Constants.AI_LOG_LEVEL +
+                /* Log level [ERROR | WARNING | INFO | DEBUG | TRACE] */ ":" + Constants.AI_LOG_LEVEL +
                 $":1:{DetailedAddressComponents.TOWN}");
 
             HttpClient client = new HttpClient

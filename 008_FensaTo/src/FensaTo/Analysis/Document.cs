@@ -571,7 +571,7 @@ namespace FensaTo.Analysis
                 CheckMaskViolation = (string)SafeNodeRead(Cache, new JSONString(CheckMaskViolation), "CheckMaskViolation", Results);
                 // AddressStatus is stored as its name (see StoreCache) and parsed without regard
                 // to case. A name that does not parse falls back to None and is marked as missing.
-                AddressStatus = (AddressStatus)SafeEnumNodeRead(Cache, AddressStatus.None, "AddressStatus", Results);
+                AddressStatus = SafeEnumNodeRead(Cache, AddressStatus.None, "AddressStatus", Results);
                 CheckMaskOKAfter = (bool)SafeNodeRead(Cache, new JSONBool(CheckMaskOKAfter), "CheckMaskOKAfter", Results);
                 CheckMaskViolationAfter = (string)SafeNodeRead(Cache, new JSONString(CheckMaskViolationAfter), "CheckMaskViolationAfter", Results);
 

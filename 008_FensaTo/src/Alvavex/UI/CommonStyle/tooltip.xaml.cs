@@ -13,7 +13,7 @@ namespace Alvavex.UI.CommonStyle
         private void ToolTipOpenedHandler(object sender, RoutedEventArgs e)
         {
             var tip = (ToolTip)sender;
-            var target = (UIElement)tip.PlacementTarget;
+            var target = tip.PlacementTarget;
             double XOffset = 0;
             if (target is FrameworkElement fe)
             {
