@@ -116,26 +116,26 @@ namespace Alvavex.Wrappers
         public uint getProperty(IntPtr job, string path, out string prop, int defaultCapacity = 1024)
         {
             prop = "";
-            var buildQueryPath = (getJobPropertyDel)Marshal.GetDelegateForFunctionPointer(functionGetProperty_, typeof(getJobPropertyDel));
-            var buildQueryPathValue = new StringBuilder(defaultCapacity);
-            var valuecap = (UIntPtr)buildQueryPathValue.Capacity;
+            var getJobProperty = (getJobPropertyDel)Marshal.GetDelegateForFunctionPointer(functionGetProperty_, typeof(getJobPropertyDel));
+            var propertyValue = new StringBuilder(defaultCapacity);
+            var valuecap = (UIntPtr)propertyValue.Capacity;
 
             // valuecap goes in as the buffer capacity and is passed by ref, so the library can
             // write a different length back into it.
-            var resBuildQueryPath = buildQueryPath(job, path, buildQueryPathValue, ref valuecap);
-            if (resBuildQueryPath == 0)
+            var result = getJobProperty(job, path, propertyValue, ref valuecap);
+            if (result == 0)
             {
-                prop = buildQueryPathValue.ToString();
+                prop = propertyValue.ToString();
                 return 0;
             }
-            else if (resBuildQueryPath == 47)
+            else if (result == 47)
             {
                 // For result 47 the call repeats with a capacity one more than the value written
                 // back, e.g. 1500 becomes 1501; any other result from the repeat is returned as
                 // is.
                 return getProperty(job, path, out prop, (int)(uint)valuecap + 1);
             }
-            return resBuildQueryPath;
+            return result;
         }
 
         /// <summary>
@@ -145,21 +145,21 @@ namespace Alvavex.Wrappers
         public uint getErrorText(IntPtr job, out string prop, int defaultCapacity = 1024)
         {
             prop = "";
-            var buildQueryPath = (getErrorTextDel)Marshal.GetDelegateForFunctionPointer(functionJobGetError_, typeof(getErrorTextDel));
-            var buildQueryPathValue = new StringBuilder(defaultCapacity);
-            var valuecap = (UIntPtr)buildQueryPathValue.Capacity;
+            var getJobErrorText = (getErrorTextDel)Marshal.GetDelegateForFunctionPointer(functionJobGetError_, typeof(getErrorTextDel));
+            var errorText = new StringBuilder(defaultCapacity);
+            var valuecap = (UIntPtr)errorText.Capacity;
 
-            var resBuildQueryPath = buildQueryPath(job, buildQueryPathValue, ref valuecap);
-            if (resBuildQueryPath == 0)
+            var result = getJobErrorText(job, errorText, ref valuecap);
+            if (result == 0)
             {
-                prop = buildQueryPathValue.ToString();
+                prop = errorText.ToString();
                 return 0;
             }
-            else if (resBuildQueryPath == 47)
+            else if (result == 47)
             {
                 return getErrorText(job, out prop, (int)(uint)valuecap + 1);
             }
-            return resBuildQueryPath;
+            return result;
         }
 
         /// <summary>
@@ -168,11 +168,11 @@ namespace Alvavex.Wrappers
         /// </summary>
         public uint createJob(ref IntPtr ptr)
         {
-            var execute =
+            var create =
                 (createJobDel)
                     Marshal.GetDelegateForFunctionPointer(
                         functionJobCreate_, typeof(createJobDel));
-            return execute(ref ptr);
+            return create(ref ptr);
         }
 
         /// <summary>
@@ -181,11 +181,11 @@ namespace Alvavex.Wrappers
         /// </summary>
         public uint freeJob(ref IntPtr ptr)
         {
-            var execute =
+            var free =
                 (freeJobDel)
                     Marshal.GetDelegateForFunctionPointer(
                         functionJobFree_, typeof(freeJobDel));
-            return execute(ref ptr);
+            return free(ref ptr);
         }
 
         /// <summary>
@@ -193,16 +193,16 @@ namespace Alvavex.Wrappers
         /// </summary>
         public uint getVersion()
         {
-            var execute =
+            var readVersion =
                 (setGetVersionDel)
                     Marshal.GetDelegateForFunctionPointer(
                         functionGetVersion_, typeof(setGetVersionDel));
-            return execute();
+            return readVersion();
         }
 
         public string getVersionText()
         {
-            var execute = (getVersionTextDel)
+            var readVersionText = (getVersionTextDel)
                 Marshal.GetDelegateForFunctionPointer(
                     functionGetVersionText_, typeof(getVersionTextDel));
 
@@ -210,7 +210,7 @@ namespace Alvavex.Wrappers
             // ignored, so the text is whatever the library wrote within that space.
             var sb = new StringBuilder(1000);
             var size = (uint)sb.Capacity;
-            execute(sb, (UIntPtr)size);
+            readVersionText(sb, (UIntPtr)size);
             return sb.ToString();
         }
 
