@@ -34,12 +34,12 @@ namespace Alvavex.Wrappers
 
                     // Takes the suffix from this assembly's file name: for "App_x.exe" the suffix
                     // is "_x", from the first underscore up to the next dot.
-                    string Code = Path.GetFileName(Uri.UnescapeDataString(new UriBuilder(Assembly.GetExecutingAssembly().CodeBase).Path));
-                    int CodeStart = Code.IndexOf('_');
+                    string AssemblyFile = Path.GetFileName(Uri.UnescapeDataString(new UriBuilder(Assembly.GetExecutingAssembly().CodeBase).Path));
+                    int UnderscoreIndex = AssemblyFile.IndexOf('_');
                     // A name with no underscore, or one starting with it, keeps the empty suffix.
-                    if (CodeStart > 0)
+                    if (UnderscoreIndex > 0)
                     {
-                        Suffix = Code.Substring(CodeStart, Code.IndexOf('.', CodeStart) - CodeStart);
+                        Suffix = AssemblyFile.Substring(UnderscoreIndex, AssemblyFile.IndexOf('.', UnderscoreIndex) - UnderscoreIndex);
                     }
 
                     LibraryInstance = new TextToolboxLibrary(Suffix);

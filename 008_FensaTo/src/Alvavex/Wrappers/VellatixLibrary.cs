@@ -71,14 +71,14 @@ namespace Alvavex.Wrappers
                     // The file name of this assembly, decoded from its CodeBase URI so that
                     // escaped characters such as spaces come back.
                     string DLLName = Path.GetFileName(Uri.UnescapeDataString(new UriBuilder(Assembly.GetExecutingAssembly().CodeBase).Path));
-                    int Number = DLLName.IndexOf('_');
-                    if (Number > 0)
+                    int UnderscoreIndex = DLLName.IndexOf('_');
+                    if (UnderscoreIndex > 0)
                     {
                         // For App_x.dll the underscore is at index 3 and the next dot at index 5,
                         // so the suffix is "_x" and a 64-bit process loads
                         // AlvavexVellatix64_x.dll. A name with no underscore, or one that
                         // starts with an underscore, gives no suffix.
-                        Suffix = DLLName.Substring(Number, DLLName.IndexOf('.', Number) - Number);
+                        Suffix = DLLName.Substring(UnderscoreIndex, DLLName.IndexOf('.', UnderscoreIndex) - UnderscoreIndex);
                     }
                     LibraryInstance = new VellatixLibrary(Suffix);
                 }
