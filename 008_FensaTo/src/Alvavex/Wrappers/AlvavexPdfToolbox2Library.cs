@@ -209,8 +209,7 @@ namespace Alvavex.Wrappers
             // A fixed 1000-character buffer is used with no retry, and the call's return value is
             // ignored, so the text is whatever the library wrote within that space.
             var sb = new StringBuilder(1000);
-            var size = (uint)sb.Capacity;
-            readVersionText(sb, (UIntPtr)size);
+            readVersionText(sb, (UIntPtr)(uint)sb.Capacity);
             return sb.ToString();
         }
 

@@ -162,8 +162,7 @@ namespace Alvavex.Wrappers
             SetPropertyDelegate SetProperty = (SetPropertyDelegate)Marshal.GetDelegateForFunctionPointer(FunctionJobSetProperty, typeof(SetPropertyDelegate));
 
             // A null Value throws NullReferenceException here, before the library is called.
-            UInt32 Error = SetProperty(JobHandle, Name, Value, new UIntPtr((ulong)Value.Length));
-            return Error;
+            return SetProperty(JobHandle, Name, Value, new UIntPtr((ulong)Value.Length));
         }
 
         public UInt32 Execute(IntPtr JobHandle)
