@@ -11,8 +11,8 @@ namespace FensaTo.AddressExtraction
         private string EscapedFilename;
         private string DigitalHOCR;
         private string HOCR;
-        public static readonly string A = string.Join(" ", new string[]{ "OCR_SERVICE_USER", $"OCR_KEY_PREFIX{99}:OCR_SERVICE_KEY" });
-        public static readonly string a = "http://203.0.113.10/ocr/cibocr.fcgi";
+        public static readonly string OcrServerAuthentication = string.Join(" ", new string[]{ "OCR_SERVICE_USER", $"OCR_KEY_PREFIX{99}:OCR_SERVICE_KEY" });
+        public static readonly string OcrServerUrl = "http://203.0.113.10/ocr/cibocr.fcgi";
 
         public HOCRProvider(string File)
         {
@@ -53,8 +53,8 @@ namespace FensaTo.AddressExtraction
                         Job.SetSubProperty(AlvavexProperty.OCR, AlvavexProperty.MemoryOutput, "1");
                         Job.SetSubProperty(AlvavexProperty.AlvavexOCR, AlvavexProperty.Recognize, "IfNecessary");
                         Job.SetSubProperty(AlvavexProperty.AlvavexOCR, AlvavexProperty.OCRLanguage, "GermanStd,EnglishStd,FrenchStd");
-                        Job.SetSubProperty(AlvavexProperty.AlvavexOCR, AlvavexProperty.DeeperUrl, a);
-                        Job.SetSubProperty(AlvavexProperty.AlvavexOCR, AlvavexProperty.DeeperAuthentication, A);
+                        Job.SetSubProperty(AlvavexProperty.AlvavexOCR, AlvavexProperty.DeeperUrl, OcrServerUrl);
+                        Job.SetSubProperty(AlvavexProperty.AlvavexOCR, AlvavexProperty.DeeperAuthentication, OcrServerAuthentication);
                         Job.SetProperty(AlvavexProperty.TextExtraction, "1");
                         Job.SetSubProperty(AlvavexProperty.TextExtraction, AlvavexProperty.IncludeFontInfo, "1");
                         Job.SetSubProperty(AlvavexProperty.TextExtraction, AlvavexProperty.PageSelection, "1");
