@@ -19,13 +19,13 @@ namespace FensaTo.AddressExtraction
                 return new FairbriefAddress();
             }
 
-            var fn = Regex.Replace(Lines[0], @"-", " ").Trim();
+            var name = Regex.Replace(Lines[0], @"-", " ").Trim();
             var street = Regex.Replace(Lines[1], @"-", " ").Trim();
             var zip = Regex.Replace(Lines[2], @"-", " ").Trim();
             var city = Regex.Replace(Lines[3], @"-", " ").Trim();
 
             FairbriefAddress ret = new FairbriefAddress();
-            FillName(ret, fn);
+            FillName(ret, name);
             FillStreet(ret, street);
             FillZIP(ret, zip, city);
             ret.Country = "ES";
@@ -64,20 +64,20 @@ namespace FensaTo.AddressExtraction
 
         private void FillStreet(FairbriefAddress TokenizedAddress, string Line1)
         {
-            MatchCollection allZipMatches = new Regex(@"\d+").Matches(Line1);   // digits
+            MatchCollection numberMatches = new Regex(@"\d+").Matches(Line1);   // digits
             var noMatch = Regex.Match(Line1, @"\bno(?!\p{L})", RegexOptions.IgnoreCase);
-            var no = noMatch.Success ? noMatch.Index : -1;
-            if (allZipMatches.Count > 0 && no == -1)
+            var noIndex = noMatch.Success ? noMatch.Index : -1;
+            if (numberMatches.Count > 0 && noIndex == -1)
             {
-                TokenizedAddress.StreetNumber = allZipMatches[0].Value;
-                TokenizedAddress.StreetName = Line1.Substring(0, allZipMatches[0].Index).TrimEnd();
+                TokenizedAddress.StreetNumber = numberMatches[0].Value;
+                TokenizedAddress.StreetName = Line1.Substring(0, numberMatches[0].Index).TrimEnd();
             }
             else
             {
                 TokenizedAddress.StreetNumber = "no";
-                if (no != -1)
+                if (noIndex != -1)
                 {
-                    TokenizedAddress.StreetName = Line1.Substring(0, no).TrimEnd();
+                    TokenizedAddress.StreetName = Line1.Substring(0, noIndex).TrimEnd();
                 }
                 else
                 {
