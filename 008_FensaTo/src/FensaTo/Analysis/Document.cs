@@ -455,7 +455,7 @@ namespace FensaTo.Analysis
             String OutputJSON = String.Empty;
 
 
-            using (TextToolboxJob Job3 = new TextToolboxJob())
+            using (TextToolboxJob Job = new TextToolboxJob())
             {
                 byte[] Buffer = Encoding.UTF8.GetBytes(HOCR);
                 // The fixed block pins the buffer so the address written into the filename string
@@ -466,15 +466,15 @@ namespace FensaTo.Analysis
                     {
                         // The second number is the byte count, not the character count, because
                         // UTF-8 can use several bytes per character.
-                        Job3.SetProperty(TextToolboxProperty.InputFilename, string.Format("--incoming-buffer=0x{0},{1}", ((IntPtr)UnmanagedData).ToString("X"), Buffer.Count()));
-                        Job3.SetProperty(TextToolboxProperty.AddressRecognition, "true");
-                        uint Result = Job3.ExecuteNoThrow();
+                        Job.SetProperty(TextToolboxProperty.InputFilename, string.Format("--incoming-buffer=0x{0},{1}", ((IntPtr)UnmanagedData).ToString("X"), Buffer.Count()));
+                        Job.SetProperty(TextToolboxProperty.AddressRecognition, "true");
+                        uint Result = Job.ExecuteNoThrow();
 
                         // On any non-zero result the output stays empty, and ParseAddressInfo then
                         // reports Invalid.
                         if (Result == 0)
                         {
-                            OutputJSON = Job3.GetProperty(TextToolboxProperty.AddressRecognition, TextToolboxProperty.Output);
+                            OutputJSON = Job.GetProperty(TextToolboxProperty.AddressRecognition, TextToolboxProperty.Output);
                         }
                     }
                 }
@@ -506,19 +506,19 @@ namespace FensaTo.Analysis
                 if (TextToolboxOutput.IsObject && TextToolboxOutput.AsObject.Count > 0 && TextToolboxOutput.AsObject[0]["suggested-left-margin"] != null && TextToolboxOutput.AsObject[0]["suggested-left-margin"].IsNumber &&
                     TextToolboxOutput.AsObject[0]["Sender"] != null && TextToolboxOutput.AsObject[0]["Sender"].IsObject && TextToolboxOutput.AsObject[0]["Recipient"] != null && TextToolboxOutput.AsObject[0]["Recipient"].IsObject)
                 {
-                    JSONObject Sender_ = TextToolboxOutput.AsObject[0]["Sender"].AsObject;
-                    JSONObject Recipient_ = TextToolboxOutput.AsObject[0]["Recipient"].AsObject;
+                    JSONObject SenderObject = TextToolboxOutput.AsObject[0]["Sender"].AsObject;
+                    JSONObject RecipientObject = TextToolboxOutput.AsObject[0]["Recipient"].AsObject;
 
-                    if (Sender_["textuniform"] == null || Sender_["lefttopright"] == null || Recipient_["textuniform"] == null || Recipient_["lefttopright"] == null)
+                    if (SenderObject["textuniform"] == null || SenderObject["lefttopright"] == null || RecipientObject["textuniform"] == null || RecipientObject["lefttopright"] == null)
                     {
                         AddressStatus = AddressStatus.Invalid;
                         return;
                     }
 
-                    Sender = Sender_["textuniform"].Value;
-                    SenderLTRB = Sender_["lefttopright"].AsArray;
-                    Recipient = Recipient_["textuniform"].Value;
-                    RecipientLTRB = Recipient_["lefttopright"].AsArray;
+                    Sender = SenderObject["textuniform"].Value;
+                    SenderLTRB = SenderObject["lefttopright"].AsArray;
+                    Recipient = RecipientObject["textuniform"].Value;
+                    RecipientLTRB = RecipientObject["lefttopright"].AsArray;
 
                     bool EmptyRecipient = string.IsNullOrEmpty(Recipient);
                     bool EmptySender = string.IsNullOrEmpty(Sender);
