@@ -109,13 +109,13 @@ namespace FensaTo.Analysis
                 // count must also reach 8 per rule minus 1, for example 2 rules need at least 15.
                 if (!String.IsNullOrEmpty(Root[FensaTo.UI.Constants.SETTINGS_MANDATORY_CHECKMASK_RULE]))
                 {
-                    CheckMaskUtils.CheckMaskViolationToShapes(Root[FensaTo.UI.Constants.SETTINGS_MANDATORY_CHECKMASK_RULE], out HashSet<string> dummy1, out HashSet<string> dummy2);
-                    int totalrules = dummy1.Count + dummy2.Count;
+                    CheckMaskUtils.CheckMaskViolationToShapes(Root[FensaTo.UI.Constants.SETTINGS_MANDATORY_CHECKMASK_RULE], out HashSet<string> mandatoryIds, out HashSet<string> forbiddenIds);
+                    int totalrules = mandatoryIds.Count + forbiddenIds.Count;
                     // 7 * n + n - 1 equals 8n - 1, so 1 rule needs 7 semicolons and 3 rules need
                     // 23.
-                    int minChars = 7 * totalrules + totalrules - 1;
-                    int nchars = Root[FensaTo.UI.Constants.SETTINGS_MANDATORY_CHECKMASK_RULE].Value.Count(x => x == ';');
-                    if (totalrules == 0 || nchars < minChars)
+                    int minSemicolons = 7 * totalrules + totalrules - 1;
+                    int semicolonCount = Root[FensaTo.UI.Constants.SETTINGS_MANDATORY_CHECKMASK_RULE].Value.Count(x => x == ';');
+                    if (totalrules == 0 || semicolonCount < minSemicolons)
                     {
                         throw new Exception(ErrorMessages.ERR_JSON_CHECKMASK_RULE_EMPTY);
                     }
@@ -130,11 +130,11 @@ namespace FensaTo.Analysis
                 }
                 if (!String.IsNullOrEmpty(Root[FensaTo.UI.Constants.SETTINGS_FORBIDDEN_CHECKMASK_RULE]))
                 {
-                    CheckMaskUtils.CheckMaskViolationToShapes(Root[FensaTo.UI.Constants.SETTINGS_FORBIDDEN_CHECKMASK_RULE], out HashSet<string> dummy1, out HashSet<string> dummy2);
-                    int totalrules = dummy1.Count + dummy2.Count;
-                    int minChars = 7 * totalrules + totalrules - 1;
-                    int nchars = Root[FensaTo.UI.Constants.SETTINGS_FORBIDDEN_CHECKMASK_RULE].Value.Count(x => x == ';');
-                    if (totalrules == 0 || nchars < minChars)
+                    CheckMaskUtils.CheckMaskViolationToShapes(Root[FensaTo.UI.Constants.SETTINGS_FORBIDDEN_CHECKMASK_RULE], out HashSet<string> mandatoryIds, out HashSet<string> forbiddenIds);
+                    int totalrules = mandatoryIds.Count + forbiddenIds.Count;
+                    int minSemicolons = 7 * totalrules + totalrules - 1;
+                    int semicolonCount = Root[FensaTo.UI.Constants.SETTINGS_FORBIDDEN_CHECKMASK_RULE].Value.Count(x => x == ';');
+                    if (totalrules == 0 || semicolonCount < minSemicolons)
                     {
                         throw new Exception(ErrorMessages.ERR_JSON_CHECKMASK_RULE_EMPTY_FORBIDDEN);
                     }
