@@ -345,7 +345,7 @@ namespace FensaTo.Utils
             MandatoryRules = new HashSet<string>();
             ForbiddenRules = new HashSet<string>();
 
-            string Vio = "";
+            string Shapes = "";
 
             foreach( Match Mtc in Regex.Matches(ViolatedRules, @"\[(.*?)\]") )
             {
@@ -359,13 +359,13 @@ namespace FensaTo.Utils
                 string Ar3 = Toks[4];
                 string Ar4 = Toks[5];
                 string Name = Toks[6];
-                string Pgs = "";
+                string Page = "";
 
                 // The index after the colon is written one higher, so a token ending in :0 yields
                 // page 1. A token without exactly one colon leaves the page attribute empty.
-                string[] TT = Toks[7].Split(':');
-                if( TT.Length == 2 )
-                    Pgs = ((int.Parse(TT[1]) + 1)).ToString();
+                string[] PageToks = Toks[7].Split(':');
+                if( PageToks.Length == 2 )
+                    Page = ((int.Parse(PageToks[1]) + 1)).ToString();
 
                 // Edges are stripped to digits, commas and dots before invariant parsing, so 10mm
                 // and 110mm give a width of 100; a minus sign is stripped as well.
@@ -373,12 +373,12 @@ namespace FensaTo.Utils
                 double H = Math.Abs(double.Parse(Regex.Replace(Ar4, @"[^0-9,.]", ""), CultureInfo.InvariantCulture) - double.Parse(Regex.Replace(Ar2, @"[^0-9,.]", ""), CultureInfo.InvariantCulture));
                 // The unit is taken from the left edge only, checking in, then cm, then pt, with
                 // mm as the default.
-                string Un = Ar1.Contains("in") ? "in" : (Ar1.Contains("cm") ? "cm" : (Ar1.Contains("pt") ? "pt" : "mm"));
+                string Unit = Ar1.Contains("in") ? "in" : (Ar1.Contains("cm") ? "cm" : (Ar1.Contains("pt") ? "pt" : "mm"));
 
                 // x and y reuse the edge text with its unit. Core is compared case-sensitively, so
                 // only exactly mandatory gets the green stroke; every other core is drawn red and
                 // its name goes into the forbidden set.
-                Vio = Vio + "<rect x=\"" + Ar1 + "\" y=\"" + Ar2 + "\" stroke=\"#" + (Core == "mandatory" ? "218758" : "f44336") + "\" width=\"" + W.ToString() + Un + "\" height=\"" + H.ToString() + Un + "\" page=\"" + Pgs + "\"/>\n";
+                Shapes = Shapes + "<rect x=\"" + Ar1 + "\" y=\"" + Ar2 + "\" stroke=\"#" + (Core == "mandatory" ? "218758" : "f44336") + "\" width=\"" + W.ToString() + Unit + "\" height=\"" + H.ToString() + Unit + "\" page=\"" + Page + "\"/>\n";
 
                 if( Core == "mandatory" )
                     MandatoryRules.Add(Name);
@@ -388,9 +388,9 @@ namespace FensaTo.Utils
 
             // Only the closing tags are appended; this method never writes the matching opening
             // tags.
-            Vio += "</SecondSkeleton></svg>\n";
+            Shapes += "</SecondSkeleton></svg>\n";
 
-            return Vio;
+            return Shapes;
         }
     }
 }
