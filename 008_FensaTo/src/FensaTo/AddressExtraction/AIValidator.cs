@@ -10,9 +10,9 @@ namespace FensaTo.AddressExtraction
         public AddressStatus Validate(string Sender, string Recipient)
         {
             // may consist of multiple lines
-            LetterMetadata Tmp = AIUtils.QueryAddressRecognitionWebservice(GetHOCREnvelope(Sender,Recipient));
-            Tmp.AutoResolveByContentStatus();
-            return Tmp.Status;
+            LetterMetadata Addresses = AIUtils.QueryAddressRecognitionWebservice(GetHOCREnvelope(Sender,Recipient));
+            Addresses.AutoResolveByContentStatus();
+            return Addresses.Status;
         }
 
         public string GetHOCREnvelope(string Sender, string Recipient)

@@ -100,23 +100,23 @@ namespace FensaTo.UI
 
 		public override Boolean Equals(Object Obj)
 		{
-			SettingsTheme Test = Obj as SettingsTheme;
-			if (Test == null)
+			SettingsTheme Other = Obj as SettingsTheme;
+			if (Other == null)
 			{
 				return false;
 			}
 
 			// String == compares by value and ordinally; null matches only null.
-			return Predefined == Test.Predefined &&
-				AccentBaseColor == Test.AccentBaseColor &&
-				HighlightColor == Test.HighlightColor &&
-				BackgroundColor == Test.BackgroundColor &&
-				BlackColor == Test.BlackColor &&
-				WhiteColor == Test.WhiteColor &&
-				LightGreyColor == Test.LightGreyColor &&
-				DarkGreyColor == Test.DarkGreyColor &&
-				MiddleLightGreyColor == Test.MiddleLightGreyColor &&
-				MiddleDarkGreyColor == Test.MiddleDarkGreyColor;
+			return Predefined == Other.Predefined &&
+				AccentBaseColor == Other.AccentBaseColor &&
+				HighlightColor == Other.HighlightColor &&
+				BackgroundColor == Other.BackgroundColor &&
+				BlackColor == Other.BlackColor &&
+				WhiteColor == Other.WhiteColor &&
+				LightGreyColor == Other.LightGreyColor &&
+				DarkGreyColor == Other.DarkGreyColor &&
+				MiddleLightGreyColor == Other.MiddleLightGreyColor &&
+				MiddleDarkGreyColor == Other.MiddleDarkGreyColor;
 		}
 
 		public override Int32 GetHashCode()

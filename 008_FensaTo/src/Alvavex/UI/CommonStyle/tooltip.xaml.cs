@@ -22,8 +22,8 @@ namespace Alvavex.UI.CommonStyle
 
             // For an 80 px target, the point (30, 0) is translated; a target that is not a
             // FrameworkElement uses −10. The bottom value of −2.4 is fixed.
-            var dis = target.TranslatePoint(new Point(-10 + XOffset, 0), tip);
-            tip.Tag = new Thickness(dis.X, 0, 0, -2.4);
+            var position = target.TranslatePoint(new Point(-10 + XOffset, 0), tip);
+            tip.Tag = new Thickness(position.X, 0, 0, -2.4);
         }
     }
 }

@@ -73,8 +73,8 @@ namespace FensaTo.UI.GlobalSettings
             // The plural suffix picks the resource key; for example, MaxLength 100 with 99
             // characters gives remaining 1 and key "LOCKC_1", while any other count uses
             // "LOCKCs_1".
-            string stringP1a = remaining == 1 ? "" : "s";
-            this.TextBoxDescriptionRemainingChars.Content = remaining.ToString() + " " + FensaTo.UI.Localization.Manager.Instance.GetLocalizedString("LOCKC" + stringP1a + "_1");
+            string pluralSuffix = remaining == 1 ? "" : "s";
+            this.TextBoxDescriptionRemainingChars.Content = remaining.ToString() + " " + FensaTo.UI.Localization.Manager.Instance.GetLocalizedString("LOCKC" + pluralSuffix + "_1");
         }
 
         private void PasswordChanged(object sender, RoutedEventArgs e)
