@@ -30,7 +30,7 @@ namespace FensaTo.AddressExtraction
                 /* Log level [ERROR | WARNING | INFO | DEBUG | TRACE] */ ":" + Constants.AI_LOG_LEVEL +
                 $":1:{DetailedAddressComponents.TOWN}");
 
-            HttpClient client = new HttpClient
+            return new HttpClient
             {
                 BaseAddress = new Uri(GetAIServerAddress()),
                 DefaultRequestHeaders =
@@ -39,8 +39,6 @@ namespace FensaTo.AddressExtraction
                     Accept = { new MediaTypeWithQualityHeaderValue(Constants.AI_JSON_CONTENT_TYPE) }
                 }
             };
-
-            return client;
         }
 
         /// <summary>

@@ -23,9 +23,7 @@ namespace Alvavex.UI.CommonStyle
             var controlWidth = (double)values[1];
             // Centres the tooltip on the target: a 100 px target and a 60 px tooltip give 50 − 30
             // = 20.
-            var distance = totalWidth / 2 - controlWidth / 2;
-
-            return distance;
+            return totalWidth / 2 - controlWidth / 2;
         }
 
         public object[] ConvertBack(
@@ -50,9 +48,7 @@ namespace Alvavex.UI.CommonStyle
             var controlWidth = (double)values[1];
             // Lines up the tooltip's right edge with the target's and then moves it 5 px further
             // right: 100 − 60 + 5 = 45.
-            var distance = totalWidth - controlWidth + 5;
-
-            return distance;
+            return totalWidth - controlWidth + 5;
         }
 
         public object[] ConvertBack(
