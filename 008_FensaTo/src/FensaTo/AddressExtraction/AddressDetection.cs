@@ -31,10 +31,10 @@ namespace FensaTo.AddressExtraction
             string SenderAddress = null;
             string RecipientAddress = null;
 
-            TargetAddressesRule.TestFailedRules(Info.FailedMandatory, Info.FailedForbidden, out bool onlyFailedMandatory, out bool onlyFailedForbidden);
-            // When only mandatory rules failed, the rule-based extraction is skipped and box
+            TargetAddressesRule.TestFailedRules(Info.FailedMandatory, Info.FailedForbidden, out bool missingAddresses, out bool otherGarbageFound);
+            // When a sender or recipient rule failed, the rule-based extraction is skipped and box
             // searching runs instead.
-            if (!onlyFailedMandatory)
+            if (!missingAddresses)
             {
                 // Attempt to use rules to extract addresses
                 IAddressValidator Validator = AddressValidatorBuilder.Build(Info);
@@ -66,9 +66,10 @@ namespace FensaTo.AddressExtraction
                 }
             }
 
-            // Box searching runs when only forbidden rules failed, even if the rule-based step
-            // already gave a Valid result, and its status then replaces that result.
-            if (onlyFailedForbidden || result.Status != AddressStatus.Valid)
+            // Box searching runs when other content was found (a forbidden rule or more than two
+            // mandatory rules failed), even if the rule-based step already gave a Valid result,
+            // and its status then replaces that result.
+            if (otherGarbageFound || result.Status != AddressStatus.Valid)
             {
                 // Address text boxes don't match any rule
                 // Try to locate them in the file searching for boxes
