@@ -157,16 +157,16 @@ namespace DorsaNia
         public bool OnlyALVAVEXAddin()
         {
             int count = 0;
-            foreach (AddIn a in this.AddIn.AddIns)
+            foreach (AddIn addIn in this.AddIn.AddIns)
             {
-                if (a.Loaded == MsoTriState.msoTrue && a.Name.ToLower().StartsWith(StringTable.GetString884()))
+                if (addIn.Loaded == MsoTriState.msoTrue && addIn.Name.ToLower().StartsWith(StringTable.GetString884()))
                 {
                     count++;
                 }
             }
-            foreach (COMAddIn a in this.AddIn.COMAddIns)
+            foreach (COMAddIn comAddIn in this.AddIn.COMAddIns)
             {
-                if (a.Connect && a.Description.ToLower().StartsWith(StringTable.GetString884()))
+                if (comAddIn.Connect && comAddIn.Description.ToLower().StartsWith(StringTable.GetString884()))
                 {
                     count++;
                 }
