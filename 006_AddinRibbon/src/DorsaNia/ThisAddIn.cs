@@ -385,8 +385,6 @@ namespace DorsaNia
                 {
                     foreach (ZipArchiveEntry entry in archive.Entries)
                     {
-                        string EntryExtension = Path.GetExtension(entry.Name);
-
                         if (string.Equals(Path.GetDirectoryName(entry.FullName), StringTable.GetString918()))
                         {
                             if (string.Equals(Path.GetExtension(entry.Name), StringTable.GetString919()) || string.Equals(Path.GetExtension(entry.Name), StringTable.GetString920()))
