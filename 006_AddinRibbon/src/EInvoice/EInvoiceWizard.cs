@@ -410,8 +410,8 @@ namespace AddinRibbon.EInvoice
           else
           {
             foreach (Control control in Host.Controls)
-              if (control is TableLayoutPanel tmp)
-                ((EInvoiceItemGroupHelper) tmp.Tag).Collapse();
+              if (control is TableLayoutPanel groupPanel)
+                ((EInvoiceItemGroupHelper) groupPanel.Tag).Collapse();
           
             helper.Expand();
           }
@@ -441,8 +441,8 @@ namespace AddinRibbon.EInvoice
               tip.SetToolTip(indicator, String.Format(resources.GetString("MISSING_INPUT_PL"), total));
           }
           foreach (Control control in items.Controls)
-            if (control is TableLayoutPanel tmp)
-              ((EInvoiceItemHelper) tmp.Tag).RefreshItemStatus();
+            if (control is TableLayoutPanel itemPanel)
+              ((EInvoiceItemHelper) itemPanel.Tag).RefreshItemStatus();
 
           if (Aggregate)
           {
@@ -452,10 +452,10 @@ namespace AddinRibbon.EInvoice
             // afterwards.
             foreach (Control control in panel.Parent.Controls)
             {
-              if (!(control is TableLayoutPanel tmp) || control == panel)
+              if (!(control is TableLayoutPanel siblingPanel) || control == panel)
                 continue;
 
-              EInvoiceItemGroupHelper tag = (EInvoiceItemGroupHelper) tmp.Tag;
+              EInvoiceItemGroupHelper tag = (EInvoiceItemGroupHelper) siblingPanel.Tag;
               tag.RefreshStatus(false);
 
               sums += tag.Group.CountCompletedMandatory;
@@ -579,12 +579,12 @@ namespace AddinRibbon.EInvoice
       panel.Controls.Add(indicator, 1, 0);
       panel.Controls.Add(title, 2, 0);
 
-      string tipuu = String.Empty;
+      string tooltipText = String.Empty;
 
       if (!String.IsNullOrWhiteSpace(Item.Tip))
-        tipuu += Item.Tip + @"</p>";
+        tooltipText += Item.Tip + @"</p>";
 
-      tipuu += this.GetDescription(Item);
+      tooltipText += this.GetDescription(Item);
 
       AntiAliasingLabel type = null;
       if (Item.Type != EInvoiceItemType.Mandatory && Item.Type != EInvoiceItemType.None)
@@ -601,7 +601,7 @@ namespace AddinRibbon.EInvoice
         panel.Controls.Add(type, 3, 0);
 
         new CustomToolTip(Item.Name,
-                          tipuu).SetToolTip(type);
+                          tooltipText).SetToolTip(type);
 
         ThemeUtils.WatchThemeChanges(delegate(Object sender,
                                               EventArrivedEventArgs e)
@@ -611,7 +611,7 @@ namespace AddinRibbon.EInvoice
       }
 
       new CustomToolTip(Item.Name,
-                        tipuu).SetToolTip(title);
+                        tooltipText).SetToolTip(title);
 
       EInvoiceItemHelper helper = new EInvoiceItemHelper
       {
@@ -760,10 +760,10 @@ namespace AddinRibbon.EInvoice
           // Candidate keys are tried in this order, and the first path that matches a known item
           // wins. If none matches, path keeps the value of the last key tried, and that value is
           // what gets logged.
-          string[] autoselectionfallbackormeaningful = { @"loc", @"locLoc", @"gr1c", @"doc" };
-          foreach (string xmlelementfinder in autoselectionfallbackormeaningful)
+          string[] pathKeys = { @"loc", @"locLoc", @"gr1c", @"doc" };
+          foreach (string pathKey in pathKeys)
           {
-            path = (String) item[xmlelementfinder];
+            path = (String) item[pathKey];
             element = this.FindInvoiceElement(path);
             if (element != null)
               break;
