@@ -91,8 +91,8 @@ namespace AddinRibbon.EInvoice
       _mandatory.Text = Manager.GetString("MENU_MANDATORY");
       _optional.Text = Manager.GetString("MENU_OPTIONAL");
       _donate.Text = Manager.GetString("DONATE_NOW");
-      _fee.Text = Manager.GetString("MENU_MORE");
-      _more.Text = Manager.GetString("DONATE_NOW_TOO");
+      _mandatoryTab.Text = Manager.GetString("MENU_MORE");
+      _optionalTab.Text = Manager.GetString("DONATE_NOW_TOO");
 
       // The horizontal bar is switched off before AutoScroll is turned on, so only vertical
       // scrolling is shown.
@@ -102,8 +102,8 @@ namespace AddinRibbon.EInvoice
       _panel.AutoScroll = true;
 
       Scroll(_panel);
-      Scroll(_labels);
-      Scroll(_labels2);
+      Scroll(_mandatoryGroups);
+      Scroll(_optionalGroups);
 
       worker = new BackgroundWorker();
       worker.WorkerReportsProgress = false;
@@ -154,7 +154,7 @@ namespace AddinRibbon.EInvoice
       progress.ForeColor = theme.Foreground;
       progress.UpdateProgress(0);
       completedFeedback(false);
-      _hit.Controls.Add(progress, 0, 1);
+      _rootLayout.Controls.Add(progress, 0, 1);
 
       if (e.Error != null || crawlerData == null)
         QuickLogger.LogError(@"Crawler failed: " + e.Error?.Message);
@@ -189,8 +189,8 @@ namespace AddinRibbon.EInvoice
       itemHelpers.Clear();
       groupHelpers.Clear();
 
-      BuildEInvoicePanel(_labels, items);
-      BuildEInvoicePanel(_labels2, labels);
+      BuildEInvoicePanel(_mandatoryGroups, items);
+      BuildEInvoicePanel(_optionalGroups, labels);
 
       HashSet<EInvoiceItemType> selection = new HashSet<EInvoiceItemType>
       {
@@ -259,12 +259,12 @@ namespace AddinRibbon.EInvoice
 
     public void SwitchTabToOptional()
     {
-      this.SwitchFakeTab(_labels, _fee, _labels2, _more);
+      this.SwitchFakeTab(_mandatoryGroups, _mandatoryTab, _optionalGroups, _optionalTab);
     }
 
     public void SwitchTabToMandatory()
     {
-      this.SwitchFakeTab(_labels2, _more, _labels, _fee);
+      this.SwitchFakeTab(_optionalGroups, _optionalTab, _mandatoryGroups, _mandatoryTab);
     }
 
     public void SwitchFakeTab(Panel SrcLayout,
@@ -463,7 +463,7 @@ namespace AddinRibbon.EInvoice
             // Only groups in the mandatory tab feed the progress ring. A refresh on the optional
             // tab updates the badges but leaves the progress unchanged. For example, mandatory
             // groups with 2, 3 and 0 completed items give a progress of 5.
-            if (Host == _labels)
+            if (Host == _mandatoryGroups)
             {
               sums += Group.CountCompletedMandatory;
               progress.UpdateProgress(sums);
@@ -521,17 +521,17 @@ namespace AddinRibbon.EInvoice
 
       if (Theme.Base)
       {
-        _fee.ForeColor = accentColor;
-        _more.ForeColor = accentColor;
-        _caption2.ForeColor = accentColor;
-        _caption.ForeColor = accentColor;
+        _mandatoryTab.ForeColor = accentColor;
+        _optionalTab.ForeColor = accentColor;
+        _mandatoryIcon.ForeColor = accentColor;
+        _optionalIcon.ForeColor = accentColor;
       }
       else
       {
-        _fee.ForeColor = Theme.Foreground;
-        _more.ForeColor = Theme.Foreground;
-        _caption2.ForeColor = Theme.Foreground;
-        _caption.ForeColor = Theme.Foreground;
+        _mandatoryTab.ForeColor = Theme.Foreground;
+        _optionalTab.ForeColor = Theme.Foreground;
+        _mandatoryIcon.ForeColor = Theme.Foreground;
+        _optionalIcon.ForeColor = Theme.Foreground;
       }
     }
 
@@ -854,7 +854,7 @@ namespace AddinRibbon.EInvoice
                   CollapseGroup = delegate() { element.Group.Collapse(); },
                   SelectHostPanel = delegate()
                                     {
-                                      if (element.Group.Host == _labels)
+                                      if (element.Group.Host == _mandatoryGroups)
                                         SwitchTabToMandatory();
                                       else
                                         SwitchTabToOptional();
@@ -1004,59 +1004,59 @@ namespace AddinRibbon.EInvoice
 
     private void InitializeComponent()
     {
-      _panel_deadend = new TableLayoutPanel();
-      _caption2 = new AntiAliasingLabel();
+      _legend = new TableLayoutPanel();
+      _mandatoryIcon = new AntiAliasingLabel();
       _mandatory = new Label();
-      _caption = new AntiAliasingLabel();
+      _optionalIcon = new AntiAliasingLabel();
       _optional = new Label();
       _thanks = new Label();
       _panel = new WheelFilterPanel();
       _donate = new LinkLabel();
-      _dffss = new FlowLayoutPanel();
-      _fee = new Label();
-      _free = new Label();
-      _more = new Label();
-      _labels = new TableLayoutPanel();
-      _blah = new Label();
-      _labels2 = new TableLayoutPanel();
-      _blahblah = new Label();
-      _hit = new TableLayoutPanel();
+      _tabStrip = new FlowLayoutPanel();
+      _mandatoryTab = new Label();
+      _tabSeparator = new Label();
+      _optionalTab = new Label();
+      _mandatoryGroups = new TableLayoutPanel();
+      _mandatoryPlaceholder = new Label();
+      _optionalGroups = new TableLayoutPanel();
+      _optionalPlaceholder = new Label();
+      _rootLayout = new TableLayoutPanel();
       _panel.SuspendLayout();
-      _dffss.SuspendLayout();
-      _labels.SuspendLayout();
-      _labels2.SuspendLayout();
-      _panel_deadend.SuspendLayout();
-      _hit.SuspendLayout();
+      _tabStrip.SuspendLayout();
+      _mandatoryGroups.SuspendLayout();
+      _optionalGroups.SuspendLayout();
+      _legend.SuspendLayout();
+      _rootLayout.SuspendLayout();
       SuspendLayout();
       // 
-      // _panel_deadend
+      // _legend
       // 
-      _panel_deadend.Name = "_panel_deadend";
-      _panel_deadend.Dock = DockStyle.Fill;
-      _panel_deadend.Location = new Point(0, 0);
-      _panel_deadend.AutoSize = true;
-      _panel_deadend.ColumnCount = 2;
-      _panel_deadend.ColumnStyles.Add(new ColumnStyle());
-      _panel_deadend.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
-      _panel_deadend.RowCount = 2;
-      _panel_deadend.RowStyles.Add(new RowStyle());
-      _panel_deadend.RowStyles.Add(new RowStyle());
-      _panel_deadend.Controls.Add(_caption2, 0, 0);
-      _panel_deadend.Controls.Add(_mandatory, 1, 0);
-      _panel_deadend.Controls.Add(_caption, 0, 1);
-      _panel_deadend.Controls.Add(_optional, 1, 1);
+      _legend.Name = "_panel_deadend";
+      _legend.Dock = DockStyle.Fill;
+      _legend.Location = new Point(0, 0);
+      _legend.AutoSize = true;
+      _legend.ColumnCount = 2;
+      _legend.ColumnStyles.Add(new ColumnStyle());
+      _legend.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
+      _legend.RowCount = 2;
+      _legend.RowStyles.Add(new RowStyle());
+      _legend.RowStyles.Add(new RowStyle());
+      _legend.Controls.Add(_mandatoryIcon, 0, 0);
+      _legend.Controls.Add(_mandatory, 1, 0);
+      _legend.Controls.Add(_optionalIcon, 0, 1);
+      _legend.Controls.Add(_optional, 1, 1);
       // 
-      // _caption2
+      // _mandatoryIcon
       // 
-      _caption2.Width = 20;
-      _caption2.Height = 20;
-      _caption2.AutoSize = true;
+      _mandatoryIcon.Width = 20;
+      _mandatoryIcon.Height = 20;
+      _mandatoryIcon.AutoSize = true;
       // ReSharper disable StringLiteralTypo
-      _caption2.Font = new Font("Header.Font", 10.2F, FontStyle.Bold, GraphicsUnit.Point, 0);
-      _caption2.Margin = new Padding(3, 6, 3, 3);
-      _caption2.Name = "_caption";
-      _caption2.Text = "\uEB5C";
-      _caption2.Dock = DockStyle.Top;
+      _mandatoryIcon.Font = new Font("Header.Font", 10.2F, FontStyle.Bold, GraphicsUnit.Point, 0);
+      _mandatoryIcon.Margin = new Padding(3, 6, 3, 3);
+      _mandatoryIcon.Name = "_caption";
+      _mandatoryIcon.Text = "\uEB5C";
+      _mandatoryIcon.Dock = DockStyle.Top;
       // 
       // _mandatory
       // 
@@ -1066,16 +1066,16 @@ namespace AddinRibbon.EInvoice
       _mandatory.Name = "_mandatory";
       _mandatory.Text = "PFLICHTFELDER";
       // 
-      // _caption
+      // _optionalIcon
       // 
-      _caption.Width = 20;
-      _caption.Height = 20;
-      _caption.AutoSize = true;
-      _caption.Font = new Font("InterFace", 10.2F, FontStyle.Bold, GraphicsUnit.Point, 0);
-      _caption.Margin = new Padding(3, 6, 3, 3);
-      _caption.Name = "_caption";
-      _caption.Text = "\uE7C8";
-      _caption.Dock = DockStyle.Top;
+      _optionalIcon.Width = 20;
+      _optionalIcon.Height = 20;
+      _optionalIcon.AutoSize = true;
+      _optionalIcon.Font = new Font("InterFace", 10.2F, FontStyle.Bold, GraphicsUnit.Point, 0);
+      _optionalIcon.Margin = new Padding(3, 6, 3, 3);
+      _optionalIcon.Name = "_caption";
+      _optionalIcon.Text = "\uE7C8";
+      _optionalIcon.Dock = DockStyle.Top;
       // 
       // _optional
       // 
@@ -1099,11 +1099,11 @@ namespace AddinRibbon.EInvoice
       // 
       // _panel
       // 
-      _panel.Controls.Add(_panel_deadend);
+      _panel.Controls.Add(_legend);
       _panel.Controls.Add(_donate);
-      _panel.Controls.Add(_dffss);
-      _panel.Controls.Add(_labels);
-      _panel.Controls.Add(_labels2);
+      _panel.Controls.Add(_tabStrip);
+      _panel.Controls.Add(_mandatoryGroups);
+      _panel.Controls.Add(_optionalGroups);
       _panel.Dock = DockStyle.Fill;
       _panel.FlowDirection = FlowDirection.TopDown;
       _panel.Location = new Point(3, 3);
@@ -1128,169 +1128,169 @@ namespace AddinRibbon.EInvoice
       _donate.Dock = DockStyle.Fill;
       _donate.LinkClicked += OnDonateLinkClicked;
       // 
-      // _dffss
+      // _tabStrip
       // 
-      _dffss.Controls.Add(_fee);
-      _dffss.Controls.Add(_free);
-      _dffss.Controls.Add(_more);
-      _dffss.Dock = DockStyle.Fill;
-      _dffss.Location = new Point(3, 111);
-      _dffss.Margin = new Padding(3, 16, 3, 3);
-      _dffss.Name = "_dffss";
-      _dffss.Size = new Size(343, 32);
-      _dffss.TabIndex = 2;
+      _tabStrip.Controls.Add(_mandatoryTab);
+      _tabStrip.Controls.Add(_tabSeparator);
+      _tabStrip.Controls.Add(_optionalTab);
+      _tabStrip.Dock = DockStyle.Fill;
+      _tabStrip.Location = new Point(3, 111);
+      _tabStrip.Margin = new Padding(3, 16, 3, 3);
+      _tabStrip.Name = "_dffss";
+      _tabStrip.Size = new Size(343, 32);
+      _tabStrip.TabIndex = 2;
       // 
-      // _fee
+      // _mandatoryTab
       // 
-      _fee.Anchor = AnchorStyles.Left;
-      _fee.Cursor = Cursors.Hand;
-      _fee.AutoSize = true;
-      _fee.Font = new Font("InterFace", 10.2F, FontStyle.Bold, GraphicsUnit.Point, 0);
-      _fee.ForeColor = Color.FromArgb(43, 87, 154);
-      _fee.Location = new Point(3, 1);
-      _fee.Name = "_fee";
-      _fee.Size = new Size(134, 23);
-      _fee.TabIndex = 0;
-      _fee.Text = @"EINE ANMERKUNG:";
-      _fee.TextAlign = ContentAlignment.MiddleLeft;
-      _fee.Click += OnMandatoryTabClick;
+      _mandatoryTab.Anchor = AnchorStyles.Left;
+      _mandatoryTab.Cursor = Cursors.Hand;
+      _mandatoryTab.AutoSize = true;
+      _mandatoryTab.Font = new Font("InterFace", 10.2F, FontStyle.Bold, GraphicsUnit.Point, 0);
+      _mandatoryTab.ForeColor = Color.FromArgb(43, 87, 154);
+      _mandatoryTab.Location = new Point(3, 1);
+      _mandatoryTab.Name = "_fee";
+      _mandatoryTab.Size = new Size(134, 23);
+      _mandatoryTab.TabIndex = 0;
+      _mandatoryTab.Text = @"EINE ANMERKUNG:";
+      _mandatoryTab.TextAlign = ContentAlignment.MiddleLeft;
+      _mandatoryTab.Click += OnMandatoryTabClick;
       // 
-      // _free
+      // _tabSeparator
       // 
-      _free.AutoSize = true;
-      _free.Dock = DockStyle.Fill;
-      _free.Font = new Font("TechSpec.Font", 12F, FontStyle.Regular, GraphicsUnit.Point, 0);
-      _free.ForeColor = SystemColors.ActiveBorder;
-      _free.Location = new Point(140, 0);
-      _free.Margin = new Padding(0);
-      _free.Name = "_free";
-      _free.Size = new Size(17, 25);
-      _free.TabIndex = 1;
-      _free.Text = "\uD800\uDF3A";
+      _tabSeparator.AutoSize = true;
+      _tabSeparator.Dock = DockStyle.Fill;
+      _tabSeparator.Font = new Font("TechSpec.Font", 12F, FontStyle.Regular, GraphicsUnit.Point, 0);
+      _tabSeparator.ForeColor = SystemColors.ActiveBorder;
+      _tabSeparator.Location = new Point(140, 0);
+      _tabSeparator.Margin = new Padding(0);
+      _tabSeparator.Name = "_free";
+      _tabSeparator.Size = new Size(17, 25);
+      _tabSeparator.TabIndex = 1;
+      _tabSeparator.Text = "\uD800\uDF3A";
       // 
-      // _more
+      // _optionalTab
       // 
-      _more.AutoSize = true;
-      _more.Cursor = Cursors.Hand;
-      _more.Font = new Font("InterFace", 10.2F, FontStyle.Regular, GraphicsUnit.Point, 0);
-      _more.Location = new Point(160, 0);
-      _more.Name = "_more";
-      _more.Size = new Size(92, 23);
-      _more.TabIndex = 2;
-      _more.Text = @"DONATEN!";
-      _more.TextAlign = ContentAlignment.MiddleCenter;
-      _more.Click += OnOptionalTabClick;
+      _optionalTab.AutoSize = true;
+      _optionalTab.Cursor = Cursors.Hand;
+      _optionalTab.Font = new Font("InterFace", 10.2F, FontStyle.Regular, GraphicsUnit.Point, 0);
+      _optionalTab.Location = new Point(160, 0);
+      _optionalTab.Name = "_more";
+      _optionalTab.Size = new Size(92, 23);
+      _optionalTab.TabIndex = 2;
+      _optionalTab.Text = @"DONATEN!";
+      _optionalTab.TextAlign = ContentAlignment.MiddleCenter;
+      _optionalTab.Click += OnOptionalTabClick;
       // 
-      // _labels
+      // _mandatoryGroups
       // 
-      _labels.AutoSize = true;
-      _labels.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
-      _labels.Controls.Add(_blah);
-      _labels.Dock = DockStyle.Fill;
-      _labels.Location = new Point(3, 149);
-      _labels.Name = "_labels";
-      _labels.RowStyles.Add(new RowStyle(SizeType.Percent, 100F));
-      _labels.Size = new Size(343, 17);
-      _labels.TabIndex = 3;
+      _mandatoryGroups.AutoSize = true;
+      _mandatoryGroups.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
+      _mandatoryGroups.Controls.Add(_mandatoryPlaceholder);
+      _mandatoryGroups.Dock = DockStyle.Fill;
+      _mandatoryGroups.Location = new Point(3, 149);
+      _mandatoryGroups.Name = "_labels";
+      _mandatoryGroups.RowStyles.Add(new RowStyle(SizeType.Percent, 100F));
+      _mandatoryGroups.Size = new Size(343, 17);
+      _mandatoryGroups.TabIndex = 3;
       // 
-      // _blah
+      // _mandatoryPlaceholder
       // 
-      _blah.AutoSize = true;
-      _blah.Dock = DockStyle.Fill;
-      _blah.Location = new Point(3, 0);
-      _blah.Name = "_blah";
-      _blah.Size = new Size(337, 17);
-      _blah.TabIndex = 0;
-      _blah.Text = "....";
-      _blah.TextAlign = ContentAlignment.MiddleCenter;
+      _mandatoryPlaceholder.AutoSize = true;
+      _mandatoryPlaceholder.Dock = DockStyle.Fill;
+      _mandatoryPlaceholder.Location = new Point(3, 0);
+      _mandatoryPlaceholder.Name = "_blah";
+      _mandatoryPlaceholder.Size = new Size(337, 17);
+      _mandatoryPlaceholder.TabIndex = 0;
+      _mandatoryPlaceholder.Text = "....";
+      _mandatoryPlaceholder.TextAlign = ContentAlignment.MiddleCenter;
       // 
-      // _labels2
+      // _optionalGroups
       // 
-      _labels2.AutoSize = true;
-      _labels2.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
-      _labels2.Controls.Add(_blahblah);
-      _labels2.Dock = DockStyle.Fill;
-      _labels2.Location = new Point(3, 172);
-      _labels2.Name = "_labels2";
-      _labels2.RowStyles.Add(new RowStyle(SizeType.Percent, 100F));
-      _labels2.Size = new Size(343, 17);
-      _labels2.TabIndex = 4;
-      _labels2.Visible = false;
+      _optionalGroups.AutoSize = true;
+      _optionalGroups.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
+      _optionalGroups.Controls.Add(_optionalPlaceholder);
+      _optionalGroups.Dock = DockStyle.Fill;
+      _optionalGroups.Location = new Point(3, 172);
+      _optionalGroups.Name = "_labels2";
+      _optionalGroups.RowStyles.Add(new RowStyle(SizeType.Percent, 100F));
+      _optionalGroups.Size = new Size(343, 17);
+      _optionalGroups.TabIndex = 4;
+      _optionalGroups.Visible = false;
       // 
-      // _blahblah
+      // _optionalPlaceholder
       // 
-      _blahblah.AutoSize = true;
-      _blahblah.Dock = DockStyle.Fill;
-      _blahblah.Location = new Point(3, 0);
-      _blahblah.Name = "_blahblah";
-      _blahblah.Size = new Size(337, 17);
-      _blahblah.TabIndex = 0;
-      _blahblah.Text = "....";
-      _blahblah.TextAlign = ContentAlignment.MiddleCenter;
+      _optionalPlaceholder.AutoSize = true;
+      _optionalPlaceholder.Dock = DockStyle.Fill;
+      _optionalPlaceholder.Location = new Point(3, 0);
+      _optionalPlaceholder.Name = "_blahblah";
+      _optionalPlaceholder.Size = new Size(337, 17);
+      _optionalPlaceholder.TabIndex = 0;
+      _optionalPlaceholder.Text = "....";
+      _optionalPlaceholder.TextAlign = ContentAlignment.MiddleCenter;
       // 
-      // _hit
+      // _rootLayout
       // 
-      _hit.ColumnStyles.Add(new ColumnStyle());
-      _hit.Controls.Add(_panel);
-      _hit.Dock = DockStyle.Fill;
-      _hit.Location = new Point(0, 0);
-      _hit.Name = "_hit";
-      _hit.RowCount = 2;
-      _hit.RowStyles.Add(new RowStyle(SizeType.Percent, 100F));
-      _hit.RowStyles.Add(new RowStyle(SizeType.AutoSize));
-      _hit.Size = new Size(365, 1127);
-      _hit.TabIndex = 1;
+      _rootLayout.ColumnStyles.Add(new ColumnStyle());
+      _rootLayout.Controls.Add(_panel);
+      _rootLayout.Dock = DockStyle.Fill;
+      _rootLayout.Location = new Point(0, 0);
+      _rootLayout.Name = "_hit";
+      _rootLayout.RowCount = 2;
+      _rootLayout.RowStyles.Add(new RowStyle(SizeType.Percent, 100F));
+      _rootLayout.RowStyles.Add(new RowStyle(SizeType.AutoSize));
+      _rootLayout.Size = new Size(365, 1127);
+      _rootLayout.TabIndex = 1;
       // 
       // EInvoiceWizard
       // 
       AutoScaleDimensions = new SizeF(8F, 16F);
       AutoScaleMode = AutoScaleMode.Font;
       BackColor = Color.FromArgb(230, 230, 230);
-      Controls.Add(_hit);
+      Controls.Add(_rootLayout);
       DoubleBuffered = true;
       Name = "EInvoiceWizard";
       Size = new Size(365, 1127);
       _panel.ResumeLayout(false);
       _panel.PerformLayout();
-      _dffss.ResumeLayout(false);
-      _dffss.PerformLayout();
+      _tabStrip.ResumeLayout(false);
+      _tabStrip.PerformLayout();
 #pragma warning disable IDE0068
-      _labels.ResumeLayout(false);
+      _mandatoryGroups.ResumeLayout(false);
 #pragma warning restore IDE0068
 #pragma warning disable IDE0068
-      _labels.PerformLayout();
+      _mandatoryGroups.PerformLayout();
 #pragma warning restore IDE0068
 #pragma warning disable IDE0068
-      _labels2.ResumeLayout(false);
+      _optionalGroups.ResumeLayout(false);
 #pragma warning restore IDE0068
 #pragma warning disable IDE0068
-      _labels2.PerformLayout();
+      _optionalGroups.PerformLayout();
 #pragma warning restore IDE0068
-      _panel_deadend.ResumeLayout(false);
-      _panel_deadend.PerformLayout();
-      _hit.ResumeLayout(false);
+      _legend.ResumeLayout(false);
+      _legend.PerformLayout();
+      _rootLayout.ResumeLayout(false);
       ResumeLayout(false);
     }
 
     #endregion UI
 
     private IContainer components = null;
-    private AntiAliasingLabel _caption2;
+    private AntiAliasingLabel _mandatoryIcon;
     private Label _mandatory;
-    private AntiAliasingLabel _caption;
+    private AntiAliasingLabel _optionalIcon;
     private Label _optional;
-    private TableLayoutPanel _panel_deadend;
+    private TableLayoutPanel _legend;
     private Label _thanks;
     private WheelFilterPanel _panel;
     private LinkLabel _donate;
-    private FlowLayoutPanel _dffss;
-    private Label _fee;
-    private Label _free;
-    private Label _more;
-    private TableLayoutPanel _labels;
-    private Label _blah;
-    private TableLayoutPanel _labels2;
-    private Label _blahblah;
-    private TableLayoutPanel _hit;
+    private FlowLayoutPanel _tabStrip;
+    private Label _mandatoryTab;
+    private Label _tabSeparator;
+    private Label _optionalTab;
+    private TableLayoutPanel _mandatoryGroups;
+    private Label _mandatoryPlaceholder;
+    private TableLayoutPanel _optionalGroups;
+    private Label _optionalPlaceholder;
+    private TableLayoutPanel _rootLayout;
   }
 }
