@@ -168,18 +168,18 @@ namespace AddinRibbon.EInvoice
       format = Format;
 
       EInvoiceParser.ParseItemGroups(crawlerData, Format, culture,
-                                     out List<EInvoiceItemGroup> items,
-                                     out List<EInvoiceItemGroup> labels);
+                                     out List<EInvoiceItemGroup> mandatoryGroups,
+                                     out List<EInvoiceItemGroup> optionalGroups);
 
       // Colours from the optional groups are added after the mandatory ones. When two items share
       // a BGR24 value, the later optional item replaces the earlier entry.
       Dictionary<int, EInvoiceItem> colors = new Dictionary<int, EInvoiceItem>();
-      foreach (EInvoiceItemGroup item in items)
-        foreach (EInvoiceItem subitem in item.Items)
-          colors[subitem.BGR24] = subitem;
-      foreach (EInvoiceItemGroup item in labels)
-        foreach (EInvoiceItem subitem in item.Items)
-          colors[subitem.BGR24] = subitem;
+      foreach (EInvoiceItemGroup group in mandatoryGroups)
+        foreach (EInvoiceItem item in group.Items)
+          colors[item.BGR24] = item;
+      foreach (EInvoiceItemGroup group in optionalGroups)
+        foreach (EInvoiceItem item in group.Items)
+          colors[item.BGR24] = item;
 
       ColorMatcher(colors);
 
@@ -189,8 +189,8 @@ namespace AddinRibbon.EInvoice
       itemHelpers.Clear();
       groupHelpers.Clear();
 
-      BuildEInvoicePanel(_mandatoryGroups, items);
-      BuildEInvoicePanel(_optionalGroups, labels);
+      BuildEInvoicePanel(_mandatoryGroups, mandatoryGroups);
+      BuildEInvoicePanel(_optionalGroups, optionalGroups);
 
       HashSet<EInvoiceItemType> selection = new HashSet<EInvoiceItemType>
       {
@@ -198,8 +198,8 @@ namespace AddinRibbon.EInvoice
       };
       // Only items of the Mandatory type count toward progress. Optional and defaulted types are
       // left out of both the completed count and the total.
-      progress.UpdateProgress(EInvoiceItemGroup.GetCompleted(items, selection),
-                              EInvoiceItemGroup.GetItemCount(items, selection));
+      progress.UpdateProgress(EInvoiceItemGroup.GetCompleted(mandatoryGroups, selection),
+                              EInvoiceItemGroup.GetItemCount(mandatoryGroups, selection));
       completedFeedback(progress.Completed);
     }
 
