@@ -30,17 +30,17 @@ namespace AddinRibbon.Native {
       BackgroundWorker brewerWorker = new BackgroundWorker();
       // Runs off the UI thread, so everything BuildXmlPayload calls on the add-in happens on the
       // worker thread.
-      brewerWorker.DoWork += (x, y) => {
+      brewerWorker.DoWork += (sender, e) => {
         BuildXmlPayload(options, result, isAlternate);
       };
 
       // Only records the error; throwing here would happen inside the dialog's message loop
       // instead of reaching the caller.
-      brewerWorker.RunWorkerCompleted += (x, y) => {
-        if (y.Error != null) {
-          QuickLogger.LogError(StringTable.GetString849(), y.Error.Message);
-          failure = y.Error;
-        } else if (y.Cancelled) {
+      brewerWorker.RunWorkerCompleted += (sender, e) => {
+        if (e.Error != null) {
+          QuickLogger.LogError(StringTable.GetString849(), e.Error.Message);
+          failure = e.Error;
+        } else if (e.Cancelled) {
           QuickLogger.LogError(StringTable.GetString850());
         }
       };
