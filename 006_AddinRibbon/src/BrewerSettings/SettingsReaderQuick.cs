@@ -77,13 +77,13 @@ namespace AddinRibbon.BrewerSettings
         /// </summary>
         private bool CheckAndSet(JSONObject Settings, String Key, Action<JSONNode> Act = null, bool AllowFileOverride = false)
         {
-            string LKey = Key.ToLower();
+            string LowerKey = Key.ToLower();
             foreach (KeyValuePair<String, JSONNode> kvp in Settings)
             {
-                string CKey = kvp.Key.ToLower();
-                if (CKey == LKey || CKey == LKey + StringTable.GetString857())
+                string FileKey = kvp.Key.ToLower();
+                if (FileKey == LowerKey || FileKey == LowerKey + StringTable.GetString857())
                 {
-                    if (checkedSettings.Add(LKey) || !AllowFileOverride)
+                    if (checkedSettings.Add(LowerKey) || !AllowFileOverride)
                     {
                         Act?.Invoke(kvp.Value);
                     }
