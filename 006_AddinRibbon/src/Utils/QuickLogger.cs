@@ -26,7 +26,7 @@ namespace AddinRibbon.Utils
 		private static string _LogFileName = null;
 
 		//Default trim size of ten megabytes
-		private const int _1MB = 1024 * 1024 * 10;
+		private const int _MaxLogSize = 1024 * 1024 * 10;
 
 
 
@@ -225,7 +225,7 @@ namespace AddinRibbon.Utils
 		/// space on the client's system. Of course, the best way to use this is to only log what is important.
 		/// </summary>
 		///<param name="Size">The number of bytes to keep from the end of the file, so you can pass in 1024 * 1024 to keep the last megabyte of the file. Default is 10mb</param>
-		public static void TrimLogFile( int Size = _1MB )
+		public static void TrimLogFile( int Size = _MaxLogSize )
 		{
 			lock ( _LockObject )
 			try
@@ -240,14 +240,14 @@ namespace AddinRibbon.Utils
 					// afterwards.
 					if( BigLogFile.Length > Size )
 					{
-						var LastMegabyte = new byte[Size];
+						var KeptTail = new byte[Size];
 
 						//Move the cursor to the last MB in the file
 						BigLogFile.Seek( (long)-Size, SeekOrigin.End );
 
 						// Reads the last Size bytes; with the default this keeps the final ten
 						// megabytes.
-						BigLogFile.Read( LastMegabyte, 0, Size );
+						BigLogFile.Read( KeptTail, 0, Size );
 
 						//This is a destructive operation. I'm not sure why anyone other than me would be using this
 						//library so I'm not terribly concerned about the destroying the rest of the log file.
@@ -256,7 +256,7 @@ namespace AddinRibbon.Utils
 						// The kept tail is written back over the start of the file, which was
 						// already cut to Size bytes, so the result is exactly the old tail.
 						BigLogFile.Seek( 0, SeekOrigin.Begin );
-						BigLogFile.Write( LastMegabyte, 0, Size );
+						BigLogFile.Write( KeptTail, 0, Size );
 					}
 				}
 
