@@ -18,27 +18,27 @@ namespace AddinRibbon.Utils
 
 			if( Key != null )
 			{
-				var tmp = Key.GetValue("Version");
-				if( tmp != null )
+				var VersionValue = Key.GetValue("Version");
+				if( VersionValue != null )
 				{
-					var version3 = tmp.ToString().ToLower();
-					if( version3.Contains( "word" ) )
+					var VersionText = VersionValue.ToString().ToLower();
+					if( VersionText.Contains( "word" ) )
 					{
 						ver = "Word";
 					}
-					else if( version3.Contains( "excel" ) )
+					else if( VersionText.Contains( "excel" ) )
 					{
 						ver = "Excel";
 					}
-					else if( version3.Contains( "frontpage" ) )
+					else if( VersionText.Contains( "frontpage" ) )
 					{
 						ver = "FrontPage";
 					}
-					else if( version3.Contains( "outlook" ) )
+					else if( VersionText.Contains( "outlook" ) )
 					{
 						ver = "Outlook";
 					}
-					else if( version3.Contains( "powerpnt" ) )
+					else if( VersionText.Contains( "powerpnt" ) )
 					{
 						ver = "PowerPoint";
 					}
