@@ -334,14 +334,14 @@ namespace DorsaNia
             xmlText = xmlText.Replace(StringTable.GetString911(), StringTable.Text1());
             File.WriteAllText(RelFile, xmlText);
 
-            XPathDocument xPathDoc1 = new XPathDocument(RelFile);
-            XPathNavigator xPathNav = xPathDoc1.CreateNavigator();
-            xPathNav.MoveToRoot();
+            XPathDocument relDocument = new XPathDocument(RelFile);
+            XPathNavigator relNavigator = relDocument.CreateNavigator();
+            relNavigator.MoveToRoot();
 
             //Get the OPC relationship (shape to OPC)
             try
             {
-                foreach (XPathNavigator node in xPathNav.Select(StringTable.GetString912() + shapeName + StringTable.GetString913()))
+                foreach (XPathNavigator node in relNavigator.Select(StringTable.GetString912() + shapeName + StringTable.GetString913()))
                 {
                     node.MoveToFirstChild();
                     PluginPath = node.GetAttribute(StringTable.GetString914(), StringTable.Text1());
@@ -356,19 +356,19 @@ namespace DorsaNia
                 return StringTable.Text1();
 
             //Get the rich media reference in the OPC file
-            XPathDocument xPathDoc2 = new XPathDocument(OPCFile);
-            XPathNavigator xPathNav2 = xPathDoc2.CreateNavigator();
-            xPathNav2.MoveToRoot();
-            xPathNav2.MoveToFirstChild();
-            xPathNav2.MoveToFirstChild();
+            XPathDocument opcDocument = new XPathDocument(OPCFile);
+            XPathNavigator opcNavigator = opcDocument.CreateNavigator();
+            opcNavigator.MoveToRoot();
+            opcNavigator.MoveToFirstChild();
+            opcNavigator.MoveToFirstChild();
             do
             {
-                if (xPathNav2.HasAttributes && xPathNav2.GetAttribute(StringTable.GetString915(), StringTable.Text1()).Equals(PluginPath))
+                if (opcNavigator.HasAttributes && opcNavigator.GetAttribute(StringTable.GetString915(), StringTable.Text1()).Equals(PluginPath))
                 {
-                    return Path.GetFileName(xPathNav2.GetAttribute(StringTable.GetString916(), StringTable.Text1()));
+                    return Path.GetFileName(opcNavigator.GetAttribute(StringTable.GetString916(), StringTable.Text1()));
                 }
             }
-            while (xPathNav2.MoveToNext());
+            while (opcNavigator.MoveToNext());
 
             return StringTable.Text1();
         }
