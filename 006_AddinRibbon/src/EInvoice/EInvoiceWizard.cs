@@ -624,10 +624,10 @@ namespace AddinRibbon.EInvoice
           // An item counts as filled only while its painted region has no later changes. Once a
           // change is seen, the Completed flag is cleared for good; it is not set back when the
           // change goes away.
-          Boolean extra = Item.HasChanges();
-          indicator.Visible = Item.Completed && !extra;
+          Boolean changed = Item.HasChanges();
+          indicator.Visible = Item.Completed && !changed;
           if (Item.Completed)
-            Item.Completed = !extra;
+            Item.Completed = !changed;
         }
       };
       panel.Tag = helper;
