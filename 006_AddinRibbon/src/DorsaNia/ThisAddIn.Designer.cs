@@ -1,5 +1,5 @@
-// The designer part of ThisAddIn that Visual Studio generates for a PowerPoint add-in and that
-// the first commit lacks: the fields ThisAddIn.cs uses (CustomTaskPanes among them, which
+// The designer part of ThisAddIn that Visual Studio generates for a PowerPoint add-in: the
+// fields ThisAddIn.cs uses (CustomTaskPanes among them, which
 // ThisAddIn.cs creates and disposes), the constructor the runtime calls, and
 // TaskPaneHost, the add-in's Globals class (the add-in and the factory of its task panes).
 namespace DorsaNia
