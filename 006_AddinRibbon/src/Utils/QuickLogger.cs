@@ -243,7 +243,7 @@ namespace AddinRibbon.Utils
 						var KeptTail = new byte[Size];
 
 						//Move the cursor to the last MB in the file
-						BigLogFile.Seek( (long)-Size, SeekOrigin.End );
+						BigLogFile.Seek( -Size, SeekOrigin.End );
 
 						// Reads the last Size bytes; with the default this keeps the final ten
 						// megabytes.
