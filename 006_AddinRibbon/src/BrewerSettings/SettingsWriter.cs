@@ -52,8 +52,8 @@ namespace AddinRibbon.BrewerSettings
 
         /// <summary>
         /// The settings file sits in a subfolder of the roaming application data folder. The
-        /// directory is created only by SaveOutlookSettings; the other save methods write to this
-        /// path as it is.
+        /// directory is created by SaveAllSettings and SaveOutlookSettings; SaveAlvavexFormatSettings
+        /// writes to this path as it is.
         /// </summary>
         private static readonly string ConfigPath = Path.Combine(
             Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
