@@ -177,7 +177,7 @@ namespace OutlookConverter {
                 if (!string.IsNullOrEmpty(mailSettings.MailRecipient)) {
                     string[] mailRecipient = mailSettings.MailRecipient.Split(';');
                     for (int recipientCounter = 0; recipientCounter < mailRecipient.Length; recipientCounter++) {
-                        Outlook.Recipient recipient = (Outlook.Recipient)oMsg.Recipients.Add(mailRecipient[recipientCounter]);
+                        Outlook.Recipient recipient = oMsg.Recipients.Add(mailRecipient[recipientCounter]);
                         recipient.Type = (int)Outlook.OlMailRecipientType.olTo;
                         recipient.Resolve();
                     }
@@ -185,7 +185,7 @@ namespace OutlookConverter {
                 if (!string.IsNullOrEmpty(mailSettings.MailBCCRecipient)) {
                     string[] mailBCCRecipient = mailSettings.MailBCCRecipient.Split(';');
                     for (int recipientCounter = 0; recipientCounter < mailBCCRecipient.Length; recipientCounter++) {
-                        Outlook.Recipient recipient = (Outlook.Recipient)oMsg.Recipients.Add(mailBCCRecipient[recipientCounter]);
+                        Outlook.Recipient recipient = oMsg.Recipients.Add(mailBCCRecipient[recipientCounter]);
                         recipient.Type = (int)Outlook.OlMailRecipientType.olBCC;
                         recipient.Resolve();
                     }
@@ -193,7 +193,7 @@ namespace OutlookConverter {
                 if (!string.IsNullOrEmpty(mailSettings.MailCCRecipient)) {
                     string[] mailCCRecipient = mailSettings.MailCCRecipient.Split(';');
                     for (int recipientCounter = 0; recipientCounter < mailCCRecipient.Length; recipientCounter++) {
-                        Outlook.Recipient recipient = (Outlook.Recipient)oMsg.Recipients.Add(mailCCRecipient[recipientCounter]);
+                        Outlook.Recipient recipient = oMsg.Recipients.Add(mailCCRecipient[recipientCounter]);
                         recipient.Type = (int)Outlook.OlMailRecipientType.olCC;
                         recipient.Resolve();
                     }
