@@ -40,8 +40,7 @@ namespace ExcelConverter
             // changes. Process and thread ids of 0 cover every process and thread, and the zero
             // module handle goes with the out-of-context flag. A zero return means no hook was
             // set.
-            var eventHook = SetWinEventHook(EVENT_SYSTEM_FOREGROUND, EVENT_SYSTEM_FOREGROUND, IntPtr.Zero, ListenerEvent, 0, 0, WINEVENT_OUTOFCONTEXT);
-            return eventHook;
+            return SetWinEventHook(EVENT_SYSTEM_FOREGROUND, EVENT_SYSTEM_FOREGROUND, IntPtr.Zero, ListenerEvent, 0, 0, WINEVENT_OUTOFCONTEXT);
         }
 
         /// <summary>
@@ -62,8 +61,7 @@ namespace ExcelConverter
             // hidden.
             var className = new StringBuilder(64);
             GetClassName(handle, className, 64);
-            var classNAme = className.ToString();
-            if (classNAme == "CMsoProgressBarWindow")
+            if (className.ToString() == "CMsoProgressBarWindow")
             {
                 // ShowWindow's return value reports the window's earlier visibility, not success,
                 // so it is not checked.
