@@ -34,7 +34,7 @@ namespace WelcomePage
         {
             // Centers text both horizontally and vertically within its box and trims overflow with
             // an ellipsis.
-            var TextLeft = new System.Drawing.StringFormat()
+            var CenteredFormat = new System.Drawing.StringFormat()
             {
                 Alignment = System.Drawing.StringAlignment.Center,
                 LineAlignment = System.Drawing.StringAlignment.Center,
@@ -43,7 +43,7 @@ namespace WelcomePage
 
             // Leaves horizontal alignment at its default near edge, so text starts at the box's
             // left and is centered only vertically.
-            var TextCentered = new System.Drawing.StringFormat()
+            var LeftAlignedFormat = new System.Drawing.StringFormat()
             {
                 LineAlignment = System.Drawing.StringAlignment.Center,
                 Trimming = System.Drawing.StringTrimming.EllipsisCharacter
@@ -51,12 +51,12 @@ namespace WelcomePage
 
             var msaddin = ImageOverlayGenerator.Create(System.IO.Path.Combine("Resources", "msaddin.png"),
                 new List<OverlayText>() {
-                    new OverlayText(){ Text = Properties.Resources.MSAddinFile, Foreground = System.Drawing.Brushes.White, Format = TextLeft, BoundingBox = new System.Drawing.RectangleF(0, 28, 78, 25) },
+                    new OverlayText(){ Text = Properties.Resources.MSAddinFile, Foreground = System.Drawing.Brushes.White, Format = CenteredFormat, BoundingBox = new System.Drawing.RectangleF(0, 28, 78, 25) },
 
-                    new OverlayText(){ Text = Properties.Resources.MSAddinSave, Format=TextLeft, BoundingBox = new System.Drawing.RectangleF(10, 103, 70, 36)},
-                    new OverlayText(){ Text = Properties.Resources.MSAddinSaveUA, Format=TextLeft, BoundingBox = new System.Drawing.RectangleF(80, 103, 70, 36)},
-                    new OverlayText(){ Text = Properties.Resources.MSAddinSaveHybrid, Format=TextLeft, BoundingBox = new System.Drawing.RectangleF(150, 103, 70, 36)},
-                    new OverlayText(){ Text = Properties.Resources.MSAddinConvertFF, Format=TextLeft, BoundingBox = new System.Drawing.RectangleF(238, 103, 86, 36)}
+                    new OverlayText(){ Text = Properties.Resources.MSAddinSave, Format=CenteredFormat, BoundingBox = new System.Drawing.RectangleF(10, 103, 70, 36)},
+                    new OverlayText(){ Text = Properties.Resources.MSAddinSaveUA, Format=CenteredFormat, BoundingBox = new System.Drawing.RectangleF(80, 103, 70, 36)},
+                    new OverlayText(){ Text = Properties.Resources.MSAddinSaveHybrid, Format=CenteredFormat, BoundingBox = new System.Drawing.RectangleF(150, 103, 70, 36)},
+                    new OverlayText(){ Text = Properties.Resources.MSAddinConvertFF, Format=CenteredFormat, BoundingBox = new System.Drawing.RectangleF(238, 103, 86, 36)}
 
 
                 });
@@ -66,25 +66,25 @@ namespace WelcomePage
 
             var printer = ImageOverlayGenerator.Create(System.IO.Path.Combine("Resources", "printer.png"),
                 new List<OverlayText>() {
-                    new OverlayText(){ Text = Properties.Resources.Print, Format=TextCentered, BoundingBox = new System.Drawing.RectangleF(31, 0, 248, 30)},
-                    new OverlayText(){ Text = Properties.Resources.PrintGeneral, Format=TextLeft, BoundingBox=new System.Drawing.RectangleF(7, 38, 92, 20) },
+                    new OverlayText(){ Text = Properties.Resources.Print, Format=LeftAlignedFormat, BoundingBox = new System.Drawing.RectangleF(31, 0, 248, 30)},
+                    new OverlayText(){ Text = Properties.Resources.PrintGeneral, Format=CenteredFormat, BoundingBox=new System.Drawing.RectangleF(7, 38, 92, 20) },
                     new OverlayText(){ Text = Properties.Resources.PrintSelectPrinter, BoundingBox = new System.Drawing.RectangleF(28, 69, 240, 16), FillMeasured = true, Background = System.Drawing.Brushes.White },
-                    new OverlayText(){ Text = Properties.Resources.PrintPrinter,Format=TextCentered, BoundingBox=new System.Drawing.RectangleF(51, 90, 92, 20) }
+                    new OverlayText(){ Text = Properties.Resources.PrintPrinter,Format=LeftAlignedFormat, BoundingBox=new System.Drawing.RectangleF(51, 90, 92, 20) }
                 });
             PrinterImage.Source = printer;
 
             var contextmenu = ImageOverlayGenerator.Create(System.IO.Path.Combine("Resources", "ctxmenu.png"),
                 new List<OverlayText>() {
-                    new OverlayText(){ Text = Properties.Resources.ContextOpen, Format=TextCentered, Font=new System.Drawing.Font("Segoe UI", 12, System.Drawing. FontStyle.Bold, System.Drawing.GraphicsUnit.Pixel), BoundingBox = new System.Drawing.RectangleF(36, 5, 224, 22)},
-                    new OverlayText(){ Text = Properties.Resources.ContextPrint, Format=TextCentered, BoundingBox=new System.Drawing.RectangleF(36, 26, 224, 22) },
-                    new OverlayText(){ Text = Properties.Resources.ContextEdit, Format=TextCentered, BoundingBox=new System.Drawing.RectangleF(36, 48, 224, 22) },
-                    new OverlayText(){ Text = Properties.Resources.ContextTools, Format=TextCentered, BoundingBox=new System.Drawing.RectangleF(36, 75, 224, 22) },
-                    new OverlayText(){ Text = Properties.Resources.ContextBellavex, Format=TextCentered, BoundingBox=new System.Drawing.RectangleF(36, 103, 224, 22) },
-                    new OverlayText(){ Text = Properties.Resources.ContextVellatix, Format=TextCentered, BoundingBox=new System.Drawing.RectangleF(36, 130, 224, 22) },
+                    new OverlayText(){ Text = Properties.Resources.ContextOpen, Format=LeftAlignedFormat, Font=new System.Drawing.Font("Segoe UI", 12, System.Drawing. FontStyle.Bold, System.Drawing.GraphicsUnit.Pixel), BoundingBox = new System.Drawing.RectangleF(36, 5, 224, 22)},
+                    new OverlayText(){ Text = Properties.Resources.ContextPrint, Format=LeftAlignedFormat, BoundingBox=new System.Drawing.RectangleF(36, 26, 224, 22) },
+                    new OverlayText(){ Text = Properties.Resources.ContextEdit, Format=LeftAlignedFormat, BoundingBox=new System.Drawing.RectangleF(36, 48, 224, 22) },
+                    new OverlayText(){ Text = Properties.Resources.ContextTools, Format=LeftAlignedFormat, BoundingBox=new System.Drawing.RectangleF(36, 75, 224, 22) },
+                    new OverlayText(){ Text = Properties.Resources.ContextBellavex, Format=LeftAlignedFormat, BoundingBox=new System.Drawing.RectangleF(36, 103, 224, 22) },
+                    new OverlayText(){ Text = Properties.Resources.ContextVellatix, Format=LeftAlignedFormat, BoundingBox=new System.Drawing.RectangleF(36, 130, 224, 22) },
 
-                    new OverlayText(){ Text = Properties.Resources.ContextConvert, Format=TextCentered, BoundingBox=new System.Drawing.RectangleF(305, 78, 227, 22) },
-                    new OverlayText(){ Text = Properties.Resources.ContextConvertToPdfA3, Format=TextCentered, BoundingBox=new System.Drawing.RectangleF(305, 103, 227, 22) },
-                    new OverlayText(){ Text = Properties.Resources.ContextEncrypt, Format=TextCentered, BoundingBox=new System.Drawing.RectangleF(305, 130, 227, 22) },
+                    new OverlayText(){ Text = Properties.Resources.ContextConvert, Format=LeftAlignedFormat, BoundingBox=new System.Drawing.RectangleF(305, 78, 227, 22) },
+                    new OverlayText(){ Text = Properties.Resources.ContextConvertToPdfA3, Format=LeftAlignedFormat, BoundingBox=new System.Drawing.RectangleF(305, 103, 227, 22) },
+                    new OverlayText(){ Text = Properties.Resources.ContextEncrypt, Format=LeftAlignedFormat, BoundingBox=new System.Drawing.RectangleF(305, 130, 227, 22) },
                 });
             BrewerContextMenuImage.Source = contextmenu;
         }
