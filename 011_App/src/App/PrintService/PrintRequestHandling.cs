@@ -258,7 +258,7 @@ namespace App.PrintService { static class Logger {
 		{
 		}
 	}
-	public static void TrimLog(int maxSize = 1024*1024*10)
+	public static void TrimLog(int maxSize = DefaultMaxSize)
 	{
 		lock (syncRoot)
 		{
