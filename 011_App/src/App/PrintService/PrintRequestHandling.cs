@@ -27,18 +27,18 @@ namespace App.PrintService { class FormField {
 	}
 	public static FormField FromRecord(JsonRecord record)
 	{
-		FormField Val = new FormField();
-		Val.Name = (string)record.GetValue(Resources.StringTable.GetText89());
-		Val.Value = (string)record.GetValue(Resources.StringTable.GetText90());
-		return Val;
+		FormField field = new FormField();
+		field.Name = (string)record.GetValue(Resources.StringTable.GetText89());
+		field.Value = (string)record.GetValue(Resources.StringTable.GetText90());
+		return field;
 	}
 
 	public static List<FormField> FromRecords(JsonRecordList records)
 	{
-		List<FormField> Val = new List<FormField>();
-		foreach (JsonRecord kvp in records)
-			Val.Add(FormField.FromRecord(kvp));
-		return Val;
+		List<FormField> fields = new List<FormField>();
+		foreach (JsonRecord record in records)
+			fields.Add(FormField.FromRecord(record));
+		return fields;
 	}
 }}
 
@@ -89,62 +89,62 @@ namespace App.PrintService { class PrintRequest {
 	public string Content { get; private set; }
 	public List<Attachment> Attachments { get; private set; }
 	public bool IsBatch { get; private set; }
-	public string OutputFileName { get { if (outputFileName == null) { string d = string.Join(Resources.StringTable.GetText79(), this.FileName.Split(System.IO.Path.GetInvalidFileNameChars())); outputFileName = (d.Length > 32 ? d.Substring(0, 32) + Resources.StringTable.GetText94() : d) + Resources.StringTable.GetText95(); }	return outputFileName; } }
+	public string OutputFileName { get { if (outputFileName == null) { string safeName = string.Join(Resources.StringTable.GetText79(), this.FileName.Split(System.IO.Path.GetInvalidFileNameChars())); outputFileName = (safeName.Length > 32 ? safeName.Substring(0, 32) + Resources.StringTable.GetText94() : safeName) + Resources.StringTable.GetText95(); }	return outputFileName; } }
 	
 	public static PrintRequest FromRecord(JsonRecord record)
 	{
-		PrintRequest Val = new PrintRequest();
-		Val.Template = FormField.FromRecord(record.GetValue(Resources.StringTable.GetText96()).AsRecord());
-		Val.Fields = FormField.FromRecords(record.GetValue(Resources.StringTable.GetText97()).AsList());
-		Val.Attributes = FormField.FromRecords(record.GetValue(Resources.StringTable.GetText98()).AsList());
-		Val.Tags = FormField.FromRecords(record.GetValue(Resources.StringTable.GetText99()).AsList());
-		Val.FileName = record.GetValue(Resources.StringTable.GetText100()).AsString();
-		Val.Culture = System.Globalization.CultureInfo.GetCultureInfo(record.GetValue(Resources.StringTable.GetText101()).AsString());
-		Val.Timestamp = DateTime.Parse(record.GetValue(Resources.StringTable.GetText102()).AsString());
-		Val.Content = System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(record.GetValue(Resources.StringTable.GetText81()).AsString()));
-		Val.Attachments = Attachment.FromRecords(record.GetValue(Resources.StringTable.GetText103()).AsList());
-		Val.IsBatch = record.GetValue(Resources.StringTable.GetText104()).AsBool();
-		Val.InsertHeader();
-		return Val;
+		PrintRequest request = new PrintRequest();
+		request.Template = FormField.FromRecord(record.GetValue(Resources.StringTable.GetText96()).AsRecord());
+		request.Fields = FormField.FromRecords(record.GetValue(Resources.StringTable.GetText97()).AsList());
+		request.Attributes = FormField.FromRecords(record.GetValue(Resources.StringTable.GetText98()).AsList());
+		request.Tags = FormField.FromRecords(record.GetValue(Resources.StringTable.GetText99()).AsList());
+		request.FileName = record.GetValue(Resources.StringTable.GetText100()).AsString();
+		request.Culture = System.Globalization.CultureInfo.GetCultureInfo(record.GetValue(Resources.StringTable.GetText101()).AsString());
+		request.Timestamp = DateTime.Parse(record.GetValue(Resources.StringTable.GetText102()).AsString());
+		request.Content = System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(record.GetValue(Resources.StringTable.GetText81()).AsString()));
+		request.Attachments = Attachment.FromRecords(record.GetValue(Resources.StringTable.GetText103()).AsList());
+		request.IsBatch = record.GetValue(Resources.StringTable.GetText104()).AsBool();
+		request.InsertHeader();
+		return request;
 	}
 
 	void InsertHeader()
 	{
 		LabelSet labels = new LabelSet(this.Culture);
-		string Val = Resources.StringTable.GetText105() + labels.TemplateLabel + Resources.StringTable.GetText106() + this.Template.ToMarkup() +
+		string header = Resources.StringTable.GetText105() + labels.TemplateLabel + Resources.StringTable.GetText106() + this.Template.ToMarkup() +
 					Resources.StringTable.GetText107() + labels.DateLabel + Resources.StringTable.GetText106() + this.Timestamp.ToString(Resources.StringTable.GetText108(), this.Culture) +
 					Resources.StringTable.GetText107() + labels.FieldsLabel + Resources.StringTable.GetText106() + FormField.JoinMarkup(this.Fields) + Resources.StringTable.GetText109();
 
 		if (this.Tags.Any())
-			Val += Resources.StringTable.GetText110() + labels.TagsLabel + Resources.StringTable.GetText106() + FormField.JoinMarkup(this.Tags) + Resources.StringTable.GetText109();
+			header += Resources.StringTable.GetText110() + labels.TagsLabel + Resources.StringTable.GetText106() + FormField.JoinMarkup(this.Tags) + Resources.StringTable.GetText109();
 
-		Val += Resources.StringTable.GetText110() + labels.FileNameLabel + Resources.StringTable.GetText106() + this.FileName + Resources.StringTable.GetText109();
+		header += Resources.StringTable.GetText110() + labels.FileNameLabel + Resources.StringTable.GetText106() + this.FileName + Resources.StringTable.GetText109();
 
 		if (this.Attachments.Any())
 		{
-			Val += Resources.StringTable.GetText110() + labels.AttachmentsLabel + Resources.StringTable.GetText106();
+			header += Resources.StringTable.GetText110() + labels.AttachmentsLabel + Resources.StringTable.GetText106();
 
 			for (int index = 0; index < this.Attachments.Count; index++)
 			{
-				string Val1 = index + 1 < this.Attachments.Count ? Resources.StringTable.GetText88() : Resources.StringTable.GetText0();
-				Val += Resources.StringTable.GetText111() + this.Attachments[index].Name + Val1 + Resources.StringTable.GetText112();
+				string separator = index + 1 < this.Attachments.Count ? Resources.StringTable.GetText88() : Resources.StringTable.GetText0();
+				header += Resources.StringTable.GetText111() + this.Attachments[index].Name + separator + Resources.StringTable.GetText112();
 			}
 
-			Val += Resources.StringTable.GetText113();
+			header += Resources.StringTable.GetText113();
 		}
-		Val += Resources.StringTable.GetText114();
+		header += Resources.StringTable.GetText114();
 
 		int Idx = this.Content.IndexOf(Resources.StringTable.GetText115());
 		if (Idx == -1)
-			this.Content = Val + this.Content;
+			this.Content = header + this.Content;
 		else
 		{
 			Idx = this.Content.IndexOf('>', Idx);
 			Idx++;
 			if (Idx + Resources.StringTable.GetText116().Length <= this.Content.Length && this.Content.Substring(Idx, Resources.StringTable.GetText116().Length) == Resources.StringTable.GetText116())
-				this.Content = this.Content.Insert(Idx + Resources.StringTable.GetText116().Length, Val);
+				this.Content = this.Content.Insert(Idx + Resources.StringTable.GetText116().Length, header);
 			else
-				this.Content = this.Content.Insert(Idx, Val);
+				this.Content = this.Content.Insert(Idx, header);
 		}
 	}
 }}
@@ -298,11 +298,11 @@ namespace App.PrintService { static class HttpResponses
 	public static void SendError(System.Net.HttpListenerResponse response, string message, System.Net.HttpStatusCode status)
 	{
 		Logger.Error(Resources.StringTable.GetText136() + status.ToString() + Resources.StringTable.GetText137() + message);
-		byte[] Val = System.Text.Encoding.UTF8.GetBytes(Resources.StringTable.GetText138() + message + Resources.StringTable.GetText139());
+		byte[] body = System.Text.Encoding.UTF8.GetBytes(Resources.StringTable.GetText138() + message + Resources.StringTable.GetText139());
 		response.StatusCode = (int)status;
 		response.ContentType = Resources.StringTable.GetText140();
-		response.ContentLength64 = Val.Length;
-		response.OutputStream.Write(Val, 0, Val.Length);
+		response.ContentLength64 = body.Length;
+		response.OutputStream.Write(body, 0, body.Length);
 		response.Close();
 	}
 }}
