@@ -211,7 +211,7 @@ namespace App.PrintService
 		}
 
 		/// <summary>
-		/// Status 47 means the buffer was too small; l then holds the needed length and the call
+		/// Status 47 means the buffer was too small; length then holds the needed size and the call
 		/// repeats with one extra character for the terminator, e.g. a reported 1500 retries with
 		/// 1501.
 		/// </summary>
@@ -221,12 +221,12 @@ namespace App.PrintService
 			StringBuilder property = new StringBuilder(propertyLength);
 			// The native side receives the capacity in characters and writes back the length it
 			// needs.
-			UIntPtr l = (UIntPtr)(ulong)property.Capacity;
+			UIntPtr length = (UIntPtr)(ulong)property.Capacity;
 			// Marshalling
 			var func = (GetPropertyDelegate)Marshal.GetDelegateForFunctionPointer(this.getPropertyProc, typeof(GetPropertyDelegate));
-			uint result = func(hJob, propertyname, property, ref l);
+			uint result = func(hJob, propertyname, property, ref length);
 			if (result == 0) propertyvalue = property.ToString();
-			else if (result == 47) return GetProperty(hJob, propertyname, out propertyvalue, (int)(uint)l + 1);
+			else if (result == 47) return GetProperty(hJob, propertyname, out propertyvalue, (int)(uint)length + 1);
 			return result;
 		}
 
@@ -235,13 +235,13 @@ namespace App.PrintService
 		{
 			printerName = StringTable.GetText0();
 			StringBuilder property = new StringBuilder(propertyLength);
-			UIntPtr l = (UIntPtr)(ulong)property.Capacity;
+			UIntPtr length = (UIntPtr)(ulong)property.Capacity;
 			// Marshalling
 			var func = (GetPrinterNameDelegate)Marshal.GetDelegateForFunctionPointer(this.getPrinterNameProc, typeof(GetPrinterNameDelegate));
-			uint result = func(property, ref l);
+			uint result = func(property, ref length);
 			// Unlike GetProperty and GetErrorText, this function signals success with 1, not 0.
 			if (result == 1) printerName = property.ToString();
-			else if (result == 47) return GetPrinterName(out printerName, (int)(uint)l + 1);
+			else if (result == 47) return GetPrinterName(out printerName, (int)(uint)length + 1);
 			return result;
 		}
 
@@ -266,11 +266,11 @@ namespace App.PrintService
 		{
 			lastError = StringTable.GetText0();
 			StringBuilder property = new StringBuilder(propertyLength);
-			UIntPtr l = (UIntPtr)(ulong)property.Capacity;
+			UIntPtr length = (UIntPtr)(ulong)property.Capacity;
 			var func = (GetErrorTextDelegate)Marshal.GetDelegateForFunctionPointer(this.getErrorTextProc, typeof(GetErrorTextDelegate));
-			uint result = func(hJob, property, ref l);
+			uint result = func(hJob, property, ref length);
 			if (result == 0) lastError = property.ToString();
-			else if (result == 47) return GetErrorText(hJob, out lastError, (int)(uint)l + 1);
+			else if (result == 47) return GetErrorText(hJob, out lastError, (int)(uint)length + 1);
 			return result;
 		}
 
