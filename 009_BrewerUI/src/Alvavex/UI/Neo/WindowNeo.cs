@@ -696,7 +696,7 @@ namespace Alvavex.UI.Neo
                         // matching SendMessage below.
                         string Command = Marshal.PtrToStringAnsi(CDS.lpData);
 
-                        if (MessageEvent((IntPtr)CDS.dwData, Command))
+                        if (MessageEvent(CDS.dwData, Command))
                         {
                             Handled = true;
                             return (IntPtr)1;
