@@ -338,11 +338,11 @@ namespace Alvavex.UI.Neo
         /// </summary>
         private string GetLocalized(Dictionary<int, string> Dictionary, string Default)
         {
-            string Thing = "";
-            if (!Dictionary.TryGetValue(Thread.CurrentThread.CurrentCulture.LCID, out Thing))
+            string Localized = "";
+            if (!Dictionary.TryGetValue(Thread.CurrentThread.CurrentCulture.LCID, out Localized))
                 return Default;
 
-            return Thing;
+            return Localized;
         }
 
         private void CollectConfigureElements(object sender, RoutedEventArgs e)
@@ -731,7 +731,7 @@ namespace Alvavex.UI.Neo
 
             foreach (Process Process in Processes)
             {
-                IntPtr Temp = IntPtr.Zero;
+                IntPtr MainHandle = IntPtr.Zero;
                 try
                 {
                     // Refresh drops cached process data so a main window that appeared since
@@ -740,11 +740,11 @@ namespace Alvavex.UI.Neo
                     if (TitleNeedle != null && !Process.MainWindowTitle.Contains(TitleNeedle))
                         continue;
 
-                    Temp = Process.MainWindowHandle;
+                    MainHandle = Process.MainWindowHandle;
                 }
                 catch { }
 
-                if (Temp == IntPtr.Zero)
+                if (MainHandle == IntPtr.Zero)
                 {
                     List<IntPtr> LocalCandidates = new List<IntPtr>();
                     User32.EnumWindows(delegate (IntPtr Hwnd, IntPtr lParam)
@@ -761,7 +761,7 @@ namespace Alvavex.UI.Neo
                         yield return Candidate;
                 }
                 else
-                    yield return Temp;
+                    yield return MainHandle;
             }
         }
 
@@ -771,25 +771,25 @@ namespace Alvavex.UI.Neo
         /// </summary>
         public static bool SendMessage(IntPtr WindowHandle, IntPtr Tag, string Message)
         {
-            IntPtr IP = IntPtr.Zero, IP2 = IntPtr.Zero;
+            IntPtr MessagePointer = IntPtr.Zero, CopyDataPointer = IntPtr.Zero;
             try
             {
-                IP = Marshal.StringToHGlobalAnsi(Message);
-                User32.COPYDATASTRUCT CPSS = new User32.COPYDATASTRUCT();
-                CPSS.dwData = Tag;
-                CPSS.lpData = IP;
+                MessagePointer = Marshal.StringToHGlobalAnsi(Message);
+                User32.COPYDATASTRUCT CopyData = new User32.COPYDATASTRUCT();
+                CopyData.dwData = Tag;
+                CopyData.lpData = MessagePointer;
                 // Count includes one byte for the terminating zero the receiver relies on: "abc"
                 // gives cbData 4.
-                CPSS.cbData = System.Text.Encoding.Default.GetByteCount(Message) + 1;
+                CopyData.cbData = System.Text.Encoding.Default.GetByteCount(Message) + 1;
 
-                IP2 = User32.StructAlloc(CPSS);
+                CopyDataPointer = User32.StructAlloc(CopyData);
 
-                return User32.SendMessage(WindowHandle, (uint)WM.COPYDATA, WindowHandle, IP2) != IntPtr.Zero;
+                return User32.SendMessage(WindowHandle, (uint)WM.COPYDATA, WindowHandle, CopyDataPointer) != IntPtr.Zero;
             }
             finally
             {
-                User32.FreePtr(ref IP);
-                User32.FreePtr(ref IP2);
+                User32.FreePtr(ref MessagePointer);
+                User32.FreePtr(ref CopyDataPointer);
             }
         } 
         #endregion
