@@ -120,13 +120,13 @@ namespace Alvavex.Bellavex.Api
             HttpResponseMessage response = client.GetAsync(String.Format("links/{0}",shareId)).Result;
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                JSONNode cp = JSON.Parse(response.Content.ReadAsStringAsync().Result);
+                JSONNode linkJson = JSON.Parse(response.Content.ReadAsStringAsync().Result);
                 
-                foreach (JSONObject item in cp.AsObject["children"].AsArray)
+                foreach (JSONObject item in linkJson.AsObject["children"].AsArray)
                 {
-                    string ide = item["id"];
-                    ide = ide.Substring(0, ide.LastIndexOf('V'));
-                    ret.Add(new KeyValuePair<string, string>(item["name"], ide));
+                    string childId = item["id"];
+                    childId = childId.Substring(0, childId.LastIndexOf('V'));
+                    ret.Add(new KeyValuePair<string, string>(item["name"], childId));
                 }
             }
             else
@@ -145,16 +145,16 @@ namespace Alvavex.Bellavex.Api
             HttpResponseMessage response = client.GetAsync("links/" + shareID).Result;
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                JSONNode cp = JSON.Parse(response.Content.ReadAsStringAsync().Result);
+                JSONNode linkJson = JSON.Parse(response.Content.ReadAsStringAsync().Result);
 
-                foreach (JSONObject item in cp.AsObject["children"].AsArray)
+                foreach (JSONObject item in linkJson.AsObject["children"].AsArray)
                 {
                     if(item["permissions"] == null)
                     {
                         throw new Exception(this.getErrorMessage("BellavexFileNotFoundInServer"));
                     }
-                    string ide = item["id"];
-                    if(fileID == ide.Substring(0,ide.LastIndexOf('V')))
+                    string childId = item["id"];
+                    if(fileID == childId.Substring(0,childId.LastIndexOf('V')))
                     {
                         return item["name"];
                     }
@@ -338,7 +338,7 @@ namespace Alvavex.Bellavex.Api
                 retBellavexSHareContainer.MailSubject = dmi.Subject;
                 if (overrade)
                 {
-                    var haux = new HttpMethod("PATCH");
+                    var patchMethod = new HttpMethod("PATCH");
                     if (!string.IsNullOrEmpty(deposit.Title))
                     {
                         ShareUpdate patchShare = new ShareUpdate
@@ -347,7 +347,7 @@ namespace Alvavex.Bellavex.Api
                         };
                         // deposit.Source goes into the query string unescaped, so characters such
                         // as '&' or '#' change the URL.
-                        HttpRequestMessage reqs = new HttpRequestMessage(haux, $"api/shares/{shareId}?{sourceKey}={deposit.Source}")
+                        HttpRequestMessage reqs = new HttpRequestMessage(patchMethod, $"api/shares/{shareId}?{sourceKey}={deposit.Source}")
                         {
                             Content = new StringContent(patchShare.toJson().ToString(), Encoding.UTF8, "application/json")
                         };
@@ -363,7 +363,7 @@ namespace Alvavex.Bellavex.Api
                     // date depends on what ShareUpdate serialises when DeleteDate is unset.
                     if (deposit.ExpiredNever)
                     {
-                        req = new HttpRequestMessage(haux, $"api/shares/{shareId}?{sourceKey}={deposit.Source}")
+                        req = new HttpRequestMessage(patchMethod, $"api/shares/{shareId}?{sourceKey}={deposit.Source}")
                         {
                             Content = new StringContent(su.toJson().ToString(), Encoding.UTF8, "application/json")
                         };
@@ -373,7 +373,7 @@ namespace Alvavex.Bellavex.Api
                         // The expiry is sent as UTC, unlike the upload path which sends a relative
                         // duration.
                         su.DeleteDate = deposit.ExpiredDate.ToUniversalTime();
-                        req = new HttpRequestMessage(haux, $"api/shares/{shareId}?{sourceKey}={deposit.Source}")
+                        req = new HttpRequestMessage(patchMethod, $"api/shares/{shareId}?{sourceKey}={deposit.Source}")
                         {
                             Content = new StringContent(su.toJson().ToString(), Encoding.UTF8, "application/json")
                         };
