@@ -130,9 +130,9 @@ namespace Alvavex.UI.CommonStyle
             }
         }
 
-        private static void OnPasswordChanged(object a, RoutedEventArgs b)
+        private static void OnPasswordChanged(object sender, RoutedEventArgs e)
         {
-            if (a is PasswordBox PB)
+            if (sender is PasswordBox PB)
                 SetUtilsVisibility(PB, PB.SecurePassword.Length > 0 ? Visibility.Visible : Visibility.Hidden);
         }
 
