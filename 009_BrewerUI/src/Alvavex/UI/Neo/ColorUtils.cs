@@ -17,12 +17,12 @@ namespace Alvavex.UI.Neo
         /// </summary>
         public static Color GetColorFromRegDWord(Int32 DWord) => Color.FromArgb((byte)(DWord >> 24 & 255), (byte)(DWord & 255), (byte)(DWord >> 8 & 255), (byte)(DWord >> 16 & 255));
 
-        private static Color GetRGB(HSL hsv)
+        private static Color GetRGB(HSL hsl)
         {
             byte r, g, b;
-            var hue = hsv.h;
-            var saturation = hsv.s;
-            var light = hsv.l;
+            var hue = hsl.h;
+            var saturation = hsl.s;
+            var light = hsl.l;
             if (saturation == 0)
             {
                 r = (byte)Math.Round(light * 255);
