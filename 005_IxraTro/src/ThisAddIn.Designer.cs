@@ -1,5 +1,5 @@
 /*
- * The VSTO designer part of the Outlook add-in (written here: the first commit lacks it), in the
+ * The VSTO designer part of the Outlook add-in, in the
  * form the other add-ins of the suite use: the constructor the runtime calls, the add-in's task
  * panes, the lifecycle overrides (Initialize, InitializeDataBindings, FinishInitialization,
  * OnShutdown) and Globals.

@@ -1,5 +1,5 @@
 /*
- * The Outlook add-in's start (written here: the first commit holds only the pieces it runs). It
+ * The Outlook add-in's start. It
  * creates the suite's one ribbon, reads the settings through SettingsReaderQuick (the reader that
  * holds the Outlook option), and answers the ribbon's export pipeline: GetPDF turns the items
  * selected in the active explorer into PDFs through the engine, one mail at a time, with the

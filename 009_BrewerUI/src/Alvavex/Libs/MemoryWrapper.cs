@@ -1,6 +1,6 @@
 /*
  * A file read whole into pinned memory, for jobs that take their input as "#;address#size;"
- * (Thumbnail). Declared nowhere in the first commit.
+ * (Thumbnail).
  */
 using System;
 using System.IO;

@@ -1,6 +1,6 @@
 /*
  * Plain Win32 calls that WindowNeo makes: user32 window and monitor queries, WM_COPYDATA sending,
- * the shcore DPI query and the system window corner radius. Declared nowhere in the first commit.
+ * the shcore DPI query and the system window corner radius.
  */
 using System;
 using System.Runtime.InteropServices;

@@ -1,6 +1,5 @@
 /*
- * Kinds and display times of the toasts (CustomToast, CustomToastNeo). Declared nowhere in the
- * first commit.
+ * Kinds and display times of the toasts (CustomToast, CustomToastNeo).
  */
 namespace Alvavex.UI
 {

@@ -1,7 +1,6 @@
 /*
  * Password prompt for DialogOverlay.ShowPasswordInput, the masked twin of DialogOverlayInput: a
- * button press copies the password box and completes the shared TaskCompletionSource. Declared
- * nowhere in the first commit.
+ * button press copies the password box and completes the shared TaskCompletionSource.
  */
 using System;
 using System.Threading.Tasks;

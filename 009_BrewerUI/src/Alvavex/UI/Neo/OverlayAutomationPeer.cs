@@ -5,7 +5,7 @@ namespace Alvavex.UI.Neo
 {
     /// <summary>
     /// Presents an overlay (dialog or screen) to screen readers as a pane named after its control
-    /// type. Declared nowhere in the first commit.
+    /// type.
     /// </summary>
     public class OverlayAutomationPeer : UserControlAutomationPeer
     {

@@ -1,7 +1,7 @@
 /*
  * A full-window screen shown over a WindowNeo (the freeware feedback survey). The screen ends
  * itself with Skip, Finish or ErrorExit; ScreenOverlay.ShowScreen presents it, waits for that end
- * and removes it. Declared nowhere in the first commit.
+ * and removes it.
  */
 using System.Threading.Tasks;
 using System.Windows.Automation.Peers;

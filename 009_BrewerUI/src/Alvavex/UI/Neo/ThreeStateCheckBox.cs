@@ -4,7 +4,7 @@ namespace Alvavex.UI.Neo
 {
     /// <summary>
     /// A check box that also takes the undetermined (null) state, for settings that differ across
-    /// the selected items. Declared nowhere in the first commit; its XAML users only style it.
+    /// the selected items. Its XAML users only style it.
     /// </summary>
     public class ThreeStateCheckBox : CheckBox
     {
