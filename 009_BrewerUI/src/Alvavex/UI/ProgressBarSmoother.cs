@@ -18,11 +18,11 @@ namespace Alvavex.UI
         private static void Changing(System.Windows.DependencyObject d, System.Windows.DependencyPropertyChangedEventArgs e)
         {
             // Compose layers this animation onto any one still running instead of replacing it.
-            System.Windows.Media.Animation.DoubleAnimation a = new System.Windows.Media.Animation.DoubleAnimation(
+            System.Windows.Media.Animation.DoubleAnimation animation = new System.Windows.Media.Animation.DoubleAnimation(
                 (double)e.OldValue, (double)e.NewValue, new TimeSpan(0, 0, 0, 0, 600));
             ((d as System.Windows.Controls.ProgressBar))
                 .BeginAnimation(System.Windows.Controls.Primitives.RangeBase.ValueProperty,
-                    a, System.Windows.Media.Animation.HandoffBehavior.Compose);
+                    animation, System.Windows.Media.Animation.HandoffBehavior.Compose);
         }
 
         public static double GetSmoothValue(System.Windows.DependencyObject obj)
