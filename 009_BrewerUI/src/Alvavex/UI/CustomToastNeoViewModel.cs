@@ -151,6 +151,6 @@ namespace Alvavex.UI
         /// Setters pass the names explicitly, so the CallerMemberName default applies only to
         /// callers that omit the argument.
         /// </summary>
-        internal virtual void OnPropertyChanged([CallerMemberName] string propertyName = null) => this.PropertyChanged?.Invoke((object) this, new PropertyChangedEventArgs(propertyName));
+        internal virtual void OnPropertyChanged([CallerMemberName] string propertyName = null) => this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
     }
 }
