@@ -37,7 +37,7 @@ namespace Alvavex.UI.CommonStyle
             // give 10 % 3 = 1, so there are 3 + 1 = 4 intervals. The loop then draws 5 circles,
             // the last at ActualWidth − Radius.
             int tickCount = ticksum % TickFrequency == 0 ? (int)(ticksum / TickFrequency) : (int)(ticksum / TickFrequency) + 1;
-            double increment = ((double)(ActualWidth - (Radius * 2))) / tickCount;
+            double increment = (ActualWidth - (Radius * 2)) / tickCount;
             double tickY = ActualHeight / 2;
             double leftOffset = Radius;
 
