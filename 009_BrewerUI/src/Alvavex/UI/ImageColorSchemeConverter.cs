@@ -2,8 +2,7 @@
  * Loads an image named by the converter parameter and tints it with the colour scheme's colour:
  * "path|#AARRGGBB|..." (further parts are not used). The path is a resource key of the
  * application, or else a pack path of the application's resources. ImageConverter and
- * ImageColorManager (ReloadImages after a theme change) call it; it is missing from the first
- * commit.
+ * ImageColorManager (ReloadImages after a theme change) call it.
  */
 using System;
 using System.Globalization;
