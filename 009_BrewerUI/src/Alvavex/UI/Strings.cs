@@ -1,6 +1,6 @@
 /*
- * The caption texts that CustomThumbnailPreviewerNeo reads from Strings.Main.Localization; the
- * class is missing from the first commit. Plain English values, as the keys name them. Internal,
+ * The caption texts that CustomThumbnailPreviewerNeo reads from Strings.Main.Localization.
+ * Plain English values, as the keys name them. Internal,
  * so it never clashes with an application's own Strings class.
  */
 using System.Collections.Generic;

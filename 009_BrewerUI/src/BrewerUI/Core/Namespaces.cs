@@ -1,6 +1,6 @@
 /*
- * Namespaces that the first commit's files import with "using" but that hold none of the types
- * they use.
+ * Namespaces that BrewerUI's files import with "using" but that hold none of the types they
+ * use.
  */
 namespace XMPClearDriverNS { }
 namespace BrewerUI.AdvancedQueue { }
