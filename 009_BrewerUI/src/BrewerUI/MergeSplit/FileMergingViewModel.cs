@@ -129,13 +129,13 @@ namespace BrewerUI.MergeSplit
                 // An empty or whitespace result from SavePDFAs means nothing is merged or written.
                 if (!string.IsNullOrWhiteSpace(OutFile))
                 {
-                    string Passwords, Pages1, Rotations;
+                    string InputFilenames, PageRotations, FilePasswords;
                     // The mode picks DoMergePageWise or DoMergeFileWise; both fill the same three
                     // out strings that are passed on below.
                     if (ShowPagesToMerge)
-                        FileMerging.DoMergePageWise(Pages, out Passwords, out Pages1, out Rotations);
+                        FileMerging.DoMergePageWise(Pages, out InputFilenames, out PageRotations, out FilePasswords);
                     else
-                        FileMerging.DoMergeFileWise(Pages, out Passwords, out Pages1, out Rotations);
+                        FileMerging.DoMergeFileWise(Pages, out InputFilenames, out PageRotations, out FilePasswords);
 
                     // The path is lowercased before its extension is taken. When that extension
                     // differs from bat.BM(), the string is appended to the path as typed.
@@ -144,9 +144,9 @@ namespace BrewerUI.MergeSplit
 
                     // All four values are set before execute is called.
                     Connector.setProperty(bat.adS(), OutFile);
-                    Connector.setProperty(bat.ads(), Passwords);
-                    Connector.setProperty(bat.adT(), Pages1);
-                    Connector.setProperty(bat.adt(), Rotations);
+                    Connector.setProperty(bat.ads(), InputFilenames);
+                    Connector.setProperty(bat.adT(), PageRotations);
+                    Connector.setProperty(bat.adt(), FilePasswords);
 
                     // When execute returns false, the reason read back from the connector is
                     // placed between two fixed parts after the base message, but only if it is not
