@@ -348,14 +348,14 @@ namespace BrewerUI
         public System.Windows.Media.Color FontColor
         {
             get {
-                var sssss = (string)Model.GetProperty("PageNumberingFontColor");
+                var storedColor = (string)Model.GetProperty("PageNumberingFontColor");
                 // An empty or whitespace colour falls back to black.
-                if (string.IsNullOrWhiteSpace(sssss))
+                if (string.IsNullOrWhiteSpace(storedColor))
                     return System.Windows.Media.Colors.Black;
                 // ColorTranslator.FromHtml accepts hex such as "#FF0000" as well as named colours;
                 // its alpha, red, green and blue are copied into the WPF colour.
-                var rrr = System.Drawing.ColorTranslator.FromHtml(sssss);
-                return System.Windows.Media.Color.FromArgb(rrr.A, rrr.R, rrr.G, rrr.B);
+                var color = System.Drawing.ColorTranslator.FromHtml(storedColor);
+                return System.Windows.Media.Color.FromArgb(color.A, color.R, color.G, color.B);
             }
             set
             {
