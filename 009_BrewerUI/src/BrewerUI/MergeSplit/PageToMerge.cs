@@ -138,8 +138,8 @@ namespace BrewerUI.MergeSplit
             {
                 // The turn relative to the original orientation. For RotationOriginal 90 and
                 // Rotation 0, (0 - 90) % 360 is -90, which becomes 270.
-                int rotation2 = (this.Rotation - RotationOriginal) % 360;
-                return (rotation2 < 0) ? rotation2 + 360 : rotation2;
+                int rotation = (this.Rotation - RotationOriginal) % 360;
+                return (rotation < 0) ? rotation + 360 : rotation;
             }
         }
         public int RotationOriginal { get; set; } = 0;
