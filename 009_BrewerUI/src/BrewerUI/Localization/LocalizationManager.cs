@@ -363,9 +363,9 @@ namespace BrewerUI.Localization
       }
 
       // This one has to be done last because it could filter out some stuff and it is not advance enough to know how.
-      if (Context.DataContext is ViewModelBase VMBase1)
+      if (Context.DataContext is ViewModelBase ContextViewModel)
       {
-        VMBase1.OnPropertyChanged(Context.Name);
+        ContextViewModel.OnPropertyChanged(Context.Name);
       }
     }
 
