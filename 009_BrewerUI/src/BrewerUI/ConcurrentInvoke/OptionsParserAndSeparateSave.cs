@@ -689,10 +689,10 @@ namespace BrewerUI.ConcurrentInvoke
                 }
             }
 
-            string CoverFillin = null;
+            string EmbedFilenamesEnabled = null;
             foreach (var Kvp in Flat)
             {
-                if (Kvp.Key == ForwardEmbedFilenamesEnabledPath) { CoverFillin = Kvp.Value; break; }
+                if (Kvp.Key == ForwardEmbedFilenamesEnabledPath) { EmbedFilenamesEnabled = Kvp.Value; break; }
             }
 
             // Drops every indexed embedded key and the flag, then adds the kept entries and the
@@ -710,7 +710,7 @@ namespace BrewerUI.ConcurrentInvoke
 
             if (Matching.Count > 0)
             {
-                Flat.Add(new KeyValuePair<string, string>(ForwardEmbedFilenamesEnabledPath, CoverFillin ?? "true"));
+                Flat.Add(new KeyValuePair<string, string>(ForwardEmbedFilenamesEnabledPath, EmbedFilenamesEnabled ?? "true"));
             }
         }
 
