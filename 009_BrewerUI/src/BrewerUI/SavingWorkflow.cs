@@ -459,28 +459,28 @@ namespace BrewerUI
         {
             if (Keyboard.IsKeyDown(Key.LeftCtrl))
             {
-                var c1 = System.Windows.Application.Current.Resources["HighlightColor"];
-                var c2 = System.Windows.Application.Current.Resources["AccentBaseColor"];
-                var c3 = System.Windows.Application.Current.Resources["AccentColor"];
-                var c4 = System.Windows.Application.Current.Resources["AccentColor2"];
-                var c5 = System.Windows.Application.Current.Resources["AccentColor3"];
-                var c6 = System.Windows.Application.Current.Resources["AccentColor4"];
-                var c7 = System.Windows.Application.Current.Resources["AccentColor5"];
-                var c8 = System.Windows.Application.Current.Resources["HoverColor"];
+                var highlightColor = System.Windows.Application.Current.Resources["HighlightColor"];
+                var accentBaseColor = System.Windows.Application.Current.Resources["AccentBaseColor"];
+                var accentColor = System.Windows.Application.Current.Resources["AccentColor"];
+                var accentColor2 = System.Windows.Application.Current.Resources["AccentColor2"];
+                var accentColor3 = System.Windows.Application.Current.Resources["AccentColor3"];
+                var accentColor4 = System.Windows.Application.Current.Resources["AccentColor4"];
+                var accentColor5 = System.Windows.Application.Current.Resources["AccentColor5"];
+                var hoverColor = System.Windows.Application.Current.Resources["HoverColor"];
                 for (int i = 0; i < 20; i++)
                 {
                     await Task.Delay(50);
                     BrewerUi.setUIColor(Rainbow(i / 20f));
                 }
 
-                System.Windows.Application.Current.Resources["HighlightColor"] = c1;
-                System.Windows.Application.Current.Resources["AccentBaseColor"] = c2;
-                System.Windows.Application.Current.Resources["AccentColor"] = c3;
-                System.Windows.Application.Current.Resources["AccentColor2"] = c4;
-                System.Windows.Application.Current.Resources["AccentColor3"] = c5;
-                System.Windows.Application.Current.Resources["AccentColor4"] = c6;
-                System.Windows.Application.Current.Resources["AccentColor5"] = c7;
-                System.Windows.Application.Current.Resources["HoverColor"] = c8;
+                System.Windows.Application.Current.Resources["HighlightColor"] = highlightColor;
+                System.Windows.Application.Current.Resources["AccentBaseColor"] = accentBaseColor;
+                System.Windows.Application.Current.Resources["AccentColor"] = accentColor;
+                System.Windows.Application.Current.Resources["AccentColor2"] = accentColor2;
+                System.Windows.Application.Current.Resources["AccentColor3"] = accentColor3;
+                System.Windows.Application.Current.Resources["AccentColor4"] = accentColor4;
+                System.Windows.Application.Current.Resources["AccentColor5"] = accentColor5;
+                System.Windows.Application.Current.Resources["HoverColor"] = hoverColor;
                 ImageColorManager.Instance.ReloadImages();
             }
         }
