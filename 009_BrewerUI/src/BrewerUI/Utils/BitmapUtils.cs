@@ -6,51 +6,48 @@ namespace BrewerUI.Utils
     public class BitmapUtils
     {
         /// <summary>
-        /// Reads the struct fields in swapped roles: s is used as hue test, l as lightness-like
-        /// base, h as spread.
+        /// Expects the hue in sixths of the circle, as GetHSL gives it.
         /// </summary>
         public static Color GetRGB(HSL hsv)
         {
             byte red, green, blue;
-            double h = hsv.s;
-            double s = hsv.l;
-            double l = hsv.h;
+            double saturation = hsv.s;
+            double lightness = hsv.l;
+            double hue = hsv.h;
 
             // A zero in the field tested here yields a grey where all three channels are equal.
-            if (h == 0)
+            if (saturation == 0)
             {
-                red = green = blue = (byte)Math.Round(s * 255);
+                red = green = blue = (byte)Math.Round(lightness * 255);
             }
             else
             {
-                var num = l / 6;
+                var num = hue / 6;
 
                 double t2;
 
-                if (s < 0.5)
+                if (lightness < 0.5)
                 {
-                    t2 = s * (1 + h);
+                    t2 = lightness * (1 + saturation);
                 }
                 else
                 {
-                    t2 = (s + h) - (s * h);
+                    t2 = (lightness + saturation) - (lightness * saturation);
                 }
 
-                var t1 = (2 * s) - t2;
+                var t1 = (2 * lightness) - t2;
 
                 var g = num;
-                var b = num + (1.0 / 3.0);
-                var r = num - (1.0 / 3.0);
+                var r = num + (1.0 / 3.0);
+                var b = num - (1.0 / 3.0);
 
-                b = ColorCalc(b, t1, t2);
-                g = ColorCalc(g, t1, t2);
                 r = ColorCalc(r, t1, t2);
+                g = ColorCalc(g, t1, t2);
+                b = ColorCalc(b, t1, t2);
 
-                // Channel results are crossed over: the value computed from b becomes red and from
-                // r becomes blue.
-                red = (byte)Math.Round(b * 255);
+                red = (byte)Math.Round(r * 255);
                 green = (byte)Math.Round(g * 255);
-                blue = (byte)Math.Round(r * 255);
+                blue = (byte)Math.Round(b * 255);
             }
 
             return Color.FromRgb(red, green, blue);
