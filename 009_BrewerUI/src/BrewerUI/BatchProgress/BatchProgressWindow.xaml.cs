@@ -76,7 +76,7 @@ namespace BrewerUI.BatchProgress
             this.InitTaskBarQuery();
         }
 
-        private void ThemeChangedIcon(object a, EventArgs b)
+        private void ThemeChangedIcon(object sender, EventArgs e)
         {
             Dispatcher.Invoke(() => Icon = new Alvavex.UI.ImageColorSchemeConverter().Convert(null, null, R.ProductIcon, null) as ImageSource);
         }
