@@ -64,8 +64,7 @@ internal class LibraryInterface
     // The password comes back through a ref argument and is returned as the string result, while
     // the success flag travels back to native code through isSaved. An empty string is returned
     // when the call leaves it unchanged.
-    var boolResult = BrewerUi.GetBrewerUi().AskForSaveFileFormat(ref format, ref password);
-    isSaved = boolResult;
+    isSaved = BrewerUi.GetBrewerUi().AskForSaveFileFormat(ref format, ref password);
     return password;
   }
 
