@@ -76,8 +76,7 @@ namespace BrewerUI.MergeSplit
                 return GetMetafileBitmapSource(Page.Path, 150);
             }
             AlvavexPdfToolbox2 alvavexPdfToolbox = new AlvavexPdfToolbox2(Page.Path, Alvavex.Wrappers.PdfLicenseUtils.GetLicenseCompany(), Alvavex.Wrappers.PdfLicenseUtils.GetLicenseKey(), Page.HasPassword ? Page.Password : string.Empty, true);
-            BitmapSource Orig = alvavexPdfToolbox.RenderAsBitmapImage(Page.Page, 0, 0, 150);
-            return Orig;
+            return alvavexPdfToolbox.RenderAsBitmapImage(Page.Page, 0, 0, 150);
         }
 
         #endregion Methods
