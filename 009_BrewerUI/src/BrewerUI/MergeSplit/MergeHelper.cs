@@ -120,9 +120,9 @@ namespace BrewerUI.MergeSplit
                     }));
 
                     bool Started = false;
-                    // Unwrap makes T1 track the async body rather than just its start; the
+                    // Unwrap makes PreviewTask track the async body rather than just its start; the
                     // continuation releases the locker even on failure or cancellation.
-                    Task T1 = TaskFactory.StartNew(async () => 
+                    Task PreviewTask = TaskFactory.StartNew(async () => 
                       {
                           Started = true;
                           Interlocked.Increment(ref ActiveJobs);
@@ -141,7 +141,7 @@ namespace BrewerUI.MergeSplit
                           if (Started) Interlocked.Decrement(ref ActiveJobs);
                       });
 
-                    LiveProcesses.Add(T1);
+                    LiveProcesses.Add(PreviewTask);
                 }
             }
         }
