@@ -65,7 +65,7 @@ namespace BrewerUI.ConcurrentInvoke
 		{
 			// Any page added, removed or moved can change the output count, so both properties are
 			// raised on every collection change.
-			InvokesPages.CollectionChanged += (a, b) =>
+			InvokesPages.CollectionChanged += (sender, e) =>
 			{
 				PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(InvokesPages)));
 				PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(MoreThanOneOutputPossible)));

@@ -51,7 +51,7 @@ namespace BrewerUI.Encryption
             this.Files = new List<string>(Files.Split('|'));
 
             this.Icon = (ImageSource)new Alvavex.UI.ImageColorSchemeConverter().Convert(null, null, "brewerui2:Logo", null);
-            Theme.ThemeChanged += (a, b) => { Dispatcher.Invoke(() => 
+            Theme.ThemeChanged += (sender, e) => { Dispatcher.Invoke(() => 
             {
                 this.Icon = (ImageSource)new Alvavex.UI.ImageColorSchemeConverter().Convert(null, null, "brewerui2:Logo", null);
             }); };

@@ -72,7 +72,7 @@ namespace BrewerUI.MergeSplit
             // Declared before it is assigned so the lambda can refer to itself and remove its own
             // subscription.
             RoutedEventHandler FilesInjector = null;
-            FilesInjector = (a, b) =>
+            FilesInjector = (sender, e) =>
               {
                   // The builder creates the page entries; the undo manager lets additions be
                   // undone, and errors go to the toast.
@@ -130,7 +130,7 @@ namespace BrewerUI.MergeSplit
             VM.ShowPagesToMerge = ShowPages;
             // Replaces the merge handler, so MergeClick never runs in this mode.
             FileMergingMerge.Click -= MergeClick;
-            FileMergingMerge.Click += (a, b) =>
+            FileMergingMerge.Click += (sender, e) =>
             {
                 Accepted = true;
                 Close();
@@ -139,7 +139,7 @@ namespace BrewerUI.MergeSplit
             GenericExtensions.SetTextIcon(FileMergingMerge, FontAwesome5.SolidIcons.Check);
             // Closing without accepting restores the original view mode and undoes every recorded
             // edit, leaving the shared collection as it was.
-            Closing += (a, b) => { if (!Accepted) { VM.ShowPagesToMerge = ShowPages; VM.URManager.UndoAll(); } };
+            Closing += (sender, e) => { if (!Accepted) { VM.ShowPagesToMerge = ShowPages; VM.URManager.UndoAll(); } };
 
             VM.URManager.UnlockActionRecording();
 
