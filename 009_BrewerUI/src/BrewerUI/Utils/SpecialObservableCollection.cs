@@ -28,9 +28,9 @@ namespace BrewerUI.Utils
 
         public new void Add(T item)
         {
-            if ((object)item is ISpecialObjectSkipN)
+            if (item is ISpecialObjectSkipN)
             {
-                var N = ((ISpecialObjectSkipN)(object)item).N;
+                var N = ((ISpecialObjectSkipN)item).N;
 
                 if ((this.Count - N) < 0)
                 {
