@@ -165,7 +165,7 @@ namespace BrewerUI.Encryption
             BrewerUI.BatchProgress.BatchProgressWindow BatchProcessor = new BatchProgress.BatchProgressWindow(10);
             BatchProcessor.EarlyProcessing = false;
 
-            foreach (string v in this.MatchingDocuments)
+            foreach (string Document in this.MatchingDocuments)
             {
 
                 switch (Mode)
@@ -173,11 +173,11 @@ namespace BrewerUI.Encryption
                     case CryptChooseWindowMode.Encrypt:
                         // Passing true enables the skip button; each encrypt job also gets a fresh
                         // GUID string.
-                        FileEncrypt EncryptionWindow = new FileEncrypt(Connector, v, true);
+                        FileEncrypt EncryptionWindow = new FileEncrypt(Connector, Document, true);
                         EncryptionWindow.ShowDialog();
                         if (EncryptionWindow.Proceed)
                         {
-                            BatchProcessor.AddJob(new EncryptJobEntry(Connector, v, EncryptionWindow.Overwrite, EncryptionWindow.ResultFormat, EncryptionWindow.ResultPassword, Guid.NewGuid().ToString(), true, true, true, true, true, true, true));
+                            BatchProcessor.AddJob(new EncryptJobEntry(Connector, Document, EncryptionWindow.Overwrite, EncryptionWindow.ResultFormat, EncryptionWindow.ResultPassword, Guid.NewGuid().ToString(), true, true, true, true, true, true, true));
                         }
                         else if (!EncryptionWindow.Skip)
                         {
@@ -187,11 +187,11 @@ namespace BrewerUI.Encryption
                         }
                         break;
                     case CryptChooseWindowMode.Decrypt:
-                        FileDecrypt DecryptionWindow = new FileDecrypt(Connector, v, true);
+                        FileDecrypt DecryptionWindow = new FileDecrypt(Connector, Document, true);
                         DecryptionWindow.ShowDialog();
                         if (DecryptionWindow.Proceed)
                         {
-                            BatchProcessor.AddJob(new DecryptJobEntry(Connector, v, DecryptionWindow.Overwrite, DecryptionWindow.ResultFormat, DecryptionWindow.ResultPassword));
+                            BatchProcessor.AddJob(new DecryptJobEntry(Connector, Document, DecryptionWindow.Overwrite, DecryptionWindow.ResultFormat, DecryptionWindow.ResultPassword));
                         }
                         else if (!DecryptionWindow.Skip)
                         {
@@ -238,9 +238,9 @@ namespace BrewerUI.Encryption
                     {
                         return;
                     }
-                    foreach (string v in this.MatchingDocuments)
+                    foreach (string Document in this.MatchingDocuments)
                     {
-                        JobProcessor.AddJob(new EncryptJobEntry(Connector, v, EncryptionWindow.Overwrite, EncryptionWindow.ResultFormat, EncryptionWindow.ResultPassword, Guid.NewGuid().ToString(), true, true, true, true, true, true, true));
+                        JobProcessor.AddJob(new EncryptJobEntry(Connector, Document, EncryptionWindow.Overwrite, EncryptionWindow.ResultFormat, EncryptionWindow.ResultPassword, Guid.NewGuid().ToString(), true, true, true, true, true, true, true));
                     }
                     break;
                 case CryptChooseWindowMode.Decrypt:
@@ -250,9 +250,9 @@ namespace BrewerUI.Encryption
                     {
                         return;
                     }
-                    foreach (string v in this.MatchingDocuments)
+                    foreach (string Document in this.MatchingDocuments)
                     {
-                        JobProcessor.AddJob(new DecryptJobEntry(Connector, v, DecryptionWindow.Overwrite, DecryptionWindow.ResultFormat, DecryptionWindow.ResultPassword));
+                        JobProcessor.AddJob(new DecryptJobEntry(Connector, Document, DecryptionWindow.Overwrite, DecryptionWindow.ResultFormat, DecryptionWindow.ResultPassword));
                     }
                     break;
 
