@@ -37,11 +37,11 @@ namespace BrewerUI
         {
             // The library sits in the x64 driver folder; a 64-bit process loads the 64 variant.
             string binaryLocation = System.IO.Path.Combine(Environment.SystemDirectory, "spool", "drivers", "x64", "3");
-            string bibName = "AlvavexConverter" + (Environment.Is64BitProcess ? "64" : "") + ".dll";
-            dllHandle_ = LoadLibrary(System.IO.Path.Combine(binaryLocation, bibName));
+            string libraryName = "AlvavexConverter" + (Environment.Is64BitProcess ? "64" : "") + ".dll";
+            dllHandle_ = LoadLibrary(System.IO.Path.Combine(binaryLocation, libraryName));
             if (dllHandle_ == IntPtr.Zero)
             {
-                throw new DllNotFoundException(System.IO.Path.Combine(binaryLocation, bibName));
+                throw new DllNotFoundException(System.IO.Path.Combine(binaryLocation, libraryName));
             }
         }
 
