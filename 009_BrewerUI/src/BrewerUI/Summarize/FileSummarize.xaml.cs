@@ -339,11 +339,11 @@ public partial class FileSummarize : WindowNeo
         string CopyThis = StartFragment + html + EndFragment;
 
         string HeaderFormat = Strings.VersionInfo040EncodingUTF80StartHTMLEndHTMLStartFragmentEndFragment;
-        var FinalSize = Encoding.UTF8.GetByteCount(string.Format(HeaderFormat, 0, 0, 0, 0) + Strings.CrLf);
-        var StartHtml = FinalSize + Encoding.UTF8.GetByteCount(StartFragment);
-        var EndHtml   = StartHtml + Encoding.UTF8.GetByteCount(html);
-        var EndFrag   = FinalSize + Encoding.UTF8.GetByteCount(CopyThis);
-        return string.Format(HeaderFormat, FinalSize, EndFrag, StartHtml, EndHtml) + Strings.CrLf + CopyThis;
+        var HeaderSize = Encoding.UTF8.GetByteCount(string.Format(HeaderFormat, 0, 0, 0, 0) + Strings.CrLf);
+        var FragmentStart = HeaderSize + Encoding.UTF8.GetByteCount(StartFragment);
+        var FragmentEnd   = FragmentStart + Encoding.UTF8.GetByteCount(html);
+        var HtmlEnd   = HeaderSize + Encoding.UTF8.GetByteCount(CopyThis);
+        return string.Format(HeaderFormat, HeaderSize, HtmlEnd, FragmentStart, FragmentEnd) + Strings.CrLf + CopyThis;
     }
 
     private void CopyButton(object sender, RoutedEventArgs e)
