@@ -33,20 +33,20 @@ namespace BrewerUI.Compression
             get
             {
                 // The default level is 3; it is returned and stored only on a reset read.
-                var dValue = 3;
+                var level = 3;
                 if (Connector.getPropertyAsBool(new string[] { SettingKeys.Names.SliderResetKey() }))
                 {
                     // The flag is cleared before the level is stored, so the next read returns the
                     // stored level.
                     Connector.setProperty(SettingKeys.Names.SliderResetKey(), false);
-                    Connector.setProperty(SettingKeys.Names.SliderValueKey(), dValue);
+                    Connector.setProperty(SettingKeys.Names.SliderValueKey(), level);
                 }
                 else
                 {
-                    dValue = Connector.getPropertyAsNumber(new string[] { SettingKeys.Names.SliderValueKey() });
+                    level = Connector.getPropertyAsNumber(new string[] { SettingKeys.Names.SliderValueKey() });
                 }
 
-                return dValue;
+                return level;
             }
 
             set => Connector.setProperty(SettingKeys.Names.SliderValueKey(), value);
