@@ -90,39 +90,39 @@ namespace BrewerUI.EditorWindows
         /// </summary>
         private void MenuItemClick(Object sender, RoutedEventArgs e)
         {
-            RadioButton mi;
-            if ((mi = sender as RadioButton) == null)
+            RadioButton menuButton;
+            if ((menuButton = sender as RadioButton) == null)
                 return;
             // Avoids replacing the current page, which would discard its unsaved edits.
-            if (CurrentWindow == mi.Name)
+            if (CurrentWindow == menuButton.Name)
                 return;
-            CurrentWindow = mi.Name;
+            CurrentWindow = menuButton.Name;
 
-            if (mi.Name == "GlobalSettingsUpdate")
+            if (menuButton.Name == "GlobalSettingsUpdate")
             {
                 ViewModel.ContentWindow = new SettingsUpdate(model_);
             }
-            else if (mi.Name == "GlobalSettingsLanguage")
+            else if (menuButton.Name == "GlobalSettingsLanguage")
             {
                 ViewModel.ContentWindow = new SettingsLanguage(model_,callback_);
             }
-            else if (mi.Name == "GlobalSettingsLicense")
+            else if (menuButton.Name == "GlobalSettingsLicense")
             {
                 ViewModel.ContentWindow = new SettingsLicense(model_);
             }
-            else if (mi.Name == "GlobalSettingsStatistics")
+            else if (menuButton.Name == "GlobalSettingsStatistics")
             {
                 ViewModel.ContentWindow = new SettingsStatistics(model_);
             }
-            else if (mi.Name == "GlobalSettingsAbout")
+            else if (menuButton.Name == "GlobalSettingsAbout")
             {
                 ViewModel.ContentWindow = new SettingsAbout(model_);
             }
-            else if (mi.Name == "GlobalSettingsFeedback")
+            else if (menuButton.Name == "GlobalSettingsFeedback")
             {
                 ViewModel.ContentWindow = new SettingsFeedback(model_);
             }
-            else if (mi.Name == "GlobalSettingsExtensions")
+            else if (menuButton.Name == "GlobalSettingsExtensions")
             {
                 ViewModel.ContentWindow = new SettingsExtensions(model_);
             }
