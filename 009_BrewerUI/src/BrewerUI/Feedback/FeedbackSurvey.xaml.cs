@@ -173,10 +173,10 @@ namespace BrewerUI.Feedback
 
         private void FreewareFeedbackSurveyRateChecked(object sender, RoutedEventArgs e)
         {
-            var cb = sender as RadioButton;
+            var button = sender as RadioButton;
             // The rating is the last character of the radio button's name, so
             // FreewareFeedbackSurveyQuestionRate4 gives 4; a non-digit is ignored.
-            if (cb != null && Int32.TryParse(cb.Name.Substring(cb.Name.Length - 1), out int rate))
+            if (button != null && Int32.TryParse(button.Name.Substring(button.Name.Length - 1), out int rate))
             {
                 VM.SatisfactionRate = rate;
             }
