@@ -76,7 +76,7 @@ namespace EMFShared {
                 // Hopefully fixed with this :|
                 if (Record.Rectangle.Top >= rowHeader.Rectangle.Top - 1) {
                     // For example, with 4 entries a match at index 1 gives row 3.
-                    row = (int)rowHeaders - Headers.RowHeaders.IndexOf(rowHeader);
+                    row = rowHeaders - Headers.RowHeaders.IndexOf(rowHeader);
                     if (prevRowHeader == null) { break; } // Height calculation unneeded.
 
                     // A record with no height is stretched down to the Top of the next header
@@ -101,7 +101,7 @@ namespace EMFShared {
             // right of the record's start.
             foreach (EMFRecordMetadata colHeader in Headers.ColHeaders) {
                 if (Record.Rectangle.Left > (colHeader.Rectangle.Left)) {
-                    col = (int)colHeaders - Headers.ColHeaders.IndexOf(colHeader);
+                    col = colHeaders - Headers.ColHeaders.IndexOf(colHeader);
                     if (prevColHeader == null) { break; }  // Width calculation unneeded.
 
                     // A record with no width is stretched to the Left of the column header to its
@@ -118,7 +118,7 @@ namespace EMFShared {
                     // Left is within the record's Right is the rightmost column the record spans
                     // over.
                     if (Record.Rectangle.Right >= colHeader.Rectangle.Left) {
-                        endCol = (int)colHeaders - Headers.ColHeaders.IndexOf(colHeader);
+                        endCol = colHeaders - Headers.ColHeaders.IndexOf(colHeader);
                         endColumnFound = true;
                     }
                 }

@@ -618,7 +618,7 @@ namespace SharedExcel
                 }
                 catch (InvalidOperationException io)
                 {
-                    AddinRibbon.Utils.QuickLogger.LogError(string.Format("Error on comment: {0}, with message: {1}", (object)Comment.Reference, (object)io.Message));
+                    AddinRibbon.Utils.QuickLogger.LogError(string.Format("Error on comment: {0}, with message: {1}", Comment.Reference, io.Message));
                 }
 
             }

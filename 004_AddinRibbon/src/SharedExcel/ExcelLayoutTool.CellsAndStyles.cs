@@ -163,7 +163,7 @@ namespace SharedExcel
                         rest.Min = colIndex + 1;
                         cLX.InsertAfterSelf(rest);
                     }
-                    cLX.Max = (uint)(colIndex -1);
+                    cLX.Max = colIndex -1;
                     cLX.InsertAfterSelf(newColumn);
                 }
                 else

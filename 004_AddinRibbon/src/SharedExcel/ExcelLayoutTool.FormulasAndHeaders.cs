@@ -448,7 +448,7 @@ namespace SharedExcel
                     SkippedHeaderHelper.SkippedColumnHeaders.Add(relativeColNumber);
                     continue;
                 }
-                AddColumnHeader(row, (uint)currentColumnIndex, sharedStringTableIndex, styleIndex);
+                AddColumnHeader(row, currentColumnIndex, sharedStringTableIndex, styleIndex);
             }
         }
         private void AddColumnHeader(Row row, uint colIndex, UInt32Value sharedStringTableIndex, UInt32Value styleIndex)

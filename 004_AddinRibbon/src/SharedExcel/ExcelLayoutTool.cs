@@ -168,7 +168,7 @@ namespace SharedExcel
                         FixupTableParts(originalPart, tableParts);
                     }
 
-                    ((PageSetup)originalPart.Worksheet.GetFirstChild<PageSetup>()).Id = workbookPart.GetIdOfPart(originalPart);
+                    originalPart.Worksheet.GetFirstChild<PageSetup>().Id = workbookPart.GetIdOfPart(originalPart);
                     Sheet copiedSheet = sheet.CloneNode(true) as Sheet;
                     // Names are the source name plus the new sheet id, e.g. "Data" with ids 4 and
                     // 5 gives "Data4" and "Data5"; the index in sheetNames matches the index in
@@ -456,7 +456,7 @@ namespace SharedExcel
                     Scale = (UInt32Value)0U,
                     FitToWidth = (UInt32Value)0U,
                     FitToHeight = (UInt32Value)0U,
-                    PaperSize = (UInt32Value)(uint)biggestPaperSizeCode
+                    PaperSize = (UInt32Value)biggestPaperSizeCode
                 };  
                 // PageSetup must come right after PageMargins in the worksheet schema.
                 pageMargins.InsertAfterSelf(pageSetup);

@@ -34,8 +34,8 @@ namespace SydeRel
 		/// </summary>
 		public void SetProgress(Int32 CurrentStep, Int32 MaxStep)
 		{
-			this.ProgressBar.Maximum = (Double)MaxStep;
-			this.ProgressBar.Value = (Double)CurrentStep;
+			this.ProgressBar.Maximum = MaxStep;
+			this.ProgressBar.Value = CurrentStep;
 			this.ProgressBarStep.Visibility = Visibility.Visible;
 		}
 

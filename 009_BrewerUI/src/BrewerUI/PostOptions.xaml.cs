@@ -128,7 +128,7 @@ namespace BrewerUI
             UpdateButton.Visibility = Visibility.Hidden;
             ButtonSkip.Visibility = Visibility.Hidden;
 
-            await PostOptionUpdate.StartDownload((UserControl)this.viewModel_.OptionContent as PostOptionUpdate, this.connector_);
+            await PostOptionUpdate.StartDownload(this.viewModel_.OptionContent as PostOptionUpdate, this.connector_);
 
             if (!this.DownloadingUpdate)
                 return;

@@ -122,8 +122,8 @@ namespace AddinRibbon.Dialogs
                     && WindowsUtils.GetWindowRect(helper.Handle, out me))
                 {
                     // Center this window on the parent window, clamping the upper-left corner to the screen.
-                    int x = (int)Math.Max(0, parent.Left + ((parent.Width - me.Width) / 2));
-                    int y = (int)Math.Max(0, parent.Top + ((parent.Height - me.Height) / 2));
+                    int x = Math.Max(0, parent.Left + ((parent.Width - me.Width) / 2));
+                    int y = Math.Max(0, parent.Top + ((parent.Height - me.Height) / 2));
                     const WindowsUtils.SetWindowPosFlags flags = WindowsUtils.SetWindowPosFlags.SWP_NOACTIVATE |
                                                                  WindowsUtils.SetWindowPosFlags.SWP_NOCOPYBITS |
                                                                  WindowsUtils.SetWindowPosFlags.SWP_NOSIZE |

@@ -161,7 +161,7 @@ namespace BrewerUI.Utils
 							{
 								// The worker may not have written a complete object yet; keep
 								// polling until a non-blank PID is present.
-								if (((JSONNode)JSONNode.Parse(SReader.ReadToEnd()) is JSONObject Json) && !string.IsNullOrWhiteSpace(Json["PID"]))
+								if ((JSONNode.Parse(SReader.ReadToEnd()) is JSONObject Json) && !string.IsNullOrWhiteSpace(Json["PID"]))
 								{
 									Process.GetProcessById(Json["PID"].AsInt).Kill();
 									break;

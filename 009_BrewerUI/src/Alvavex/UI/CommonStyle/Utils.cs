@@ -334,7 +334,7 @@ namespace Alvavex.UI.CommonStyle
 
         public static object GetPreview(UIElement Element)
         {
-            return (object)Element.GetValue(PreviewProperty);
+            return Element.GetValue(PreviewProperty);
         }
 
         public static void SetPreviewIsUsed(UIElement Element, bool Value)
