@@ -141,8 +141,8 @@ namespace Microsoft.Office.Interop.Word
 			{
 				var Inline = Drawing.Inline;
 				var Anchor = Drawing.Anchor;
-				var DocProps = (DW.DocProperties)Inline?.DocProperties ?? Anchor?.GetFirstChild<DW.DocProperties>();
-				var Extent = (DW.Extent)Inline?.Extent ?? Anchor?.GetFirstChild<DW.Extent>();
+				var DocProps = Inline?.DocProperties ?? Anchor?.GetFirstChild<DW.DocProperties>();
+				var Extent = Inline?.Extent ?? Anchor?.GetFirstChild<DW.Extent>();
 				string Uri = Drawing.Descendants<DocumentFormat.OpenXml.Drawing.GraphicData>().FirstOrDefault()?.Uri?.Value ?? "";
 				bool Chart = Uri.EndsWith("/chart");
 				int Pos = D.ParaStart(Index) + Para.Text.Length;

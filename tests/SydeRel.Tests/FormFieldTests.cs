@@ -57,7 +57,7 @@ namespace SydeRel.Tests
                 host.Press("Ribbon_RadioButtonControl");
                 host.Press("Ribbon_SignatureControl");
 
-                JSONObject form = ((AddinRibbon.Interfaces.IFormFieldsHandler)host.AddIn).ExportFormFields(CheckBoxStyle.Check).Item1;
+                JSONObject form = host.AddIn.ExportFormFields(CheckBoxStyle.Check).Item1;
 
                 // Option buttons without a group name form a group each.
                 var radios = form["Kids"].Children.Where(k => (string)k["FT"] == "Btn").ToList();
