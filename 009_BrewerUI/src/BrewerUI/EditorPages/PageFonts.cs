@@ -37,12 +37,12 @@ namespace BrewerUI.EditorPages
             ObservableCollection<string> FontsTo = new ObservableCollection<string>(VM_.FontsToNotEmbed);
             ObservableCollection<string> FontsNotTo;
 
-            foreach (string q in VM_.FontsToEmbed)
+            foreach (string font in VM_.FontsToEmbed)
             {
-                FontsTo.Add(q);
+                FontsTo.Add(font);
             }
 
-            FontsTo = new(FontsTo.OrderBy(q => q).ToList());
+            FontsTo = new(FontsTo.OrderBy(font => font).ToList());
             FontsNotTo = new();
 
             VM_.setLists(FontsNotTo, FontsTo);
@@ -53,12 +53,12 @@ namespace BrewerUI.EditorPages
             ObservableCollection<string> FontsTo = new ObservableCollection<string>(VM_.FontsToEmbed);
             ObservableCollection<string> FontsNotTo;
 
-            foreach (string q in VM_.FontsToNotEmbed)
+            foreach (string font in VM_.FontsToNotEmbed)
             {
-                FontsTo.Add(q);
+                FontsTo.Add(font);
             }
 
-            FontsTo = new(FontsTo.OrderBy(q => q).ToList());
+            FontsTo = new(FontsTo.OrderBy(font => font).ToList());
             FontsNotTo = new();
 
             VM_.setLists(FontsTo, FontsNotTo);
@@ -72,12 +72,12 @@ namespace BrewerUI.EditorPages
             ObservableCollection<string> FontsTo = new(VM_.FontsToEmbed);
             ObservableCollection<string> FontsNotTo = new(VM_.FontsToNotEmbed);
 
-            foreach (string q in listViewFontsToEmbed.SelectedItems)
+            foreach (string font in listViewFontsToEmbed.SelectedItems)
             {
-                FontsTo.Remove(q);
-                FontsNotTo.Add(q);
+                FontsTo.Remove(font);
+                FontsNotTo.Add(font);
             }
-            FontsNotTo = new(FontsNotTo.OrderBy(q => q).ToList());
+            FontsNotTo = new(FontsNotTo.OrderBy(font => font).ToList());
             VM_.setLists(FontsTo, FontsNotTo);
         }
 
@@ -86,14 +86,14 @@ namespace BrewerUI.EditorPages
             ObservableCollection<string> FontsTo = new(VM_.FontsToEmbed);
             ObservableCollection<string> FontsNotTo = new(VM_.FontsToNotEmbed);
 
-            foreach (string q in listViewFontsNotToEmbed.SelectedItems)
+            foreach (string font in listViewFontsNotToEmbed.SelectedItems)
             {
-                FontsNotTo.Remove(q);
-                FontsTo.Add(q);
+                FontsNotTo.Remove(font);
+                FontsTo.Add(font);
 
             }
 
-            FontsTo = new(FontsTo.OrderBy(q => q).ToList());
+            FontsTo = new(FontsTo.OrderBy(font => font).ToList());
             VM_.setLists(FontsTo, FontsNotTo);
         }
 
