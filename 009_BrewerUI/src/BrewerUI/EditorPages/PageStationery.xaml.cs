@@ -84,9 +84,9 @@ namespace BrewerUI.EditorPages
             foreach (var FileName in files)
             {
                 bool exists = false;
-                foreach (var bla in VM.Stationeries)
+                foreach (var stationery in VM.Stationeries)
                 {
-                    if (bla.File == FileName)
+                    if (stationery.File == FileName)
                     {
                         exists = true;
                         break;
