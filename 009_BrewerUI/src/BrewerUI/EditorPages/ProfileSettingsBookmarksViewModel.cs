@@ -82,13 +82,13 @@ namespace BrewerUI.EditorPages
         private ObservableCollection<HeaderStyle> parseOutlineDescription(string formats, string styles)
         {
             Dictionary<string, int> availableStyle = new Dictionary<string, int>();
-            string[] rss = styles.Split(';');
+            string[] styleItems = styles.Split(';');
             // Items are read in pairs. A trailing unpaired item is ignored, a non-numeric level
             // throws, and a repeated name throws from Dictionary.Add.
-            for (int i = 0; i < rss.Length - 1; i += 2)
+            for (int i = 0; i < styleItems.Length - 1; i += 2)
             {
-                string style = rss[i].Trim();
-                int level = int.Parse(rss[i + 1]);
+                string style = styleItems[i].Trim();
+                int level = int.Parse(styleItems[i + 1]);
                 availableStyle.Add(style, level);
             }
             ObservableCollection<HeaderStyle> results = new ObservableCollection<HeaderStyle>();
