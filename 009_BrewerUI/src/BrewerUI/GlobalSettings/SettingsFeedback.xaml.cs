@@ -58,9 +58,9 @@ namespace BrewerUI.GlobalSettings
                     {
                         // A configured domain in the settings model wins; only when it is blank
                         // does the address come from URLProxyUtils.
-                        string data = (string)Model.GetPropertyFullPath("ALVAVEXConnectorDefaultFeedbackDomain");
-                        if (String.IsNullOrWhiteSpace(data))
-								data = URLProxyUtils.GetRedirectedAddress("s5mzsetzhm.pha", "9514trwzzZ.1>");
+                        string feedbackAddress = (string)Model.GetPropertyFullPath("ALVAVEXConnectorDefaultFeedbackDomain");
+                        if (String.IsNullOrWhiteSpace(feedbackAddress))
+								feedbackAddress = URLProxyUtils.GetRedirectedAddress("s5mzsetzhm.pha", "9514trwzzZ.1>");
 
                         // Each non-empty field is appended as a labelled block; with only the
                         // first box holding slow, the result is two line breaks, then
@@ -87,8 +87,8 @@ namespace BrewerUI.GlobalSettings
                                 { "platform", Model.GetProductNameAndVersion() },
 										  { "computer", Dns.GetHostName() },
                             };
-                            Encoding u = Encoding.UTF8;
-                            u.GetString(await client.UploadValuesTaskAsync(data, info));
+                            Encoding utf8 = Encoding.UTF8;
+                            utf8.GetString(await client.UploadValuesTaskAsync(feedbackAddress, info));
                         }
 
                         // Fields are cleared only after the upload returns without an exception;
@@ -124,8 +124,8 @@ namespace BrewerUI.GlobalSettings
         private void UpdateSendButton()
         {
 			   // IsChecked is nullable; an indeterminate state counts as unchecked.
-			   Boolean b = SettingsFeedbackPrivacyPolicyCheckbox.IsChecked.GetValueOrDefault();
-				SettingsFeedbackSend.IsEnabled = b && !EmptyFields;
+			   Boolean privacyAccepted = SettingsFeedbackPrivacyPolicyCheckbox.IsChecked.GetValueOrDefault();
+				SettingsFeedbackSend.IsEnabled = privacyAccepted && !EmptyFields;
 		  }
 
         private void FeedbackTextChanged(object sender, TextChangedEventArgs e)
