@@ -64,9 +64,9 @@ namespace BrewerUI.GlobalSettings
             if (WindowHelper != null)
                 return;
 
-            VersionDetails w = new VersionDetails(model_);
-            w.Owner = System.Windows.Window.GetWindow(this);
-            WindowHelper = new ShowAndWaitHelper(w, System.Windows.Window.GetWindow(this));
+            VersionDetails detailsWindow = new VersionDetails(model_);
+            detailsWindow.Owner = System.Windows.Window.GetWindow(this);
+            WindowHelper = new ShowAndWaitHelper(detailsWindow, System.Windows.Window.GetWindow(this));
             WindowHelper.ShowAndWait();
             WindowHelper = null;
         }
