@@ -128,19 +128,19 @@ namespace BrewerUI.ProfileEditor
             var VM = DataContext as ProfileEditorViewModel;
 
             // Formato actual
-            string f = EnumUtils.GetEnumDescription(currentFormatSelection);
+            string formatDescription = EnumUtils.GetEnumDescription(currentFormatSelection);
             // Subformato al que se pretende acceder
-            string nsf = EnumUtils.GetEnumDescription(currentSubFormatSelection);
+            string subFormatDescription = EnumUtils.GetEnumDescription(currentSubFormatSelection);
 
             // When the format and subformat descriptions match, the name appears only once.
-            if (!f.Equals(nsf))
+            if (!formatDescription.Equals(subFormatDescription))
             {
-                f += bat.cs() + EnumUtils.GetEnumDescription(currentSubFormatSelection); // Nombre del subformato
+                formatDescription += bat.cs() + EnumUtils.GetEnumDescription(currentSubFormatSelection); // Nombre del subformato
             }
 
             // The format part, the localized text and the conflicted names are joined with
             // bat.at() separators.
-            var question = f + bat.at() + PublicVoidProxyElements.Peek(bat.kr()) + bat.at() + VM.GetNamesFromConflictedCards();
+            var question = formatDescription + bat.at() + PublicVoidProxyElements.Peek(bat.kr()) + bat.at() + VM.GetNamesFromConflictedCards();
 
             return (await DialogOverlay.ShowMessage(ParentWindow, PublicVoidProxyElements.Peek(bat.hn()), question, PublicVoidProxyElements.Peek(bat.Ke()), PublicVoidProxyElements.Peek(bat.Kj()), null, DialogOverlayImage.Information) == DialogOverlayResult.Button1);
         }
