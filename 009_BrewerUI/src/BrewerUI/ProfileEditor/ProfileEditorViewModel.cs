@@ -811,8 +811,7 @@ namespace BrewerUI.ProfileEditor
                     Workflows.Add(new RemovableSetting(Prog, RemoveWCard, NavHelper));
                 }
             }
-            var t = new SettingAvailableCard(WorkflowCmd, NavHelper);
-            AvailableWorkflows.Add(t);
+            AvailableWorkflows.Add(new SettingAvailableCard(WorkflowCmd, NavHelper));
             // Other Workflows
             if (Manager.Connector.getPropertyAsBool(new string[] { ala.bat.bL() }))
             {
