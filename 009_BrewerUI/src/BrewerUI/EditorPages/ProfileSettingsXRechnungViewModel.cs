@@ -58,7 +58,7 @@ namespace BrewerUI.EditorPages
                     Model.SetProperty(ProfileSettings.FORMAT_INVOICE, InvoiceType.xrechnung);
                     // Switching into XRechnung always stores version 6, which the version string
                     // below shows as "2.0.1".
-                    Model.SetProperty(ProfileSettings.XRECHNUNG_VERSION, (int)6);
+                    Model.SetProperty(ProfileSettings.XRECHNUNG_VERSION, 6);
                     // The document name is adapted after the format changes, so it sees the new
                     // invoice type.
                     Utils.DocumentUtils.AdaptDocumentName(Model);

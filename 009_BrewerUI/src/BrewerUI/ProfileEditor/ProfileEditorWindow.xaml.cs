@@ -149,7 +149,7 @@ namespace BrewerUI.ProfileEditor
         {
             // Concatenates the product name property, the localized connector string and the
             // content of WindowTitleHandler.
-            Title = ProfileManager.Connector.getProperty(M.ProductoEntity.NombreProducto) + LocalizationProvider.Provider.Format_Connector + WindowTitleHandler.Content as string;
+            Title = ProfileManager.Connector.getProperty(M.ProductoEntity.NombreProducto) + LocalizationProvider.Provider.Format_Connector + WindowTitleHandler.Content;
         }
 
         private async void EditorLoaded(object sender, System.Windows.RoutedEventArgs e)

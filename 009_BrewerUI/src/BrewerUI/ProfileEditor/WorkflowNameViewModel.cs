@@ -38,7 +38,7 @@ namespace BrewerUI.ProfileEditor {
             // With ForcePDF on, an ExtBrewer ending becomes ExtPdf. Otherwise an ExtOther or
             // ExtPdf ending becomes ExtBrewer, and the first match ends the constructor, so at
             // most one rewrite happens.
-            if (((Boolean)Model.GetProperty(Settings.Default.ForcePDF).asBool())) {
+            if (Model.GetProperty(Settings.Default.ForcePDF).asBool()) {
                 if (fileName.EndsWith(Settings.Default.ExtBrewer)) {
                     this.FileName = this.FileName.Substring(0, this.FileName.Length - Settings.Default.ExtBrewer.Length) + Settings.Default.ExtPdf;
                 }
@@ -115,7 +115,7 @@ namespace BrewerUI.ProfileEditor {
         /// </summary>
         public String Extension {
             get {
-                return ((Boolean)Model.GetProperty(Settings.Default.ForcePDF).asBool()) ? Settings.Default.ExtPdf : Settings.Default.ExtBrewer;
+                return Model.GetProperty(Settings.Default.ForcePDF).asBool() ? Settings.Default.ExtPdf : Settings.Default.ExtBrewer;
             }
         }
 
