@@ -91,10 +91,7 @@ namespace SharedExcel
             // returned index is 5.
             CellFormats.AppendChild(CellFormat);
             CellFormats.Count += 1;
-            uint index = CellFormats.Count - 1;
-
-
-            return index;
+            return CellFormats.Count - 1;
         }
 
         private HorizontalAlignmentValues GetCellContentAligment(Stylesheet StyleSheet, Cell Cell)

@@ -254,9 +254,7 @@ namespace ValbeVio
 		{
 			if (ExcelLayoutCache.TryGetValue(Application.ActiveWindow.Hwnd, out ExcelLayoutInfo XLI))
 			{
-				string Result = ExcelComments.CommentsInfo(XLI);
-
-				return Result;
+				return ExcelComments.CommentsInfo(XLI);
 			}
 
 			return Localization.ExceptionOccured;

@@ -15,8 +15,7 @@ namespace BrewerUI.EditorPages
         public static int toInt(Color c)
         {
             // Example: R=1, G=2, B=3 gives 3*65536 + 2*256 + 1 = 197121.
-            int result = c.B * 65536 + c.G * 256 + c.R;
-            return result;
+            return c.B * 65536 + c.G * 256 + c.R;
         }
         /// <summary>
         /// Null or empty input gives black. Text that is not a number throws from int.Parse.

@@ -85,8 +85,7 @@ namespace BrewerUI.EditorPages
 
         private string GetLocalizedDescription()
         {
-            string Description = I.String;
-            return Description;
+            return I.String;
         }
 
         public override string LocalizedTitle { get { return (string)PublicVoidProxyElements.Peek(Constants.PostProcessingTitle2); } }

@@ -208,9 +208,7 @@ namespace BrewerUI.Utils
 
             // Returns the distance of the luminance ratio from 1, so identical colours give 0 and
             // the result depends on argument order.
-            var Cr = Math.Abs(1 - ((L + 0.05) / (L2 + 0.05)));
-
-            return Cr;
+            return Math.Abs(1 - ((L + 0.05) / (L2 + 0.05)));
         }
     }
 }
