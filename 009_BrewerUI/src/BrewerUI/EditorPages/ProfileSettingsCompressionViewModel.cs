@@ -278,12 +278,12 @@ namespace BrewerUI.EditorPages {
         /// a value of any other enum type.
         /// </summary>
         public bool Handles(Enum format) {
-            if (format is ProfileEditor.FormatInvoice T) {
-                switch (T) {
+            if (format is ProfileEditor.FormatInvoice invoiceFormat) {
+                switch (invoiceFormat) {
                     case ProfileEditor.FormatInvoice.PDF:
                     case ProfileEditor.FormatInvoice.PNG:
                     case ProfileEditor.FormatInvoice.JPEG:
-                        UnhandledFormat = EnumUtils.GetEnumDescription(T);
+                        UnhandledFormat = EnumUtils.GetEnumDescription(invoiceFormat);
                         IsEnabled = false;
                         return false;
                 }
