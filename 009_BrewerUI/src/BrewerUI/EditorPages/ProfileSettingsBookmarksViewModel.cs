@@ -49,7 +49,7 @@ namespace BrewerUI.EditorPages
             // Sorting applies only to the view; Headers keeps insertion order, and saveOutlines
             // writes headings in that order.
             HeadersViewSource.SortDescriptions.Add(new SortDescription("Level", ListSortDirection.Ascending));
-            Theme.ThemeChanged += (a, b) => OnPropertyChanged("BestContrastedColor");
+            Theme.ThemeChanged += (sender, e) => OnPropertyChanged("BestContrastedColor");
         }
 
         public Setting Setting => new Setting(

@@ -42,7 +42,7 @@ namespace BrewerUI.EditorPages
             // the view first binds to them.
             RecalcThichnessAndDash();
             // Subscribe theme updates
-            Theme.ThemeChanged += (object a, System.ComponentModel.PropertyChangedEventArgs b) => { OnPropertyChanged(nameof(Background)); };
+            Theme.ThemeChanged += (object sender, System.ComponentModel.PropertyChangedEventArgs e) => { OnPropertyChanged(nameof(Background)); };
         }
 
 

@@ -66,7 +66,7 @@ namespace BrewerUI.ProfileEditor
             this.Icon = new ImageColorSchemeConverter().Convert(null, null, StaticResources.Button_Image_Profile, null) as System.Windows.Media.ImageSource;
             // Dispatcher.Invoke runs the icon rebuild on this window's thread, whichever thread
             // raises ThemeChanged.
-            Theme.ThemeChanged += (a, b) =>
+            Theme.ThemeChanged += (sender, e) =>
             {
                 Dispatcher.Invoke(() =>
                 {

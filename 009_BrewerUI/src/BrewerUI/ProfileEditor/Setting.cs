@@ -77,7 +77,7 @@ namespace BrewerUI.ProfileEditor
             }
         }
 
-        private void OnThemeChanged(object a, object b)
+        private void OnThemeChanged(object sender, object e)
         {
             PropertyChangedHandlers?.Invoke(this, new PropertyChangedEventArgs(Proxy.W));
         }
