@@ -70,11 +70,11 @@ namespace BrewerUI.EditorPages
             String[] fontMixList = Model.GetProperty("SelectedFonts").asString().Split(';');
             //saves all installed fonts on system to installedFonts
             using (InstalledFontCollection ifc = new InstalledFontCollection())
-            foreach (var v in ifc.Families)
+            foreach (var family in ifc.Families)
             {
-                if (!String.IsNullOrWhiteSpace(v.Name))
+                if (!String.IsNullOrWhiteSpace(family.Name))
                 {
-                    allInstalledFonts_.Add(v.Name);
+                    allInstalledFonts_.Add(family.Name);
                 }
             }
             //decides which fonts get saved in embedded list and which get saved into the non embedded list
