@@ -10,8 +10,7 @@ using System.Collections;
 namespace BrewerUI.ProfileEditor {
     public class AvailableWorkflowsSorter : IComparer {
         public int Compare(object x, object y) {
-            var labelX = x;
-            if (labelX is Setting labelY) {
+            if (x is Setting labelY) {
                 if (y is Setting labelZ) {
                     if (labelY.TitleKey == @"TopWorkflowKey1") {
                         if (labelZ.TitleKey != @"TopWorkflowKey2" && labelZ.TitleKey != @"TopWorkflowKey1") {
