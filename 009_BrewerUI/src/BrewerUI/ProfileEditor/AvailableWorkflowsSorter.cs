@@ -10,31 +10,31 @@ using System.Collections;
 namespace BrewerUI.ProfileEditor {
     public class AvailableWorkflowsSorter : IComparer {
         public int Compare(object x, object y) {
-            if (x is Setting labelY) {
-                if (y is Setting labelZ) {
-                    if (labelY.TitleKey == @"TopWorkflowKey1") {
-                        if (labelZ.TitleKey != @"TopWorkflowKey2" && labelZ.TitleKey != @"TopWorkflowKey1") {
+            if (x is Setting settingX) {
+                if (y is Setting settingY) {
+                    if (settingX.TitleKey == @"TopWorkflowKey1") {
+                        if (settingY.TitleKey != @"TopWorkflowKey2" && settingY.TitleKey != @"TopWorkflowKey1") {
                             return -1;
                         }
                         else {
-                            return string.Compare(labelY.LocalizedTitle, labelZ.LocalizedTitle);
+                            return string.Compare(settingX.LocalizedTitle, settingY.LocalizedTitle);
                         }
                     }
 
-                    if (labelY.TitleKey == @"TopWorkflowKey2") {
-                        if (labelZ.TitleKey != @"TopWorkflowKey1" && labelZ.TitleKey != @"TopWorkflowKey2") {
+                    if (settingX.TitleKey == @"TopWorkflowKey2") {
+                        if (settingY.TitleKey != @"TopWorkflowKey1" && settingY.TitleKey != @"TopWorkflowKey2") {
                             return -1;
                         }
                         else {
-                            return string.Compare(labelY.LocalizedTitle, labelZ.LocalizedTitle);
+                            return string.Compare(settingX.LocalizedTitle, settingY.LocalizedTitle);
                         }
                     }
 
-                    if (labelZ.TitleKey == @"TopWorkflowKey2" || labelZ.TitleKey == @"TopWorkflowKey1") {
+                    if (settingY.TitleKey == @"TopWorkflowKey2" || settingY.TitleKey == @"TopWorkflowKey1") {
                         return +1;
                     }
 
-                    return string.Compare(labelY.LocalizedTitle, labelZ.LocalizedTitle);
+                    return string.Compare(settingX.LocalizedTitle, settingY.LocalizedTitle);
                 }
             }
 
