@@ -437,9 +437,9 @@ namespace BrewerUI.EditorPages
             {
                 string AlreadyCMYKtoInform =
                     Model.GetProperty(Constants.ActiveForCMYKProfilesProperty).asString();
-                foreach (object is_cmyk in e.NewItems)
+                foreach (object newProfile in e.NewItems)
                 {
-                    AlreadyCMYKtoInform += Constants.profileSeparator + (is_cmyk as ICCProfile).Path;
+                    AlreadyCMYKtoInform += Constants.profileSeparator + (newProfile as ICCProfile).Path;
                 }
                 AlreadyCMYKtoInform = AlreadyCMYKtoInform.TrimStart(';');
                 Model.SetProperty(Constants.ActiveForCMYKProfilesProperty, AlreadyCMYKtoInform);
@@ -453,9 +453,9 @@ namespace BrewerUI.EditorPages
                 string AlreadyRGBtoInform =
                     Model.GetProperty(Constants.ActiveForRGBProfilesProperty).asString();
                 
-                foreach (object is_rgb in e.NewItems)
+                foreach (object newProfile in e.NewItems)
                 {
-                    AlreadyRGBtoInform += Constants.profileSeparator + (is_rgb as ICCProfile).Path;
+                    AlreadyRGBtoInform += Constants.profileSeparator + (newProfile as ICCProfile).Path;
                 }
                 AlreadyRGBtoInform = AlreadyRGBtoInform.TrimStart(';');
                 
