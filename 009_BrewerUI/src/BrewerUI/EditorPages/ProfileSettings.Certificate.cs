@@ -220,15 +220,15 @@ namespace BrewerUI.EditorPages
             {
                 // An empty stored ID selects and saves the first server, so the list must hold at
                 // least one entry or indexing throws.
-                string AString = Model.GetProperty("tss_default_id").asString();
-                if (String.IsNullOrWhiteSpace(AString))
+                string storedId = Model.GetProperty("tss_default_id").asString();
+                if (String.IsNullOrWhiteSpace(storedId))
                 {
                     Model.SetProperty<TimeStampServer>("tss_default_id", TimeStampServers[0]);
                     return TimeStampServers[0];
                 }
                 foreach (TimeStampServer server in TimeStampServers)
                 {
-                    if (server.ID == AString)
+                    if (server.ID == storedId)
                     {
                         return server;
                     }
