@@ -24,9 +24,9 @@ namespace BrewerUI.ProfileEditor {
                     // step at index 1, 4 - 2 = 2, so NavigateBack(2) runs; the last step gives 0
                     // and nothing happens. A step not in the list has index -1, which gives
                     // items.Count.
-                    var substract = items.Count - (items.IndexOf(this) + 1);
-                    if (substract != 0) {
-                        NavigateBack(substract);
+                    var stepsBack = items.Count - (items.IndexOf(this) + 1);
+                    if (stepsBack != 0) {
+                        NavigateBack(stepsBack);
                     }
                 }
             });
