@@ -236,12 +236,12 @@ namespace BrewerUI.EditorPages
             get
             {
                 int index = 1;
-                var currents = new HashSet<int>();
+                var usedLevels = new HashSet<int>();
                 foreach (HeaderStyle h in Headers)
                 {
-                    currents.Add(h.Level);
+                    usedLevels.Add(h.Level);
                 }
-                while (currents.Contains(index))
+                while (usedLevels.Contains(index))
                 {
                     ++index;
                 }
