@@ -125,7 +125,7 @@ namespace BrewerUI.EditorPages
             foreach (string ID in this.Model.Connector.getSubkeys("dts_defined_stamps"))
             {
                 var item = new Stamp();
-                System.Drawing.FontFamily globlFamily = null;
+                System.Drawing.FontFamily fontFamily = null;
                 System.Windows.Media.Color color = System.Windows.Media.Colors.Black;
                 // A bad font family or colour string is ignored for that stamp, which then keeps
                 // black and the family read below.
@@ -134,7 +134,7 @@ namespace BrewerUI.EditorPages
                     string family = this.Model.Connector.getProperty("dts_defined_stamps", ID, "p");
                     if( !String.IsNullOrWhiteSpace(family) )
                     {
-                        globlFamily = new System.Drawing.FontFamily(family);
+                        fontFamily = new System.Drawing.FontFamily(family);
                     }
                     var cRaw = System.Drawing.ColorTranslator.FromHtml(this.Model.Connector.getProperty("dts_defined_stamps", ID, "j"));
                     color = System.Windows.Media.Color.FromArgb(cRaw.A, cRaw.R, cRaw.G, cRaw.B);
@@ -158,9 +158,9 @@ namespace BrewerUI.EditorPages
                 item.Font.Style = (BrewerUI.Utils.FontStyle)this.Model.Connector.getPropertyAsNumber("dts_defined_stamps", ID, "y");
                 item.Font.Size = this.Model.Connector.getPropertyAsNumber("dts_defined_stamps", ID, "s");
                 item.Font.Color = color;
-                if ( globlFamily != null )
+                if ( fontFamily != null )
                 {
-                    item.Font.Family = globlFamily;
+                    item.Font.Family = fontFamily;
                 }
                 item.EndUpdate();
 
