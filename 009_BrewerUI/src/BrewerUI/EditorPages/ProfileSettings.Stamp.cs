@@ -136,8 +136,8 @@ namespace BrewerUI.EditorPages
                     {
                         fontFamily = new System.Drawing.FontFamily(family);
                     }
-                    var cRaw = System.Drawing.ColorTranslator.FromHtml(this.Model.Connector.getProperty("dts_defined_stamps", ID, "j"));
-                    color = System.Windows.Media.Color.FromArgb(cRaw.A, cRaw.R, cRaw.G, cRaw.B);
+                    var storedColor = System.Drawing.ColorTranslator.FromHtml(this.Model.Connector.getProperty("dts_defined_stamps", ID, "j"));
+                    color = System.Windows.Media.Color.FromArgb(storedColor.A, storedColor.R, storedColor.G, storedColor.B);
                 }
                 catch(Exception)
                 {
