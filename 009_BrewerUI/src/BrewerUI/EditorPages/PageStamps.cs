@@ -342,7 +342,7 @@ namespace BrewerUI.EditorPages
         public StampEditorViewModel(Stamp Stamp) : base()
         {
             this.Stamp = Stamp;
-            Stamp.PropertyChanged += (a, b) =>
+            Stamp.PropertyChanged += (sender, e) =>
             {
                 NotifyAllPropertiesHaveChanged();
             };

@@ -25,7 +25,7 @@ namespace BrewerUI.ProfileEditor
 
             // A null property name tells bindings that every property changed, so IsEnabled and
             // the tooltip re-read from the card.
-            Card.PropertyChanged += (a, b) => RaiseChanged(this, new PropertyChangedEventArgs(null));
+            Card.PropertyChanged += (sender, e) => RaiseChanged(this, new PropertyChangedEventArgs(null));
 
             DoSomethingCmd = new RelayCommand(DoSomething);
         }
