@@ -27,14 +27,14 @@ namespace BrewerUI.ProfileEditor
             // the tooltip re-read from the card.
             Card.PropertyChanged += (sender, e) => RaiseChanged(this, new PropertyChangedEventArgs(null));
 
-            DoSomethingCmd = new RelayCommand(DoSomething);
+            DoSomethingCmd = new RelayCommand(OpenCardView);
         }
 
         public ICommand DoSomethingCmd { get; }
         public string UnhandledFormatTooltip => Card.CurrentUnhandledFormat;
         public bool IsEnabled => Card.IsEnabled;
 
-        private void DoSomething(object Parameter)
+        private void OpenCardView(object Parameter)
         {
             Card.IsActive = true;
             Navigator.GoTo.Invoke(Card?.View, null, null);
