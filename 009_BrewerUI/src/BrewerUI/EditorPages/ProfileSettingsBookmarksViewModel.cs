@@ -214,7 +214,7 @@ namespace BrewerUI.EditorPages
                             // name before display.
                             name = name.Replace("{$sample}", LocalizedName.Content);
                             HeaderStyle item = new HeaderStyle(font, name, level, active, this);
-                            item.OnChange += H_OnChange;
+                            item.OnChange += HeaderStyleChanged;
                             results.Add(item);
                         }
                     }
@@ -222,7 +222,7 @@ namespace BrewerUI.EditorPages
             }
         }
 
-        private void H_OnChange(object source)
+        private void HeaderStyleChanged(object source)
         {
             saveOutlines();
         }
@@ -412,7 +412,7 @@ namespace BrewerUI.EditorPages
             } while (existsName);
             // A new heading takes the lowest unused level and starts out active.
             HeaderStyle newStyle = new HeaderStyle(new FontModel(), newTargetName, NextLevelAvailable, true, this);
-            newStyle.OnChange += H_OnChange;
+            newStyle.OnChange += HeaderStyleChanged;
             Headers.Add(newStyle);
         }
 
