@@ -193,13 +193,13 @@ namespace BrewerUI.EditorPages
         {
             // The lazy match stops at the first comma, so a CN that is the last component of the
             // name, with no comma after it, is not matched and the old value is kept.
-            Regex e = new Regex( "CN=(.+?),");
+            Regex commonNameRegex = new Regex( "CN=(.+?),");
 
-            Match match = e.Match(cert.Issuer);
+            Match match = commonNameRegex.Match(cert.Issuer);
             if( match.Success)
                 CertificateIssuer = match.Groups[1].Value;
 
-            match = e.Match(cert.Subject);
+            match = commonNameRegex.Match(cert.Subject);
             if (match.Success)
                 CertificateSubject = match.Groups[1].Value;
 
