@@ -262,10 +262,10 @@ namespace BrewerUI.EditorPages
             get
             {
                 // An empty or unknown stored ID gives null, which counts as no stamp selected.
-                var Guid = this.Model.GetProperty("dts_selected_stamp").asString();
+                var selectedId = this.Model.GetProperty("dts_selected_stamp").asString();
 
                 return Stamps
-                    .Where(s => s.ID == Guid)
+                    .Where(s => s.ID == selectedId)
                     .DefaultIfEmpty(null)
                     .FirstOrDefault();
             }
