@@ -28,7 +28,7 @@ namespace ValbeVio {
             }
 
 
-            var resetClear = true;
+            var allBlank = true;
             // Excel colours are BGR-packed; pure red (255,0,0) becomes 0x0000FF = 255.
             var TextColor = (Excel.XlRgbColor) (Color.B << 16 | Color.G << 8 | Color.R);
             var row = 1;
@@ -36,9 +36,9 @@ namespace ValbeVio {
             {
                 if (!string.IsNullOrEmpty(cell.Text))
                 {
-                    if (resetClear)
+                    if (allBlank)
                     {
-                        resetClear = false;
+                        allBlank = false;
                     }
 
                     if (oldColorMap.TryGetValue((long)cell.Font.Color, out var val))
@@ -60,7 +60,7 @@ namespace ValbeVio {
 
             // Only when at least one cell had text is the handler detached and the original
             // colours kept.
-            if (!resetClear)
+            if (!allBlank)
             {
                 // Collapses the selection to its top-left cell; this happens before the
                 // SelectionChange handler is removed.
