@@ -41,9 +41,9 @@ namespace ValbeVio {
                         allBlank = false;
                     }
 
-                    if (oldColorMap.TryGetValue((long)cell.Font.Color, out var val))
+                    if (oldColorMap.TryGetValue((long)cell.Font.Color, out var rows))
                     {
-                        val.Add(row);
+                        rows.Add(row);
                     }
                     else
                     {
