@@ -227,7 +227,7 @@ namespace ValbeVio
                 }
             };
 
-            Action<Shapes> GC = Shapes =>
+            Action<Shapes> MatchTextBoxColors = Shapes =>
             {
                 foreach (Microsoft.Office.Interop.Excel.Shape Shape in Shapes)
                 {
@@ -324,7 +324,7 @@ namespace ValbeVio
             // cell by cell through Interop. The time taken is logged under this label.
             QuickLogger.LogExecutionTime(() => { OpenXMLProcessor.ProcessCellsColor(Workbook, Worksheet.Name, MapProcessColorHex); }, @"ColorMatcher - OpenXMLProcessor.ProcessCellsColor");
 
-            GC(Worksheet.Shapes);
+            MatchTextBoxColors(Worksheet.Shapes);
         }
 
         /// <summary>
