@@ -259,15 +259,15 @@ namespace ValbeVio
                                 // so such a word is skipped.
                                 if (!Convert.IsDBNull(Shape.TextFrame.Characters(Index, TextWord.Length).Font.Color))
                                 {
-                                    double PF = Shape.TextFrame.Characters(Index, TextWord.Length).Font.Color;
+                                    double WordColor = Shape.TextFrame.Characters(Index, TextWord.Length).Font.Color;
 
                                     // When the word's colour differs from the tracked colour, the
                                     // previous colour is recorded and the tracked colour moves on.
                                     // The colour of the last run is recorded after the loop.
-                                    if (PF >= 0 && (int)PF != (int)FontColor)
+                                    if (WordColor >= 0 && (int)WordColor != (int)FontColor)
                                     {
                                         MapProcessColorHex((int)FontColor);
-                                        FontColor = (XlRgbColor)(int)PF;
+                                        FontColor = (XlRgbColor)(int)WordColor;
                                     }
                                 }
 
