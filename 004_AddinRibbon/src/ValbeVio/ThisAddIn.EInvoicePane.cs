@@ -36,14 +36,14 @@ namespace ValbeVio
         /// </summary>
         public void SetEInvoicePaneVisibility(bool State)
         {
-            if (EInvoicePanes.TryGetValue(Application.ActiveWindow.Hwnd, out var EPH))
+            if (EInvoicePanes.TryGetValue(Application.ActiveWindow.Hwnd, out var PaneHelper))
             {
-                if (EPH.Pane.Visible != State)
+                if (PaneHelper.Pane.Visible != State)
                 {
-                    EPH.Pane.Visible = State;
+                    PaneHelper.Pane.Visible = State;
                 }
 
-                if (EPH.Pane.Visible == false)
+                if (PaneHelper.Pane.Visible == false)
                 {
                     if (SelectionEvent != null)
                     {
@@ -64,9 +64,9 @@ namespace ValbeVio
         {
             if (!IsProtectedView())
             {
-                if (EInvoicePanes.TryGetValue(Application.ActiveWindow.Hwnd, out var EPH))
+                if (EInvoicePanes.TryGetValue(Application.ActiveWindow.Hwnd, out var PaneHelper))
                 {
-                    return EPH.Pane.Visible;
+                    return PaneHelper.Pane.Visible;
                 }
                 else
                 {
@@ -117,13 +117,13 @@ namespace ValbeVio
         /// </summary>
         public void StopEInvoiceWorkflow()
         {
-            if (EInvoicePanes.TryGetValue(Application.ActiveWindow.Hwnd, out var EPH))
+            if (EInvoicePanes.TryGetValue(Application.ActiveWindow.Hwnd, out var PaneHelper))
             {
-                if (EPH.Pane.Visible == true)
+                if (PaneHelper.Pane.Visible == true)
                 {
-                    EPH.Pane.Visible = false;
+                    PaneHelper.Pane.Visible = false;
                 }
-                EPH.ReportingErrors = false;
+                PaneHelper.ReportingErrors = false;
                 Ribbon.InvalidateAll();
             }
             else
@@ -137,7 +137,7 @@ namespace ValbeVio
         /// </summary>
         public EInvoiceFormat GetCurrentEInvoiceFormat()
         {
-            return (!EInvoicePanes.TryGetValue(Application.ActiveWindow.Hwnd, out var EPH)) ? BrewerSettings.InvoiceType : EPH.Format;
+            return (!EInvoicePanes.TryGetValue(Application.ActiveWindow.Hwnd, out var PaneHelper)) ? BrewerSettings.InvoiceType : PaneHelper.Format;
         }
 
         /// <summary>
@@ -165,15 +165,15 @@ namespace ValbeVio
             }
 
 
-            if (EInvoicePanes.TryGetValue(Hwnd, out var EPH))
+            if (EInvoicePanes.TryGetValue(Hwnd, out var PaneHelper))
             {
-                EPH.Format = Format;
+                PaneHelper.Format = Format;
 
                 // Format is stored before the change is tried, so it keeps the new value even if
                 // ChangeEInvoice fails.
                 try
                 {
-                    EPH.Wizard.ChangeEInvoice(Format, CM => ColorMatcher(Workbook, Worksheet, CM));
+                    PaneHelper.Wizard.ChangeEInvoice(Format, CM => ColorMatcher(Workbook, Worksheet, CM));
                 }
                 catch (COMException Ex)
                 {
