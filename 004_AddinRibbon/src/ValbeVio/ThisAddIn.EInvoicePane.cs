@@ -173,7 +173,7 @@ namespace ValbeVio
                 // ChangeEInvoice fails.
                 try
                 {
-                    PaneHelper.Wizard.ChangeEInvoice(Format, CM => ColorMatcher(Workbook, Worksheet, CM));
+                    PaneHelper.Wizard.ChangeEInvoice(Format, ColorMap => ColorMatcher(Workbook, Worksheet, ColorMap));
                 }
                 catch (COMException Ex)
                 {
