@@ -87,7 +87,7 @@ namespace ValbeVio
                 if (string.IsNullOrWhiteSpace(Key)) return;
 
                 // create a new thread to download the eInvoice example
-                BackgroundWorker thread = new BackgroundWorker();
+                BackgroundWorker worker = new BackgroundWorker();
                 bool Success = false;
                 Excel.Window OpenedWindow = null;
                 Excel.Workbook OpenedWorkbook = null;
@@ -95,7 +95,7 @@ namespace ValbeVio
                 int OpenedHwnd = 0;
                 // The locals above are captured by this lambda and read after ShowDialog returns,
                 // so the dialog must block until the worker has finished.
-                thread.DoWork += (s, e) =>
+                worker.DoWork += (s, e) =>
                 {
                     try
                     {
@@ -154,7 +154,7 @@ namespace ValbeVio
                         QuickLogger.LogWarning(string.Format(Ribbon.ResourceManager.GetString("EInvoiceDependencyUnavailable"), ex));
                     }
                 };
-                ProgressDialog dependencyDownload = new ProgressDialog(Ribbon.ResourceManager, thread, Ribbon.ResourceManager.GetString("ProgressOpenSampleFile"), () => Success, null, Ribbon.ResourceManager.GetString("ProgressCancel"), false);
+                ProgressDialog dependencyDownload = new ProgressDialog(Ribbon.ResourceManager, worker, Ribbon.ResourceManager.GetString("ProgressOpenSampleFile"), () => Success, null, Ribbon.ResourceManager.GetString("ProgressCancel"), false);
                 RibbonUtils.CenterOnOwner(dependencyDownload, (IntPtr)Application.ActiveWindow.Hwnd, Application.ActiveWindow.WindowState == XlWindowState.xlMaximized);
                 dependencyDownload.ShowDialog();
 
