@@ -102,9 +102,9 @@ namespace ValbeVio
                         // Adds TLS 1.2 to whatever protocols are already enabled, so the process
                         // keeps the ones it had.
                         ServicePointManager.SecurityProtocol |= SecurityProtocolType.Tls12;
-                        using (var wc = new TimedWebClient())
+                        using (var webClient = new TimedWebClient())
                         {
-                            wc.Timeout = 15; // timeout in seconds
+                            webClient.Timeout = 15; // timeout in seconds
                             string FileName;
 
                             // the Path may not exists when selecting the "Do not show downloads as notification" option inside Mozilla Firefox
@@ -135,7 +135,7 @@ namespace ValbeVio
                             // DownloadFile blocks this worker thread. Any failure here, including
                             // the 15 second timeout, ends in the catch below and leaves Success
                             // false.
-                            wc.DownloadFile("https://share.example/index.php/s/" + Key, FileName);
+                            webClient.DownloadFile("https://share.example/index.php/s/" + Key, FileName);
                             // The workbook is opened from the worker thread. Only the handle and
                             // references are passed back; the pane itself is built on the UI
                             // thread further down.
