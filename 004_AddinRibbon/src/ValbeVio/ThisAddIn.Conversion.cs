@@ -219,9 +219,9 @@ namespace ValbeVio
             // The layout cache is keyed by window handle, so these results always refer to the
             // active window. With no entry or no merge cache, the answer is an empty string here
             // and false below.
-            if (ExcelLayoutCache.TryGetValue(Application.ActiveWindow.Hwnd, out ExcelLayoutInfo linfo) && linfo.PageMergeCache != null)
+            if (ExcelLayoutCache.TryGetValue(Application.ActiveWindow.Hwnd, out ExcelLayoutInfo layoutInfo) && layoutInfo.PageMergeCache != null)
             {
-                return ExcelPageContentCombine.PageContentCombineProperty(linfo.PageMergeCache);
+                return ExcelPageContentCombine.PageContentCombineProperty(layoutInfo.PageMergeCache);
             }
             else
             {
@@ -231,9 +231,9 @@ namespace ValbeVio
 
         public Boolean NeedsToCombineContent()
         {
-            if (ExcelLayoutCache.TryGetValue(Application.ActiveWindow.Hwnd, out ExcelLayoutInfo linfo) && linfo.PageMergeCache != null)
+            if (ExcelLayoutCache.TryGetValue(Application.ActiveWindow.Hwnd, out ExcelLayoutInfo layoutInfo) && layoutInfo.PageMergeCache != null)
             {
-                return ExcelPageContentCombine.NeedsToCombineContent(linfo.PageMergeCache);
+                return ExcelPageContentCombine.NeedsToCombineContent(layoutInfo.PageMergeCache);
             }
             else
             {
