@@ -379,11 +379,11 @@ namespace ValbeVio
 		{
 			try
 			{
-				Excel.Window AW = Application.ActiveWindow;
-				int WID = AW.Hwnd;
-				Worksheet AWS = AW.ActiveSheet;
-				Workbook AWB = Application.ActiveWorkbook;
-				if (EInvoicePanes.TryGetValue(WID, out EInvoicePaneHelper Helper))
+				Excel.Window ActiveWindow = Application.ActiveWindow;
+				int ActiveHwnd = ActiveWindow.Hwnd;
+				Worksheet ActiveWorksheet = ActiveWindow.ActiveSheet;
+				Workbook ActiveWorkbook = Application.ActiveWorkbook;
+				if (EInvoicePanes.TryGetValue(ActiveHwnd, out EInvoicePaneHelper Helper))
 				{
 					// While errors are being reported, toggling is ignored so the pane stays in
 					// its current state.
@@ -397,7 +397,7 @@ namespace ValbeVio
 				{
 					// The first toggle in a window creates the pane already visible, using the
 					// format from the settings.
-					CreatePane(WID, AWB, AWS, BrewerSettings.InvoiceType, true);
+					CreatePane(ActiveHwnd, ActiveWorkbook, ActiveWorksheet, BrewerSettings.InvoiceType, true);
 				}
 			} catch (Exception x)
 			{
