@@ -399,9 +399,9 @@ namespace ValbeVio
 					// format from the settings.
 					CreatePane(ActiveHwnd, ActiveWorkbook, ActiveWorksheet, BrewerSettings.InvoiceType, true);
 				}
-			} catch (Exception x)
+			} catch (Exception ex)
 			{
-				QuickLogger.LogError(string.Format(Localization.EInvoicePaneLaunchError, x));
+				QuickLogger.LogError(string.Format(Localization.EInvoicePaneLaunchError, ex));
 			}
 		}
 	}
