@@ -237,13 +237,13 @@ namespace ValbeVio
 				}, (uint)LayoutToUse.Page);
 			}
 
-			int P = 0;
+			int RegionNumber = 0;
 			JSONArray Result = new JSONArray();
 			// Regions are ordered numerically by their DataId (the page number), and then given
 			// sequential 1-based ids. For example, DataIds 9, 2 and 5 get ids 3, 1 and 2.
 			foreach (JSONObject Region in Regions.OrderBy((JSONObject R) => int.Parse(R[Localization.DataId])))
 			{
-				Region.Add(Localization.id, (++P).ToString());
+				Region.Add(Localization.id, (++RegionNumber).ToString());
 				Result.Add(Region);
 			}
 
