@@ -285,9 +285,9 @@ namespace ValbeVio
 				EInvoicePanes.Remove(WindowHwnd);
 			}
 
-			EInvoiceWizard Wizard = CreateWizard(Tuple.Create(InvoiceType, new Action<Dictionary<int, EInvoiceItem>>((Dictionary<int, EInvoiceItem> CM) =>
+			EInvoiceWizard Wizard = CreateWizard(Tuple.Create(InvoiceType, new Action<Dictionary<int, EInvoiceItem>>((Dictionary<int, EInvoiceItem> ColorMap) =>
 			{
-				ColorMatcher(Workbook, Worksheet, CM);
+				ColorMatcher(Workbook, Worksheet, ColorMap);
 			})));
 
 			// The wizard follows Office theme changes for as long as the watcher runs.
