@@ -291,10 +291,10 @@ namespace SharedExcel
                         //Comments
                         if (ConversionParameters.comments)
                         {
-                            bool old = false;
+                            bool thereAreNoteComments = false;
                             try
                             {
-                                old = FetchComments(currentWorksheetPart, SheetHiddenRows, SheetHiddenColumns, previousRow, bkRow, previousCol, bkColumn, sheetNames[count]);
+                                thereAreNoteComments = FetchComments(currentWorksheetPart, SheetHiddenRows, SheetHiddenColumns, previousRow, bkRow, previousCol, bkColumn, sheetNames[count]);
                             }
                             catch (Exception ex)
                             {
@@ -306,7 +306,7 @@ namespace SharedExcel
                                 // This assumes the workbook has a person part. If it does not,
                                 // First throws, and the exception is logged here like the other
                                 // per-page failures.
-                                FetchAndCleanThreadedComments(currentWorksheetPart, workbookPart.WorkbookPersonParts.First().PersonList, old, SheetHiddenRows, SheetHiddenColumns, previousRow, bkRow, previousCol, bkColumn, sheetNames[count]);
+                                FetchAndCleanThreadedComments(currentWorksheetPart, workbookPart.WorkbookPersonParts.First().PersonList, thereAreNoteComments, SheetHiddenRows, SheetHiddenColumns, previousRow, bkRow, previousCol, bkColumn, sheetNames[count]);
                             }
                             catch (Exception ex)
                             {
