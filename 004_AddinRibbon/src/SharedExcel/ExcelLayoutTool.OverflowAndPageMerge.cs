@@ -229,8 +229,7 @@ namespace SharedExcel
                             }
                             // The tuple holds the pages row by row, then (width in pages, height
                             // in pages), for example (3, 2).
-                            var res = new Tuple<List<UInt32>, Tuple<int, int>>(subset, new Tuple<int, int>(hHeadCount, vHeadCount));
-                            WorkbookLayoutInfo.PageMergeCache.rectangleMerge.Add(res);
+                            WorkbookLayoutInfo.PageMergeCache.rectangleMerge.Add(new Tuple<List<UInt32>, Tuple<int, int>>(subset, new Tuple<int, int>(hHeadCount, vHeadCount)));
                             // In the same way, as many vertical groups are marked as the
                             // horizontal group has pages, one for each column of the rectangle.
                             for (int i = v_pos; i < v_pos + hHeadCount; i++) { vFragments.Add(WorkbookLayoutInfo.PageMergeCache.verticalMerge[i]); }
