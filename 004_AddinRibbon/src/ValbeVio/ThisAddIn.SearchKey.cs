@@ -37,9 +37,9 @@ namespace ValbeVio
                     {
                         AllBlank = false;
                     }
-                    if (allInstance.TryGetValue((long)cell.Font.Color, out List<int> tempIndex))
+                    if (allInstance.TryGetValue((long)cell.Font.Color, out List<int> rows))
                     {
-                        tempIndex.Add(RowIndex);
+                        rows.Add(RowIndex);
                     }
                     else
                     {
