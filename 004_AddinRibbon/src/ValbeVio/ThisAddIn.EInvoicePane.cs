@@ -22,7 +22,6 @@ using Action = System.Action;
 using System.Runtime.InteropServices;
 using System.Windows.Media;
 using AddinRibbon.Utils;
-using Microsoft.Office.Interop.Excel;
 
 namespace ValbeVio
 {
