@@ -476,13 +476,13 @@ namespace AddinRibbon.Dialogs
         private void PickColor(object sender, RoutedEventArgs e)
         {
             var buttonName = (sender as System.Windows.Controls.Button).Name;
-            ColorDialog selectr = new ColorDialog();
+            ColorDialog colorDialog = new ColorDialog();
 
-            if(selectr.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            if(colorDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 // The picked colour is packed as 0xRRGGBB, the same layout the Formfield colour
                 // setters accept. The alpha channel is dropped.
-                var value = int.Parse($"{selectr.Color.R:X2}{selectr.Color.G:X2}{selectr.Color.B:X2}", NumberStyles.HexNumber);
+                var value = int.Parse($"{colorDialog.Color.R:X2}{colorDialog.Color.G:X2}{colorDialog.Color.B:X2}", NumberStyles.HexNumber);
                 switch (buttonName)
                 {
                     case "TextfieldBorderColorButton":
