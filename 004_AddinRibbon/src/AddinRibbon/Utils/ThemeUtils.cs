@@ -175,13 +175,13 @@ namespace AddinRibbon.Utils
                 var cosA = Math.Cos(Hue * Math.PI / 180);
                 var sinA = Math.Sin(Hue * Math.PI / 180);
 
-                var _0_3333 = 1 / 3d;
+                var oneThird = 1 / 3d;
                 // Square root of one third, the weight of the sin parts.
                 var sqrt_of_third = Math.Sqrt(1 / 3d);
 
-                double _0 = cosA + (1 - cosA) * _0_3333;
-                double _1 = (_0_3333) * (1 - cosA) - sqrt_of_third * sinA;
-                double _2 = (_0_3333) * (1 - cosA) + sqrt_of_third * sinA;
+                double sameChannelWeight = cosA + (1 - cosA) * oneThird;
+                double nextChannelWeight = (oneThird) * (1 - cosA) - sqrt_of_third * sinA;
+                double previousChannelWeight = (oneThird) * (1 - cosA) + sqrt_of_third * sinA;
 
                 int r = (RGB>>16) & 0xFF;
                 int g = (RGB>>8) & 0xFF;
@@ -189,9 +189,9 @@ namespace AddinRibbon.Utils
 
                 // Each channel is masked to its low byte, so values below 0 or above 255 wrap
                 // rather than clamp.
-                int outR = (int)Math.Round(r * _0 + g * _1 + b * _2) & 0xFF;
-                int outG = (int)Math.Round(r * _2 + g * _0 + b * _1) & 0xFF;
-                int outB = (int)Math.Round(r * _1 + g * _2 + b * _0) & 0xFF;
+                int outR = (int)Math.Round(r * sameChannelWeight + g * nextChannelWeight + b * previousChannelWeight) & 0xFF;
+                int outG = (int)Math.Round(r * previousChannelWeight + g * sameChannelWeight + b * nextChannelWeight) & 0xFF;
+                int outB = (int)Math.Round(r * nextChannelWeight + g * previousChannelWeight + b * sameChannelWeight) & 0xFF;
 
                 // The result is packed as red, green, blue, the same order the input is read in.
                 return (int)(0xFF000000 | (outR << 16) | (outG << 8) | (outB));
