@@ -316,11 +316,11 @@ namespace AddinRibbon.Utils
                 using (var Key = Registry.CurrentUser
                     .OpenSubKey(qq.DP(), false))
                 {
-                    var K = Key?.GetValue(qq.Dp());
+                    var Value = Key?.GetValue(qq.Dp());
 
-                    if (K != null && K is int)
+                    if (Value != null && Value is int)
                     {
-                        int V = (int)K;
+                        int V = (int)Value;
                         return V == 1;
                     }
                 }
