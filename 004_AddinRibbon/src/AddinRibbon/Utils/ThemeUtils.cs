@@ -320,8 +320,7 @@ namespace AddinRibbon.Utils
 
                     if (Value != null && Value is int)
                     {
-                        int V = (int)Value;
-                        return V == 1;
+                        return (int)Value == 1;
                     }
                 }
             }
