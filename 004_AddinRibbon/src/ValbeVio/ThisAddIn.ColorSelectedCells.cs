@@ -19,9 +19,9 @@ namespace ValbeVio {
             {
                 CancelSelectionEvent?.Invoke();
 
-                var s = Application.ActiveSheet;
+                var sheet = Application.ActiveSheet;
 
-                s.SelectionChange -= SelectionEvent;
+                sheet.SelectionChange -= SelectionEvent;
                 SelectionEvent = null;
                 SelectionEventColor = Color.White;
                 return;
@@ -65,9 +65,9 @@ namespace ValbeVio {
                 // Collapses the selection to its top-left cell; this happens before the
                 // SelectionChange handler is removed.
                 Application.ActiveSheet.Cells(Selection.Row, Selection.Column).Select();
-                var s = Application.ActiveSheet;
+                var sheet = Application.ActiveSheet;
 
-                s.SelectionChange -= SelectionEvent;
+                sheet.SelectionChange -= SelectionEvent;
                 SelectionEvent = null;
                 oldRange = Selection;
                 this.oldColorMap = oldColorMap;
