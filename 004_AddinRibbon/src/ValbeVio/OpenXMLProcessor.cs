@@ -79,22 +79,22 @@ namespace ValbeVio
                                         // walking the whole table; an index past the end yields
                                         // nothing, and the cell then falls back to its style
                                         // colour.
-                                        var TextColors = sharetStringPart.SharedStringTable.Elements<SharedStringItem>().Where((o, i) => i == CellValueIndex);
-                                        foreach (var color in TextColors)
+                                        var SharedStringItems = sharetStringPart.SharedStringTable.Elements<SharedStringItem>().Where((o, i) => i == CellValueIndex);
+                                        foreach (var sharedStringItem in SharedStringItems)
                                         {
                                             // The shared string consists of splitting a single string into its components with different colors
                                             // Example: One Cell with the text "ABCDEFG" where "A is red, BC is blue and DEFG is green, can be broken into three strings
                                             // Each one having an associated color
-                                            var Strings = color.Elements<DocumentFormat.OpenXml.Spreadsheet.Run>();
+                                            var Strings = sharedStringItem.Elements<DocumentFormat.OpenXml.Spreadsheet.Run>();
                                             // A plain shared string has no runs, so it reports
                                             // nothing here and is handled by the style lookup
                                             // below.
                                             if (Strings.Count() > 0)
                                             {
-                                                foreach (var str in Strings)
+                                                foreach (var run in Strings)
                                                 {
                                                     // Iterate through the color elements and get their RGB values
-                                                    if (str.RunProperties is DocumentFormat.OpenXml.Spreadsheet.RunProperties Props)
+                                                    if (run.RunProperties is DocumentFormat.OpenXml.Spreadsheet.RunProperties Props)
                                                     {
                                                         var ColorElement = Props.ChildElements.OfType<DocumentFormat.OpenXml.Spreadsheet.Color>().FirstOrDefault();
                                                         if (ColorElement is not null)
