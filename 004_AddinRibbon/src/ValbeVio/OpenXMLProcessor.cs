@@ -42,9 +42,9 @@ namespace ValbeVio
                     }
 
                     var worksheetPart = workbookPart.GetPartById(sheet.Id) as WorksheetPart;
-                    var sharetStringPart = workbookPart.GetPartsOfType<SharedStringTablePart>().FirstOrDefault();
+                    var sharedStringPart = workbookPart.GetPartsOfType<SharedStringTablePart>().FirstOrDefault();
 
-                    if (sharetStringPart is null)
+                    if (sharedStringPart is null)
                     {
                         AddinRibbon.Utils.QuickLogger.LogWarning("This workbook has no Shared Strings; the add-in can only work with Excel files where the strings are stored separately (Shared Strings)");
                         // Returning here reports no colours at all, even for cells that only carry
@@ -79,7 +79,7 @@ namespace ValbeVio
                                         // walking the whole table; an index past the end yields
                                         // nothing, and the cell then falls back to its style
                                         // colour.
-                                        var SharedStringItems = sharetStringPart.SharedStringTable.Elements<SharedStringItem>().Where((o, i) => i == CellValueIndex);
+                                        var SharedStringItems = sharedStringPart.SharedStringTable.Elements<SharedStringItem>().Where((o, i) => i == CellValueIndex);
                                         foreach (var sharedStringItem in SharedStringItems)
                                         {
                                             // The shared string consists of splitting a single string into its components with different colors
