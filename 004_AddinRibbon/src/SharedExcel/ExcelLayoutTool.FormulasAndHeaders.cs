@@ -256,9 +256,9 @@ namespace SharedExcel
                 // ascending order.
                 if (currentRowIndex < row.RowIndex)
                 {
-                    for (uint rowINdex = currentRowIndex; rowINdex < row.RowIndex; rowINdex++)
+                    for (uint missingRowIndex = currentRowIndex; missingRowIndex < row.RowIndex; missingRowIndex++)
                     {
-                        Row rowToInsert = new Row() { RowIndex = rowINdex };
+                        Row rowToInsert = new Row() { RowIndex = missingRowIndex };
                         ProcessRowAsHeader(ws, rowToInsert, toCol, rowHeadersIndex, rowHeaderStyle, fromRow, hiddenRows, SkippedHeaderHelper);
                         row.InsertBeforeSelf(rowToInsert);
                     }
