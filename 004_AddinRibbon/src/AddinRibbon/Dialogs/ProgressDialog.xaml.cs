@@ -128,7 +128,7 @@ namespace AddinRibbon.Dialogs
                                                                  WindowsUtils.SetWindowPosFlags.SWP_NOCOPYBITS |
                                                                  WindowsUtils.SetWindowPosFlags.SWP_NOSIZE |
                                                                  WindowsUtils.SetWindowPosFlags.SWP_NOZORDER;
-                    WindowsUtils.SetWindowPos(helper.Handle, new IntPtr(0), x, y, 0, 0, flags);
+                    WindowsUtils.SetWindowPos(helper.Handle, IntPtr.Zero, x, y, 0, 0, flags);
                 }
             });
             // Holds the result mark and message on screen for another 1500 ms before the caller
