@@ -150,34 +150,34 @@ namespace SharedExcel
 
             if (columns.Any())
             {
-                Column cLX = columns.First();
+                Column columnEntry = columns.First();
 
                 // The column lies inside a wider entry but not at its Min. The entry is cut to end
                 // at colIndex-1, and a single visible entry of width 10 is added right after it.
-                if (cLX.Min.Value < colIndex && colIndex <= cLX.Max.Value)
+                if (columnEntry.Min.Value < colIndex && colIndex <= columnEntry.Max.Value)
                 {
                     Column newColumn = new Column() { Min = colIndex, Max = colIndex, Width = 10, CustomWidth = true, Hidden = false };
-                    if (colIndex < cLX.Max.Value)
+                    if (colIndex < columnEntry.Max.Value)
                     {
-                        var rest = cLX.CloneNode(false) as Column;
+                        var rest = columnEntry.CloneNode(false) as Column;
                         rest.Min = colIndex + 1;
-                        cLX.InsertAfterSelf(rest);
+                        columnEntry.InsertAfterSelf(rest);
                     }
-                    cLX.Max = colIndex -1;
-                    cLX.InsertAfterSelf(newColumn);
+                    columnEntry.Max = colIndex -1;
+                    columnEntry.InsertAfterSelf(newColumn);
                 }
                 else
                 {
-                    if (colIndex < cLX.Max.Value)
+                    if (colIndex < columnEntry.Max.Value)
                     {
-                        var rest = cLX.CloneNode(false) as Column;
+                        var rest = columnEntry.CloneNode(false) as Column;
                         rest.Min = colIndex + 1;
-                        cLX.Max = colIndex;
-                        cLX.InsertAfterSelf(rest);
+                        columnEntry.Max = colIndex;
+                        columnEntry.InsertAfterSelf(rest);
                     }
                     //unhide
-                    cLX.Hidden = false;
-                    cLX.Width = 10;
+                    columnEntry.Hidden = false;
+                    columnEntry.Width = 10;
                 }
             }
 
