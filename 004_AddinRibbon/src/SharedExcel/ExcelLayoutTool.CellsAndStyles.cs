@@ -65,13 +65,13 @@ namespace SharedExcel
                             var newClone2 = x.CloneNode(false) as Column;
 
                             //set the  hidden cell
-                            x.Max = (UInt32Value)from;
+                            x.Max = from;
 
-                            newClone1.Min = (UInt32Value)(from + 1);
-                            newClone1.Max = (UInt32Value)(to - 1);
+                            newClone1.Min = from + 1;
+                            newClone1.Max = to - 1;
                             newClone1.Hidden = true;
 
-                            newClone2.Min = (UInt32Value)(to);
+                            newClone2.Min = to;
 
                             // clone2 is inserted first and clone1 second, both directly after x.
                             // This leaves them ordered x, clone1, clone2, which keeps the Column
@@ -85,10 +85,10 @@ namespace SharedExcel
                             var newClone1 = x.CloneNode(false) as Column;
                             // The entry starts inside the range and holds to. Its front part up to
                             // to-1 is hidden, and the clone keeps from to onward visible.
-                            x.Max = (UInt32Value)(to - 1);
+                            x.Max = to - 1;
                             x.Hidden = true;
 
-                            newClone1.Min = (UInt32Value)(to);
+                            newClone1.Min = to;
 
                             x.InsertAfterSelf(newClone1);
                             return;
@@ -101,8 +101,8 @@ namespace SharedExcel
                             var newClone1 = x.CloneNode(false) as Column;
                             // The entry holds from but ends before to. The clone takes from+1
                             // onward and is hidden.
-                            x.Max = (UInt32Value)(from);
-                            newClone1.Min = (UInt32Value)(from + 1);
+                            x.Max = from;
+                            newClone1.Min = from + 1;
                             newClone1.Hidden = true;
                             x.InsertAfterSelf(newClone1);
                         }
