@@ -81,10 +81,10 @@ namespace AddinRibbon.UA
                     QuickLogger.LogInfo(new string[] { "Completion process was interrupted" });
             };
 
-            ProgressDialog d = new ProgressDialog(AppInfo.Manager, Worker, AppInfo.Manager.GetString("UAAdvancedSettingsTitle"), null, null, null, true);
-            CenterOnOwner(d, AppInfo.AssociatedWindowHwnd, AppInfo.IsMaximized());
+            ProgressDialog Dialog = new ProgressDialog(AppInfo.Manager, Worker, AppInfo.Manager.GetString("UAAdvancedSettingsTitle"), null, null, null, true);
+            CenterOnOwner(Dialog, AppInfo.AssociatedWindowHwnd, AppInfo.IsMaximized());
             // Modal, so Information is already set by DoWork when this returns.
-            d.ShowDialog();
+            Dialog.ShowDialog();
 
             return Information;
         }
@@ -119,9 +119,9 @@ namespace AddinRibbon.UA
                     QuickLogger.LogError(new string[] { "Completion process was interrupted" });
             };
 
-            ProgressDialog d = new ProgressDialog(AppInfo.Manager, Worker, AppInfo.Manager.GetString("UACheckerGatheringInformationDialogTitle"), null, null, null, true);
-            CenterOnOwner(d, AppInfo.AssociatedWindowHwnd, AppInfo.IsMaximized());
-            d.ShowDialog(); 
+            ProgressDialog Dialog = new ProgressDialog(AppInfo.Manager, Worker, AppInfo.Manager.GetString("UACheckerGatheringInformationDialogTitle"), null, null, null, true);
+            CenterOnOwner(Dialog, AppInfo.AssociatedWindowHwnd, AppInfo.IsMaximized());
+            Dialog.ShowDialog(); 
 
             return FinalInformation;
         }
