@@ -259,10 +259,10 @@ namespace AddinRibbon.Utils
                     {
                         if (key != null)
                         {
-                            var ofc = (int)key.GetValue(qq.DN(), 0);
+                            var ThemeNumber = (int)key.GetValue(qq.DN(), 0);
                             // Theme 6 follows the Windows app mode: Colorful when light, Black
                             // when dark.
-                            if(ofc == 6)
+                            if(ThemeNumber == 6)
                             {
                                 if(ThemeUtils.AppsUseLightTheme())
                                 {
@@ -279,11 +279,11 @@ namespace AddinRibbon.Utils
                                 {
                                     // Theme numbers that are not in the table fall back to
                                     // Colorful.
-                                    return Themes16_O365.ContainsKey(ofc) ? Themes16_O365[ofc] : Themes16_O365[0];
+                                    return Themes16_O365.ContainsKey(ThemeNumber) ? Themes16_O365[ThemeNumber] : Themes16_O365[0];
                                 }
                                 else
                                 {
-                                    return Themes16.ContainsKey(ofc) ? Themes16[ofc] : Themes16[0];
+                                    return Themes16.ContainsKey(ThemeNumber) ? Themes16[ThemeNumber] : Themes16[0];
                                 }
                             }
                         }
@@ -295,8 +295,8 @@ namespace AddinRibbon.Utils
                     {
                         if (key != null)
                         {
-                            var ofc = (int)key.GetValue(qq.DN(), 0);
-                            return Themes15.ContainsKey(ofc) ? Themes15[ofc] : Themes15[0];
+                            var ThemeNumber = (int)key.GetValue(qq.DN(), 0);
+                            return Themes15.ContainsKey(ThemeNumber) ? Themes15[ThemeNumber] : Themes15[0];
                         }
                     }
                 }
