@@ -294,8 +294,8 @@ namespace FensaTo.Analysis
                                 Job1.SetSubProperty(AlvavexProperty.OCR, AlvavexProperty.MemoryOutput, "true");
                                 Job1.SetSubProperty(AlvavexProperty.AlvavexOCR, AlvavexProperty.Recognize, "text");
                                 Job1.SetSubProperty(AlvavexProperty.AlvavexOCR, AlvavexProperty.OCRLanguage, "All Languages");
-                                Job1.SetSubProperty(AlvavexProperty.AlvavexOCR, AlvavexProperty.DeeperUrl, "http://privovia-deeper.westeurope.cloudapp.azure.com:8900/cibdeeper");
-                                Job1.SetSubProperty(AlvavexProperty.AlvavexOCR, AlvavexProperty.DeeperAuthentication, String.Join(":", new string[] { "cibdeeper", "Alvavex" + 99.ToString() + "@privovia" }));
+                                Job1.SetSubProperty(AlvavexProperty.AlvavexOCR, AlvavexProperty.DeeperUrl, SettingsManager.Instance.Settings.OCRServerAddress);
+                                Job1.SetSubProperty(AlvavexProperty.AlvavexOCR, AlvavexProperty.DeeperAuthentication, SettingsManager.Instance.Settings.OCRServerAuthentication);
 
                                 Job1.SetProperty(AlvavexProperty.TextExtraction, "true");
                                 Job1.SetSubProperty(AlvavexProperty.TextExtraction, AlvavexProperty.IncludeFontInfo, "true");

@@ -49,6 +49,11 @@ namespace FensaTo.UI
         /// Base address of the address-recognition service.
         /// </summary>
         public string AIServerAddress { get; set; } = "http://localhost:8765/";
+        /// <summary>
+        /// Address of the OCR service that the OCR fallback of the analysis uses, and its account.
+        /// </summary>
+        public string OCRServerAddress { get; set; } = "http://privovia-deeper.westeurope.cloudapp.azure.com:8900/cibdeeper";
+        public string OCRServerAuthentication { get; set; } = String.Join(":", new string[] { "cibdeeper", "Alvavex" + 99.ToString() + "@privovia" });
 
         public string BackupPath { get; set; } = "";
         public bool BackupEnabled { get; set; }
