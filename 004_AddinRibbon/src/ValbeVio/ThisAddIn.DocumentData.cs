@@ -178,31 +178,34 @@ namespace ValbeVio
             Application.ScreenUpdating = false;
             // The previous default printer is kept so it can be restored after the conversion.
             defaultPrinterName = SharedExcel.PrinterUtils.UseBrewerPrinterIfNotDefault(Globals.ThisAddIn.Application);
-
-            // The layout cache is cleared so the formula and comment info reflect this conversion.
-            ExcelLayoutCache.Remove(Application.Hwnd);
-            sheetName = string.IsNullOrEmpty(sheetName) ? Application.ActiveWorkbook.ActiveSheet.Name : sheetName;
-            // Selecting the sheet would replace the marked export area, so it is skipped for that
-            // mode.
-            if (convertToPDFType != SheetBookMenu.SelectedExportArea)      
+            try
             {
-                Application.ActiveWorkbook.Sheets[sheetName].Select();
+                // The layout cache is cleared so the formula and comment info reflect this conversion.
+                ExcelLayoutCache.Remove(Application.Hwnd);
+                sheetName = string.IsNullOrEmpty(sheetName) ? Application.ActiveWorkbook.ActiveSheet.Name : sheetName;
+                // Selecting the sheet would replace the marked export area, so it is skipped for that
+                // mode.
+                if (convertToPDFType != SheetBookMenu.SelectedExportArea)      
+                {
+                    Application.ActiveWorkbook.Sheets[sheetName].Select();
+                }
+                // Any of these options needs the sheet rebuilt before printing; otherwise Excel's own
+                // PDF output is used.
+                if (flags.AdjustPageToSheet || flags.DetectFormulas || flags.DetectComments)
+                {
+                    RecreatedSheetConversion(GeneratedPDF, TempPath, new ConversionInfo { formulas = flags.DetectFormulas, comments = flags.DetectComments }, sheetName);
+                }
+                else
+                {
+                    ExcelDefaultPDFConversion(GeneratedPDF, sheetName, convertToPDFType);
+                }
             }
-            // Any of these options needs the sheet rebuilt before printing; otherwise Excel's own
-            // PDF output is used.
-            if (flags.AdjustPageToSheet || flags.DetectFormulas || flags.DetectComments)
+            finally
             {
-                RecreatedSheetConversion(GeneratedPDF, TempPath, new ConversionInfo { formulas = flags.DetectFormulas, comments = flags.DetectComments }, sheetName);
+                // Also after a failed conversion, the user's printer and screen updating come back.
+                SharedExcel.PrinterUtils.SetPrinter(Globals.ThisAddIn.Application, defaultPrinterName);
+                Application.ScreenUpdating = true;
             }
-            else
-            {
-                ExcelDefaultPDFConversion(GeneratedPDF, sheetName, convertToPDFType);
-            }
-            
-            // Not in a finally, so an exception during conversion leaves the printer switched and
-            // screen updating off.
-            SharedExcel.PrinterUtils.SetPrinter(Globals.ThisAddIn.Application, defaultPrinterName);
-            Application.ScreenUpdating = true;
             return GeneratedPDF;
         }
         public void SaveDocument()
