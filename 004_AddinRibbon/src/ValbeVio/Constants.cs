@@ -74,6 +74,7 @@ namespace ValbeVio.Properties
         public const string ExcelTemplateFormatExtension = ".xlt";
         public const string ExcelAddinFormatExtension = ".xla";
         public const string OpenXMLFormatExtension = ".xlsx";
+        public const string ExcelBinaryFormatExtension = ".xlsb";
         public const string OpenXMLMacroFormatExtension = ".xlsm";
         public const string OpenXMLTemplateFormatExtension = ".xltx";
         public const string OpenXMLTemplateMacroFormatExtension = ".xltm";

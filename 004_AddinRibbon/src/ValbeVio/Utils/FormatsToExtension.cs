@@ -27,7 +27,7 @@ namespace ValbeVio.Utils
             { XlFileFormat.xlWorkbookNormal, Strings.ExcelFormatExtension },
             { XlFileFormat.xlExcel4Workbook, Strings.ExcelMacroFormatExtension },
             { XlFileFormat.xlOpenXMLWorkbook, Strings.OpenXMLFormatExtension },
-            { XlFileFormat.xlExcel12, Strings.OpenXMLFormatExtension },
+            { XlFileFormat.xlExcel12, Strings.ExcelBinaryFormatExtension },
             { XlFileFormat.xlOpenXMLWorkbookMacroEnabled, Strings.OpenXMLMacroFormatExtension },
             { XlFileFormat.xlTemplate, Strings.ExcelTemplateFormatExtension },
             { XlFileFormat.xlOpenXMLTemplate, Strings.OpenXMLTemplateFormatExtension },
