@@ -241,8 +241,8 @@ namespace AddinRibbon.UA
             modifiers.SetBrewerAddIn(AppInfo.AddIn);
             modifiers.SetWindowHandle(AppInfo.AssociatedWindowHwnd);
             modifiers.SetIsInteractive(AppInfo.AddIn.IsMaximized());
-            modifiers.SetCopyCount(AppInfo.PaymentTypeCode);
-            modifiers.SetSourceName(AppInfo.PdfUaVersion);
+            modifiers.SetCopyCount(AppInfo.PdfUaVersion);
+            modifiers.SetSourceName(AppInfo.PaymentTypeCode);
             var base64 = new JSONObject();
             // A one-key JSON form option is handed to SetFormOptions exactly as written.
             base64.Add("base64", 1);
