@@ -27,6 +27,8 @@ namespace SydeRel
         {
             HeaderLabel.Text = Manager.GetString("NeoUAWizardHeaderText1");
             HeaderLink.Text = Manager.GetString("NeoUAWizardHeaderText2");
+            // The link opens the same PDF/UA help page as the ribbon's help button.
+            HeaderLink.LinkClicked += (sender, e) => System.Diagnostics.Process.Start(Manager.GetString("UAHelpLink"));
         }
 
         protected override void Dispose(bool disposing)
