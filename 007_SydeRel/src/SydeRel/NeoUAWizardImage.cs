@@ -46,7 +46,9 @@ namespace SydeRel
             TitleLabel.Text = Manager.GetString("NeoUAWizardImageLabel");
 
             // The preview is built off the calling thread, so the constructor returns before the
-            // bitmap exists; the page can be shown with an empty picture box.
+            // bitmap exists; the page can be shown with an empty picture box. The picture box is
+            // filled on the page's own thread, through the context its controls were created in.
+            var PageContext = System.Threading.SynchronizationContext.Current;
             Task.Run(() =>
             {
                 var guid = Guid.NewGuid();
@@ -55,8 +57,11 @@ namespace SydeRel
                 Bmp = GetBitmapOfRange(ImageRange);
                 if (Bmp != null)
                 {
-                    TheBitmap.Image = Bmp;
-                    TheBitmap.MinimumSize = Bmp.Size;
+                    PageContext.Post(_ =>
+                    {
+                        TheBitmap.Image = Bmp;
+                        TheBitmap.MinimumSize = Bmp.Size;
+                    }, null);
                 }
                 else
                 {
