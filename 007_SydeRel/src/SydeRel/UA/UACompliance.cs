@@ -307,9 +307,9 @@ namespace SydeRel.UA
                 }
                 catch
                 {
-                    // When the decorative flag cannot be read, the fallback value depends only on
-                    // the alternative text, and the check below uses that value.
-                    HasDecorativeSetting = string.IsNullOrWhiteSpace(Shape.AlternativeText);
+                    // When the decorative flag cannot be read, the shape counts as not decorative,
+                    // as an inline shape does, so a missing alternative text is still reported.
+                    HasDecorativeSetting = false;
                 }
 
                 if (!HasDecorativeSetting && string.IsNullOrWhiteSpace(Shape.AlternativeText))
