@@ -162,7 +162,7 @@ namespace Alvavex.UI.Neo
             HighlightColor = ColorUtils.GetHighlightColor(FromHTML("#8281c0")),
             BackgroundColor = FromHTML("#232120"), // Hammered Stone Gray
             BlackColor = FromHTML("#FFFFFF"), // White antialias for fonts
-            WhiteColor = FromHTML("#FFFFFF"), // White
+            WhiteColor = FromHTML("#232120"), // Background because we are switching black/white between themes
             LightGreyColor = FromHTML("#454545"), // Old Graypurple
             MiddleLightGreyColor = FromHTML("#b4b4b4"),
             MiddleDarkGreyColor = FromHTML("#cccccc"),
