@@ -24,6 +24,7 @@ namespace FensaTo.Tests
         public void Validate_AcceptsACompleteDetectionFile()
         {
             Assert.Null(Check("valid.tif", Valid));
+            Assert.Null(Check("recipientonly.tif", Valid.Replace("_FULL_ADDRESS_TYPE_", "_FULL_RECIPIENT_ADDRESS_ONLY_TYPE_").Replace("Max Muster Weg 1 12345 Stadt", "").Replace("[20, 48, 105, 53]", "[0, 0, 0, 0]")));
         }
 
         [Fact]

@@ -160,7 +160,8 @@ namespace FensaTo.Analysis
                         throw new Exception(ErrorMessages.ERR_JSON_RECIPIENT_MISSING);
                     }
 
-                    if (String.IsNullOrWhiteSpace(Root[FensaTo.UI.Constants.SETTINGS_FULL_SENDER_ADDRESS].Value))
+                    // Only the full address type needs the sender; recipient-only needs none.
+                    if (TargetAddressesType == FensaTo.UI.Strings._FULL_ADDRESS_TYPE_ && String.IsNullOrWhiteSpace(Root[FensaTo.UI.Constants.SETTINGS_FULL_SENDER_ADDRESS].Value))
                     {
                         throw new Exception(ErrorMessages.ERR_JSON_SENDER_MISSING);
                     }
