@@ -161,32 +161,32 @@ namespace BrewerUI.EditorPages
         public ProxyFrameworkElement Slider3Optimized;
 
         /// <summary>
-        /// Stops 0-2 take the Slider0 texts, stops 3-5 take Slider1, stops 6-7 take Slider2 and
-        /// stop 8 takes Slider3.
+        /// Stops 0-2 (up to 150 dpi) take the Slider3 texts, the lowest quality, stops 3-5 take
+        /// Slider2, stops 6-7 take Slider1 and stop 8 (1200 dpi) takes Slider0, the highest quality.
         /// </summary>
         public void UpdateSlider()
         {
-            SliderData[0].ImageQuality = Slider0ImageQuality.Content;
-            SliderData[0].Optimized = Slider0Optimized.Content;
-            SliderData[1].ImageQuality = Slider0ImageQuality.Content;
-            SliderData[1].Optimized = Slider0Optimized.Content;
-            SliderData[2].ImageQuality = Slider0ImageQuality.Content;
-            SliderData[2].Optimized = Slider0Optimized.Content;
+            SliderData[0].ImageQuality = Slider3ImageQuality.Content;
+            SliderData[0].Optimized = Slider3Optimized.Content;
+            SliderData[1].ImageQuality = Slider3ImageQuality.Content;
+            SliderData[1].Optimized = Slider3Optimized.Content;
+            SliderData[2].ImageQuality = Slider3ImageQuality.Content;
+            SliderData[2].Optimized = Slider3Optimized.Content;
 
-            SliderData[3].ImageQuality = Slider1ImageQuality.Content;
-            SliderData[3].Optimized = Slider1Optimized.Content;
-            SliderData[4].ImageQuality = Slider1ImageQuality.Content;
-            SliderData[4].Optimized = Slider1Optimized.Content;
-            SliderData[5].ImageQuality = Slider1ImageQuality.Content;
-            SliderData[5].Optimized = Slider1Optimized.Content;
+            SliderData[3].ImageQuality = Slider2ImageQuality.Content;
+            SliderData[3].Optimized = Slider2Optimized.Content;
+            SliderData[4].ImageQuality = Slider2ImageQuality.Content;
+            SliderData[4].Optimized = Slider2Optimized.Content;
+            SliderData[5].ImageQuality = Slider2ImageQuality.Content;
+            SliderData[5].Optimized = Slider2Optimized.Content;
 
-            SliderData[6].ImageQuality = Slider2ImageQuality.Content;
-            SliderData[6].Optimized = Slider2Optimized.Content;
-            SliderData[7].ImageQuality = Slider2ImageQuality.Content;
-            SliderData[7].Optimized = Slider2Optimized.Content;
+            SliderData[6].ImageQuality = Slider1ImageQuality.Content;
+            SliderData[6].Optimized = Slider1Optimized.Content;
+            SliderData[7].ImageQuality = Slider1ImageQuality.Content;
+            SliderData[7].Optimized = Slider1Optimized.Content;
 
-            SliderData[8].ImageQuality = Slider3ImageQuality.Content;
-            SliderData[8].Optimized = Slider3Optimized.Content;
+            SliderData[8].ImageQuality = Slider0ImageQuality.Content;
+            SliderData[8].Optimized = Slider0Optimized.Content;
 
             OnPropertyChanged("SliderValue");
             OnPropertyChanged("DPI");
@@ -314,6 +314,7 @@ namespace BrewerUI.EditorPages
                 Model.SetProperty("ColorDepth", (int)value);
 
                 OnPropertyChanged("IsColor24");
+                OnPropertyChanged("IsBW");
                 OnPropertyChanged("IsColorLessThan24");
                 OnPropertyChanged("IsJPEGCompression");
                 OnPropertyChanged("CompressionValues");
