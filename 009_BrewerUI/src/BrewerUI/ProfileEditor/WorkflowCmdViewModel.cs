@@ -76,16 +76,16 @@ namespace BrewerUI.ProfileEditor {
         }
 
         /// <summary>
-        /// Example for a new, unsaved card: typing in Arguments while Program is still empty takes
-        /// the second branch and adds the card. Clearing Program later removes it and resets saved.
-        /// Any other edit while saved calls back with no arguments.
+        /// A new, unsaved card is added once it has a program; typing in Arguments while Program is
+        /// still empty only calls back with no arguments. Clearing Program later removes the card
+        /// and resets saved. Any other edit calls back with no arguments.
         /// </summary>
         private void UpdateProgramsCollection() {
             if (updatingEnabled) {
                 if (String.IsNullOrEmpty(Program) && saved) {
                     AddRemoveCardCallback.Invoke(this, false);
                     saved = false;
-                } else if (!saved) {
+                } else if (!saved && !String.IsNullOrEmpty(Program)) {
                     AddRemoveCardCallback.Invoke(this, true);
                     saved = true;
                 } else {
