@@ -194,17 +194,17 @@ namespace BrewerUI.Utils
 				ReasonKey = "EmbedAllFontsReason",
 				IsValid = (Connector, ProfileId) =>
 				{
-					// The value stored under printerType is read as a FontEmbedding, and only All
-					// passes.
-					return Connector.getPropertyAsEnum<FontEmbedding>(new string[] { "profiles." + ProfileId + ".printerType" }) == FontEmbedding.All;
+					// The profile's font embedding (FontsEmbedded in the profile editor) passes only
+					// when it is All.
+					return Connector.getPropertyAsEnum<FontEmbedding>(new string[] { "profiles." + ProfileId + ".fontsEmbedded" }) == FontEmbedding.All;
 				},
 				Fix = (Connector, ProfileId) =>
 				{
-					Connector.setProperty("profiles." + ProfileId + ".printerType", FontEmbedding.All.ToString());
+					Connector.setProperty("profiles." + ProfileId + ".fontsEmbedded", FontEmbedding.All.ToString());
 				},
 				FixCurrent = (Connector) =>
 				{
-					Connector.setProperty("settings.printerType", FontEmbedding.All.ToString());
+					Connector.setProperty("settings.fontsEmbedded", FontEmbedding.All.ToString());
 				}
 			},
 			new PDFUARule()
