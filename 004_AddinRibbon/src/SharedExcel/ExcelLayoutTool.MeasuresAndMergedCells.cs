@@ -81,7 +81,7 @@ namespace SharedExcel
                     {
                         //from and to are within a hidden cell group
                         if (colMeasures != null)
-                            for (uint i = curPos; i < to; i++)
+                            for (uint i = curPos; i <= to; i++)
                             {
                                 CellWidthLeft cellWidthLeft = new CellWidthLeft
                                 {
