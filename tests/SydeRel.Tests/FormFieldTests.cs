@@ -48,6 +48,29 @@ namespace SydeRel.Tests
         }
 
         [Fact]
+        public void ComboAndListBoxesAreExportedAsChoiceFieldsWithTheirEntries()
+        {
+            using (var host = new WordTestHost())
+            {
+                Word.Document document = Letter(host);
+                dynamic combo = document.InlineShapes.AddOLEControl("Forms.ComboBox.1", document.Paragraphs[1].Range).OLEFormat.Object;
+                combo.AddItem("Post");
+                combo.AddItem("Courier");
+                dynamic list = document.InlineShapes.AddOLEControl("Forms.ListBox.1", document.Paragraphs[2].Range).OLEFormat.Object;
+                list.AddItem("Red");
+                list.AddItem("Blue");
+
+                JSONArray kids = FormFields.FormFields.Export(host.Application, document.ActiveWindow, CheckBoxStyle.Check).Item1["Kids"].AsArray;
+
+                JSONNode comboField = kids.Children.Single(k => k["choices"] != null);
+                Assert.Equal(new[] { "Post", "Courier" }, comboField["choices"].Children.Select(c => (string)c));
+                JSONNode listField = kids.Children.Single(k => k["Opt"] != null);
+                Assert.Equal("Ch", (string)listField["FT"]);
+                Assert.Equal(new[] { "Red", "Blue" }, listField["Opt"].Children.Select(c => (string)c));
+            }
+        }
+
+        [Fact]
         public void FieldsAddedThroughTheRibbonAreReadBackEachInOneUndoStep()
         {
             using (var host = new WordTestHost())

@@ -149,6 +149,10 @@ namespace SydeRel
                     ActiveXRadioButtonGroupsHelper.Instance.AddRadioButton(RadioButton as ActiveXRadioButton);
                     MustAddRadioButtonGroupHelper = true;
                     return RadioButton;
+                case "Forms.ComboBox.1":
+                    return new ActiveXComboBox(OLE, Inlined);
+                case "Forms.ListBox.1":
+                    return new ActiveXListBox(OLE, Inlined);
                 default:
                     // Callers catch this and skip the control.
                     throw new NotSupportedException();

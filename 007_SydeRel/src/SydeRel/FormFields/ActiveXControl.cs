@@ -122,6 +122,12 @@ namespace SydeRel.FormFields
 					ActiveXRadioButtonGroupsHelper.Instance.AddRadioButton(AC as ActiveXRadioButton);
 					MustAddRadioButtonGroupHelper = true;
 					break;
+				case "Forms.ComboBox.1":
+					AC = new ActiveXComboBox(OLE, Inlined);
+					break;
+				case "Forms.ListBox.1":
+					AC = new ActiveXListBox(OLE, Inlined);
+					break;
 				default:
 					throw new NotSupportedException(OLE.ClassType);
 			}

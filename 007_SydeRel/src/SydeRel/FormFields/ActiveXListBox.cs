@@ -50,7 +50,7 @@ namespace SydeRel.FormFields
 
             JSONObject jsonWidget = new JSONObject
             {
-                { LiteralsForCSable.ft, LiteralsForCSable.Btn },
+                { LiteralsForCSable.ft, LiteralsForCSable.Ch },
                 { ConstantsAndLiterals.TU, AlternativeText },
                 { ConstantsAndLiterals.V, OLEObj.Value },
                 { LiteralsForCSable.ff, apStreamt },

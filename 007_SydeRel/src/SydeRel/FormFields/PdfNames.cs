@@ -51,7 +51,7 @@ namespace SydeRel.FormFields
         public const string Widget = "Widget";
         public const string n = "N";
         public const string ft = "FT";
-        public const string Btn = "Btn";
+        public const string Ch = "Ch";
         public const string ff = "Ff";
         public const string Opt = "Opt";
         public const string Kids = "Kids";
