@@ -232,7 +232,10 @@ namespace ValbeVio
                 {
                     if (Shape.Type == Microsoft.Office.Core.MsoShapeType.msoTextBox)
                     {
-                        var FontColor = (XlRgbColor)Shape.TextFrame.Characters().Font.Color;
+                        // Text of more than one font colour reads as DBNull, as a part of it does
+                        // below; it is then taken as -1, a colour outside 0..0xFFFFFF.
+                        dynamic TextColor = Shape.TextFrame.Characters().Font.Color;
+                        var FontColor = TextColor is DBNull ? (XlRgbColor)(-1) : (XlRgbColor)TextColor;
 
                         // A font colour outside 0..0xFFFFFF does not name one RGB value. This
                         // branch treats it as mixed colours in the text box and reads the colour
