@@ -48,7 +48,11 @@ namespace BrewerUI.ProfileEditor {
         }
 
         public void ExploreExeRelay(Object Object) {
-            Program = UIHelper.ExploreExe();
+            // A cancelled dialog gives an empty name and leaves the program as it was.
+            String Chosen = UIHelper.ExploreExe();
+            if (!String.IsNullOrEmpty(Chosen)) {
+                Program = Chosen;
+            }
             OnPropertyChanged();
         }
 
