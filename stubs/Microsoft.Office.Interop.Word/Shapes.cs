@@ -167,7 +167,8 @@ namespace Microsoft.Office.Interop.Word
 			string Kind = ClassType.Split('.').ElementAtOrDefault(1) ?? "Control";
 			Name = Kind + ++Counter;
 			Caption = Name;
-			Value = Kind == "TextBox" ? (object)"" : false;
+			// A list box with no row chosen reads as Null (DBNull), as MSForms gives it.
+			Value = Kind == "TextBox" || Kind == "ComboBox" ? (object)"" : Kind == "ListBox" ? DBNull.Value : (object)false;
 		}
 		public string Name { get; set; }
 		public string name { get => Name; set => Name = value; }

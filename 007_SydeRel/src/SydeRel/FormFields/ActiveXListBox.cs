@@ -48,11 +48,12 @@ namespace SydeRel.FormFields
                 options.Add(item);
             }
 
+            // A list box with no row chosen reads Null (DBNull) and is written with an empty value.
             JSONObject jsonWidget = new JSONObject
             {
                 { LiteralsForCSable.ft, LiteralsForCSable.Ch },
                 { ConstantsAndLiterals.TU, AlternativeText },
-                { ConstantsAndLiterals.V, OLEObj.Value },
+                { ConstantsAndLiterals.V, OLEObj.Value is System.DBNull ? "" : OLEObj.Value },
                 { LiteralsForCSable.ff, apStreamt },
                 {LiteralsForCSable.Opt, options },
                 { LiteralsForCSable.Kids, new JSONArray { widget } }
