@@ -58,6 +58,23 @@ namespace ValbeVio.Tests
         }
 
         [Fact]
+        public void ColorMatcher_ReadsAHeaderColourCodeAsRedGreenBlue()
+        {
+            using (ExcelHost host = new ExcelHost())
+            {
+                Excel.Workbook workbook = host.Open(part => ExcelHost.AddSheet(part, "Invoice", new[] { new object[] { 42 } },
+                    new HeaderFooter(new OddHeader("&L&KFF0000Total&K000000"))));
+                EInvoiceItem red = Item("Total", System.Drawing.Color.FromArgb(255, 0, 0));
+                EInvoiceItem blue = Item("Buyer", System.Drawing.Color.FromArgb(0, 0, 255));
+
+                host.AddIn.ColorMatcher(workbook, workbook.ActiveSheet, new Dictionary<int, EInvoiceItem> { [red.BGR24] = red, [blue.BGR24] = blue });
+
+                Assert.True(red.Completed);
+                Assert.False(blue.Completed);
+            }
+        }
+
+        [Fact]
         public void ColorMatcher_CompletesTheFieldOfTheLastColourInAMixedTextBox()
         {
             using (ExcelHost host = new ExcelHost())

@@ -287,39 +287,40 @@ namespace ValbeVio
 
             // Matches two "&K" colour codes of six hex digits with text between them, e.g.
             // "&KFF0000Total&K000000". Substring(2, 6) takes the six hex digits after the first
-            // "&K", so the first code gives 0xFF0000. A section is
+            // "&K", so the first code gives red, 0xFF0000, which is turned into the BGR order of
+            // the colour map as the cell colours are. A section is
             // used only when it holds exactly one such match.
             var GetPageBarcode = new Regex(@"&[Kk][0-9A-Fa-f]{6}[^&]*&[Kk][0-9A-Fa-f]{6}", RegexOptions.Compiled | RegexOptions.IgnoreCase);
 
             if (!string.IsNullOrEmpty(Worksheet.PageSetup.LeftHeader))
             {
                 var MatchGroup = GetPageBarcode.Matches(Worksheet.PageSetup.LeftHeader);
-                if (MatchGroup.Count == 1) { MapProcessColorHex(Int32.Parse(MatchGroup[0].ToString().Substring(2, 6), System.Globalization.NumberStyles.HexNumber)); }
+                if (MatchGroup.Count == 1) { MapProcessColorHex(SharedExcel.ExcelUtils.ToBGR24(Int32.Parse(MatchGroup[0].ToString().Substring(2, 6), System.Globalization.NumberStyles.HexNumber))); }
             }
             if (!string.IsNullOrEmpty(Worksheet.PageSetup.CenterHeader))
             {
                 var MatchGroup = GetPageBarcode.Matches(Worksheet.PageSetup.CenterHeader);
-                if (MatchGroup.Count == 1) { MapProcessColorHex(Int32.Parse(MatchGroup[0].ToString().Substring(2, 6), System.Globalization.NumberStyles.HexNumber)); }
+                if (MatchGroup.Count == 1) { MapProcessColorHex(SharedExcel.ExcelUtils.ToBGR24(Int32.Parse(MatchGroup[0].ToString().Substring(2, 6), System.Globalization.NumberStyles.HexNumber))); }
             }
             if (!string.IsNullOrEmpty(Worksheet.PageSetup.RightHeader))
             {
                 var MatchGroup = GetPageBarcode.Matches(Worksheet.PageSetup.RightHeader);
-                if (MatchGroup.Count == 1) { MapProcessColorHex(Int32.Parse(MatchGroup[0].ToString().Substring(2, 6), System.Globalization.NumberStyles.HexNumber)); }
+                if (MatchGroup.Count == 1) { MapProcessColorHex(SharedExcel.ExcelUtils.ToBGR24(Int32.Parse(MatchGroup[0].ToString().Substring(2, 6), System.Globalization.NumberStyles.HexNumber))); }
             }
             if (!string.IsNullOrEmpty(Worksheet.PageSetup.LeftFooter))
             {
                 var MatchGroup = GetPageBarcode.Matches(Worksheet.PageSetup.LeftFooter);
-                if (MatchGroup.Count == 1) { MapProcessColorHex(Int32.Parse(MatchGroup[0].ToString().Substring(2, 6), System.Globalization.NumberStyles.HexNumber)); }
+                if (MatchGroup.Count == 1) { MapProcessColorHex(SharedExcel.ExcelUtils.ToBGR24(Int32.Parse(MatchGroup[0].ToString().Substring(2, 6), System.Globalization.NumberStyles.HexNumber))); }
             }
             if (!string.IsNullOrEmpty(Worksheet.PageSetup.CenterFooter))
             {
                 var MatchGroup = GetPageBarcode.Matches(Worksheet.PageSetup.CenterFooter);
-                if (MatchGroup.Count == 1) { MapProcessColorHex(Int32.Parse(MatchGroup[0].ToString().Substring(2, 6), System.Globalization.NumberStyles.HexNumber)); }
+                if (MatchGroup.Count == 1) { MapProcessColorHex(SharedExcel.ExcelUtils.ToBGR24(Int32.Parse(MatchGroup[0].ToString().Substring(2, 6), System.Globalization.NumberStyles.HexNumber))); }
             }
             if (!string.IsNullOrEmpty(Worksheet.PageSetup.RightFooter))
             {
                 var MatchGroup = GetPageBarcode.Matches(Worksheet.PageSetup.RightFooter);
-                if (MatchGroup.Count == 1) { MapProcessColorHex(Int32.Parse(MatchGroup[0].ToString().Substring(2, 6), System.Globalization.NumberStyles.HexNumber)); }
+                if (MatchGroup.Count == 1) { MapProcessColorHex(SharedExcel.ExcelUtils.ToBGR24(Int32.Parse(MatchGroup[0].ToString().Substring(2, 6), System.Globalization.NumberStyles.HexNumber))); }
             }
 
             // Cell colours are read by OpenXMLProcessor from the workbook with the sheet name, not
