@@ -49,11 +49,12 @@ namespace SydeRel.FormFields
             }
 
             // A list box with no row chosen reads Null (DBNull) and is written with an empty value.
+            dynamic Value = OLEObj.Value;
             JSONObject jsonWidget = new JSONObject
             {
                 { LiteralsForCSable.ft, LiteralsForCSable.Ch },
                 { ConstantsAndLiterals.TU, AlternativeText },
-                { ConstantsAndLiterals.V, OLEObj.Value is System.DBNull ? "" : OLEObj.Value },
+                { ConstantsAndLiterals.V, Value is System.DBNull ? "" : Value },
                 { LiteralsForCSable.ff, apStreamt },
                 {LiteralsForCSable.Opt, options },
                 { LiteralsForCSable.Kids, new JSONArray { widget } }
