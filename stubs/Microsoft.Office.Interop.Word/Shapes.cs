@@ -168,7 +168,7 @@ namespace Microsoft.Office.Interop.Word
 			Name = Kind + ++Counter;
 			Caption = Name;
 			// A list box with no row chosen reads as Null (DBNull), as MSForms gives it.
-			Value = Kind == "TextBox" || Kind == "ComboBox" ? (object)"" : Kind == "ListBox" ? DBNull.Value : (object)false;
+			Value = Kind == "TextBox" ? (object)"" : Kind == "ListBox" ? DBNull.Value : (object)false;
 		}
 		public string Name { get; set; }
 		public string name { get => Name; set => Name = value; }
