@@ -464,7 +464,7 @@ namespace SharedExcel
                     if (curPos <= to && to < col.Min.Value)
                     {
                         //from and to are within a hidden cell group
-                        for (uint i = curPos; i < to; i++)
+                        for (uint i = curPos; i <= to; i++)
                         {
                             width += defaultWidthInPoints;
                             // Overflow at column i makes i - 1 the last column that fits on the
