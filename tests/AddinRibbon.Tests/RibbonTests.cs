@@ -84,9 +84,11 @@ namespace AddinRibbon.Tests
 			XDocument Xml = Resource("AddinRibbon.Ribbon1.xml");
 			Ribbon.FixContentGroupCreation(Xml, "Export", true);
 			Xml.Merge(Resource("AddinRibbon.Ribbon1Word.xml"));
+			XNamespace Ns = Xml.Root.Name.Namespace;
+			// A built-in tab, named by idMso and without an id, is passed over.
+			Xml.Descendants(Ns + "tabs").First().AddFirst(new XElement(Ns + "tab", new XAttribute("idMso", "TabHome")));
 			RibbonUtils.RenameALVAVEXTab(Xml, "My PDF");
 
-			XNamespace Ns = Xml.Root.Name.Namespace;
 			XElement Tab = Xml.Descendants(Ns + "tab").Single(t => (string)t.Attribute("id") == "ALVAVEX_Tab");
 			Assert.Equal("My PDF", (string)Tab.Attribute("label"));
 			List<string> Groups = Tab.Elements(Ns + "group").Select(g => (string)g.Attribute("id")).ToList();

@@ -157,9 +157,9 @@ namespace AddinRibbon.Utils
 		public static void RenameALVAVEXTab( XDocument XML, string TabName )
 		{
 			//Find the ALVAVEX ribbon XML and rename the tab
-			var Tab = XML.Descendants( XML.Root.Name.Namespace + "tab" ).Where( x => x.Attribute( "id" ).Value == "ALVAVEX_Tab" ).FirstOrDefault();
-			// Tabs missing an id or label attribute throw here; the label is only written when it
-			// differs.
+			var Tab = XML.Descendants( XML.Root.Name.Namespace + "tab" ).Where( x => (string)x.Attribute( "id" ) == "ALVAVEX_Tab" ).FirstOrDefault();
+			// Tabs without an id, such as built-in tabs named by idMso, are passed over. The tab
+			// found must have a label, which is only written when it differs.
 			if( Tab != null && Tab.Attribute( "label" ).Value != TabName )
 			{
 				Tab.Attribute( "label" ).Value = TabName;
