@@ -40,7 +40,9 @@ namespace SydeRel.Tests
                         Row(null, Cell("Paper", new W.GridSpan { Val = 2 }), Cell("kept", new W.VerticalMerge { Val = W.MergedCellValues.Restart })),
                         Row(null, Cell("Ink"), Cell("1"), Cell("", new W.VerticalMerge())));
                     for (int i = 0; i < 60; i++) table.Append(Row(null, Cell("Line " + i), Cell("1"), Cell("")));
-                    body.Append(WordTestHost.Paragraph("Orders"), table, WordTestHost.Paragraph("End"));
+                    // The table's caption below it starts the next page.
+                    var caption = new W.Paragraph(new W.ParagraphProperties(new W.PageBreakBefore()), new W.SimpleField(new W.Run(new W.Text("1"))) { Instruction = " SEQ Table " }, new W.Run(new W.Text(" Orders")));
+                    body.Append(WordTestHost.Paragraph("Orders"), table, caption);
                 });
                 JSONObject information = new JSONObject();
 
@@ -60,6 +62,7 @@ namespace SydeRel.Tests
                 JSONNode split = information["msoTables"];
                 Assert.Equal(0, split["JointTables"][0].AsInt);
                 Assert.Equal(0, split["RemoveTableHeaderRepeat"][0].AsInt);
+                Assert.True(information["tableCaptions"][0]["captionDetachedFromRange"].AsBool);
             }
         }
 

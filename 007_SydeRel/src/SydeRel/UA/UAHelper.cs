@@ -215,9 +215,9 @@ namespace SydeRel.UA
                 int PageFound = Result.Information[Word.WdInformation.wdActiveEndPageNumber];
 
                 JSONObject Caption =  new JSONObject { {"captionPosition", Position.ToString() } };
-                // The flag is written only when the caption lands on a page outside the range's
-                // pages, and its value is always false.
-                if (NotInPage(PageFound)) Caption.Add("captionDetachedFromRange", false);
+                // The flag is written, as true, only when the caption lands on a page outside the
+                // range's pages.
+                if (NotInPage(PageFound)) Caption.Add("captionDetachedFromRange", true);
 
                 return Caption;
             }
