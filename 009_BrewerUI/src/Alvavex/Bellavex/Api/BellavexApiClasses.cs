@@ -293,9 +293,9 @@ namespace Alvavex.Bellavex.Api
         {
             var result = new JSONObject();
             result.Add("title", Title);
-            // A null DeleteDate produces an empty string through Nullable.ToString. Any other date
-            // is formatted with the current culture.
-            result.Add("deleteTime", DeleteDate.ToString());
+            // A null DeleteDate produces an empty string. Any other date is written in the
+            // culture-independent ISO 8601 round-trip form.
+            result.Add("deleteTime", DeleteDate?.ToString("o", System.Globalization.CultureInfo.InvariantCulture) ?? "");
 
             return result;
         }
